@@ -1,0 +1,72 @@
+using System;
+using System.Globalization;
+
+namespace Torlatec.ClientTools.Util
+{
+    #region Utilities
+
+    /// <summary>
+    /// Wraps a DateTime that is shown as empty text when it is not after noon on 1 January 1900.
+    /// </summary>
+    public struct EmptyDateTime : IComparable, IComparable<EmptyDateTime>, IEquatable<EmptyDateTime>, IFormattable
+
+    {
+        public DateTime date;
+
+        public EmptyDateTime(DateTime dateTime)
+        {
+            date = dateTime;
+        }
+
+        /// <summary>
+        /// Returns only 0 or 1, never negative; an earlier or equal date both give 0. A
+        /// non-EmptyDateTime argument throws InvalidCastException.
+        /// </summary>
+        public int CompareTo(object obj)
+        {
+            var myDate = ((EmptyDateTime)obj).date;
+            if (date.Ticks <= myDate.Ticks)
+                return 0;
+            return 1;
+        }
+
+        public int CompareTo(EmptyDateTime other)
+        {
+            if (date.Ticks <= other.date.Ticks)
+                return 0;
+            return 1;
+        }
+
+        public bool Equals(EmptyDateTime other)
+        {
+            return other.date.Equals(date);
+        }
+
+
+        public override string ToString()
+        {
+            if (!SqlServerValidDateTime)
+                return string.Empty;
+
+            var ret = date.ToString(DateTimeFormatInfo.CurrentInfo.ShortDatePattern);
+            return ret;
+        }
+
+        /// <summary>
+        /// The format argument is ignored; the current culture's short date pattern is always used.
+        /// </summary>
+        public string ToString(string format, IFormatProvider formatProvider)
+        {
+            var date = this.date.ToString(DateTimeFormatInfo.CurrentInfo.ShortDatePattern);
+            if (!SqlServerValidDateTime)
+                return string.Empty;
+
+            return Convert.ToString(date, formatProvider);
+        }
+
+        private bool SqlServerValidDateTime { get { return date > new DateTime(1900, 1, 1, 12, 0, 0); } }
+    }
+
+
+    #endregion
+}
