@@ -43,7 +43,7 @@ namespace Stregkodescanner
 
 
 		/// <summary>
-		/// Returns NoInternetConnection before any network call, and WrongUsernameOrPassword
+		/// Returns NoInternetConnection before any network call, and UserOrPasswordIsWrong
 		/// without calling the server when either field is null or empty.
 		/// </summary>
 		public static async Task<Torlatec.Common.ErrorCodes> Login(string username, string password)
@@ -66,7 +66,7 @@ namespace Stregkodescanner
 				}
 			}
 			else
-				err = Torlatec.Common.ErrorCodes.WrongUsernameOrPassword;
+				err = Torlatec.Common.ErrorCodes.UserOrPasswordIsWrong;
 
 			return err;
 		}

@@ -216,7 +216,7 @@ namespace Stregkodescanner
                 NumberSerie = "Lagerkl",
                 DeleteLines = true,
                 Blocked = true,
-                _FixedMovement = InvMovementType.PhysicalInventory
+                _FixedMovement = InvMovementType.Counting
             };
 
             var createError = await Common.CApi.Insert(optaellingsJournal);
@@ -290,7 +290,7 @@ namespace Stregkodescanner
 
                     skCounting.Last().Item = line.Item;
                     skCounting.Last().Date = line.Date;
-                    skCounting.Last()._MovementType = InvMovementType.PhysicalInventory;
+                    skCounting.Last()._MovementType = InvMovementType.Counting;
                     skCounting.Last().SetMaster(opt);
                 }
 
@@ -373,7 +373,7 @@ namespace Stregkodescanner
 
             lastJournalLine.Text = String.Join(',', employeesWhoHaveScanned);
             lastJournalLine.Qty = accoumaltedQty - (itemStorageForItem?.Available ?? 0);
-            lastJournalLine._MovementType = InvMovementType.PhysicalInventory;
+            lastJournalLine._MovementType = InvMovementType.Counting;
 
             accoumaltedQty = 0;
             employeesWhoHaveScanned.Clear();

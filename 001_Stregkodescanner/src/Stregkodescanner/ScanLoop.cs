@@ -574,7 +574,7 @@ namespace Stregkodescanner
                 string currencySymbol;
                 Currencies current;
 
-                if (order == null || (order != null && order.Currency == Currencies.NotUsed))
+                if (order == null || (order != null && order.Currency == Currencies.XXX))
                     current = TorlatecMobile.Initializer.CurrentCompany._CurrencyId;
                 else
                     current = order.Currency;

@@ -47,7 +47,7 @@ namespace LanreNor.Torlatec
             // employee no line is added.
             if (Employee == null)
             {
-                return ErrorCodes.NoSuchUser;
+                return ErrorCodes.UserDoesNotExist;
             }
 
             // Find the price.
@@ -58,7 +58,7 @@ namespace LanreNor.Torlatec
                 PropValuePair.GenereteWhereElements("_Item", item),
                 PropValuePair.GenereteWhereElements("_EAN", item)
             };
-            where.Last().Nodetype = SelectType.OR;
+            where.Last().Nodetype = SelectType.Or;
             // When neither the item number nor the EAN matches, items is null and reading its
             // warehouse throws.
             var items = CApi.Query<InvItem>(where).Result.FirstOrDefault();
@@ -143,7 +143,7 @@ namespace LanreNor.Torlatec
 
             // A journal that already exists still counts as success, so lines can be appended to
             // an existing journal.
-            if ((journalInsertRestult == ErrorCodes.Succeeded || journalInsertRestult == ErrorCodes.RecordAllreadyExist) && linesInsertResult == ErrorCodes.Succeeded)
+            if ((journalInsertRestult == ErrorCodes.Succeeded || journalInsertRestult == ErrorCodes.RecordExists) && linesInsertResult == ErrorCodes.Succeeded)
                 return ErrorCodes.Succeeded;
             else
                 return ErrorCodes.EmptyTransactionNotAllowed;

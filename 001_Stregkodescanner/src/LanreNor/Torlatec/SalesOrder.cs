@@ -135,7 +135,7 @@ namespace LanreNor.Torlatec
                 PropValuePair.GenereteWhereElements("_Item", item),
                 PropValuePair.GenereteWhereElements("_EAN", item)
             };
-            where.Last().Nodetype = SelectType.OR;
+            where.Last().Nodetype = SelectType.Or;
             // Matches item number or EAN like the project journal; the first hit is used for
             // pricing.
             var items = CApi.Query<InvItemClient>(where).Result.FirstOrDefault();

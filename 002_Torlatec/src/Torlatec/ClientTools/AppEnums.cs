@@ -347,9 +347,9 @@ namespace Torlatec.ClientTools
             // a null ContentTypes means none exist yet.
             if (ContentTypes == null)
             {
-                ContentTypes = new AppEnums { Labels = Enum.GetNames(typeof(DataModel.ContentTypes)) };
-                PaymentGroupingType = new AppEnums { Labels = Enum.GetNames(typeof(DataModel.PaymentGroupingType)) };
-                WarehouseType = new AppEnums { Labels = Enum.GetNames(typeof(DataModel.WarehouseType)) };
+                ContentTypes = new AppEnums { Labels = Enum.GetNames(typeof(Torlatec.DataModel.ContentTypes)) };
+                PaymentGroupingType = new AppEnums { Labels = Enum.GetNames(typeof(Torlatec.DataModel.PaymentGroupingType)) };
+                WarehouseType = new AppEnums { Labels = Enum.GetNames(typeof(Torlatec.DataModel.WarehouseType)) };
                 // Month names come from the culture already in effect, not from Localization.
                 Months = new AppEnums { Labels = System.Globalization.DateTimeFormatInfo.CurrentInfo.MonthNames };
             }
@@ -439,7 +439,7 @@ namespace Torlatec.ClientTools
         /// </summary>
         static void InitItemUnit()
         {
-            var list = Enum.GetNames(typeof(DataModel.ItemUnit));
+            var list = Enum.GetNames(typeof(Torlatec.DataModel.ItemUnit));
             // An empty label here becomes whatever the lookup returns for an empty key. TryIndexOf
             // skips it, since empty input returns -1.
             list[0] = string.Empty;
@@ -448,23 +448,23 @@ namespace Torlatec.ClientTools
 
         static void InitCrm()
         {
-            FollowUpAction = new AppEnums { Labels = Enum.GetNames(typeof(DataModel.FollowUpAction)) };
-            CampaignStatus = new AppEnums { Labels = Enum.GetNames(typeof(DataModel.CampaignStatus)) };
-            CampaignType = new AppEnums { Labels = Enum.GetNames(typeof(DataModel.CampaignType)) };
-            TriggerType = new AppEnums { Labels = Enum.GetNames(typeof(DataModel.TriggerType)) };
-            CompanyTypeType = new AppEnums { Labels = Enum.GetNames(typeof(DataModel.CompanyTypeType)) };
+            FollowUpAction = new AppEnums { Labels = Enum.GetNames(typeof(Torlatec.DataModel.FollowUpAction)) };
+            CampaignStatus = new AppEnums { Labels = Enum.GetNames(typeof(Torlatec.DataModel.CampaignStatus)) };
+            CampaignType = new AppEnums { Labels = Enum.GetNames(typeof(Torlatec.DataModel.CampaignType)) };
+            TriggerType = new AppEnums { Labels = Enum.GetNames(typeof(Torlatec.DataModel.TriggerType)) };
+            CompanyTypeType = new AppEnums { Labels = Enum.GetNames(typeof(Torlatec.DataModel.CompanyTypeType)) };
         }
 
         static void InitCustomTypeCode()
         {
-            var list = Enum.GetNames(typeof(DataModel.CustomTypeCode));
+            var list = Enum.GetNames(typeof(Torlatec.DataModel.CustomTypeCode));
             list[0] = string.Empty;
             CustomTypeCodes = new AppEnums() { Labels = list, Text = list };
         }
 
         static void InitTableBaseType()
         {
-            var list = Enum.GetNames(typeof(DataModel.TableBaseType));
+            var list = Enum.GetNames(typeof(Torlatec.DataModel.TableBaseType));
             TableBaseType = new AppEnums() { Labels = list };
         }
         

@@ -7,7 +7,7 @@ using ZenmeTor.Service;
 
 namespace Torlatec.ClientTools
 {
-    public class Decompress : API.Decompress
+    public class Decompress : ZenmeTor.Decompress
     {
         public override void DeCompressStream(Stream outStream, Stream inStream)
         {

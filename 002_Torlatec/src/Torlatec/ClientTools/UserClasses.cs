@@ -327,8 +327,15 @@ namespace Torlatec.ClientTools
     /// Only vat, address, companyform, life, contact and Address2 survive a save/load round trip;
     /// every other property comes back null.
     /// </summary>
-    public class CompanyInfo : TorlatecStreamableEntity
+    public class CompanyInfo : StreamableEntity
     {
+        /// <summary>
+        /// Set when the class is used as an entry of the session's open-company list.
+        /// </summary>
+        public int CompanyId { get; set; }
+        public long Rights { get; set; }
+        public string Name { get; set; }
+
         public string vat { get; set; }
         public AddressCompany address { get; set; }
         public Companyform companyform { get; set; }

@@ -15,6 +15,8 @@ namespace Torlatec.Common {
         EndsWith = 8,
         Contains = 9,
         Ascending = 10,
-        Descending = 11
+        Descending = 11,
+        Between = 12,
+        NotBetween = 13
     }
 }

@@ -191,6 +191,10 @@ namespace Torlatec.Common
         BTG,
         ETH,
         BSV,
-        LTC
+        LTC,
+        XDR = 173,
+        TVD = 174,
+        GIP = 175,
+        IMP = 176
     }
 }

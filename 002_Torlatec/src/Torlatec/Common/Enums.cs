@@ -402,6 +402,7 @@ namespace Torlatec.Common.User
         API = 12,
         WPFClient = 13,
         UniversalWindows = 14,
+        StregkodescannerApp = 15,
     }
 
     public enum UserNotificationType {
@@ -607,11 +608,13 @@ namespace Torlatec.DataModel
         OnAccountInvoicing = 10,
     }
 
+#if DUPLICATE_CHARGETYPENAMES
     public enum ChargeTypeNames {
         Admin = 0,
         Distributor = 1,
         Reseller = 2,
     }
+#endif
 
     public enum CloseReasonType {
         Open = 0,
@@ -792,6 +795,7 @@ namespace Torlatec.DataModel
         Contact = 4,
         Project = 5,
         ProjectTask = 6,
+        Item = 7,
     }
 
     /// <summary>
@@ -811,6 +815,9 @@ namespace Torlatec.DataModel
         Single = 8,
         Enum = 9,
         AppEnum = 10,
+        Percentage = 11,
+        FreeSize = 12,
+        NumericAutoIncrement = 13,
     }
 
     public enum DCPostType : byte {
@@ -994,6 +1001,15 @@ namespace Torlatec.DataModel
         LongTermDebt = 22,
         ShortTermDebt = 23,
         Provisions = 24,
+        /// <summary>
+        /// The last layout-row type: types at or below it take no postings.
+        /// </summary>
+        Blanks = CalculationExpression,
+        BalancePosting = 25,
+        PriceAdjustments = 26,
+        ProjractIncome = 27,
+        ProjractCost = 28,
+        ProjractCommission = 29,
     }
 
     public enum GLDailyJournalPostedReference {
@@ -1022,6 +1038,7 @@ namespace Torlatec.DataModel
         Free = 0,
         Today = 1,
         Fixed = 2,
+        System = 3,
     }
 
     public enum GLTransRefType : byte {
@@ -1134,6 +1151,8 @@ namespace Torlatec.DataModel
         Opening = 9,
         Project = 10,
         WarehouseMovement = 11,
+        InputProdcution = 12,
+        DebtorPosting = 13,
     }
 
     public enum ItemPriceCalcMethods {
@@ -1262,6 +1281,13 @@ namespace Torlatec.DataModel
         Section = 99,
         Contract = 100,
         Feet = 101,
+        Deci = 102,
+        Deca = 103,
+        Hecto = 104,
+        Mega = 105,
+        Micro = 106,
+        Nano = 107,
+        Wh = 108,
     }
 
     /// <summary>
@@ -1381,6 +1407,16 @@ namespace Torlatec.DataModel
         SE = 99,
         EA11 = 100,
         FOT = 101,
+        DMT = 102,
+        A45 = 103,
+        HMT = 104,
+        MAM = 105,
+        /// <summary>
+        /// UN code 4H (micrometre), prefixed because a name cannot start with a digit.
+        /// </summary>
+        _4H = 106,
+        C45 = 107,
+        WHR = 108,
     }
 
     public enum Layouts {

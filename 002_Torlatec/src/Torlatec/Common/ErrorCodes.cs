@@ -743,6 +743,36 @@ namespace Torlatec.Common
         /// </summary>
         ProjectIsMissing,
         CannotMakeQueryOnNoneIndexFields,
-        WorkspaceIsMissing
+        WorkspaceIsMissing,
+
+        /// <summary>
+        /// Same value as Succes (0).
+        /// </summary>
+        Succeeded = Succes,
+
+        /// <summary>
+        /// Same value as Succes (0): the call reported no errors.
+        /// </summary>
+        NoErrors = Succes,
+
+        /// <summary>
+        /// The device has no internet connection, so the server was not called.
+        /// </summary>
+        NoInternetConnection = 191,
+
+        /// <summary>
+        /// The login is already logged in on another session.
+        /// </summary>
+        LoginAlreadyLoggedIn = 192,
+
+        /// <summary>
+        /// A transaction or journal without lines cannot be posted.
+        /// </summary>
+        EmptyTransactionNotAllowed = 193,
+
+        /// <summary>
+        /// A lock needed for the operation could not be taken.
+        /// </summary>
+        LockFailed = 194
     }
 }

@@ -34,6 +34,9 @@ namespace Torlatec.Common {
         en_us,
         en_sg,
         ro,
-        ar
+        ar,
+        en_uk = 28,
+        en_au = 29,
+        pt_br = 30
     }
 }

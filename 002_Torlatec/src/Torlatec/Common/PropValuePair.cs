@@ -330,6 +330,14 @@ namespace Torlatec.Common
             return GrpPair;
         }
 
+        /// <summary>
+        /// PropName equal to Value, taken as it stands (no filter syntax is parsed).
+        /// </summary>
+        public static PropValuePair GenereteWhereElements(string PropName, string Value)
+        {
+            return GenereteWhereElements(PropName, (object)Value, CompareOperator.Equal);
+        }
+
         public static PropValuePair GenereteWhereElements(string PropName, Object Value, CompareOperator Cmpr)
         {
             string str;

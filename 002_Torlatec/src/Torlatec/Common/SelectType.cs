@@ -12,6 +12,10 @@ namespace Torlatec.Common {
         Distinct = 5,
         WhereClause = 6,
         GroupBy = 7,
-        Parameter = 8
+        Parameter = 8,
+        /// <summary>
+        /// The last compare node type: node types at or below it (And, Or) are filter nodes.
+        /// </summary>
+        CompareOp = Or
     }
 }

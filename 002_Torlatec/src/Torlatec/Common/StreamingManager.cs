@@ -32,6 +32,7 @@ namespace Torlatec.Common
         public CustomReader ReadStream { get { return this; } }
 
         protected internal int LengthOfBuffer; // used for streams that uses Release method, so that we know length of buffer for de-serialization
+        public static class ArrayType { public const int Normal = 88; } // ClientAPIVersion argument of ToArray/CreateClass for a normal reply
 #region Static methods  
 
         internal static void RaiseError()

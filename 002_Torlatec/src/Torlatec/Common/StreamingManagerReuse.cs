@@ -132,7 +132,7 @@ namespace Torlatec.Common
         /// <summary>
         /// Returns the bytes and releases this instance; it must not be touched afterwards.
         /// </summary>
-        public new byte[] ToByteArrayAndExit(byte offset)
+        public new byte[] ToByteArrayAndExit(byte offset = 0)
         {
             var arr = this.ToByteArray(offset);
             Release();

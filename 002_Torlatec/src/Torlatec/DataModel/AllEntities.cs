@@ -729,9 +729,9 @@ namespace Torlatec.DataModel
                             // Debtor and Creditor map to consecutive table ids, with Debtor at
                             // AdminTables.Debtor and Creditor one above it. This depends on the
                             // enum values of the member types.
-                            case CrmCampaignMemberType.Creditor: _TableId = (int)AdminTables.Debtor + m._DCType -1; break;
+                            case CrmCampaignMemberType.Creditor: _TableId = (int)AdminTables.Debtor + (int)m._DCType -1; break;
                             case CrmCampaignMemberType.Contact:  _TableId = (int)AdminTables.Contact; break;
-                            case CrmCampaignMemberType.Lead:     _TableId = (int)AdminTables.Crm_Leads; break;
+                            case CrmCampaignMemberType.Prospect:     _TableId = (int)AdminTables.Crm_Leads; break;
                         }
                     }
                     break;

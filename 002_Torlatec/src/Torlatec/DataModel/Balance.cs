@@ -58,7 +58,7 @@ namespace Torlatec.DataModel
                 var acc = allAccounts[i];
                 if (acc?.SumInfo != null)
                 {
-                    if (acc.AccountTypeEnum == GLAccountTypes.Sum || acc.AccountTypeEnum == GLAccountTypes.Heading)
+                    if (acc.AccountTypeEnum == GLAccountTypes.Sum || acc.AccountTypeEnum == GLAccountTypes.Header)
                     {
                         var pvp = AccountSum.Generate(acc.SumInfo);
                         if (pvp != null)

@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using Torlatec.Script.parser;
+using static Torlatec.Script.parser;
 using Torlatec.Common;
 using System.Linq;
 

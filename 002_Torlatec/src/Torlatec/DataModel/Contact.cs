@@ -4,7 +4,7 @@ using System;
 using System.Collections.Generic;
 using Torlatec.Common;
 using Torlatec.Common.Utility;
-using Torlatec.Script.parser;
+using static Torlatec.Script.parser;
 
 /// <summary>
 /// A contact belongs to a debtor, creditor or prospect. Which one is recorded by _DCType and

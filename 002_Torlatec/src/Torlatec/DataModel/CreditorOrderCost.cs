@@ -1,6 +1,7 @@
 namespace Torlatec.DataModel
 {
 using System;
+using System.ComponentModel.DataAnnotations;
 using Torlatec.Common;
 using Torlatec.Common.Attributes;
 using Torlatec.Common.Utility;

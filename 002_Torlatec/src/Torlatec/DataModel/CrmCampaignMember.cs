@@ -1,6 +1,6 @@
 using System;
 using ZenmeTor.System;
-using Torlatec.Script.parser;
+using static Torlatec.Script.parser;
 #if !SILVERLIGHT
 using Torlatec.DataModel;
 using Torlatec.Common;

@@ -2,11 +2,11 @@ using System;
 using System.Collections.Generic;
 using Torlatec.Common;
 using ZenmeTor.System;
-using Torlatec.Script.parser;
+using static Torlatec.Script.parser;
 
 namespace Torlatec.DataModel
 {
-    public abstract class DCAccount : TorlatecStreamableEntity, ITableFieldData, ObjectWithUserDefinedFields
+    public abstract class DCAccount : TorlatecStreamableEntity, ITableFieldData, ObjectWithUserDefinedFields, IdKey
     {
         public System.DateTime _UpdatedAt;
         byte AttachmentFlags;

@@ -5,7 +5,7 @@ namespace Torlatec.DataModel
     using Torlatec.Common.Attributes;
     using DataAnnotations = System.ComponentModel.DataAnnotations;
     using Serialization = System.Xml.Serialization;
-    using Torlatec.Script.parser;
+    using static Torlatec.Script.parser;
     using System.Collections.Generic;
 
     public abstract class DCOrderLine: ITableFieldData, TorlatecStreamableEntity, ObjectWithUserDefinedFields

@@ -457,7 +457,7 @@ namespace Torlatec.DataModel
 
                 if (_PostType != 0)
                 {
-                    String name = Enum.GetName(typeof(DCPostType), API.Service.IdObject.get(_PostType));
+                    String name = Enum.GetName(typeof(DCPostType), ZenmeTor.Service.IdObject.get(_PostType));
                     String postType = LocOb != null ? LocOb.Lookup(name) : Torlatec.ClientTools.Localization.lookup(name);
                     if (_InvoiceAN != null)
                         return postType + ": " + _InvoiceAN;
@@ -515,11 +515,11 @@ namespace Torlatec.DataModel
                 {
                     if (comp.GLPosted == null)
                     {
-                        if (API.Service.Session.GlobalSession == null)
+                        if (ZenmeTor.Service.Session.GlobalSession == null)
                             return null;
 
                         comp.GLPosted = new ClientTools.DataModel.IRowIdCache<ClientTools.DataModel.GLDailyJournalPostedClient>();
-                        comp.GLPosted.Load(new API.System.QueryAPI(API.Service.Session.GlobalSession, comp));
+                        comp.GLPosted.Load(new ZenmeTor.System.QueryAPI(ZenmeTor.Service.Session.GlobalSession, comp));
                     }
                     var rec = comp.GLPosted.Get(_JournalPostedId);
                     return rec;

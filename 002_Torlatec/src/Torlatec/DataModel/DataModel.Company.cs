@@ -13,7 +13,7 @@ using System.Runtime.CompilerServices;
 
 #if !SILVERLIGHT
 using ZenmeTor.System;
-using Torlatec.Script.parser;
+using static Torlatec.Script.parser;
 #endif
 namespace Torlatec.DataModel
 {
@@ -1458,7 +1458,7 @@ namespace Torlatec.DataModel
             {
                 var lst = T.Result;
                 if (lst != null)
-                    tcache.cache = new SQLCache(lst, typeof(TableDataWithKey), true);
+                    tcache.cache = new SQLCache((IdKey[])lst, typeof(TableDataWithKey), true);
                 var tcs2 = Interlocked.Exchange(ref tcache.tcs, null);
                 if (tcs2 != null && tcs != tcs2)
                     tcs2.TrySetResult(tcache.cache);

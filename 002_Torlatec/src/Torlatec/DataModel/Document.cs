@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Torlatec.Common;
+using Torlatec.Common.Attributes;
 using Torlatec.DataModel;
 using R = Torlatec.Common.StreamingManager;
 using W = Torlatec.Common.StreamingManager;
@@ -12,7 +13,7 @@ namespace Torlatec.DataModel
     /// Rows are keyed by company and row id. Equality, hashing and the Guid mapping below all
     /// depend on _RowId.
     /// </summary>
-    [KeyAttribute("CompanyId", "RowId")]
+    [Torlatec.Common.Schema.KeyAttribute("CompanyId", "RowId")]
     public class Document : ITableFieldData, TorlatecBaseEntity, TorlatecStreamableEntity
     {
         /// <summary>

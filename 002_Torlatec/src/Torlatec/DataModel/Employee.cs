@@ -2,12 +2,13 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.ComponentModel.DataAnnotations;
+using System.ComponentModel.DataAnnotations.Schema;
 using ZenmeTor.System;
 using Torlatec.Common;
 using Torlatec.Common.Utility;
 using Torlatec.DataModel;
 using Torlatec.ClientTools.DataModel;
-using Torlatec.Script.parser;
+using static Torlatec.Script.parser;
 
 namespace Torlatec.DataModel
 {

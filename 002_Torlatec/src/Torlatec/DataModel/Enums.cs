@@ -75,7 +75,8 @@ namespace Torlatec.DataModel
     public enum ProjectPostedJournalType : int
     {
         Journal,
-        Time
+        Time,
+        Project = 2
     }
 
     /// <summary>
@@ -126,7 +127,8 @@ namespace Torlatec.DataModel
     {
         None,
         Register,
-        Move
+        Move,
+        Warehouse = 3
     }
 
     public enum SupportType : int
@@ -158,7 +160,11 @@ namespace Torlatec.DataModel
         WithholdingBuy,
         SalesTaxOffset,
         ExpenseFixedAssets,
-        ErrorAccount
+        ErrorAccount,
+        Rounding = 16,
+        Payment = 17,
+        Payment1 = 18,
+        Money = 19
     }
 
     public enum TableBaseType : byte

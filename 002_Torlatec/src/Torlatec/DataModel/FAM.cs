@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using Newtonsoft.Json;
 using Torlatec.Common;
-using Torlatec.Script.parser;
+using static Torlatec.Script.parser;
 using System.Runtime.Serialization;
 using System.ComponentModel.DataAnnotations;
 

@@ -112,8 +112,8 @@ namespace Torlatec.DataModel
 
         public SystemAccountTypes SystemAccountEnum { get { return (SystemAccountTypes)_SystemAccount; } set { _SystemAccount = (byte)value; } }
 
-        public bool _IsDCAccount { get { return _AccountType == (byte)GLAccountTypes.Balance || _AccountType == (byte)GLAccountTypes.BalancePosting; } }
-        public bool _IsVatAccount { get { return _SystemAccount == ((byte)SystemAccountTypes.Vat) || _SystemAccount == ((byte)SystemAccountTypes.Vat1) || _SystemAccount == ((byte)SystemAccountTypes.VatPaid); } }
+        public bool _IsDCAccount { get { return _AccountType == (byte)GLAccountTypes.BalanceSheet || _AccountType == (byte)GLAccountTypes.BalancePosting; } }
+        public bool _IsVatAccount { get { return _SystemAccount == ((byte)SystemAccountTypes.SalesTaxPayable) || _SystemAccount == ((byte)SystemAccountTypes.SalesTaxReceiveable) || _SystemAccount == ((byte)SystemAccountTypes.SalesTaxOffset); } }
 
         /// <summary>
         /// Types at or below Blanks are layout rows and cannot take postings; _SystemAccount is
@@ -126,8 +126,8 @@ namespace Torlatec.DataModel
                     _SystemAccount == ((byte)SystemAccountTypes.Payment1) ||
                     _SystemAccount == ((byte)SystemAccountTypes.Money);
             } }
-        public bool _IsCostAccount { get { return (_AccountType >= (byte)GLAccountTypes.COGSGoods && _AccountType <= (byte)GLAccountTypes.CapacityCosts) || (_AccountType >= (byte)GLAccountTypes.ProjractCost && _AccountType <= (byte)GLAccountTypes.ProjractCommission); } }
-        public bool _IsSalesAccount { get { return _AccountType >= (byte)GLAccountTypes.PriceAdjustments && _AccountType <= (byte)GLAccountTypes.ProjractIncome; } }
+        public bool _IsCostAccount { get { return (_AccountType >= (byte)GLAccountTypes.CostOfGoodSold && _AccountType <= (byte)GLAccountTypes.Expense) || (_AccountType >= (byte)GLAccountTypes.ProjractCost && _AccountType <= (byte)GLAccountTypes.ProjractCommission); } }
+        public bool _IsSalesAccount { get { return (_AccountType >= (byte)GLAccountTypes.Revenue && _AccountType <= (byte)GLAccountTypes.Income) || (_AccountType >= (byte)GLAccountTypes.PriceAdjustments && _AccountType <= (byte)GLAccountTypes.ProjractIncome); } }
 
         public bool _BlockedInJournal { get { return (_Flags & 0x0001) != 0; } set { _Flags = (Int16)((_Flags & ~0x0001) | (value ? 0x0001 : 0)); } }
         public bool _Blocked { get { return (_Flags & 0x0002) != 0; } set { _Flags = (Int16)((_Flags & ~0x0002) | (value ? 0x0002 : 0)); } }
@@ -231,7 +231,7 @@ namespace Torlatec.DataModel
             if (_VatOperation != null) bits |= 0x20;
             // Legal ident and withholding are written only for balance-type accounts. For any
             // other type these values are dropped even when they are set.
-            if (_AccountType == (Int16)GLAccountTypes.Balance || _AccountType == (Int16)GLAccountTypes.BalancePosting)
+            if (_AccountType == (Int16)GLAccountTypes.BalanceSheet || _AccountType == (Int16)GLAccountTypes.BalancePosting)
             {
                 if (_LegalIdent != null) bits |= 0x40;
                 if (_Withholding != null) bits |= 0x80;
@@ -291,11 +291,11 @@ namespace Torlatec.DataModel
 
             // This runs after the flags have already been written, so clearing the tax option
             // affects only the in-memory object and later saves, not this stream.
-            if (_AccountType == (Int16)GLAccountTypes.Balance
+            if (_AccountType == (Int16)GLAccountTypes.BalanceSheet
                 || _AccountType == (Int16)GLAccountTypes.BalancePosting
                 || _AccountType == (Int16)GLAccountTypes.Bank
-                || _AccountType == (Int16)GLAccountTypes.Cash
-                || _AccountType == (Int16)GLAccountTypes.Headline
+                || _AccountType == (Int16)GLAccountTypes.LiquidAsset
+                || _AccountType == (Int16)GLAccountTypes.Header
                 || _AccountType <= (Int16)GLAccountTypes.Blanks)
             {
                 _MandatoryTax = VatOptions.NoVat;
@@ -384,7 +384,7 @@ namespace Torlatec.DataModel
             // before this point. A value other than GL or Debtor resolves as Creditor.
             if ((bits & 0x10) != 0)
                 _DefaultOffsetAccount = Streaming.ReadKeyStr(r,
-                        _DefaultOffsetAccountType == GLJournalAccountType.GL ? typeof(GLAccount) :
+                        _DefaultOffsetAccountType == GLJournalAccountType.Finans ? typeof(GLAccount) :
                         _DefaultOffsetAccountType == GLJournalAccountType.Debtor ? typeof(Debtor) : typeof(Creditor));
             else _DefaultOffsetAccount = null;
             if ((bits & 0x20) != 0)

@@ -252,10 +252,10 @@ public class GLDailyJournalLine : ITableFieldData, TorlatecChildEntity
   // Account types above Creditor are written as Account, so the reader never meets a type code it
   // cannot map to Debtor, GLAccount or Creditor.
   if (AccTypeVal > (byte)GLJournalAccountType.Creditor)
-      AccTypeVal = (byte)GLJournalAccountType.Account;
+      AccTypeVal = (byte)GLJournalAccountType.Finans;
   var OffsetAccTypeVal = _OffsetAccountType;
   if (OffsetAccTypeVal > (byte)GLJournalAccountType.Creditor)
-   OffsetAccTypeVal = (byte)GLJournalAccountType.Account;
+   OffsetAccTypeVal = (byte)GLJournalAccountType.Finans;
   long filter = 0;
   if (Streaming.HasValue(_Debit)) filter |= 1;
   if (Streaming.HasValue(_Credit)) filter |= 2;

@@ -4,7 +4,7 @@ using Torlatec.Common;
 using Torlatec.Common.Utility;
 using System.Collections.Generic;
 using Torlatec.Reports.Utilities;
-using Torlatec.Script.parser;
+using static Torlatec.Script.parser;
 #if !SILVERLIGHT
 using Torlatec.Common.XML;
 using ZenmeTor.Service;

@@ -5,7 +5,7 @@ using Torlatec.Common;
 using Torlatec.Common.Utility;
 using System.Linq;
 #if !SILVERLIGHT
-using Torlatec.Script.parser;
+using static Torlatec.Script.parser;
 #endif
 
 namespace Torlatec.DataModel

@@ -111,14 +111,14 @@ namespace Torlatec.DataModel
             {
                 // Length
                 case (byte)ItemUnit.Mega: // Mega
-                    if (ToUnit == (byte)ItemUnit.Kilo)
+                    if (ToUnit == (byte)ItemUnit.km)
                         return 1000;
                     if (ToUnit == (byte)ItemUnit.Hecto)
                         return 100000;
                     if (ToUnit == (byte)ItemUnit.Deca)
                         return 1000000;
                     break;
-                case (byte)ItemUnit.Kilo:
+                case (byte)ItemUnit.km:
                     if (ToUnit == (byte)ItemUnit.Hecto)
                         return 100;
                     if (ToUnit == (byte)ItemUnit.Deca)
@@ -132,9 +132,9 @@ namespace Torlatec.DataModel
                 case (byte)ItemUnit.Meter: // Metre
                     if (ToUnit == (byte)ItemUnit.Deci)
                         return 10;
-                    if (ToUnit == (byte)ItemUnit.Centi)
+                    if (ToUnit == (byte)ItemUnit.cm)
                         return 100;
-                    if (ToUnit == (byte)ItemUnit.Milli)
+                    if (ToUnit == (byte)ItemUnit.mm)
                         return 1000;
                     if (ToUnit == (byte)ItemUnit.Micro)
                         return 1000000;
@@ -142,8 +142,8 @@ namespace Torlatec.DataModel
                         return 1000000000;
                     break;
 
-                case (byte)ItemUnit.Centi:// Centimeters
-                    if (ToUnit == (byte)ItemUnit.Milli)
+                case (byte)ItemUnit.cm:// Centimeters
+                    if (ToUnit == (byte)ItemUnit.mm)
                         return 10;
                     if (ToUnit == (byte)ItemUnit.Micro)
                         return 10000;
@@ -151,7 +151,7 @@ namespace Torlatec.DataModel
                         return 10000000;
                     break;
 
-                case (byte)ItemUnit.Milli: // Millimeters
+                case (byte)ItemUnit.mm: // Millimeters
                     if (ToUnit == (byte)ItemUnit.Micro)
                         return 1000;
                     if (ToUnit == (byte)ItemUnit.Nano)
@@ -164,18 +164,18 @@ namespace Torlatec.DataModel
                     break;
 
                 case (byte)ItemUnit.Deci: // Decimeter
-                    if (ToUnit == (byte)ItemUnit.Centi)
+                    if (ToUnit == (byte)ItemUnit.cm)
                         return 10;
-                    if (ToUnit == (byte)ItemUnit.Milli)
+                    if (ToUnit == (byte)ItemUnit.mm)
                         return 100;
                     break;
 
                 // Volume
-                case (byte)ItemUnit.Hectoliter:
-                    if (ToUnit == (byte)ItemUnit.Liter)
+                case (byte)ItemUnit.Hectolitre:
+                    if (ToUnit == (byte)ItemUnit.Litre)
                         return 100;
                     break;
-                case (byte)ItemUnit.Liter:
+                case (byte)ItemUnit.Litre:
                     if (ToUnit == (byte)ItemUnit.Deciliter)
                         return 10;
                     if (ToUnit == (byte)ItemUnit.Centiliter)
@@ -221,72 +221,72 @@ namespace Torlatec.DataModel
                     break;
 
                 // Mass
-                case (byte)ItemUnit.Kilogram:
-                    if (ToUnit == (byte)ItemUnit.Grams)
+                case (byte)ItemUnit.Kg:
+                    if (ToUnit == (byte)ItemUnit.Gram)
                         return 1000;
                     if (ToUnit == (byte)ItemUnit.Milligram)
                         return 1000000;
                     break;
 
-                case (byte)ItemUnit.Grams:
+                case (byte)ItemUnit.Gram:
                     if (ToUnit == (byte)ItemUnit.Milligram)
                         return 1000;
                     break;
 
                 // Count
-                case (byte)ItemUnit.Thousand:
-                    if (ToUnit == (byte)ItemUnit.Hundred)
+                case (byte)ItemUnit.Pcs1000:
+                    if (ToUnit == (byte)ItemUnit.Pcs100)
                         return 10;
-                    if (ToUnit == (byte)ItemUnit.Ten)
+                    if (ToUnit == (byte)ItemUnit.Pcs10)
                         return 100;
-                    if (ToUnit == (byte)ItemUnit.Piece)
+                    if (ToUnit == (byte)ItemUnit.Pcs)
                         return 1000;
                     break;
-                case (byte)ItemUnit.Hundred:
-                    if (ToUnit == (byte)ItemUnit.Ten)
+                case (byte)ItemUnit.Pcs100:
+                    if (ToUnit == (byte)ItemUnit.Pcs10)
                         return 10;
-                    if (ToUnit == (byte)ItemUnit.Piece)
+                    if (ToUnit == (byte)ItemUnit.Pcs)
                         return 100;
                     break;
-                case (byte)ItemUnit.Ten:
-                    if (ToUnit == (byte)ItemUnit.Piece)
+                case (byte)ItemUnit.Pcs10:
+                    if (ToUnit == (byte)ItemUnit.Pcs)
                         return 10;
                     break;
                 case (byte)ItemUnit.Dozen:
-                    if (ToUnit == (byte)ItemUnit.Piece)
+                    if (ToUnit == (byte)ItemUnit.Pcs)
                         return 12;
                     break;
 
                 // Time
-                case (byte)ItemUnit.Year:
+                case (byte)ItemUnit.Years:
                     // A year is fixed at 365 days; leap years are not considered.
                     if (ToUnit == (byte)ItemUnit.Days)
                         return 365;
                     break;
-                case (byte)ItemUnit.Week:
+                case (byte)ItemUnit.Weeks:
                     if (ToUnit == (byte)ItemUnit.Days)
                         return 7;
                     break;
                 case (byte)ItemUnit.Days:
-                    if (ToUnit == (byte)ItemUnit.Hour)
+                    if (ToUnit == (byte)ItemUnit.Hours)
                         return 24;
-                    if (ToUnit == (byte)ItemUnit.Min)
+                    if (ToUnit == (byte)ItemUnit.Minutes)
                         return 1440;
-                    if (ToUnit == (byte)ItemUnit.sec)
+                    if (ToUnit == (byte)ItemUnit.Seconds)
                         return 1440 * 60;
                     break;
-                case (byte)ItemUnit.Hour:
-                    if (ToUnit == (byte)ItemUnit.Min)
+                case (byte)ItemUnit.Hours:
+                    if (ToUnit == (byte)ItemUnit.Minutes)
                         return 60;
-                    if (ToUnit == (byte)ItemUnit.sec)
+                    if (ToUnit == (byte)ItemUnit.Seconds)
                         return 60 * 60;
                     break;
 
-                case (byte)ItemUnit.Min:
-                    if (ToUnit == (byte)ItemUnit.sec)
+                case (byte)ItemUnit.Minutes:
+                    if (ToUnit == (byte)ItemUnit.Seconds)
                         return 60;
                     break;
-                case (byte)ItemUnit.kWh:
+                case (byte)ItemUnit.Kwh:
                     if (ToUnit == (byte)ItemUnit.Wh)
                         return 1000;
                     break;

@@ -7,7 +7,7 @@ using ZenmeTor.System;
 using Torlatec.ClientTools.DataModel;
 using Torlatec.Common;
 using Torlatec.Common.Utility;
-using Torlatec.Script.parser;
+using static Torlatec.Script.parser;
 
 namespace Torlatec.DataModel
 {
@@ -15,7 +15,7 @@ namespace Torlatec.DataModel
     /// A variant row of an item, keyed by the item plus up to five variant codes. It streams with
     /// delta encoding against the record written or read just before it.
     /// </summary>
-    public class InvVariantDetail : TorlatecBaseEntity, TorlatecStreamableEntity, ITableFieldData, IRowId, IdKey
+    public partial class InvVariantDetail : TorlatecBaseEntity, TorlatecStreamableEntity, ITableFieldData, IRowId, IdKey
     {
         public const int CLASSID = 156;
 
@@ -433,7 +433,7 @@ namespace Torlatec.DataModel
     /// A warehouse, identified by its short row number. It also caches its storage locations once
     /// they are loaded.
     /// </summary>
-    public class InvWarehouse : ITableFieldData, TorlatecBaseEntity, TorlatecStreamableEntity, IdKey, IRowId, IdKeyName
+    public partial class InvWarehouse : ITableFieldData, TorlatecBaseEntity, TorlatecStreamableEntity, IdKey, IRowId, IdKeyName
     {
         const int CLASSID = 132; // don't change this
 

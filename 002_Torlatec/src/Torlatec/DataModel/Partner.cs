@@ -6,7 +6,7 @@ using System.ComponentModel.DataAnnotations;
 using System.ComponentModel;
 using Torlatec.ClientTools.Util;
 using Torlatec.ClientTools.DataModel;
-using Torlatec.ClientTools.AppEnums;
+using static Torlatec.ClientTools.AppEnums;
 
 namespace Torlatec.DataModel
 {
@@ -175,7 +175,7 @@ namespace Torlatec.DataModel
             // none is cached. Its current string values are passed to each readString below. The
             // cast requires the concrete subclass to be a TorlatecBaseEntity, otherwise it throws
             // InvalidCastException.
-            var P = (Partner)(Company.GetRecordFromCache(_CompanyId, ((TorlatecBaseEntity)this).BaseEntityType(), _Pid) ?? this);
+            var P = (Partner)((object)Company.GetRecordFromCache(_CompanyId, ((TorlatecBaseEntity)this).BaseEntityType(), _Pid) ?? this);
             _OwnerUid = (int)r.readNum();
             _Name = Streaming.readString(r, P._Name, 40);
             _Address1 = Streaming.readString(r, P._Address1, 40);

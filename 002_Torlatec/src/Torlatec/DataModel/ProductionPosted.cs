@@ -14,7 +14,7 @@ namespace Torlatec.DataModel
     /// Production entry persisted through the versioned binary format; loadFields must read fields
     /// in exactly the order saveFields writes them.
     /// </summary>
-    public class ProductionPosted : TorlatecBaseEntity, TorlatecStreamableEntity, ITableFieldData, IRowId
+    public partial class ProductionPosted : TorlatecBaseEntity, TorlatecStreamableEntity, ITableFieldData, IRowId
     {
         public const int CLASS_ID = 222;
         [Browsable(false)]

@@ -40,12 +40,12 @@ namespace Torlatec.DataModel
 
         byte _Flags; // bit 1+2 RegistrationType, bit 5 Invoiceable, bit 6 CopyLine
 
-        public override bool MasterIsSet()
+        public bool MasterIsSet()
         {
             return Streaming.HasValue(_Employee);
         }
 
-        public override Type GetMaster()
+        public Type GetMaster()
         {
             return typeof(Employee);
         }
@@ -54,7 +54,7 @@ namespace Torlatec.DataModel
         /// An employee master also resets the row id to 0, which marks the line as new. A project
         /// master sets only the project.
         /// </summary>
-        public override void SetMaster(TorlatecBaseEntity MasterEntity)
+        public void SetMaster(TorlatecBaseEntity MasterEntity)
         {
             _CompanyId = MasterEntity.CompanyId;
             if (MasterEntity is Employee employee)
@@ -87,7 +87,7 @@ namespace Torlatec.DataModel
             get { return (_Flags & 0x20) != 0; }
             set { _Flags = (byte)((_Flags & ~0x20) | (value ? 0x20 : 0)); }
         }
-        public override Type BaseEntityType() { return typeof(TMJournalLine); }
+        public Type BaseEntityType() { return typeof(TMJournalLine); }
 
         public override bool Equals(object obj)
         {

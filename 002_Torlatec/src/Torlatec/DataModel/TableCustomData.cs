@@ -103,14 +103,14 @@ namespace Torlatec.DataModel
                     _TableRowId = ce._DCRowId;
                     switch (ce._DCType)
                     {
-                        case DCType.Lead:
-                        case DCType.Debtor:
+                        case CrmCampaignMemberType.Prospect:
+                        case CrmCampaignMemberType.Debtor:
                             _TableId = ((byte)ce._DCType) - 1 + 50; // enum values 1 and 2 map to ClassId 50 and 51
                             break;
-                        case DCType.Item:
+                        case CrmCampaignMemberType.Item:
                             _TableId = 184;
                             break;
-                        case DCType.Creditor:
+                        case CrmCampaignMemberType.Creditor:
                             _TableId = 60;
                             break;
                     }

@@ -5,7 +5,7 @@ using System.Text;
 using ZenmeTor.Service;
 using Torlatec.Common;
 using Torlatec.Script;
-using Torlatec.Script.parser;
+using static Torlatec.Script.parser;
 
 namespace Torlatec.DataModel
 {
@@ -426,19 +426,19 @@ namespace Torlatec.DataModel
                     case CustomTypeCode.String:
                     case CustomTypeCode.FreeSize:
                         return typeof(string);
-                    case CustomTypeCode.Currency:
+                    case CustomTypeCode.Money:
                         return typeof(double);
                     case CustomTypeCode.Percentage:
                         return typeof(double);
-                    case CustomTypeCode.Checkbox:
+                    case CustomTypeCode.Boolean:
                         return typeof(bool);
-                    case CustomTypeCode.DatePicker:
-                    case CustomTypeCode.DateTimePicker:
+                    case CustomTypeCode.Date:
+                    case CustomTypeCode.DateTime:
                         return typeof(DateTime);
                     case CustomTypeCode.NumericAutoIncrement:
                     case CustomTypeCode.Integer:
                         return typeof(long);
-                    case CustomTypeCode.SingleFloat:
+                    case CustomTypeCode.Single:
                         return typeof(Single);
                     default: // All html fields will today return as string
                         return typeof(string);

@@ -223,6 +223,7 @@ namespace Torlatec.DataModel
                             {
                                 if (Fieldtype != RecievedType)
                                 {
+                                    long m; double d; float f; DateTime Datetime;
                                     switch (Fieldtype)
                                     {
                                         case 1:     // String
@@ -524,7 +525,7 @@ namespace Torlatec.DataModel
                         if (value is DateTime)
                             Datetime = (DateTime)value;
                         else if (value is DateTime?)
-                            Datetime = Utility.Util.Value(value as DateTime?);
+                            Datetime = Torlatec.Common.Utility.Util.Value(value as DateTime?);
                         else if (value is short)
                             Datetime = SmallDate.Unpack((short)value);
                         else if (!DateTime.TryParse(value.ToString(), out Datetime))
@@ -544,7 +545,7 @@ namespace Torlatec.DataModel
                         if (value is DateTime)
                             Datetime = (DateTime)value;
                         else if (value is DateTime?)
-                            Datetime = Utility.Util.Value(value as DateTime?);
+                            Datetime = Torlatec.Common.Utility.Util.Value(value as DateTime?);
                         else if (value is short)
                             Datetime = SmallDate.Unpack((short)value);
                         else if (!DateTime.TryParse(value.ToString(), out Datetime))
@@ -686,7 +687,7 @@ namespace Torlatec.DataModel
                 }
                 if (value is DateTime?)
                 {
-                    var Datetime = Utility.Util.Value(value as DateTime?);
+                    var Datetime = Torlatec.Common.Utility.Util.Value(value as DateTime?);
                     if (Datetime != DateTime.MinValue)
                     {
                         if (Datetime.TimeOfDay == TimeSpan.Zero)

@@ -223,12 +223,12 @@ namespace Torlatec.DataModel
                     case CustomTypeCode.String:
                     case CustomTypeCode.FreeSize:
                         return Script.ValueType.String;
-                    case CustomTypeCode.Currency:
+                    case CustomTypeCode.Money:
                     case CustomTypeCode.Percentage:
-                    case CustomTypeCode.SingleFloat:
+                    case CustomTypeCode.Single:
                         return Script.ValueType.Double;
-                    case CustomTypeCode.DatePicker:
-                    case CustomTypeCode.DateTimePicker:
+                    case CustomTypeCode.Date:
+                    case CustomTypeCode.DateTime:
                         return Script.ValueType.Date;
                     default:
                         return Script.ValueType.Int;

@@ -2,14 +2,14 @@ using Torlatec.ClientTools.DataModel;
 using System;
 using Torlatec.Common;
 using System.Collections.Generic;
-using Torlatec.Script.parser;
+using static Torlatec.Script.parser;
 namespace Torlatec.DataModel
 {
 /// <summary>
 /// Stock location within a warehouse. Its binary layout depends on the save version, and it carries
 /// company-defined extra fields that are held either as packed bytes or as an unpacked row.
 /// </summary>
-public class InvLocation: ITableFieldData, TorlatecChildEntity, IRowId
+public class InvLocation: ITableFieldData, TorlatecChildEntity, IRowId, IdKey
     {
     const int CLASSID = 133;
     TableFieldDataRow userFields;

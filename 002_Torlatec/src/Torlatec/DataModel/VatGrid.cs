@@ -135,7 +135,7 @@ namespace Torlatec.DataModel
 
             // Only the type string matching the sale/buy flag is stored; the other one is dropped
             // on save.
-            if (_VatType == GLVatSaleBuy.Sale)
+            if (_VatType == GLVatSaleBuy.Sales)
                 Streaming.writeString(_TypeSales, w);
             else if (_VatType == GLVatSaleBuy.Buy)
                 Streaming.writeString(_TypeBuy, w);
@@ -226,7 +226,7 @@ namespace Torlatec.DataModel
 
             // _Flags was read earlier, so the sale/buy bit is already known and picks which type
             // string is present.
-            if (_VatType == GLVatSaleBuy.Sale)
+            if (_VatType == GLVatSaleBuy.Sales)
             {
                 this._TypeSales = r.readString(origin._TypeSales);
                 this._TypeBuy = null;
@@ -505,7 +505,7 @@ namespace Torlatec.DataModel
             double vatAmount;
             // A forced method overrides the stored one; Net treats Amount as including VAT and
             // extracts it.
-            if ((ForcedMethod.HasValue && (ForcedMethod.Value == GLVatCalculationMethod.Net)) || (!ForcedMethod.HasValue && _Method == GLVatCalculationMethod.Net))
+            if ((ForcedMethod.HasValue && (ForcedMethod.Value == GLVatCalculationMethod.Netto)) || (!ForcedMethod.HasValue && _Method == GLVatCalculationMethod.Netto))
             {
                 // When rate 2 is part of the gross, both rates are taken out together and the
                 // result split by share: 125 at 20% and 5% gives 25 total, of which 20 is rate 1.
@@ -536,7 +536,7 @@ namespace Torlatec.DataModel
             if (pct2 == 0d) return 0;
 
             double vatAmount;
-            if ((ForcedMethod.HasValue && (ForcedMethod.Value == GLVatCalculationMethod.Net)) || (!ForcedMethod.HasValue && _Method == GLVatCalculationMethod.Net))
+            if ((ForcedMethod.HasValue && (ForcedMethod.Value == GLVatCalculationMethod.Netto)) || (!ForcedMethod.HasValue && _Method == GLVatCalculationMethod.Netto))
             {
                 var pct1 = VatPct1(Date);
                 if (_Rate2PartOfBrutto)

@@ -35,6 +35,10 @@ namespace Torlatec.Script
         /// <summary>
         /// Covers failures raised during compilation that fit no specific syntax error.
         /// </summary>
-        Exception
+        Exception,
+        /// <summary>
+        /// Compilation found no error.
+        /// </summary>
+        NoError = 26
     }
 }

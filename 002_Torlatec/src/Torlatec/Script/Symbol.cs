@@ -7,7 +7,8 @@ namespace Torlatec.Script
     /// </summary>
     public enum SystemFunctions:int
     {
-        Decimals
+        Decimals,
+        CurrentCompany = 1
     }
 
     /// <summary>

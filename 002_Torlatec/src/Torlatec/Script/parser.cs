@@ -735,11 +735,11 @@ namespace Torlatec.Script
                                 return setError(CompileError.SemicolonExpected);
                         }
                         if (ex is Locals)
-                            ex = new assignment((Locals)ex, ass2, opr);
+                            ex = new assignment((Locals)ex, ass2, opr, false);
                         else if (ex is expressionProperty)
-                            ex = new assignmentProperty((expressionProperty)ex, ass2, opr);
+                            ex = new assignmentProperty((expressionProperty)ex, ass2, opr, false);
                         else
-                            ex = new ArrayAssignment((ALocals)ex, ass2, opr);
+                            ex = new ArrayAssignment((ALocals)ex, ass2, opr, false);
                         return ex;
                     }
                     else if (opr != Operator.NONE)

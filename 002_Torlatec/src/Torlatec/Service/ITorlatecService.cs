@@ -8,10 +8,10 @@ namespace Torlatec.Service
     /// </summary>
     public interface ITorlatecService
     {
-        Task<byte[]> Call(API.Service.Session ses, Common.StreamingManagerReuse cs);
-        Task<long> CallLong(API.Service.Session ses, Common.StreamingManagerReuse cs);
-        Task<Torlatec.Common.ErrorCodes> CallErrorCode(API.Service.Session ses, Common.StreamingManagerReuse cs);
-        Task<Torlatec.Common.ErrorCodes> CallErrorCodeAsync(API.Service.Session ses, Common.StreamingManagerReuse cs);
-        void CallVoid(API.Service.Session ses, Common.StreamingManagerReuse cs);
+        Task<byte[]> Call(ZenmeTor.Service.Session ses, Common.StreamingManagerReuse cs);
+        Task<long> CallLong(ZenmeTor.Service.Session ses, Common.StreamingManagerReuse cs);
+        Task<Torlatec.Common.ErrorCodes> CallErrorCode(ZenmeTor.Service.Session ses, Common.StreamingManagerReuse cs);
+        Task<Torlatec.Common.ErrorCodes> CallErrorCodeAsync(ZenmeTor.Service.Session ses, Common.StreamingManagerReuse cs);
+        void CallVoid(ZenmeTor.Service.Session ses, Common.StreamingManagerReuse cs);
     }
 }

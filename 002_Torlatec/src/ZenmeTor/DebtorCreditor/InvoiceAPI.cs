@@ -17,7 +17,7 @@ namespace ZenmeTor.DebtorCreditor
         // define of byte contain the version No / Acction message for specific API
         public override byte Version { get { return 3; } }
 
-        public static Guid UpdateInvoiceGuid { get { return new System.Guid(0x790D8350, 0x6AE3, 0x489F, 0x8A, 0x0B, 0x8F, 0x39, 0x27, 0xD6, 0x67, 0x21); } }
+        public static Guid UpdateInvoiceGuid { get { return new global::System.Guid(0x790D8350, 0x6AE3, 0x489F, 0x8A, 0x0B, 0x8F, 0x39, 0x27, 0xD6, 0x67, 0x21); } }
         public InvoiceAPI(Session session, Company CompanyEntity) : base(session, CompanyEntity)
         {
         }
@@ -152,24 +152,24 @@ namespace ZenmeTor.DebtorCreditor
             return retTask.Task;
         }
 
-        public Task<byte[]> GetDebtorInvoicePdf(string Account, System.DateTime Date, int InvoiceNumber)
+        public Task<byte[]> GetDebtorInvoicePdf(string Account, global::System.DateTime Date, int InvoiceNumber)
         {
             return _getDCInvoicePdf(Global.Debtor, Account, Date, InvoiceNumber);
         }
 
-        public Task<byte[]> GetCreditorInvoicePdf(string Account, System.DateTime Date, string InvoiceNumber)
+        public Task<byte[]> GetCreditorInvoicePdf(string Account, global::System.DateTime Date, string InvoiceNumber)
         {
             // Letters in the creditor invoice number are stripped before it is sent as a number,
             // for example "INV-0042" becomes 42.
             return _getDCInvoicePdf(Global.Creditor, Account, Date, NumberConvert.GetOnlyNumbers(InvoiceNumber));
         }
 
-        public Task<byte[]> GetCreditorInvoicePdf(string Account, System.DateTime Date, long InvoiceNumber)
+        public Task<byte[]> GetCreditorInvoicePdf(string Account, global::System.DateTime Date, long InvoiceNumber)
         {
             return _getDCInvoicePdf(Global.Creditor, Account, Date, InvoiceNumber);
         }
 
-        Task<byte[]> _getDCInvoicePdf(byte DCType, string Account, System.DateTime Date, long InvoiceNumber)
+        Task<byte[]> _getDCInvoicePdf(byte DCType, string Account, global::System.DateTime Date, long InvoiceNumber)
         {
             var api = InitCall(new Guid(0x4A4F17F8, 0x62CE, 0x4D29, 0xB0, 0x95, 0x51, 0x38, 0xE1, 0x96, 0x90, 0x56));
             api.write(DCType); api.writeNum(InvoiceNumber);
@@ -224,7 +224,7 @@ namespace ZenmeTor.DebtorCreditor
         /// <param name="DocumentType">Specifies information which form and print reportype to prepare for preview.
         /// Confirmation will ignore simulate</param>
         /// <returns></returns>
-        public Task<InvoicePostingResult> PostInvoicePDF(DCOrder order, IEnumerable<DCOrderLine> lines, System.DateTime Date, string InvoiceNumber, bool Simulate, CompanyLayoutType DocumentType)
+        public Task<InvoicePostingResult> PostInvoicePDF(DCOrder order, IEnumerable<DCOrderLine> lines, global::System.DateTime Date, string InvoiceNumber, bool Simulate, CompanyLayoutType DocumentType)
         {
             // 18 is bit 16 plus bit 2, the same value PostInvoice uses for ReturnPDF, so the PDF
             // is always returned and the reply is read without invoice types; Simulate adds bit 1.
@@ -241,7 +241,7 @@ namespace ZenmeTor.DebtorCreditor
         /// Method for posting an invoice. Simulating can be made by specifying the Simulate parameter.
         /// Posting debtor invoice will automatically create and mark journalpost as Invoiced as well
         /// </summary>
-        public Task<InvoicePostingResult> PostInvoicePDF(DCOrder order, IEnumerable<DCOrderLine> lines, System.DateTime Date, long InvoiceNumber, bool Simulate, CompanyLayoutType DocumentType)
+        public Task<InvoicePostingResult> PostInvoicePDF(DCOrder order, IEnumerable<DCOrderLine> lines, global::System.DateTime Date, long InvoiceNumber, bool Simulate, CompanyLayoutType DocumentType)
         {
             return PostInvoicePDF(order, lines, Date, NumberConvert.ToStringNull(InvoiceNumber), Simulate, DocumentType);
         }
@@ -262,35 +262,35 @@ namespace ZenmeTor.DebtorCreditor
         /// <param name="DocumentType">Specifies information which form and print reportype to prepare for preview.
         /// Confirmation will ignore simulate</param>
         /// <returns></returns>
-        public Task<InvoicePostingResult> PostInvoice(DCOrder order, IEnumerable<DCOrderLine> lines, System.DateTime Date,
+        public Task<InvoicePostingResult> PostInvoice(DCOrder order, IEnumerable<DCOrderLine> lines, global::System.DateTime Date,
             string InvoiceNumber, bool Simulate, DCInvoice InvoiceType = null, InvTrans InvTransType = null, bool SendEmail = false, bool ShowInvoice = true, CompanyLayoutType DocumentType = CompanyLayoutType.Invoice,
             string Emails = null, bool OnlyToThisEmail = false, GLTrans GLTransType = null, IEnumerable<TableAddOnData> Documents = null)
         {
             return PostInvoice(order, lines, Date, InvoiceNumber, Simulate, InvoiceType, InvTransType, SendEmail, ShowInvoice, DocumentType, Emails, OnlyToThisEmail, GLTransType, Documents, false, false);
         }
 
-        public Task<InvoicePostingResult> PostInvoice(DCOrder order, IEnumerable<DCOrderLine> lines, System.DateTime Date,
+        public Task<InvoicePostingResult> PostInvoice(DCOrder order, IEnumerable<DCOrderLine> lines, global::System.DateTime Date,
             long InvoiceNumber, bool Simulate, DCInvoice InvoiceType = null, InvTrans InvTransType = null, bool SendEmail = false, bool ShowInvoice = true, CompanyLayoutType DocumentType = CompanyLayoutType.Invoice,
             string Emails = null, bool OnlyToThisEmail = false, GLTrans GLTransType = null, IEnumerable<TableAddOnData> Documents = null)
         {
             return PostInvoice(order, lines, Date, NumberConvert.ToStringNull(InvoiceNumber), Simulate, InvoiceType, InvTransType, SendEmail, ShowInvoice, DocumentType, Emails, OnlyToThisEmail, GLTransType, Documents, false, false);
         }
 
-        public Task<InvoicePostingResult> PostInvoice(DCOrder order, IEnumerable<DCOrderLine> lines, System.DateTime Date,
+        public Task<InvoicePostingResult> PostInvoice(DCOrder order, IEnumerable<DCOrderLine> lines, global::System.DateTime Date,
             string InvoiceNumber, bool Simulate, DCInvoice InvoiceType, InvTrans InvTransType, bool SendEmail, bool ShowInvoice, CompanyLayoutType DocumentType,
             string Emails, bool OnlyToThisEmail, GLTrans GLTransType, IEnumerable<TableAddOnData> Documents, bool PostOnlyDelivered)
         {
             return PostInvoice(order, lines, Date, InvoiceNumber, Simulate, InvoiceType, InvTransType, SendEmail, ShowInvoice, DocumentType, Emails, OnlyToThisEmail, GLTransType, Documents, PostOnlyDelivered, false);
         }
 
-        public Task<InvoicePostingResult> PostInvoice(DCOrder order, IEnumerable<DCOrderLine> lines, System.DateTime Date,
+        public Task<InvoicePostingResult> PostInvoice(DCOrder order, IEnumerable<DCOrderLine> lines, global::System.DateTime Date,
            long InvoiceNumber, bool Simulate, DCInvoice InvoiceType, InvTrans InvTransType, bool SendEmail, bool ShowInvoice, CompanyLayoutType DocumentType,
            string Emails, bool OnlyToThisEmail, GLTrans GLTransType, IEnumerable<TableAddOnData> Documents, bool PostOnlyDelivered)
         {
             return PostInvoice(order, lines, Date, NumberConvert.ToStringNull(InvoiceNumber), Simulate, InvoiceType, InvTransType, SendEmail, ShowInvoice, DocumentType, Emails, OnlyToThisEmail, GLTransType, Documents, PostOnlyDelivered, false);
         }
 
-        public Task<InvoicePostingResult> PostInvoice(DCOrder order, IEnumerable<DCOrderLine> lines, System.DateTime Date,
+        public Task<InvoicePostingResult> PostInvoice(DCOrder order, IEnumerable<DCOrderLine> lines, global::System.DateTime Date,
            long InvoiceNumber, bool Simulate, DCInvoice InvoiceType, InvTrans InvTransType, bool SendEmail, bool ShowInvoice, CompanyLayoutType DocumentType,
            string Emails, bool OnlyToThisEmail, GLTrans GLTransType, IEnumerable<TableAddOnData> Documents, bool PostOnlyDelivered, bool ReturnPDF)
         {
@@ -314,7 +314,7 @@ namespace ZenmeTor.DebtorCreditor
         /// <param name="PostOnlyDelivered">Post only lines where QtyDelivered have a value, see isPartlyDelivered on line level.</param>
         /// <param name="ReturnPDF">Return a newly created PDF printout of the posted invoice. If Documents are specified, theses are included on top.</param>
         /// <returns></returns>
-        public Task<InvoicePostingResult> PostInvoice(DCOrder order, IEnumerable<DCOrderLine> lines, System.DateTime Date,
+        public Task<InvoicePostingResult> PostInvoice(DCOrder order, IEnumerable<DCOrderLine> lines, global::System.DateTime Date,
             string InvoiceNumber, bool Simulate, DCInvoice InvoiceType, InvTrans InvTransType, bool SendEmail, bool ShowInvoice, CompanyLayoutType DocumentType,
             string Emails, bool OnlyToThisEmail, GLTrans GLTransType, IEnumerable<TableAddOnData> Documents, bool PostOnlyDelivered, bool ReturnPDF)
         {
@@ -384,7 +384,7 @@ namespace ZenmeTor.DebtorCreditor
         /// writes must not be reordered or skipped, and each optional block starts with a presence
         /// marker (true or a zero byte).
         /// </summary>
-        Task<InvoicePostingResult> PostInvoice(DCOrder order, IEnumerable<DCOrderLine> lines, System.DateTime Date,
+        Task<InvoicePostingResult> PostInvoice(DCOrder order, IEnumerable<DCOrderLine> lines, global::System.DateTime Date,
             string InvoiceNumber, int ShowOption, DCInvoice InvoiceType, InvTrans InvTransType, bool SendEmail, CompanyLayoutType DocumentType,
             string Emails, bool OnlyToThisEmail, GLTrans GLTransType, IEnumerable<TableAddOnData> Documents, IEnumerable<DCOrder> AdditionalOrders = null)
         {
@@ -809,7 +809,7 @@ namespace ZenmeTor.DebtorCreditor
         {
             public DCOrder order;
             public IEnumerable<DCOrderLine> lines;
-            public System.DateTime Date;
+            public global::System.DateTime Date;
             public string InvoiceNumber;
             public bool Simulate;
             public DCInvoice InvoiceType;

@@ -534,7 +534,7 @@ namespace ZenmeTor.DebtorCreditor
                         // The cost from OrderLine2 is copied into OrderLine1._CostPrice only when
                         // the partner line has no currency. When OrderLine2 is null, cost stays 0,
                         // so OrderLine2 is never dereferenced here.
-                        if (cost != 0 && OrderLine2._Currency == Currencies.NONE)
+                        if (cost != 0 && OrderLine2._Currency == Currencies.XXX)
                             OrderLine1._CostPrice = cost;
                     }
                     else

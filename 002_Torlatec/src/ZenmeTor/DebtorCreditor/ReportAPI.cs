@@ -10,8 +10,8 @@ namespace ZenmeTor.DebtorCreditor
 {
     public class ReportAPI : BaseAPI
     {
-        static System.Guid GetTransCloseGuid = new Guid("dfe4550e-e931-488b-bfcf-10fdc547dd64");
-        static System.Guid GetTransCloseByGuid = new Guid("e12f9825-c0dc-4625-938b-485673631bfe");
+        static global::System.Guid GetTransCloseGuid = new Guid("dfe4550e-e931-488b-bfcf-10fdc547dd64");
+        static global::System.Guid GetTransCloseByGuid = new Guid("e12f9825-c0dc-4625-938b-485673631bfe");
         public ReportAPI(Session session, Company CompanyEntity) : base(session, CompanyEntity)
         {
 

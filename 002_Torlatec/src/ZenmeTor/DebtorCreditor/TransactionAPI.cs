@@ -11,8 +11,8 @@ namespace ZenmeTor.DebtorCreditor
 {
     public class TransactionAPI : BaseAPI
     {
-        static System.Guid TransCloseGuid = new Guid("7cc29348-af4d-4a34-9308-08650cf12b1f");
-        static System.Guid TransOpenGuid = new Guid("fb6bd8eb-1792-4e51-92dc-0f905ad1a843");
+        static global::System.Guid TransCloseGuid = new Guid("7cc29348-af4d-4a34-9308-08650cf12b1f");
+        static global::System.Guid TransOpenGuid = new Guid("fb6bd8eb-1792-4e51-92dc-0f905ad1a843");
 
         public TransactionAPI(Session session, Company CompanyEntity) : base(session, CompanyEntity)
         {

@@ -76,7 +76,7 @@ namespace ZenmeTor.GeneralLedger
             var acc = Key.KeyStr;
             if (Key is GLAccount)
                 type = 0;
-            else if (Key is Project)
+            else if (Key is Torlatec.DataModel.Project)
                 type = 3;
             else if (Key is DCOrder)
             {

@@ -130,8 +130,8 @@ namespace ZenmeTor.GeneralLedger
             if (this.Text != null) p |= 2;
             if (Streaming.HasValue(DueDate)) p |= 4;
             if (Streaming.HasValue(DocumentDate)) p |= 8;
-            if (DCPostType != DCPostType.None) p |= 16;
-            if (AccountType != GLJournalAccountType.None) p |= 32;
+            if (DCPostType != DCPostType.Other) p |= 16;
+            if (AccountType != GLJournalAccountType.Finans) p |= 32;
             if (VatHasBeenDeducted) p |= 64;
             if (AmountCur != 0) p |= 128;
             if (Streaming.HasValue(Vat)) p |= 256;
@@ -143,7 +143,7 @@ namespace ZenmeTor.GeneralLedger
                 p |= 2048;
                 // Settle type only travels when settlements are present; on load the bit restores
                 // only Voucher or None.
-                if (SettleType != SettleValueType.None) p |= 4096;
+                if (SettleType != SettleValueType.Invoice) p |= 4096;
             }
             if (Streaming.HasValue(Project)) p |= 8192;
             if (Streaming.HasValue(PrCategory)) p |= 16384;
@@ -301,7 +301,7 @@ namespace ZenmeTor.GeneralLedger
             if ((p & 2048) != 0)
             {
                 Settlements = r.readString();
-                SettleType = (0 != (p & 4096)) ? SettleValueType.Voucher : SettleValueType.None;
+                SettleType = (0 != (p & 4096)) ? SettleValueType.Voucher : SettleValueType.Invoice;
             }
             if ((p & 32768) != 0)
                 SplitRowId = (int)r.readNum();

@@ -464,7 +464,7 @@ namespace ZenmeTor.GeneralLedger
             // The DC type and account are sent only when both are present, so the receiving side
             // can update the debtor or creditor line too. Otherwise a single zero byte stands in
             // for both.
-            if (VoucherPost._DCType != GLTransRefType.None && VoucherPost._DCAccount != null)
+            if (VoucherPost._DCType != GLTransRefType.Finans && VoucherPost._DCAccount != null)
             {
                 cs.writeByte((byte)VoucherPost._DCType); // dctype
                 Streaming.writeString(VoucherPost._DCAccount, cs); // write(dcAccount)

@@ -13,7 +13,7 @@ namespace ZenmeTor.GeneralLedger
     /// Client-side wrapper for the ledger report calls. Each request is written field by field into
     /// the call buffer, so the write order in every method must match what the server reads.
     /// </summary>
-    public class ReportAPI : API.Service.BaseAPI
+    public class ReportAPI : ZenmeTor.Service.BaseAPI
     {
         /// <summary>
         /// Values for the PrimoCode argument of GetTransactions. The value is shifted left by one
@@ -21,8 +21,8 @@ namespace ZenmeTor.GeneralLedger
         /// </summary>
         public const int SimplePrimo = 0, PrimoPrDimension = 1, NoPrimo = 2;
 
-        public ReportAPI(API.Service.BaseAPI api) : base(api) { }
-        public ReportAPI(API.Service.Session session, Company CompanyEntity) : base(session, CompanyEntity) { }
+        public ReportAPI(ZenmeTor.Service.BaseAPI api) : base(api) { }
+        public ReportAPI(ZenmeTor.Service.Session session, Company CompanyEntity) : base(session, CompanyEntity) { }
 
         GLClosingSheet ClosingSheet;
         /// <summary>
@@ -35,7 +35,7 @@ namespace ZenmeTor.GeneralLedger
                 CheckCompany(ClosingSheet);
         }
 
-        static System.Guid TrailBalanceGuid = new System.Guid("3fe1a0ca-9896-4ebe-916e-cddca2ff8cf3");
+        static global::System.Guid TrailBalanceGuid = new global::System.Guid("3fe1a0ca-9896-4ebe-916e-cddca2ff8cf3");
 
         /// <summary>
         /// One dimension filter for the list-based requests. A null InValues means no value filter,
@@ -87,7 +87,7 @@ namespace ZenmeTor.GeneralLedger
         /// </summary>
         public Task<FinancialBalance[]> GenerateTotalQty(List<int> Accounts, DateTime FromDate, DateTime ToDate, string Journal, List<DimensionParameter> DimParms, int ForCompanyId, bool OnlyJournal)
         {
-            var w = InitCall(new System.Guid("394308b2-65b3-41e8-930d-41ec9a26be14"));
+            var w = InitCall(new global::System.Guid("394308b2-65b3-41e8-930d-41ec9a26be14"));
             Streaming.writeSmallDate(FromDate, w);
             Streaming.writeSmallDate(ToDate, w);
             streamDimParms(w, DimParms);
@@ -99,7 +99,7 @@ namespace ZenmeTor.GeneralLedger
         public Task<FinancialBalance[]> GenerateTotal(List<int> Accounts, DateTime FromDate, DateTime ToDate, string Journal, List<DimensionParameter> DimParms, 
             int ForCompanyId, bool ExcludePrimo, bool OnlyJournal)
         {
-            var buffer = InitCall(new System.Guid("0a37cf8d-4d44-4b2a-af7d-3a45309f34d0"));
+            var buffer = InitCall(new global::System.Guid("0a37cf8d-4d44-4b2a-af7d-3a45309f34d0"));
             Streaming.writeSmallDate(FromDate, buffer);
             Streaming.writeSmallDate(ToDate, buffer);
             streamDimParms(buffer, DimParms);
@@ -248,7 +248,7 @@ namespace ZenmeTor.GeneralLedger
         /// </summary>
         public Task<FinancialBalance[]> GenerateBudgetTotals(string Budget, DateTime FromDate, DateTime ToDate, List<DimensionParameter> DimParms, bool IsQuantity)
         {
-            var w = InitCall(new System.Guid("3b37cf8d-3d33-4b2a-af1d-2a45299f32c1"));
+            var w = InitCall(new global::System.Guid("3b37cf8d-3d33-4b2a-af1d-2a45299f32c1"));
             Streaming.writeSmallDate(FromDate, w);
             Streaming.writeSmallDate(ToDate, w);
             Streaming.writeString(Budget, w);
@@ -305,7 +305,7 @@ namespace ZenmeTor.GeneralLedger
         private Task<FinancialBalance[]> GenerateBud(string Budget, List<int> Accounts, DateTime FromDate, DateTime ToDate,
             int? Dim1, int? Dim2, int? Dim3, int? Dim4, int? Dim5, int DimDetails)
         {
-            var w = InitCall(new System.Guid("79faf71a-2d8c-48bf-a3f5-0b8f2df61662"));
+            var w = InitCall(new global::System.Guid("79faf71a-2d8c-48bf-a3f5-0b8f2df61662"));
             Streaming.writeSmallDate(FromDate, w);
             Streaming.writeSmallDate(ToDate, w);
             w.write(Budget);
@@ -422,11 +422,11 @@ namespace ZenmeTor.GeneralLedger
             if (multiDimAccount != null)
             {
                 var newGLAccounts = new GLAccount[multiDimAccount.Count + curAccountCount];
-                System.Array.Copy(GLAccounts, newGLAccounts, curAccountCount);
+                global::System.Array.Copy(GLAccounts, newGLAccounts, curAccountCount);
                 foreach (var ac in multiDimAccount)
                     newGLAccounts[curAccountCount++] = ac;
                 multiDimAccount = null;
-                System.Array.Sort(newGLAccounts, new sortAc());
+                global::System.Array.Sort(newGLAccounts, new sortAc());
                 GLAccounts = newGLAccounts;
             }
 
@@ -702,7 +702,7 @@ namespace ZenmeTor.GeneralLedger
         /// </summary>
         public Task<GLTrans[]> GetTransactions(GLTrans ObjectType, string Journal, string AccountFrom, string AccountTo, DateTime FromDate, DateTime ToDate, List<DimensionParameter> DimParms, int PrimoCode = 0)
         {
-            var cs = InitCall(new System.Guid("6821dd11-1ab9-4184-a41a-d1c462f55ad7"));
+            var cs = InitCall(new global::System.Guid("6821dd11-1ab9-4184-a41a-d1c462f55ad7"));
 
             bool ifFromToAccDiffers = false;
             if (AccountFrom == AccountTo && AccountFrom != null)
@@ -744,7 +744,7 @@ namespace ZenmeTor.GeneralLedger
         public Task<GLTrans[]> GetTransactions(GLTrans ObjectType, string Journal, bool AllJournals, string AccountFrom, string AccountTo, DateTime FromDate, DateTime ToDate,
             int? Dim1, int? Dim2, int? Dim3, int? Dim4, int? Dim5)
         {
-            var cs = InitCall(new System.Guid("64dd5d77-0994-4f11-8da8-2ce0f69d1886"));
+            var cs = InitCall(new global::System.Guid("64dd5d77-0994-4f11-8da8-2ce0f69d1886"));
 
             bool ifFromToAccDiffers = false;
             if (AccountFrom == AccountTo && AccountFrom != null)
@@ -800,7 +800,7 @@ namespace ZenmeTor.GeneralLedger
                     var list = (GLTrans[])UnpackCompression(ObjectType, bytes, null, false);
                     if (list != null && list.Length > 1)
                     {
-                        System.Array.Sort(list, new GLTransDateSort());
+                        global::System.Array.Sort(list, new Torlatec.ClientTools.DataModel.GLTransDateSort());
                     }
                     tcs.TrySetResult(list);
                 }
@@ -814,7 +814,7 @@ namespace ZenmeTor.GeneralLedger
         /// </summary>
         public Task<GLTrans[]> GetBank(GLTrans ObjectType, string Account, DateTime FromDate, DateTime ToDate, bool LookForMatch = false)
         {
-            var cs = InitCall(new System.Guid("64dd5d77-0994-4f11-8da8-2ce0f69d1886"));
+            var cs = InitCall(new global::System.Guid("64dd5d77-0994-4f11-8da8-2ce0f69d1886"));
             cs.write(Account);
             Streaming.writeSmallDate(FromDate, cs);
             Streaming.writeSmallDate(ToDate, cs);
@@ -841,7 +841,7 @@ namespace ZenmeTor.GeneralLedger
 
         public Task<FinancialBalance[]> VatCodeSum(DateTime FromDate, DateTime ToDate, string Journals)
         {
-            var w = InitCall(new System.Guid("0d10541b-2e77-48a3-a14c-42fd295db23f"));
+            var w = InitCall(new global::System.Guid("0d10541b-2e77-48a3-a14c-42fd295db23f"));
             // A MinValue start means the first day of the current month, keeping the current time
             // of day. For example, on the 17th this adds -16 days.
             if (FromDate == DateTime.MinValue)

@@ -18,22 +18,22 @@ namespace ZenmeTor.Inventory
         public double _Cost;
         public double _Sales;
 
-        override public int Version(int ClientAPIVersion)
+        public int Version(int ClientAPIVersion)
         {
             return 1;
         }
 
-        override public int ClassId()
+        public int ClassId()
         {
             return 131;
         }
 
-        override public void saveFields(CustomWriter w, int SaveVersion)
+        public void saveFields(CustomWriter w, int SaveVersion)
         {
             // not in use
         }
 
-        override public void loadFields(CustomReader r, int SavedWithVersion)
+        public void loadFields(CustomReader r, int SavedWithVersion)
         {
             switch (SavedWithVersion)
             {

@@ -33,8 +33,8 @@ namespace ZenmeTor.Project
             _Qty = StreamingManager.readMoney(r);
             _Cost = StreamingManager.readMoney(r);
             _Sales = StreamingManager.readMoney(r);
-            _Project = DataModel.Streaming.ReadKeyStr(r, typeof(Torlatec.DataModel.Project));
-            _PrCategory = DataModel.Streaming.ReadKeyStr(r, typeof(Torlatec.DataModel.PrCategory));
+            _Project = Torlatec.DataModel.Streaming.ReadKeyStr(r, typeof(Torlatec.DataModel.Project));
+            _PrCategory = Torlatec.DataModel.Streaming.ReadKeyStr(r, typeof(Torlatec.DataModel.PrCategory));
             _CatType = (CategoryType)r.readByte();
         }
     }

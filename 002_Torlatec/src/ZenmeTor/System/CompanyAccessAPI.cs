@@ -32,7 +32,7 @@ namespace ZenmeTor.System
             StreamingManagerReuse sm = InitCall(new Guid("3fe4c32c-0784-4934-8a80-d2b805ca3cb5"));
             return CallLong(sm);
         }
-        public Task<ErrorCodes> GiveNewUserAccess(string SearchValue, User.CompanyPermissions DefaultRights)
+        public Task<ErrorCodes> GiveNewUserAccess(string SearchValue, Torlatec.Common.User.CompanyPermissions DefaultRights)
         {
             StreamingManagerReuse sm = InitCall(new Guid("6d3c0c09-55ca-4220-8ac0-f49ba010c29b"));
             sm.write(SearchValue);

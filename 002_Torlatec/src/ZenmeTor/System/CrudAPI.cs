@@ -311,7 +311,7 @@ namespace ZenmeTor.System
             // CompanyId 0 means the record was never loaded from the server, so it cannot have
             // been selected for edit.
             if (loaded.CompanyId == 0)
-                return recordNotSelected(null);
+                return recordNotSelected((StreamingManagerReuse)null);
             CheckCompany(loaded);
             // For a record from another company, CheckCompany is expected to raise the error. If
             // it returns, the caller gets null rather than a task.

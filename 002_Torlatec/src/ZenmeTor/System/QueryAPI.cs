@@ -400,6 +400,15 @@ namespace ZenmeTor.System
         {
             return Query<T>(new T(), null, null);
         }
+
+        /// <summary>
+        /// Untyped query for all records of the record's table (Company cache loading). The array
+        /// comes back typed as the record's own class.
+        /// </summary>
+        public Task<TorlatecBaseEntity[]> Query(TorlatecBaseEntity SelectType)
+        {
+            return Query<TorlatecBaseEntity>(SelectType, null, null);
+        }
 #endif
         public Task<TorlatecMasterDetail[]> Query(TorlatecBaseEntity MasterType, IEnumerable<TorlatecBaseEntity> Masters, IEnumerable<PropValuePair> MasterWhere, TorlatecBaseEntity ChildType, IEnumerable<PropValuePair> ChildWhere, int Flags = 0)
         {

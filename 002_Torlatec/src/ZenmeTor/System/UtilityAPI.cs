@@ -22,7 +22,7 @@ namespace ZenmeTor.System
         {
             var sm = InitCall(new Guid("45a2acac-548f-4e99-8334-517187a1cba8"));
             sm.write((byte)Country);
-            DataModel.Streaming.writeString(CVR, sm);
+            Torlatec.DataModel.Streaming.writeString(CVR, sm);
             TaskCompletionSource<CompanyInfo> tcs = new TaskCompletionSource<CompanyInfo>(TaskCreationOptions.None);
             var task = Call(sm);
             task.ContinueWith((Task<byte[]> r) =>
@@ -59,7 +59,7 @@ namespace ZenmeTor.System
         {
             var sm = InitCall(new Guid("667f8641-6511-4315-8bf5-7026846d0d17"));
             sm.write((byte)Country);
-            DataModel.Streaming.writeString(ZipCode, sm);
+            Torlatec.DataModel.Streaming.writeString(ZipCode, sm);
             TaskCompletionSource<string> tcs = new TaskCompletionSource<string>(TaskCreationOptions.None);
             var task = Call(sm);
             task.ContinueWith((Task<byte[]> r) =>
@@ -76,7 +76,7 @@ namespace ZenmeTor.System
                     if (res != null)
                     {
                         var sm2 = StreamingManagerReuse.Create(CompanyId, 0, res);
-                        result = DataModel.Streaming.readString(sm2);
+                        result = Torlatec.DataModel.Streaming.readString(sm2);
                         sm2.Release();
                     }
                     else
@@ -96,8 +96,8 @@ namespace ZenmeTor.System
         {
             var sm = InitCall(new Guid("667f8641-6511-4315-8bf5-7026846d0d17"));
             sm.write((byte)Country);
-            DataModel.Streaming.writeString(ZipCode, sm);
-            DataModel.Streaming.writeString(HouseNumber, sm);
+            Torlatec.DataModel.Streaming.writeString(ZipCode, sm);
+            Torlatec.DataModel.Streaming.writeString(HouseNumber, sm);
             TaskCompletionSource<string[]> tcs = new TaskCompletionSource<string[]>(TaskCreationOptions.None);
             var task = Call(sm);
             task.ContinueWith((Task<byte[]> r) =>
@@ -114,9 +114,9 @@ namespace ZenmeTor.System
                     if (res != null)
                     {
                         var sm2 = StreamingManagerReuse.Create(CompanyId, 0, res);
-                        result[0] = DataModel.Streaming.readString(sm2);
-                        result[1] = DataModel.Streaming.readString(sm2);
-                        result[2] = DataModel.Streaming.readString(sm2);
+                        result[0] = Torlatec.DataModel.Streaming.readString(sm2);
+                        result[1] = Torlatec.DataModel.Streaming.readString(sm2);
+                        result[2] = Torlatec.DataModel.Streaming.readString(sm2);
                         sm2.Release();
                     }
                     else

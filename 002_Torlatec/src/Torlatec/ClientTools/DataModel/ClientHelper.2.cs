@@ -89,8 +89,8 @@ namespace Torlatec.ClientTools.DataModel
             return Company.GetCache(CompanyId, TableType);
         }
 
-        static TorlatecBaseEntity ApiGetRecordCache(int CompanyId, Type TableType, string KeyStr) { return GetRefForceLoad(CompanyId, TableType, KeyStr); }
-        static TorlatecBaseEntity ApiGetRecordCacheRowId(int CompanyId, Type TableType, int Key) { return GetRefForceLoad(CompanyId, TableType, Key); }
+        static TorlatecBaseEntity ApiGetRecordCache(int CompanyId, Type TableType, string KeyStr) { return (TorlatecBaseEntity)GetRefForceLoad(CompanyId, TableType, KeyStr); }
+        static TorlatecBaseEntity ApiGetRecordCacheRowId(int CompanyId, Type TableType, int Key) { return (TorlatecBaseEntity)GetRefForceLoad(CompanyId, TableType, Key); }
 
         /// <summary>
         /// These calls go through the delegates, so one of the Init overloads must have run first.
@@ -199,7 +199,7 @@ namespace Torlatec.ClientTools.DataModel
                 return null;
             // When a client-type delegate is registered, the hit goes through it with a null
             // client type.
-            return dlgGetType == null ? idKey : dlgGetType(CompanyId, idKey, null);
+            return dlgGetType == null ? idKey : (IdKey)dlgGetType(CompanyId, idKey, null);
         }
         public static IdKey GetRef(int CompanyId, int TableId, string Key)
         {
@@ -236,7 +236,7 @@ namespace Torlatec.ClientTools.DataModel
 
             var table = cmp.CreateUserType<T>();
             // CompanyId is set so references such as CompanyRef resolve from the empty row.
-            table.CompanyId = CompanyId;
+            ((TorlatecBaseEntity)table).CompanyId = CompanyId;
             lock (EmptyRows)
             {
                 EmptyRows.Add(TableType, table);
@@ -316,7 +316,7 @@ namespace Torlatec.ClientTools.DataModel
             else
             {
                 var ClientTable = new T();
-                StreamingManager.Copy(idKey, ClientTable);
+                StreamingManager.Copy((TorlatecBaseEntity)idKey, ClientTable);
                 return ClientTable;
             }
         }
@@ -348,7 +348,7 @@ namespace Torlatec.ClientTools.DataModel
             else
             {
                 var ClientTable = new T();
-                StreamingManager.Copy(idKey, ClientTable);
+                StreamingManager.Copy((TorlatecBaseEntity)idKey, ClientTable);
                 return ClientTable;
             }
         }
@@ -374,7 +374,7 @@ namespace Torlatec.ClientTools.DataModel
                     else
                     {
                         var table = new T();
-                        StreamingManager.Copy(idKey, table);
+                        StreamingManager.Copy((TorlatecBaseEntity)idKey, table);
                         return table;
                     }
                 }

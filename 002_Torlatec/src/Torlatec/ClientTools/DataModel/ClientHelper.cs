@@ -264,7 +264,7 @@ namespace Torlatec.ClientTools.DataModel
         {
             get
             {
-                return Torlatec.AppEnums.DCPostType.ToString((int)_PostType);
+                return Torlatec.ClientTools.AppEnums.DCPostType.ToString((int)_PostType);
             }
             set
             {
@@ -273,7 +273,7 @@ namespace Torlatec.ClientTools.DataModel
                 if (value == null) return;
                 // The text is turned back into its DCPostType index and stored as a byte; the
                 // getter maps that byte back to text.
-                _PostType = (byte)Torlatec.AppEnums.DCPostType.IndexOf(value);
+                _PostType = (byte)Torlatec.ClientTools.AppEnums.DCPostType.IndexOf(value);
                 NotifyPropertyChanged("PostType");
             }
         }

@@ -29,7 +29,7 @@ namespace Torlatec.ClientTools.DataModel
         [StringLength(60), Display(Name = nameof(CompanyName), ResourceType = typeof(CompanyClientText)), Required]
         public string CompanyName { get { return this._Name; } set { this._Name = value; NotifyPropertyChanged("CompanyName"); } }
 
-        [Display(Name = nameof(OwnerId), ResourceType = typeof(CompanyClientText))]
+        [Display(Name = nameof(CompanyClientText.OwnerId), ResourceType = typeof(CompanyClientText))]
         public int OwnerUid { get { return this._OwnerUid; } }
 
         /// <summary>
@@ -78,7 +78,7 @@ namespace Torlatec.ClientTools.DataModel
         /// The label comes from the CompanyRegNo resource, while the property is named Id. The
         /// 20-character limit applies to the registration number text.
         /// </summary>
-        [StringLength(20), Display(Name = nameof(CompanyRegNo), ResourceType = typeof(CompanyClientText))]
+        [StringLength(20), Display(Name = nameof(CompanyClientText.CompanyRegNo), ResourceType = typeof(CompanyClientText))]
         public string Id { get { return this._Id; } set { this._Id = value; NotifyPropertyChanged("Id"); } }
 
         /// <summary>
@@ -90,13 +90,13 @@ namespace Torlatec.ClientTools.DataModel
         [StringLength(40), Display(Name = nameof(CompanyClientText.IBAN))]
         public string IBAN { get { return this._IBAN; } set { this._IBAN = value; NotifyPropertyChanged("IBAN"); } }
 
-        [StringLength(30), Display(Name = nameof(BankAccount), ResourceType = typeof(CompanyClientText))]
+        [StringLength(30), Display(Name = nameof(CompanyClientText.BankAccount), ResourceType = typeof(CompanyClientText))]
         public string NationalBank { get { return this._NationalBank; } set { this._NationalBank = value; NotifyPropertyChanged("NationalBank"); } }
 
         [StringLength(50), Display(Name = nameof(BankName), ResourceType = typeof(CompanyClientText))]
         public string BankName { get { return this._BankName; } set { this._BankName = value; NotifyPropertyChanged("BankName"); } }
 
-        [StringLength(10), Display(Name = nameof(BankGiro), ResourceType = typeof(CompanyClientText))]
+        [StringLength(10), Display(Name = nameof(CompanyClientText.BankGiro), ResourceType = typeof(CompanyClientText))]
         public string FIK { get { return this._FIK; } set { this._FIK = value; NotifyPropertyChanged("FIK"); } }
 
         [StringLength(20), Display(Name = nameof(Phone), ResourceType = typeof(CompanyClientText))]
@@ -411,7 +411,7 @@ namespace Torlatec.ClientTools.DataModel
         string GetWeekDays(int weekDays)
         {
             string result = null;
-            Utility.StringBuilderReuse sb = null;
+            Torlatec.Common.Utility.StringBuilderReuse sb = null;
             var AllWd = AppEnums.Weekdays.Values;
             var len = AllWd.Length;
             for (int i = 0; i < len; i++)
@@ -433,7 +433,7 @@ namespace Torlatec.ClientTools.DataModel
                         // The builder is only created at the second match and is seeded with the
                         // first name, so the separator goes between names and never leads.
                         if (sb == null)
-                            sb = Utility.StringBuilderReuse.Create(result);
+                            sb = Torlatec.Common.Utility.StringBuilderReuse.Create(result);
                         sb.Append(';').Append(str);
                     }
                 }

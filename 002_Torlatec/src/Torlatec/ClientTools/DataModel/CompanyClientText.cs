@@ -30,6 +30,8 @@ namespace Torlatec.ClientTools.DataModel
         public static string BankGiro { get { return Localization.lookup("BankGiro"); } }
         public static string BankPart1 { get { return Localization.lookup("Regnr"); } }
         public static string BankAccount { get { return Localization.lookup("BankAccount"); } }
+        public static string SWIFT { get { return Localization.lookup("SWIFT"); } }
+        public static string IBAN { get { return Localization.lookup("IBAN"); } }
         public static string Phone { get { return Localization.lookup("PhoneNo"); } }
         public static string Created { get { return Localization.lookup("Created"); } }
         public static string CompanyId { get { return Localization.lookup("CompanyId"); } }

@@ -18,7 +18,7 @@ namespace Torlatec.ClientTools.DataModel
         public Contact cont;
         public Project proj;
 
-        [System.ComponentModel.DataAnnotations.DisplayAttribute(Name = "RowId", ResourceType = typeof(TorlatecClient.Pages.VouchersClientText))]
+        [System.ComponentModel.DataAnnotations.DisplayAttribute(Name = "RowId", ResourceType = typeof(Torlatec.ClientTools.DataModel.VouchersClientText))]
         [System.ComponentModel.DataAnnotations.KeyAttribute]
         public int PrimaryKeyId
         {
@@ -30,7 +30,7 @@ namespace Torlatec.ClientTools.DataModel
             }
         }
 
-        [System.ComponentModel.DataAnnotations.DisplayAttribute(Name = "CreateDate", ResourceType = typeof(TorlatecClient.Pages.UserNotesClientText))]
+        [System.ComponentModel.DataAnnotations.DisplayAttribute(Name = "CreateDate", ResourceType = typeof(Torlatec.ClientTools.DataModel.UserNotesClientText))]
         [System.ComponentModel.DataAnnotations.KeyAttribute]
         public DateTime Created
         {
@@ -56,7 +56,7 @@ namespace Torlatec.ClientTools.DataModel
             }
         }
 
-        [System.ComponentModel.DataAnnotations.DisplayAttribute(Name = "UserName", ResourceType = typeof(TorlatecClient.Pages.UserNotesClientText))]
+        [System.ComponentModel.DataAnnotations.DisplayAttribute(Name = "UserName", ResourceType = typeof(Torlatec.ClientTools.DataModel.UserNotesClientText))]
         public string UserName
         {
             get { return _UserName; }
@@ -68,7 +68,7 @@ namespace Torlatec.ClientTools.DataModel
             get { return _Uid; }
         }
 
-        [System.ComponentModel.DataAnnotations.DisplayAttribute(Name = "FollowUpDate", ResourceType = typeof(TorlatecClient.Pages.CrmFollowUpClientText))]
+        [System.ComponentModel.DataAnnotations.DisplayAttribute(Name = "FollowUpDate", ResourceType = typeof(Torlatec.ClientTools.DataModel.CrmFollowUpClientText))]
         public DateTime FollowUp
         {
             get { return _FollowUp; }
@@ -79,7 +79,7 @@ namespace Torlatec.ClientTools.DataModel
             }
         }
 
-        [System.ComponentModel.DataAnnotations.DisplayAttribute(Name = "EndDate", ResourceType = typeof(TorlatecClient.Pages.CrmFollowUpClientText))]
+        [System.ComponentModel.DataAnnotations.DisplayAttribute(Name = "EndDate", ResourceType = typeof(Torlatec.ClientTools.DataModel.CrmFollowUpClientText))]
         public DateTime Ended
         {
             get { return _Ended; }
@@ -90,7 +90,7 @@ namespace Torlatec.ClientTools.DataModel
             }
         }
 
-        [System.ComponentModel.DataAnnotations.DisplayAttribute(Name = "Probability", ResourceType = typeof(TorlatecClient.Pages.CrmFollowUpClientText))]
+        [System.ComponentModel.DataAnnotations.DisplayAttribute(Name = "Probability", ResourceType = typeof(Torlatec.ClientTools.DataModel.CrmFollowUpClientText))]
         public int Probability
         {
             get { return _Probability; }
@@ -101,7 +101,7 @@ namespace Torlatec.ClientTools.DataModel
             }
         }
 
-        [System.ComponentModel.DataAnnotations.DisplayAttribute(Name = "Amount", ResourceType = typeof(TorlatecClient.Pages.CrmFollowUpClientText))]
+        [System.ComponentModel.DataAnnotations.DisplayAttribute(Name = "Amount", ResourceType = typeof(Torlatec.ClientTools.DataModel.CrmFollowUpClientText))]
         public double Amount
         {
             get { return _Amount; }
@@ -112,7 +112,7 @@ namespace Torlatec.ClientTools.DataModel
             }
         }
         [ForeignKey(ForeignKeyTable=typeof(CrmFollowUpGroup))]
-        [System.ComponentModel.DataAnnotations.DisplayAttribute(Name = "Group", ResourceType = typeof(TorlatecClient.Pages.CrmFollowUpClientText))]
+        [System.ComponentModel.DataAnnotations.DisplayAttribute(Name = "Group", ResourceType = typeof(Torlatec.ClientTools.DataModel.CrmFollowUpClientText))]
         public string Group
         {
             get { return _Group; }
@@ -123,14 +123,14 @@ namespace Torlatec.ClientTools.DataModel
             }
         }
 
-        [System.ComponentModel.DataAnnotations.DisplayAttribute(Name = "GroupName", ResourceType = typeof(TorlatecClient.Pages.DCOrderGroupText))]
+        [System.ComponentModel.DataAnnotations.DisplayAttribute(Name = "GroupName", ResourceType = typeof(Torlatec.ClientTools.DataModel.DCOrderGroupText))]
         [NoSQL]
         public string GroupName
         {
             get { return ClientHelper.GetName(this.CompanyId, typeof(CrmFollowUpGroup), _Group); }
         }
 
-        [System.ComponentModel.DataAnnotations.DisplayAttribute(Name = "UserNote", ResourceType = typeof(TorlatecClient.Pages.UserNotesClientText))]
+        [System.ComponentModel.DataAnnotations.DisplayAttribute(Name = "UserNote", ResourceType = typeof(Torlatec.ClientTools.DataModel.UserNotesClientText))]
         [System.ComponentModel.DataAnnotations.StringLengthAttribute(1000)]
         public string Text
         {
@@ -142,7 +142,7 @@ namespace Torlatec.ClientTools.DataModel
             }
         }
         [ForeignKey(ForeignKeyTable=typeof(Torlatec.DataModel.Employee))]
-        [System.ComponentModel.DataAnnotations.DisplayAttribute(Name = "Employee", ResourceType = typeof(TorlatecClient.Pages.EmployeeText))]
+        [System.ComponentModel.DataAnnotations.DisplayAttribute(Name = "Employee", ResourceType = typeof(Torlatec.ClientTools.DataModel.EmployeeText))]
         public string Employee
         {
             get { return _Employee; }
@@ -154,7 +154,7 @@ namespace Torlatec.ClientTools.DataModel
         }
 
         [AppEnum(EnumName = "FollowUpAction", Enumtype = typeof(Torlatec.DataModel.FollowUpAction))]
-        [System.ComponentModel.DataAnnotations.DisplayAttribute(Name = "FollowUpAction", ResourceType = typeof(TorlatecClient.Pages.CrmFollowUpClientText))]
+        [System.ComponentModel.DataAnnotations.DisplayAttribute(Name = "FollowUpAction", ResourceType = typeof(Torlatec.ClientTools.DataModel.CrmFollowUpClientText))]
         public string FollowUpAction
         {
             get { return AppEnums.FollowUpAction.ToString((int)_Action); }
@@ -168,7 +168,7 @@ namespace Torlatec.ClientTools.DataModel
         }
 
         [AppEnum(EnumName = "DebtorCreditorProspectContact")]
-        [System.ComponentModel.DataAnnotations.DisplayAttribute(Name = "AccountType", ResourceType = typeof(TorlatecClient.Pages.GLDailyJournalText))]
+        [System.ComponentModel.DataAnnotations.DisplayAttribute(Name = "AccountType", ResourceType = typeof(Torlatec.ClientTools.DataModel.GLDailyJournalText))]
         public string DCType
         {
             get
@@ -191,7 +191,7 @@ namespace Torlatec.ClientTools.DataModel
         }
 
         [ForeignKey(ForeignKeyTable = null, IsValidate = false)]
-        [System.ComponentModel.DataAnnotations.DisplayAttribute(Name = "Account", ResourceType = typeof(TorlatecClient.Pages.GLDailyJournalText))]
+        [System.ComponentModel.DataAnnotations.DisplayAttribute(Name = "Account", ResourceType = typeof(Torlatec.ClientTools.DataModel.GLDailyJournalText))]
         public string DCAccount
         {
             get { return _Account; }
@@ -223,7 +223,7 @@ namespace Torlatec.ClientTools.DataModel
             }
         }
 
-        [System.ComponentModel.DataAnnotations.DisplayAttribute(Name = "Name", ResourceType = typeof(TorlatecClient.Pages.GLTableText))]
+        [System.ComponentModel.DataAnnotations.DisplayAttribute(Name = "Name", ResourceType = typeof(Torlatec.ClientTools.DataModel.GLTableText))]
         [NoSQL]
         public string Name
         {
@@ -296,7 +296,7 @@ namespace Torlatec.ClientTools.DataModel
             }
         }
 
-        [System.ComponentModel.DataAnnotations.DisplayAttribute(Name = "UpdatedAt", ResourceType = typeof(TorlatecClient.Pages.DCOrderText))]
+        [System.ComponentModel.DataAnnotations.DisplayAttribute(Name = "UpdatedAt", ResourceType = typeof(Torlatec.ClientTools.DataModel.DCOrderText))]
         public DateTime UpdatedAt
         {
             get
@@ -310,7 +310,7 @@ namespace Torlatec.ClientTools.DataModel
         }
 
         [ForeignKey(ForeignKeyTable=typeof(DebtorOffer))]
-        [System.ComponentModel.DataAnnotations.DisplayAttribute(Name = "OfferNumber", ResourceType = typeof(TorlatecClient.Pages.DCOrderText))]
+        [System.ComponentModel.DataAnnotations.DisplayAttribute(Name = "OfferNumber", ResourceType = typeof(Torlatec.ClientTools.DataModel.DCOrderText))]
         public string OfferNumber
         {
             get { return (_OfferNumber == 0) ? null : NumberConvert.ToString(_OfferNumber); }
@@ -321,7 +321,7 @@ namespace Torlatec.ClientTools.DataModel
             }
         }
 
-        [System.ComponentModel.DataAnnotations.DisplayAttribute(Name = "ContactEmail", ResourceType = typeof(TorlatecClient.Pages.DCAccountText))]
+        [System.ComponentModel.DataAnnotations.DisplayAttribute(Name = "ContactEmail", ResourceType = typeof(Torlatec.ClientTools.DataModel.DCAccountText))]
         [NoSQL]
         public string ContactEmail
         {
@@ -336,7 +336,7 @@ namespace Torlatec.ClientTools.DataModel
             }
         }
 
-        [System.ComponentModel.DataAnnotations.DisplayAttribute(Name = "ContactPerson", ResourceType = typeof(TorlatecClient.Pages.DCAccountText))]
+        [System.ComponentModel.DataAnnotations.DisplayAttribute(Name = "ContactPerson", ResourceType = typeof(Torlatec.ClientTools.DataModel.DCAccountText))]
         [NoSQL]
         public string ContactPerson
         {
@@ -351,7 +351,7 @@ namespace Torlatec.ClientTools.DataModel
             }
         }
 
-        [System.ComponentModel.DataAnnotations.DisplayAttribute(Name = "Phone", ResourceType = typeof(TorlatecClient.Pages.DCAccountText))]
+        [System.ComponentModel.DataAnnotations.DisplayAttribute(Name = "Phone", ResourceType = typeof(Torlatec.ClientTools.DataModel.DCAccountText))]
         [NoSQL]
         public string Phone
         {
@@ -366,7 +366,7 @@ namespace Torlatec.ClientTools.DataModel
             }
         }
 
-        [System.ComponentModel.DataAnnotations.DisplayAttribute(Name = "Address1", ResourceType = typeof(TorlatecClient.Pages.DCAccountText))]
+        [System.ComponentModel.DataAnnotations.DisplayAttribute(Name = "Address1", ResourceType = typeof(Torlatec.ClientTools.DataModel.DCAccountText))]
         [NoSQL]
         public string Address1
         {
@@ -379,7 +379,7 @@ namespace Torlatec.ClientTools.DataModel
             }
         }
 
-        [System.ComponentModel.DataAnnotations.DisplayAttribute(Name = "Address2", ResourceType = typeof(TorlatecClient.Pages.DCAccountText))]
+        [System.ComponentModel.DataAnnotations.DisplayAttribute(Name = "Address2", ResourceType = typeof(Torlatec.ClientTools.DataModel.DCAccountText))]
         [NoSQL]
         public string Address2
         {
@@ -392,7 +392,7 @@ namespace Torlatec.ClientTools.DataModel
             }
         }
 
-        [System.ComponentModel.DataAnnotations.DisplayAttribute(Name = "Address3", ResourceType = typeof(TorlatecClient.Pages.DCAccountText))]
+        [System.ComponentModel.DataAnnotations.DisplayAttribute(Name = "Address3", ResourceType = typeof(Torlatec.ClientTools.DataModel.DCAccountText))]
         [NoSQL]
         public string Address3
         {
@@ -405,7 +405,7 @@ namespace Torlatec.ClientTools.DataModel
             }
         }
 
-        [System.ComponentModel.DataAnnotations.DisplayAttribute(Name = "City", ResourceType = typeof(TorlatecClient.Pages.DCAccountText))]
+        [System.ComponentModel.DataAnnotations.DisplayAttribute(Name = "City", ResourceType = typeof(Torlatec.ClientTools.DataModel.DCAccountText))]
         [NoSQL]
         public string City
         {
@@ -418,7 +418,7 @@ namespace Torlatec.ClientTools.DataModel
             }
         }
 
-        [System.ComponentModel.DataAnnotations.DisplayAttribute(Name = "ZipCode", ResourceType = typeof(TorlatecClient.Pages.DCAccountText))]
+        [System.ComponentModel.DataAnnotations.DisplayAttribute(Name = "ZipCode", ResourceType = typeof(Torlatec.ClientTools.DataModel.DCAccountText))]
         [NoSQL]
         public string ZipCode
         {
@@ -444,7 +444,7 @@ namespace Torlatec.ClientTools.DataModel
             }
         }
 
-        [System.ComponentModel.DataAnnotations.DisplayAttribute(Name = "Country", ResourceType = typeof(TorlatecClient.Pages.DCAccountText))]
+        [System.ComponentModel.DataAnnotations.DisplayAttribute(Name = "Country", ResourceType = typeof(Torlatec.ClientTools.DataModel.DCAccountText))]
         [NoSQL]
         public CountryCode Country
         {
@@ -459,7 +459,7 @@ namespace Torlatec.ClientTools.DataModel
             }
         }
 
-        [System.ComponentModel.DataAnnotations.DisplayAttribute(Name = "CountryName", ResourceType = typeof(TorlatecClient.Pages.DCAccountText))]
+        [System.ComponentModel.DataAnnotations.DisplayAttribute(Name = "CountryName", ResourceType = typeof(Torlatec.ClientTools.DataModel.DCAccountText))]
         public string CountryName
         {
             get { return Torlatec.ClientTools.Util.UtilFunctions.CountryName(this.Country); }
@@ -528,12 +528,12 @@ namespace Torlatec.ClientTools.DataModel
         #endregion
 
         [Reporting]
-        public CompanyClient CompanyRef { get { return Torlatec.ClientTools.Global.CompanyRef(this.CompanyId); } }
+        public CompanyClient CompanyRef { get { return Torlatec.ClientTools.DataModel.Global.CompanyRef(this.CompanyId); } }
 
         public object AccountSource { get { return accntSource; } }
 
         string dCAccountContact;
-        [System.ComponentModel.DataAnnotations.DisplayAttribute(Name = "Contact", ResourceType = typeof(TorlatecClient.Pages.DCOrderText))]
+        [System.ComponentModel.DataAnnotations.DisplayAttribute(Name = "Contact", ResourceType = typeof(Torlatec.ClientTools.DataModel.DCOrderText))]
         public string DCAccountContact
         {
             get

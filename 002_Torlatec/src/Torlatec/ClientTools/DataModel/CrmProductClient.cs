@@ -14,7 +14,7 @@ namespace Torlatec.ClientTools.DataModel
         /// Name is this record's key and is declared required with at most 40 characters. The
         /// setter does not check either rule.
         /// </summary>
-        [System.ComponentModel.DataAnnotations.DisplayAttribute(Name = "Name", ResourceType = typeof(TorlatecClient.Pages.DCOrderGroupText))]
+        [System.ComponentModel.DataAnnotations.DisplayAttribute(Name = "Name", ResourceType = typeof(Torlatec.ClientTools.DataModel.DCOrderGroupText))]
         [System.ComponentModel.DataAnnotations.KeyAttribute]
         [System.ComponentModel.DataAnnotations.RequiredAttribute]
         [System.ComponentModel.DataAnnotations.StringLengthAttribute(40)]

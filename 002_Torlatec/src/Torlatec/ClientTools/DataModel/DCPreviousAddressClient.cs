@@ -6,7 +6,7 @@ using Torlatec.ClientTools;
 using Torlatec.Common;
 using Torlatec.Common.Attributes;
 using Torlatec.ClientTools.Util;
-using AppEnums = Torlatec.ClientTools.Util.AppEnums;
+using AppEnums = Torlatec.ClientTools.AppEnums;
 
 #nullable enable
 namespace Torlatec.ClientTools.DataModel

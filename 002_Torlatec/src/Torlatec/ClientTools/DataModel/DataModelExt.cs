@@ -368,7 +368,7 @@ namespace Torlatec.ClientTools.DataModel
         }
 
         [Reporting]
-        public Torlatec.ClientTools.DataModel.CompanyClient CompanyRef { get { return Torlatec.ClientTools.Global.CompanyRef(CompanyId); } }
+        public Torlatec.ClientTools.DataModel.CompanyClient CompanyRef { get { return Torlatec.ClientTools.DataModel.Global.CompanyRef(CompanyId); } }
     }
 
     public class InvPurchaseAccountSort : IComparer
@@ -448,7 +448,7 @@ namespace Torlatec.ClientTools.DataModel
         public object CalculatedFields { get { return this; } }
 
         [Reporting]
-        public Torlatec.ClientTools.DataModel.CompanyClient CompanyRef { get { return Torlatec.ClientTools.Global.CompanyRef(CompanyId); } }
+        public Torlatec.ClientTools.DataModel.CompanyClient CompanyRef { get { return Torlatec.ClientTools.DataModel.Global.CompanyRef(CompanyId); } }
     }
 
     public class InvReservationSort : IComparer

@@ -6,7 +6,7 @@ using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;
 using System.ComponentModel;
 using Torlatec.Common.Attributes;
-using AppEnums = Torlatec.ClientTools.Util.AppEnums;
+using AppEnums = Torlatec.ClientTools.AppEnums;
 using ZenmeTor.System;
 using Torlatec.ClientTools.DataModel;
 
@@ -118,7 +118,7 @@ namespace Torlatec.ClientTools.DataModel
         /// </summary>
         [AppEnum(EnumName="ContactTitle")]
         [Display(Name = nameof(ContactClientText.Title), ResourceType = typeof(ContactClientText))]
-        public string Title { get { return Torlatec.ClientTools.Util.AppEnums.ContactTitle.ToString((int)_Title); } set { if (value != null) { _Title = (ContactTitle)Torlatec.ClientTools.Util.AppEnums.ContactTitle.IndexOf(value); NotifyPropertyChanged("Title"); } } }
+        public string Title { get { return Torlatec.ClientTools.AppEnums.ContactTitle.ToString((int)_Title); } set { if (value != null) { _Title = (ContactTitle)Torlatec.ClientTools.AppEnums.ContactTitle.IndexOf(value); NotifyPropertyChanged("Title"); } } }
         /// <summary>
         /// GroupName is derived from _Group, so the setter raises both names.
         /// </summary>

@@ -202,7 +202,7 @@ namespace Torlatec.ClientTools.DataModel
             {
                 // Writing Debit replaces the whole amount, so a line never carries both sides.
                 // Amount's setter then announces Debit and Credit.
-                Amount = Util.Value(value);
+                Amount = Torlatec.Common.Utility.Util.Value(value);
             }
         }
 
@@ -219,7 +219,7 @@ namespace Torlatec.ClientTools.DataModel
             {
                 // Credit is entered as a positive number and stored negated: Credit 80 gives
                 // Amount -80.
-                Amount = -Util.Value(value);
+                Amount = -Torlatec.Common.Utility.Util.Value(value);
             }
         }
 

@@ -270,9 +270,9 @@ namespace Torlatec.ClientTools.DataModel
                 {
                     // Any reference type other than ledger account or debtor is looked up in the
                     // creditor table. Assets therefore go through the creditor lookup here.
-                    var obj = ClientHelper.GetRef(_CompanyId, _DCType == GLTransRefType.GLAccount ? typeof(GLAccount) : _DCType == GLTransRefType.Debtor ? typeof(Debtor) : typeof(Creditor), _DCAccount);
+                    var obj = ClientHelper.GetRef(_CompanyId, _DCType == GLTransRefType.Finans ? typeof(GLAccount) : _DCType == GLTransRefType.Debtor ? typeof(Debtor) : typeof(Creditor), _DCAccount);
                     if (obj != null)
-                        return _DCType == GLTransRefType.GLAccount ? (obj as GLAccount)?._LegalIdent : (obj as DCAccount)?._LegalIdent;
+                        return _DCType == GLTransRefType.Finans ? (obj as GLAccount)?._LegalIdent : (obj as DCAccount)?._LegalIdent;
                 }
                 return null;
             }
@@ -333,7 +333,7 @@ namespace Torlatec.ClientTools.DataModel
         public GLAccountClient Master { get { return ClientHelper.GetRefClient<GLAccountClient>(_CompanyId, typeof(Torlatec.DataModel.GLAccount), _Account); } }
 
         [Reporting]
-        public GLAccountClient RefOffsetAccount { get { return (_DCType == GLTransRefType.GLAccount && _DCAccount != null) ? ClientHelper.GetRefClient<GLAccountClient>(_CompanyId, typeof(Torlatec.DataModel.GLAccount), _DCAccount) : null; } }
+        public GLAccountClient RefOffsetAccount { get { return (_DCType == GLTransRefType.Finans && _DCAccount != null) ? ClientHelper.GetRefClient<GLAccountClient>(_CompanyId, typeof(Torlatec.DataModel.GLAccount), _DCAccount) : null; } }
 
         [Reporting]
         public CreditorClient RefCreditor { get { return (_DCType == GLTransRefType.Creditor && _DCAccount != null) ? ClientHelper.GetRefClient<CreditorClient>(_CompanyId, typeof(Torlatec.DataModel.Creditor), _DCAccount) : null; } }

@@ -75,7 +75,7 @@ namespace Torlatec.ClientTools.DataModel
             // Data is preferred over Url. With no cache entry and no global session, the method
             // returns with item kept, so a later read can retry.
             if (LoadFromCache)
-                _img = Doc._Data ?? Doc._Url;
+                _img = (object)Doc._Data ?? Doc._Url;
 
             else if (Session.GlobalSession != null)
                 Load(Doc, Comp);
@@ -93,7 +93,7 @@ namespace Torlatec.ClientTools.DataModel
             // Cleared before _img is set and handlers run, so a re-entrant read of Img ends at the
             // first check of Load.
             item = null;
-            _img = doc._Data ?? doc._Url;
+            _img = (object)doc._Data ?? doc._Url;
 
             // Only InvItemClient and InvVariantDetailClient rows are told about the new image.
             // Other entity types get no notification.
@@ -125,7 +125,7 @@ namespace Torlatec.ClientTools.DataModel
             var LoadFromCache = Comp.AttachmentCacheGet(Doc);
             this._photo = Doc._RowId;
             if (LoadFromCache)
-                _img = Doc._Data ?? Doc._Url;
+                _img = (object)Doc._Data ?? Doc._Url;
 
             else if (Session.GlobalSession != null)
             {
@@ -144,7 +144,7 @@ namespace Torlatec.ClientTools.DataModel
                 return null;
             item = null;
 
-            _img = doc._Data ?? doc._Url;
+            _img = (object)doc._Data ?? doc._Url;
             if (_img != null)
             {
                 var iRow = dRow as InvItemClient;

@@ -23,20 +23,20 @@ namespace Torlatec.ClientTools.DataModel
         /// <summary>
         /// LineNumber together with Date forms the record key.
         /// </summary>
-        [Display(Name = "LineNumber", ResourceType = typeof(Torlatec.ClientTools.InvTransText)), Key]
+        [Display(Name = "LineNumber", ResourceType = typeof(Torlatec.ClientTools.DataModel.InvTransText)), Key]
         public int LineNumber
         {
             get { return _LineNumber; }
             set { _LineNumber = value; NotifyPropertyChanged("LineNumber"); }
         }
-        [Display(Name = "Date", ResourceType = typeof(Torlatec.ClientTools.GLDailyJournalText)), Key]
+        [Display(Name = "Date", ResourceType = typeof(Torlatec.ClientTools.DataModel.GLDailyJournalText)), Key]
         public DateTime Date
         {
             get { return _Date; }
             set { _Date = value; NotifyPropertyChanged("Date"); }
         }
         [Torlatec.Common.ForeignKey(ForeignKeyTable = typeof(Torlatec.DataModel.InvItem))]
-        [Display(Name = "ItemNumber", ResourceType = typeof(Torlatec.ClientTools.DCOrderText))]
+        [Display(Name = "ItemNumber", ResourceType = typeof(Torlatec.ClientTools.DataModel.DCOrderText))]
         public string Item
         {
             // A user item number, when present, is shown instead of the internal _Item. The setter
@@ -45,17 +45,17 @@ namespace Torlatec.ClientTools.DataModel
             get { return _UserItemNumber ?? _Item; }
             set { _Item = value; NotifyPropertyChanged("Item"); }
         }
-        [Display(Name = "ItemName", ResourceType = typeof(Torlatec.ClientTools.InvTransText))]
+        [Display(Name = "ItemName", ResourceType = typeof(Torlatec.ClientTools.DataModel.InvTransText))]
         [Torlatec.Common.NoSQL]
         public string ItemName { get { return itm?.KeyName; } }
 
-        [Display(Name = "Account", ResourceType = typeof(Torlatec.ClientTools.InvTransText))]
+        [Display(Name = "Account", ResourceType = typeof(Torlatec.ClientTools.DataModel.InvTransText))]
         public string DCAccount
         {
             get { return _DCAccount; }
             set { _DCAccount = value; NotifyPropertyChanged("DCAccount"); }
         }
-        [Display(Name = "AccountName", ResourceType = typeof(Torlatec.ClientTools.InvTransText))]
+        [Display(Name = "AccountName", ResourceType = typeof(Torlatec.ClientTools.DataModel.InvTransText))]
         [Torlatec.Common.NoSQL]
         public string AccountName
         {
@@ -72,7 +72,7 @@ namespace Torlatec.ClientTools.DataModel
         }
 
         [AppEnum(EnumName = "InvMovementType")]
-        [Display(Name = "MovementType", ResourceType = typeof(Torlatec.ClientTools.InvTransText))]
+        [Display(Name = "MovementType", ResourceType = typeof(Torlatec.ClientTools.DataModel.InvTransText))]
         public string MovementType
         {
             get { return Torlatec.ClientTools.AppEnums.InvMovementType.ToString((int)_MovementType); }
@@ -80,41 +80,41 @@ namespace Torlatec.ClientTools.DataModel
             // InvMovementType enum list.
             set { if (value == null) return; _MovementType = (byte)Torlatec.ClientTools.AppEnums.InvMovementType.IndexOf(value); NotifyPropertyChanged("MovementType"); }
         }
-        [Display(Name = "Qty", ResourceType = typeof(Torlatec.ClientTools.DCOrderText))]
+        [Display(Name = "Qty", ResourceType = typeof(Torlatec.ClientTools.DataModel.DCOrderText))]
         public double Qty
         {
             get { return _Qty; }
             set { _Qty = value; NotifyPropertyChanged("Qty"); }
         }
-        [Display(Name = "InvoiceQty", ResourceType = typeof(Torlatec.ClientTools.InvTransText))]
+        [Display(Name = "InvoiceQty", ResourceType = typeof(Torlatec.ClientTools.DataModel.InvTransText))]
         [Torlatec.Common.NoSQL]
         public double InvoiceQty { get { return _MovementType == (byte)Torlatec.DataModel.InvMovementType.Debtor ? -_Qty : _Qty; } }
 
-        [Display(Name = "InvoiceTotal", ResourceType = typeof(Torlatec.ClientTools.InvTransText))]
+        [Display(Name = "InvoiceTotal", ResourceType = typeof(Torlatec.ClientTools.DataModel.InvTransText))]
         [Torlatec.Common.NoSQL]
         public double InvoiceTotal { get { return _Subtotal ? _AmountEntered != 0 ? _AmountEntered : _AmountEnteredCur : (_MovementType == (byte)Torlatec.DataModel.InvMovementType.Debtor ? (_Currency == 0d ? -_InvoiceAmount() : -_InvoiceAmountCur()) : (_Currency == 0d ? _Amount : _AmountCur)); } }
 
-        [Display(Name = "InvoiceNetAmount", ResourceType = typeof(Torlatec.ClientTools.InvTransText))]
+        [Display(Name = "InvoiceNetAmount", ResourceType = typeof(Torlatec.ClientTools.DataModel.InvTransText))]
         [Torlatec.Common.NoSQL]
         public double InvoiceNetAmount { get { return _Subtotal ? 0 : (_MovementType == (byte)Torlatec.DataModel.InvMovementType.Debtor ? -_NetAmount() : _NetAmount()); } }
 
-        [Display(Name = "NetAmount", ResourceType = typeof(Torlatec.ClientTools.InvTransText))]
+        [Display(Name = "NetAmount", ResourceType = typeof(Torlatec.ClientTools.DataModel.InvTransText))]
         [Torlatec.Common.NoSQL]
         public double NetAmount { get { return _Subtotal ? 0d : _NetAmount(); } }
 
-        [Display(Name = "GrossAmount", ResourceType = typeof(Torlatec.ClientTools.InvTransText))]
+        [Display(Name = "GrossAmount", ResourceType = typeof(Torlatec.ClientTools.DataModel.InvTransText))]
         [Torlatec.Common.NoSQL]
         public double GrossAmount { get { return _Subtotal ? 0d : _GrossAmount(); } }
-        [Display(Name = "Total", ResourceType = typeof(Torlatec.ClientTools.DCOrderText))]
+        [Display(Name = "Total", ResourceType = typeof(Torlatec.ClientTools.DataModel.DCOrderText))]
         public double Total { get { return _Amount; } }
-        [Display(Name = "Margin", ResourceType = typeof(Torlatec.ClientTools.DCInvoiceText))]
+        [Display(Name = "Margin", ResourceType = typeof(Torlatec.ClientTools.DataModel.DCInvoiceText))]
         [Torlatec.Common.NoSQL]
         public double Margin { get { return _MovementType != (byte)Torlatec.DataModel.InvMovementType.Debtor ? 0d : _CostValue - _AmountNet; } }
 
-        [Display(Name = "MarginRatio", ResourceType = typeof(Torlatec.ClientTools.DCInvoiceText))]
+        [Display(Name = "MarginRatio", ResourceType = typeof(Torlatec.ClientTools.DataModel.DCInvoiceText))]
         [Torlatec.Common.NoSQL]
         public double MarginRatio { get { var netAmount = _AmountNet; return netAmount == 0d || _MovementType != (byte)Torlatec.DataModel.InvMovementType.Debtor ? 0d : Math.Round((netAmount * 100 - _CostValueCent) / netAmount, 2); } }
-        [Display(Name = "CostPrice", ResourceType = typeof(Torlatec.ClientTools.InvTransText))]
+        [Display(Name = "CostPrice", ResourceType = typeof(Torlatec.ClientTools.DataModel.InvTransText))]
         [Torlatec.Common.NoSQL]
         public double CostPrice
         {
@@ -125,64 +125,64 @@ namespace Torlatec.ClientTools.DataModel
                 return _Qty == 0d ? 0d : Torlatec.DataModel.GLVat.Round(_CostValueCent / (_Qty * 100));
             }
         }
-        [Display(Name = "CostValue", ResourceType = typeof(Torlatec.ClientTools.InvTransText))]
+        [Display(Name = "CostValue", ResourceType = typeof(Torlatec.ClientTools.DataModel.InvTransText))]
         public double CostValue
         {
             // The value comes from the cent field, so 12345 shows as 123.45.
             get { return ((double)_CostValueCent) / 100; }
             set { _CostValue = value; NotifyPropertyChanged("CostValue"); }
         }
-        [Display(Name = "QtyPrice", ResourceType = typeof(Torlatec.ClientTools.InvTransText)), Price]
+        [Display(Name = "QtyPrice", ResourceType = typeof(Torlatec.ClientTools.DataModel.InvTransText)), Price]
         public double SalesPrice { get { return _Price; } }
         [AppEnum(EnumName = "Currencies")]
-        [Display(Name = "Currency", ResourceType = typeof(Torlatec.ClientTools.DCAccountText))]
+        [Display(Name = "Currency", ResourceType = typeof(Torlatec.ClientTools.DataModel.DCAccountText))]
         public string Currency { get { return Torlatec.ClientTools.AppEnums.Currencies.ToString((int)_Currency); } }
-        [Display(Name = "QtyPriceCur", ResourceType = typeof(Torlatec.ClientTools.InvTransText)), Price]
+        [Display(Name = "QtyPriceCur", ResourceType = typeof(Torlatec.ClientTools.DataModel.InvTransText)), Price]
         public double SalesPriceCur { get { return _PriceCur; } }
-        [Display(Name = "TotalCur", ResourceType = typeof(Torlatec.ClientTools.InvTransText))]
+        [Display(Name = "TotalCur", ResourceType = typeof(Torlatec.ClientTools.DataModel.InvTransText))]
         public double TotalCur { get { return _AmountCur; } }
 
-        [Display(Name = "DiscountPct", ResourceType = typeof(Torlatec.ClientTools.DCOrderText))]
+        [Display(Name = "DiscountPct", ResourceType = typeof(Torlatec.ClientTools.DataModel.DCOrderText))]
         public double? DiscountPct { get { return ClientHelper.DoubleTestNull(_DiscountPct); } }
-        [Display(Name = "Discount", ResourceType = typeof(Torlatec.ClientTools.DCOrderText))]
+        [Display(Name = "Discount", ResourceType = typeof(Torlatec.ClientTools.DataModel.DCOrderText))]
         public double? Discount { get { return _Discount == 0d ? null : (double?)(_PriceCur == 0d ? _Discount : Math.Round(_Discount * _Price / _PriceCur, 2)); } }
-        [Display(Name = "DiscountCur", ResourceType = typeof(Torlatec.ClientTools.InvTransText))]
+        [Display(Name = "DiscountCur", ResourceType = typeof(Torlatec.ClientTools.DataModel.InvTransText))]
         public double? DiscountCur { get { return _Discount == 0d || _PriceCur == 0d ? null : (double?)_Discount; } }
-        [Display(Name = "EndDiscountPct", ResourceType = typeof(Torlatec.ClientTools.DCOrderText))]
+        [Display(Name = "EndDiscountPct", ResourceType = typeof(Torlatec.ClientTools.DataModel.DCOrderText))]
         public double? EndDiscountPct { get { return ClientHelper.DoubleTestNull(_EndDiscountPct); } }
 
-        [Display(Name = "OrderNumber", ResourceType = typeof(Torlatec.ClientTools.DCOrderText))]
+        [Display(Name = "OrderNumber", ResourceType = typeof(Torlatec.ClientTools.DataModel.DCOrderText))]
         public int OrderNumber
         {
             get { return _OrderNumber; }
             set { _OrderNumber = value; NotifyPropertyChanged("OrderNumber"); }
         }
-        [Display(Name = "InvoiceNumber", ResourceType = typeof(Torlatec.ClientTools.DCInvoiceText))]
+        [Display(Name = "InvoiceNumber", ResourceType = typeof(Torlatec.ClientTools.DataModel.DCInvoiceText))]
         public int InvoiceNumber
         {
             get { return _InvoiceNumber; }
             set { _InvoiceNumber = value; NotifyPropertyChanged("InvoiceNumber"); }
         }
         [Torlatec.Common.ForeignKey(ForeignKeyTable = typeof(Torlatec.DataModel.GLVat))]
-        [Display(Name = "Vat", ResourceType = typeof(Torlatec.ClientTools.GLDailyJournalText))]
+        [Display(Name = "Vat", ResourceType = typeof(Torlatec.ClientTools.DataModel.GLDailyJournalText))]
         public string Vat { get { return _Vat; } }
         [Torlatec.Common.ForeignKey(ForeignKeyTable = typeof(Torlatec.DataModel.InvWarehouse))]
-        [Display(Name = "Warehouse", ResourceType = typeof(Torlatec.ClientTools.DCOrderText))]
+        [Display(Name = "Warehouse", ResourceType = typeof(Torlatec.ClientTools.DataModel.DCOrderText))]
         public string Warehouse
         {
             get { return _Warehouse; }
             set { _Warehouse = value; NotifyPropertyChanged("Warehouse"); }
         }
-        [Display(Name = "WarehouseName", ResourceType = typeof(Torlatec.ClientTools.InvTransText))]
+        [Display(Name = "WarehouseName", ResourceType = typeof(Torlatec.ClientTools.DataModel.InvTransText))]
         [Torlatec.Common.NoSQL]
         public string WarehouseName { get { return ClientHelper.GetName(_CompanyId, typeof(Torlatec.DataModel.InvWarehouse), _Warehouse); } }
-        [Display(Name = "Location", ResourceType = typeof(Torlatec.ClientTools.DCOrderText))]
+        [Display(Name = "Location", ResourceType = typeof(Torlatec.ClientTools.DataModel.DCOrderText))]
         public string Location
         {
             get { return _Location; }
             set { _Location = value; NotifyPropertyChanged("Location"); }
         }
-        [Display(Name = "Text", ResourceType = typeof(Torlatec.ClientTools.InvTransText))]
+        [Display(Name = "Text", ResourceType = typeof(Torlatec.ClientTools.DataModel.InvTransText))]
         public string Text
         {
             // With no own text the line shows the item name. Setting null brings that fallback
@@ -190,7 +190,7 @@ namespace Torlatec.ClientTools.DataModel
             get { return _Text ?? itm?.KeyName; }
             set { _Text = value; NotifyPropertyChanged("Text"); }
         }
-        [Display(Name = "StockUnit", ResourceType = typeof(Torlatec.ClientTools.InventoryText))]
+        [Display(Name = "StockUnit", ResourceType = typeof(Torlatec.ClientTools.DataModel.InventoryText))]
         public string Unit
         {
             get
@@ -207,7 +207,7 @@ namespace Torlatec.ClientTools.DataModel
                 return null;
             }
         }
-        [Display(Name = "InvoiceUnit", ResourceType = typeof(Torlatec.ClientTools.InvTransText))]
+        [Display(Name = "InvoiceUnit", ResourceType = typeof(Torlatec.ClientTools.DataModel.InvTransText))]
         public string UnitStr
         {
             // An explicit unit string wins. Otherwise a zero _Unit falls back to the item's stock
@@ -224,7 +224,7 @@ namespace Torlatec.ClientTools.DataModel
         }
 
         [Torlatec.Common.ForeignKey(ForeignKeyTable = typeof(Torlatec.DataModel.InvVariant1))]
-        [Display(Name = "Variant1", ResourceType = typeof(Torlatec.ClientTools.InvVariantClientsText))]
+        [Display(Name = "Variant1", ResourceType = typeof(Torlatec.ClientTools.DataModel.InvVariantClientsText))]
         public string Variant1
         {
             get { return _Variant1; }
@@ -238,7 +238,7 @@ namespace Torlatec.ClientTools.DataModel
             }
         }
         [Torlatec.Common.ForeignKey(ForeignKeyTable = typeof(Torlatec.DataModel.InvVariant2))]
-        [Display(Name = "Variant2", ResourceType = typeof(Torlatec.ClientTools.InvVariantClientsText))]
+        [Display(Name = "Variant2", ResourceType = typeof(Torlatec.ClientTools.DataModel.InvVariantClientsText))]
         public string Variant2
         {
             get { return _Variant2; }
@@ -250,7 +250,7 @@ namespace Torlatec.ClientTools.DataModel
             }
         }
         [Torlatec.Common.ForeignKey(ForeignKeyTable = typeof(Torlatec.DataModel.InvVariant3))]
-        [Display(Name = "Variant3", ResourceType = typeof(Torlatec.ClientTools.InvVariantClientsText))]
+        [Display(Name = "Variant3", ResourceType = typeof(Torlatec.ClientTools.DataModel.InvVariantClientsText))]
         public string Variant3
         {
             get { return _Variant3; }
@@ -262,7 +262,7 @@ namespace Torlatec.ClientTools.DataModel
             }
         }
         [Torlatec.Common.ForeignKey(ForeignKeyTable = typeof(Torlatec.DataModel.InvVariant4))]
-        [Display(Name = "Variant4", ResourceType = typeof(Torlatec.ClientTools.InvVariantClientsText))]
+        [Display(Name = "Variant4", ResourceType = typeof(Torlatec.ClientTools.DataModel.InvVariantClientsText))]
         public string Variant4
         {
             get { return _Variant4; }
@@ -275,7 +275,7 @@ namespace Torlatec.ClientTools.DataModel
         }
 
         [Torlatec.Common.ForeignKey(ForeignKeyTable = typeof(Torlatec.DataModel.InvVariant5))]
-        [Display(Name = "Variant5", ResourceType = typeof(Torlatec.ClientTools.InvVariantClientsText))]
+        [Display(Name = "Variant5", ResourceType = typeof(Torlatec.ClientTools.DataModel.InvVariantClientsText))]
         public string Variant5
         {
             get { return _Variant5; }
@@ -286,7 +286,7 @@ namespace Torlatec.ClientTools.DataModel
                 _Variant5 = value; NotifyPropertyChanged("Variant5"); NotifyPropertyChanged("Variant5Name"); NotifyPropertyChanged("Variant");
             }
         }
-        [Display(Name = "Variant", ResourceType = typeof(Torlatec.ClientTools.InvVariantClientsText))]
+        [Display(Name = "Variant", ResourceType = typeof(Torlatec.ClientTools.DataModel.InvVariantClientsText))]
         [Torlatec.Common.NoSQL]
         public string Variant
         {
@@ -295,33 +295,33 @@ namespace Torlatec.ClientTools.DataModel
             // line as an IVariant.
             set { Torlatec.DataModel.InvVariant.SetMultiVariant(this, value); }
         }
-        [Display(Name = "VariantNames", ResourceType = typeof(Torlatec.ClientTools.InvVariantClientsText))]
+        [Display(Name = "VariantNames", ResourceType = typeof(Torlatec.ClientTools.DataModel.InvVariantClientsText))]
         [Torlatec.Common.NoSQL]
         public string VariantName { get { return Torlatec.DataModel.InvVariant.VariantNameStr(this); } }
-        [Display(Name = "Variant1Name", ResourceType = typeof(Torlatec.ClientTools.InvVariantClientsText))]
+        [Display(Name = "Variant1Name", ResourceType = typeof(Torlatec.ClientTools.DataModel.InvVariantClientsText))]
         [Torlatec.Common.NoSQL]
         public string Variant1Name { get { return ClientHelper.GetName(_CompanyId, typeof(Torlatec.DataModel.InvVariant1), _Variant1); } }
-        [Display(Name = "Variant2Name", ResourceType = typeof(Torlatec.ClientTools.InvVariantClientsText))]
+        [Display(Name = "Variant2Name", ResourceType = typeof(Torlatec.ClientTools.DataModel.InvVariantClientsText))]
         [Torlatec.Common.NoSQL]
         public string Variant2Name { get { return ClientHelper.GetName(_CompanyId, typeof(Torlatec.DataModel.InvVariant2), _Variant2); } }
-        [Display(Name = "Variant3Name", ResourceType = typeof(Torlatec.ClientTools.InvVariantClientsText))]
+        [Display(Name = "Variant3Name", ResourceType = typeof(Torlatec.ClientTools.DataModel.InvVariantClientsText))]
         [Torlatec.Common.NoSQL]
         public string Variant3Name { get { return ClientHelper.GetName(_CompanyId, typeof(Torlatec.DataModel.InvVariant3), _Variant3); } }
-        [Display(Name = "Variant4Name", ResourceType = typeof(Torlatec.ClientTools.InvVariantClientsText))]
+        [Display(Name = "Variant4Name", ResourceType = typeof(Torlatec.ClientTools.DataModel.InvVariantClientsText))]
         [Torlatec.Common.NoSQL]
         public string Variant4Name { get { return ClientHelper.GetName(_CompanyId, typeof(Torlatec.DataModel.InvVariant4), _Variant4); } }
-        [Display(Name = "Variant5Name", ResourceType = typeof(Torlatec.ClientTools.InvVariantClientsText))]
+        [Display(Name = "Variant5Name", ResourceType = typeof(Torlatec.ClientTools.DataModel.InvVariantClientsText))]
         [Torlatec.Common.NoSQL]
         public string Variant5Name { get { return ClientHelper.GetName(_CompanyId, typeof(Torlatec.DataModel.InvVariant5), _Variant5); } }
 
         [Torlatec.Common.ForeignKey(ForeignKeyTable = typeof(Torlatec.DataModel.Employee))]
-        [Display(Name = "Employee", ResourceType = typeof(Torlatec.ClientTools.ProjectTransClientText))]
+        [Display(Name = "Employee", ResourceType = typeof(Torlatec.ClientTools.DataModel.ProjectTransClientText))]
         public string Employee
         {
             get { return _Employee; }
             set { _Employee = value; NotifyPropertyChanged("Employee"); }
         }
-        [Display(Name = "EmployeeName", ResourceType = typeof(Torlatec.ClientTools.ProjectTransClientText))]
+        [Display(Name = "EmployeeName", ResourceType = typeof(Torlatec.ClientTools.DataModel.ProjectTransClientText))]
         [Torlatec.Common.NoSQL]
         public string EmployeeName { get { return ClientHelper.GetName(_CompanyId, typeof(Torlatec.DataModel.Employee), _Employee); } }
         [Torlatec.Common.ForeignKey(ForeignKeyTable = typeof(Torlatec.DataModel.GLDimType1))]
@@ -335,64 +335,64 @@ namespace Torlatec.ClientTools.DataModel
         [Torlatec.Common.ForeignKey(ForeignKeyTable = typeof(Torlatec.DataModel.GLDimType5))]
         public string Dimension5 { get { return _Dim5; } set { _Dim5 = value; NotifyPropertyChanged("Dimension5"); } }
 
-        [Display(Name = "Dimension1Name", ResourceType = typeof(Torlatec.ClientTools.InvTransText))]
+        [Display(Name = "Dimension1Name", ResourceType = typeof(Torlatec.ClientTools.DataModel.InvTransText))]
         [Torlatec.Common.NoSQL]
         public string Dimension1Name { get { return ClientHelper.GetName(_CompanyId, typeof(Torlatec.DataModel.GLDimType1), _Dim1); } }
-        [Display(Name = "Dimension2Name", ResourceType = typeof(Torlatec.ClientTools.InvTransText))]
+        [Display(Name = "Dimension2Name", ResourceType = typeof(Torlatec.ClientTools.DataModel.InvTransText))]
         [Torlatec.Common.NoSQL]
         public string Dimension2Name { get { return ClientHelper.GetName(_CompanyId, typeof(Torlatec.DataModel.GLDimType2), _Dim2); } }
-        [Display(Name = "Dimension3Name", ResourceType = typeof(Torlatec.ClientTools.InvTransText))]
+        [Display(Name = "Dimension3Name", ResourceType = typeof(Torlatec.ClientTools.DataModel.InvTransText))]
         [Torlatec.Common.NoSQL]
         public string Dimension3Name { get { return ClientHelper.GetName(_CompanyId, typeof(Torlatec.DataModel.GLDimType3), _Dim3); } }
-        [Display(Name = "Dimension4Name", ResourceType = typeof(Torlatec.ClientTools.InvTransText))]
+        [Display(Name = "Dimension4Name", ResourceType = typeof(Torlatec.ClientTools.DataModel.InvTransText))]
         [Torlatec.Common.NoSQL]
         public string Dimension4Name { get { return ClientHelper.GetName(_CompanyId, typeof(Torlatec.DataModel.GLDimType4), _Dim4); } }
-        [Display(Name = "Dimension5Name", ResourceType = typeof(Torlatec.ClientTools.InvTransText))]
+        [Display(Name = "Dimension5Name", ResourceType = typeof(Torlatec.ClientTools.DataModel.InvTransText))]
         [Torlatec.Common.NoSQL]
         public string Dimension5Name { get { return ClientHelper.GetName(_CompanyId, typeof(Torlatec.DataModel.GLDimType5), _Dim5); } }
 
-        [Display(Name = "Subtotal", ResourceType = typeof(Torlatec.ClientTools.DCOrderText))]
+        [Display(Name = "Subtotal", ResourceType = typeof(Torlatec.ClientTools.DataModel.DCOrderText))]
         public bool SubTotal { get { return _Subtotal; } }
-        [Display(Name = "CostRestated", ResourceType = typeof(Torlatec.ClientTools.InvTransText))]
+        [Display(Name = "CostRestated", ResourceType = typeof(Torlatec.ClientTools.DataModel.InvTransText))]
         public bool CostRestated { get { return _CostRestated; } }
 
-        [Display(Name = "StockUpdate", ResourceType = typeof(Torlatec.ClientTools.DCInvoiceText))]
+        [Display(Name = "StockUpdate", ResourceType = typeof(Torlatec.ClientTools.DataModel.DCInvoiceText))]
         public bool StockUpdate { get { return !_NoItemUpdate && !_Imported; } set { _NoItemUpdate = !value; NotifyPropertyChanged("StockUpdate"); } }
-        [Display(Name = "Imported", ResourceType = typeof(Torlatec.ClientTools.DCInvoiceText))]
+        [Display(Name = "Imported", ResourceType = typeof(Torlatec.ClientTools.DataModel.DCInvoiceText))]
         public bool Imported
         {
             get { return _Imported; }
             set { _Imported = value; NotifyPropertyChanged("Imported"); }
         }
-        [Display(Name = "CostPosted", ResourceType = typeof(Torlatec.ClientTools.InvTransText))]
+        [Display(Name = "CostPosted", ResourceType = typeof(Torlatec.ClientTools.DataModel.InvTransText))]
         public bool CostPosted { get { return _CostPosted; } }
-        [Display(Name = "JournalPostedId", ResourceType = typeof(Torlatec.ClientTools.GLDailyJournalText))]
+        [Display(Name = "JournalPostedId", ResourceType = typeof(Torlatec.ClientTools.DataModel.GLDailyJournalText))]
         public int JournalPostedId { get { return _JournalPostedId; } }
-        [Display(Name = "InvJournalPostedId", ResourceType = typeof(Torlatec.ClientTools.InvTransText))]
+        [Display(Name = "InvJournalPostedId", ResourceType = typeof(Torlatec.ClientTools.DataModel.InvTransText))]
         public int InvJournalPostedId { get { return _InvJournalPostedId; } }
         [StringLength(20)]
-        [Display(Name = "ReferenceNumber", ResourceType = typeof(Torlatec.ClientTools.DCOrderText))]
+        [Display(Name = "ReferenceNumber", ResourceType = typeof(Torlatec.ClientTools.DataModel.DCOrderText))]
         public string ReferenceNumber
         {
             get { return _ReferenceNumber; }
             set { _ReferenceNumber = value; NotifyPropertyChanged("ReferenceNumber"); }
         }
-        [Display(Name = "PartOfBOM", ResourceType = typeof(Torlatec.ClientTools.InvTransText))]
+        [Display(Name = "PartOfBOM", ResourceType = typeof(Torlatec.ClientTools.DataModel.InvTransText))]
         public bool PartOfBOM { get { return _PartOfBOM; } }
-        [Display(Name = "Week", ResourceType = typeof(Torlatec.ClientTools.DCOrderText))]
+        [Display(Name = "Week", ResourceType = typeof(Torlatec.ClientTools.DataModel.DCOrderText))]
         public int Week
         {
             get { return _Week; }
             // The field is a byte, so only 0 to 255 is kept.
             set { _Week = (byte)value; NotifyPropertyChanged("Week"); }
         }
-        [Display(Name = "DateOnOrder", ResourceType = typeof(Torlatec.ClientTools.InvTransText))]
+        [Display(Name = "DateOnOrder", ResourceType = typeof(Torlatec.ClientTools.DataModel.InvTransText))]
         public DateTime? DateOnOrder
         {
             get { return ClientHelper.DateTestNull(_DateOnOrder); }
             set { _DateOnOrder = Torlatec.Common.Utility.Util.Value(value); NotifyPropertyChanged("DateOnOrder"); }
         }
-        [Display(Name = "HasSeriaBatch", ResourceType = typeof(Torlatec.ClientTools.InvTransText))]
+        [Display(Name = "HasSeriaBatch", ResourceType = typeof(Torlatec.ClientTools.DataModel.InvTransText))]
         public bool HasSeriaBatch { get { return _HasSeriaBatch; } }
         [Display(Name = "EAN")]
         public string EAN
@@ -430,7 +430,7 @@ namespace Torlatec.ClientTools.DataModel
         }
 
         [Torlatec.Common.ForeignKey(ForeignKeyTable = typeof(Torlatec.DataModel.InvGroup))]
-        [Display(Name = "Group", ResourceType = typeof(Torlatec.ClientTools.InventoryText))]
+        [Display(Name = "Group", ResourceType = typeof(Torlatec.ClientTools.DataModel.InventoryText))]
         public string Group
         {
             get
@@ -445,7 +445,7 @@ namespace Torlatec.ClientTools.DataModel
             }
         }
         [Torlatec.Common.ForeignKey(ForeignKeyTable = typeof(Torlatec.DataModel.DebtorGroup))]
-        [Display(Name = "DebtorGroup", ResourceType = typeof(Torlatec.ClientTools.InvTransText))]
+        [Display(Name = "DebtorGroup", ResourceType = typeof(Torlatec.ClientTools.DataModel.InvTransText))]
         public string DebtorGroup
         {
             get 
@@ -462,7 +462,7 @@ namespace Torlatec.ClientTools.DataModel
             }
         }
         [Torlatec.Common.ForeignKey(ForeignKeyTable = typeof(Torlatec.DataModel.CreditorGroup))]
-        [Display(Name = "CreditorGroup", ResourceType = typeof(Torlatec.ClientTools.InvTransText))]
+        [Display(Name = "CreditorGroup", ResourceType = typeof(Torlatec.ClientTools.DataModel.InvTransText))]
         public string CreditorGroup
         {
             get
@@ -477,7 +477,7 @@ namespace Torlatec.ClientTools.DataModel
             }
         }
         [Torlatec.Common.ForeignKey(ForeignKeyTable = typeof(Torlatec.DataModel.InvBrandGroup))]
-        [Display(Name = "BrandGroup", ResourceType = typeof(Torlatec.ClientTools.InventoryText))]
+        [Display(Name = "BrandGroup", ResourceType = typeof(Torlatec.ClientTools.DataModel.InventoryText))]
         public string BrandGroup
         {
             get
@@ -492,7 +492,7 @@ namespace Torlatec.ClientTools.DataModel
             }
         }
         [Torlatec.Common.ForeignKey(ForeignKeyTable = typeof(Torlatec.DataModel.InvCategoryGroup))]
-        [Display(Name = "CategoryGroup", ResourceType = typeof(Torlatec.ClientTools.InventoryText))]
+        [Display(Name = "CategoryGroup", ResourceType = typeof(Torlatec.ClientTools.DataModel.InventoryText))]
         public string CategoryGroup
         {
             get
@@ -507,23 +507,23 @@ namespace Torlatec.ClientTools.DataModel
             }
         }
         [Torlatec.Common.ForeignKey(ForeignKeyTable = typeof(Torlatec.DataModel.Project))]
-        [Display(Name = "Project", ResourceType = typeof(Torlatec.ClientTools.ProjectTransClientText))]
+        [Display(Name = "Project", ResourceType = typeof(Torlatec.ClientTools.DataModel.ProjectTransClientText))]
         public string Project { get { return _Project; } }
-        [Display(Name = "ProjectName", ResourceType = typeof(Torlatec.ClientTools.ProjectTransClientText))]
+        [Display(Name = "ProjectName", ResourceType = typeof(Torlatec.ClientTools.DataModel.ProjectTransClientText))]
         [Torlatec.Common.NoSQL]
         public string ProjectName { get { return ClientHelper.GetName(_CompanyId, typeof(Torlatec.DataModel.Project), _Project); } }
         [Torlatec.Common.ForeignKey(ForeignKeyTable = typeof(Torlatec.DataModel.ProjectTask))]
-        [Display(Name = "Task", ResourceType = typeof(Torlatec.ClientTools.ProjectTransClientText))]
+        [Display(Name = "Task", ResourceType = typeof(Torlatec.ClientTools.DataModel.ProjectTransClientText))]
         public string Task { get { return _Task; } }
         [Torlatec.Common.ForeignKey(ForeignKeyTable = typeof(Torlatec.DataModel.PrWorkSpace))]
-        [Display(Name = "WorkSpace", ResourceType = typeof(Torlatec.ClientTools.ProjectTransClientText))]
+        [Display(Name = "WorkSpace", ResourceType = typeof(Torlatec.ClientTools.DataModel.ProjectTransClientText))]
         public string WorkSpace
         {
             get { return _WorkSpace; }
             set { if (ClientHelper.KeyEqual(_WorkSpace, value)) return; _WorkSpace = value; NotifyPropertyChanged("WorkSpace"); }
         }
         [Torlatec.Common.ForeignKey(ForeignKeyTable = typeof(Torlatec.DataModel.PrCategory))]
-        [Display(Name = "PrCategory", ResourceType = typeof(Torlatec.ClientTools.ProjectTransClientText))]
+        [Display(Name = "PrCategory", ResourceType = typeof(Torlatec.ClientTools.DataModel.ProjectTransClientText))]
         public string PrCategory
         {
             get { return _PrCategory; }
@@ -537,11 +537,11 @@ namespace Torlatec.ClientTools.DataModel
         /// </summary>
         protected internal Torlatec.Common.IdKey itm { get { return _itm ?? (_itm = ClientHelper.GetRefForceLoad(_CompanyId, typeof(Torlatec.DataModel.InvItem),_Item)); } }
 
-        [Display(Name = "UrlLink", ResourceType = typeof(Torlatec.ClientTools.InventoryText))]
+        [Display(Name = "UrlLink", ResourceType = typeof(Torlatec.ClientTools.DataModel.InventoryText))]
         public string UrlLink { get { return _WWWGuid == Guid.Empty ? null : "https://web.vendor.example/document/ViewAttachment?" + _WWWGuid.ToString(); } }
-        [Display(Name = "PhotoLink", ResourceType = typeof(Torlatec.ClientTools.InventoryText))]
+        [Display(Name = "PhotoLink", ResourceType = typeof(Torlatec.ClientTools.DataModel.InventoryText))]
         public string PhotoLink { get { return _PhotoGuid == Guid.Empty ? null : "https://web.vendor.example/document/ViewAttachment?" + _PhotoGuid.ToString(); } }
-        [Display(Name = "AttachmentLink", ResourceType = typeof(Torlatec.ClientTools.InventoryText))]
+        [Display(Name = "AttachmentLink", ResourceType = typeof(Torlatec.ClientTools.DataModel.InventoryText))]
         public string InvoiceLink { get { return _InvoiceGuid == Guid.Empty ? null : "https://web.vendor.example/document/ViewAttachment?" + _InvoiceGuid.ToString(); } }
 
         public int Decimals
@@ -568,14 +568,14 @@ namespace Torlatec.ClientTools.DataModel
         {
             // A debtor reference is returned for Debtor or DebtorPosting movements, or when
             // __DCType reports a debtor account. Otherwise it is null.
-            get { return _MovementType == (byte)Torlatec.DataModel.InvMovementType.Debtor || _MovementType == (byte)Torlatec.DataModel.InvMovementType.DebtorPosting || __DCType() == (int)Torlatec.DataModel.AccountType.Debtor ? ClientHelper.GetRefClient<DebtorClient>(_CompanyId, typeof(Torlatec.DataModel.Debtor), _DCAccount) : null; }
+            get { return _MovementType == (byte)Torlatec.DataModel.InvMovementType.Debtor || _MovementType == (byte)Torlatec.DataModel.InvMovementType.DebtorPosting || __DCType() == (int)Torlatec.DataModel.GLJournalAccountType.Debtor ? ClientHelper.GetRefClient<DebtorClient>(_CompanyId, typeof(Torlatec.DataModel.Debtor), _DCAccount) : null; }
         }
         [Reporting]
         public CreditorClient Creditor
         {
             // A creditor reference is returned for Creditor movements or when __DCType reports a
             // creditor account.
-            get { return _MovementType == (byte)Torlatec.DataModel.InvMovementType.Creditor || __DCType() == (int)Torlatec.DataModel.AccountType.Creditor ? ClientHelper.GetRefClient<CreditorClient>(_CompanyId, typeof(Torlatec.DataModel.Creditor), _DCAccount) : null; }
+            get { return _MovementType == (byte)Torlatec.DataModel.InvMovementType.Creditor || __DCType() == (int)Torlatec.DataModel.GLJournalAccountType.Creditor ? ClientHelper.GetRefClient<CreditorClient>(_CompanyId, typeof(Torlatec.DataModel.Creditor), _DCAccount) : null; }
         }
         [Reporting]
         public GLVatClient VatCode { get { return ClientHelper.GetRefClient<GLVatClient>(_CompanyId, typeof(Torlatec.DataModel.GLVat), _Vat); } }

@@ -88,7 +88,7 @@ namespace Torlatec.ClientTools.DataModel
                 if (value == null)
                     return;
                 // The name is stored as its position in the ItemUnit list.
-                _FromUnit = (ItemUnit)AppEnums.ItemUnit.IndexOf(value);
+                _FromUnit = (byte)AppEnums.ItemUnit.IndexOf(value);
 
                 NotifyPropertyChanged("FromUnit");
                 updateCalc();
@@ -105,7 +105,7 @@ namespace Torlatec.ClientTools.DataModel
             {
                 if (value == null)
                     return;
-                _ToUnit = (ItemUnit)AppEnums.ItemUnit.IndexOf(value);
+                _ToUnit = (byte)AppEnums.ItemUnit.IndexOf(value);
 
                 NotifyPropertyChanged("ToUnit");
                 updateCalc();

@@ -319,7 +319,7 @@ namespace Torlatec.ClientTools.DataModel
         }
 
         [ForeignKey(ForeignKeyTable = typeof(Reseller))]
-        [Display(Name = "Reseller", ResourceType = typeof(Torlatec.ClientTools.SubscriptionClientText))]
+        [Display(Name = "Reseller", ResourceType = typeof(Torlatec.ClientTools.DataModel.SubscriptionClientText))]
         public new string Pid
         {
             get { return _Pid.ToStringNull(); }

@@ -74,7 +74,7 @@ namespace Torlatec.ClientTools.DataModel
         public override bool IsValid(object rec)
         {
             var cat = ((PrCategory)rec)._CatType;
-            return cat != CategoryType.Revenue && cat != CategoryType.None;
+            return cat != CategoryType.Revenue && cat != CategoryType.Sum;
         }
     }
     public class PrCategoryRegulationFilter : SQLCacheFilter

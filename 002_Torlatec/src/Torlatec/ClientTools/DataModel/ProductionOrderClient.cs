@@ -7,7 +7,7 @@ using Torlatec.Common.Utility;
 using System.ComponentModel.DataAnnotations;
 using Torlatec.DataModel;
 using Torlatec.ClientTools.DataModel;
-using Torlatec.ClientTools.Localization;
+using static Torlatec.ClientTools.Localization;
 
 namespace Torlatec.ClientTools.DataModel
 {
@@ -35,7 +35,7 @@ namespace Torlatec.ClientTools.DataModel
         }
 
         [Key]
-        [Display(Name = "ProductionNumber", ResourceType = typeof(Torlatec.ClientTools.Localization.lookup.DCOrderText))]
+        [Display(Name = "ProductionNumber", ResourceType = typeof(DCOrderText))]
         public int ProductionNumber
         {
             get
@@ -49,7 +49,7 @@ namespace Torlatec.ClientTools.DataModel
             }
         }
 
-        [Display(Name = "ProdItem", ResourceType = typeof(Torlatec.ClientTools.Localization.lookup.DCOrderText))]
+        [Display(Name = "ProdItem", ResourceType = typeof(DCOrderText))]
         [Required]
         [ForeignKey(ForeignKeyTable = typeof(InvItem))]
         public string ProdItem
@@ -69,7 +69,7 @@ namespace Torlatec.ClientTools.DataModel
                 NotifyPropertyChanged("Decimals");
             }
         }
-        [Display(Name = "ProdQty", ResourceType = typeof(Torlatec.ClientTools.Localization.lookup.DCOrderText))]
+        [Display(Name = "ProdQty", ResourceType = typeof(DCOrderText))]
         public double ProdQty
         {
             get
@@ -84,7 +84,7 @@ namespace Torlatec.ClientTools.DataModel
                 NotifyPropertyChanged("Remaining");
             }
         }
-        [Display(Name = "Variant1", ResourceType = typeof(Torlatec.ClientTools.Localization.lookup.InvVariantClientsText))]
+        [Display(Name = "Variant1", ResourceType = typeof(InvVariantClientsText))]
         [ForeignKey(ForeignKeyTable = typeof(InvVariant1))]
         public string Variant1
         {
@@ -99,7 +99,7 @@ namespace Torlatec.ClientTools.DataModel
                 NotifyPropertyChanged("Variant1"); NotifyPropertyChanged("Variant1Name"); NotifyPropertyChanged("Variant");
             }
         }
-        [Display(Name = "Variant2", ResourceType = typeof(Torlatec.ClientTools.Localization.lookup.InvVariantClientsText))]
+        [Display(Name = "Variant2", ResourceType = typeof(InvVariantClientsText))]
         [ForeignKey(ForeignKeyTable = typeof(InvVariant2))]
         public string Variant2
         {
@@ -113,7 +113,7 @@ namespace Torlatec.ClientTools.DataModel
                 NotifyPropertyChanged("Variant2Name"); NotifyPropertyChanged("Variant");
             }
         }
-        [Display(Name = "Variant3", ResourceType = typeof(Torlatec.ClientTools.Localization.lookup.InvVariantClientsText))]
+        [Display(Name = "Variant3", ResourceType = typeof(InvVariantClientsText))]
         [ForeignKey(ForeignKeyTable = typeof(InvVariant3))]
         public string Variant3
         {
@@ -126,7 +126,7 @@ namespace Torlatec.ClientTools.DataModel
                 NotifyPropertyChanged("Variant3"); NotifyPropertyChanged("Variant3Name"); NotifyPropertyChanged("Variant");
             }
         }
-        [Display(Name = "Variant4", ResourceType = typeof(Torlatec.ClientTools.Localization.lookup.InvVariantClientsText))]
+        [Display(Name = "Variant4", ResourceType = typeof(InvVariantClientsText))]
         [ForeignKey(ForeignKeyTable = typeof(InvVariant4))]
         public string Variant4
         {
@@ -139,7 +139,7 @@ namespace Torlatec.ClientTools.DataModel
                 NotifyPropertyChanged("Variant4"); NotifyPropertyChanged("Variant4Name"); NotifyPropertyChanged("Variant");
             }
         }
-        [Display(Name = "Variant5", ResourceType = typeof(Torlatec.ClientTools.Localization.lookup.InvVariantClientsText))]
+        [Display(Name = "Variant5", ResourceType = typeof(InvVariantClientsText))]
         [ForeignKey(ForeignKeyTable = typeof(InvVariant5))]
         public string Variant5
         {
@@ -159,33 +159,33 @@ namespace Torlatec.ClientTools.DataModel
                 return _ProdItem;
             }
         }
-        [Display(Name = "Variant1Name", ResourceType = typeof(Torlatec.ClientTools.Localization.lookup.InvVariantClientsText))]
+        [Display(Name = "Variant1Name", ResourceType = typeof(InvVariantClientsText))]
         [NoSQL]
         public string Variant1Name { get { return ClientHelper.GetName(CompanyId, typeof(InvVariant1), _Variant1); } }
-        [Display(Name = "Variant2Name", ResourceType = typeof(Torlatec.ClientTools.Localization.lookup.InvVariantClientsText))]
+        [Display(Name = "Variant2Name", ResourceType = typeof(InvVariantClientsText))]
         [NoSQL]
         public string Variant2Name { get { return ClientHelper.GetName(CompanyId, typeof(InvVariant2), _Variant2); } }
-        [Display(Name = "Variant3Name", ResourceType = typeof(Torlatec.ClientTools.Localization.lookup.InvVariantClientsText))]
+        [Display(Name = "Variant3Name", ResourceType = typeof(InvVariantClientsText))]
         [NoSQL]
         public string Variant3Name { get { return ClientHelper.GetName(CompanyId, typeof(InvVariant3), _Variant3); } }
-        [Display(Name = "Variant4Name", ResourceType = typeof(Torlatec.ClientTools.Localization.lookup.InvVariantClientsText))]
+        [Display(Name = "Variant4Name", ResourceType = typeof(InvVariantClientsText))]
         [NoSQL]
         public string Variant4Name { get { return ClientHelper.GetName(CompanyId, typeof(InvVariant4), _Variant4); } }
-        [Display(Name = "Variant5Name", ResourceType = typeof(Torlatec.ClientTools.Localization.lookup.InvVariantClientsText))]
+        [Display(Name = "Variant5Name", ResourceType = typeof(InvVariantClientsText))]
         [NoSQL]
         public string Variant5Name { get { return ClientHelper.GetName(CompanyId, typeof(InvVariant5), _Variant5); } }
-        [Display(Name = "WarehouseName", ResourceType = typeof(Torlatec.ClientTools.Localization.lookup.InvTransText))]
+        [Display(Name = "WarehouseName", ResourceType = typeof(InvTransText))]
         [NoSQL]
         public string WarehouseName { get { return ClientHelper.GetName(CompanyId, typeof(InvWarehouse), _Warehouse); } }
-        [Display(Name = "Variant", ResourceType = typeof(Torlatec.ClientTools.Localization.lookup.InvVariantClientsText))]
+        [Display(Name = "Variant", ResourceType = typeof(InvVariantClientsText))]
         [NoSQL]
         public string Variant { get { return InvVariant.VariantStr(this); } set { InvVariant.SetMultiVariant(this, value); } }
-        [Display(Name = "VariantNames", ResourceType = typeof(Torlatec.ClientTools.Localization.lookup.InvVariantClientsText))]
+        [Display(Name = "VariantNames", ResourceType = typeof(InvVariantClientsText))]
         [NoSQL]
         public string VariantName { get { return InvVariant.VariantNameStr(this); } }
 
         [ForeignKey(ForeignKeyTable = typeof(InvWarehouse))]
-        [Display(Name = "Warehouse", ResourceType = typeof(Torlatec.ClientTools.Localization.lookup.DCOrderText))]
+        [Display(Name = "Warehouse", ResourceType = typeof(DCOrderText))]
         public string Warehouse
         {
             get
@@ -202,7 +202,7 @@ namespace Torlatec.ClientTools.DataModel
         }
 
         [ForeignKey(ForeignKeyTable = typeof(InvLocation))]
-        [Display(Name = "Location", ResourceType = typeof(Torlatec.ClientTools.Localization.lookup.DCOrderText))]
+        [Display(Name = "Location", ResourceType = typeof(DCOrderText))]
         public string Location
         {
             get
@@ -221,7 +221,7 @@ namespace Torlatec.ClientTools.DataModel
         public object locationSource;
         public object LocationSource { get { return locationSource; } }
 
-        [Display(Name = "Name", ResourceType = typeof(Torlatec.ClientTools.Localization.lookup.InventoryText))]
+        [Display(Name = "Name", ResourceType = typeof(InventoryText))]
         [NoSQL]
         public string Name
         {
@@ -231,7 +231,7 @@ namespace Torlatec.ClientTools.DataModel
             }
         }
 
-        [Display(Name = "Group", ResourceType = typeof(Torlatec.ClientTools.Localization.lookup.DCOrderText))]
+        [Display(Name = "Group", ResourceType = typeof(DCOrderText))]
         [ForeignKey(ForeignKeyTable = typeof(ProductionOrderGroup))]
         public string Group
         {
@@ -249,7 +249,7 @@ namespace Torlatec.ClientTools.DataModel
             }
         }
 
-        [Display(Name = "GroupName", ResourceType = typeof(Torlatec.ClientTools.Localization.lookup.DCOrderGroupText))]
+        [Display(Name = "GroupName", ResourceType = typeof(DCOrderGroupText))]
         [NoSQL]
         public string GroupName
         {
@@ -259,7 +259,7 @@ namespace Torlatec.ClientTools.DataModel
             }
         }
 
-        [Display(Name = "DAccount", ResourceType = typeof(Torlatec.ClientTools.Localization.lookup.DCOrderText))]
+        [Display(Name = "DAccount", ResourceType = typeof(DCOrderText))]
         [ForeignKey(ForeignKeyTable = typeof(Debtor))]
         public string Account                                                             
         {
@@ -277,7 +277,7 @@ namespace Torlatec.ClientTools.DataModel
             }
         }
 
-        [Display(Name = "AccountName", ResourceType = typeof(Torlatec.ClientTools.Localization.lookup.DCOrderText))]
+        [Display(Name = "AccountName", ResourceType = typeof(DCOrderText))]
         [NoSQL]
         public string AccountName
         {
@@ -286,7 +286,7 @@ namespace Torlatec.ClientTools.DataModel
                 return ClientHelper.GetName(CompanyId, typeof(Debtor), _DCAccount);
             }
         }
-        [Display(Name = "SalesOrder", ResourceType = typeof(Torlatec.ClientTools.Localization.lookup.DCOrderText))]
+        [Display(Name = "SalesOrder", ResourceType = typeof(DCOrderText))]
         [ForeignKey(ForeignKeyTable = typeof(DebtorOrder))]
         public string RelatedOrder
         {
@@ -301,7 +301,7 @@ namespace Torlatec.ClientTools.DataModel
             }
         }
 
-        [Display(Name = "BatchNumber", ResourceType = typeof(Torlatec.ClientTools.Localization.lookup.DCOrderText))]
+        [Display(Name = "BatchNumber", ResourceType = typeof(DCOrderText))]
         [StringLength(40)]
         public string BatchNumber
         {
@@ -316,7 +316,7 @@ namespace Torlatec.ClientTools.DataModel
         /// <summary>
         /// Batch expiry is stored in the base _DueDate field.
         /// </summary>
-        [Display(Name = "Expire", ResourceType = typeof(Torlatec.ClientTools.Localization.lookup.InvSerieBatchText))]
+        [Display(Name = "Expire", ResourceType = typeof(InvSerieBatchText))]
         public DateTime Expire
         {
             get { return _DueDate; }
@@ -329,7 +329,7 @@ namespace Torlatec.ClientTools.DataModel
         /// <summary>
         /// The label is PutOnStock. Changing this value also changes Remaining.
         /// </summary>
-        [Display(Name = "PutOnStock", ResourceType = typeof(Torlatec.ClientTools.Localization.lookup.DCOrderText))]
+        [Display(Name = "PutOnStock", ResourceType = typeof(DCOrderText))]
         public double ProducedQty
         {
             get
@@ -344,7 +344,7 @@ namespace Torlatec.ClientTools.DataModel
             }
         }
 
-        [Display(Name = "Storage", ResourceType = typeof(Torlatec.ClientTools.Localization.lookup.DCOrderText))]
+        [Display(Name = "Storage", ResourceType = typeof(DCOrderText))]
         [AppEnum(EnumName = "StorageRegisterPurchage")]
         public string Storage
         {
@@ -369,7 +369,7 @@ namespace Torlatec.ClientTools.DataModel
                 }
             }
         }
-        [Display(Name = "Remaining", ResourceType = typeof(Torlatec.ClientTools.Localization.lookup.DCOrderText))]
+        [Display(Name = "Remaining", ResourceType = typeof(DCOrderText))]
         [NoSQL]
         public double Remaining { get { return _ProdQty - _ProducedQty; } }
 

@@ -698,10 +698,10 @@ namespace Torlatec.ClientTools.DataModel
         public static string GetMileageFormattedText(string purpose, string? fromAddress, string? toAddress, string? vechicleRegNo)
         {
             var sb = Torlatec.Common.Utility.StringBuilderReuse.Create();
-            AppendText(sb, purpose, Torlatec.Common.Localization.lookup("Purpose"));
-            AppendText(sb, fromAddress, Torlatec.Common.Localization.lookup("From"));
-            AppendText(sb, toAddress, Torlatec.Common.Localization.lookup("To"));
-            AppendText(sb, vechicleRegNo, Torlatec.Common.Localization.lookup("VechicleRegNo"));
+            AppendText(sb, purpose, Torlatec.ClientTools.Localization.lookup("Purpose"));
+            AppendText(sb, fromAddress, Torlatec.ClientTools.Localization.lookup("From"));
+            AppendText(sb, toAddress, Torlatec.ClientTools.Localization.lookup("To"));
+            AppendText(sb, vechicleRegNo, Torlatec.ClientTools.Localization.lookup("VechicleRegNo"));
             return sb.ToStringAndRelease();
         }
 

@@ -50,7 +50,7 @@ namespace Torlatec.ClientTools.DataModel
         {
             // The stored value is a CustomTypeCode. The UI sees the CustomTypeCodes list entry at
             // the enum's integer value, so the list order must match the enum order.
-            get { return TorlatecClient.Utilities.AppEnums.CustomTypeCodes.ToString((int)_PropertyType); }
+            get { return Torlatec.ClientTools.AppEnums.CustomTypeCodes.ToString((int)_PropertyType); }
             set
             {
                 // A null from the binding leaves the type unchanged and raises no event.
@@ -58,7 +58,7 @@ namespace Torlatec.ClientTools.DataModel
                     return;
                 // This is the reverse mapping: the name's position in the list becomes the enum
                 // value.
-                _PropertyType = (CustomTypeCode)TorlatecClient.Utilities.AppEnums.CustomTypeCodes.IndexOf(value);
+                _PropertyType = (CustomTypeCode)Torlatec.ClientTools.AppEnums.CustomTypeCodes.IndexOf(value);
                 NotifyPropertyChanged("Type");
             }
         }

@@ -358,7 +358,7 @@ namespace Torlatec.ClientTools.DataModel
             if (Prompt == null || Prompt == propertyName)
                 Prompt = propertyName;
             else if (Prompt[0] == '@')
-                Prompt = Torlatec.Common.Localization.lookup(Prompt.Substring(1));
+                Prompt = Torlatec.ClientTools.Localization.lookup(Prompt.Substring(1));
 
             var conParams = new object[0];
             var conTypes = new Type[0];

@@ -196,7 +196,7 @@ namespace Torlatec.ClientTools.DataModel
         /// </summary>
         [AppEnum(EnumName = "UserType")]
         [Display(Name = "UserType", ResourceType = typeof(UserClientText))]
-        public new string UserType { get { return AppEnums.UserType.ToString(_UserType); } set { if (value == null) return; _UserType = (Torlatec.Common.UserType)AppEnums.UserType.IndexOf(value); NotifyPropertyChanged("UserType"); } }
+        public new string UserType { get { return AppEnums.UserType.ToString((int)_UserType); } set { if (value == null) return; _UserType = (Torlatec.Common.UserType)AppEnums.UserType.IndexOf(value); NotifyPropertyChanged("UserType"); } }
 
         [Display(Name = "Delayed", ResourceType = typeof(UserClientText))]
         public int Delayed { get { return _DelayUser; } }

@@ -7,7 +7,7 @@ using Torlatec.Common;
 using Torlatec.ClientTools;
 using Torlatec.ClientTools.DataModel;
 using Torlatec.ClientTools.Util;
-using Localization = TorlatecClient.Utilities.Localization;
+using Localization = Torlatec.ClientTools.Localization;
 namespace Torlatec.ClientTools.DataModel
 {
     [ClientTable(LabelKey = "Vat")]

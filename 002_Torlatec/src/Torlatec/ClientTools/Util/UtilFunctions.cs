@@ -213,9 +213,9 @@ namespace Torlatec.ClientTools.Util
             {
                 // The order matters. An explicit language wins even when the debtor's country maps
                 // to another one.
-                if (debtor._Language != Language._NotSet)
+                if (debtor._Language != Language.Default)
                     return debtor._Language;
-                else if (debtor._Country != CountryCode._NotUsed)
+                else if (debtor._Country != CountryCode.Unknown)
                     return Country2Language.Convert(debtor._Country);
                 else if (Comp == null)
                     Comp = Company.Get(debtor.CompanyId);
@@ -233,7 +233,7 @@ namespace Torlatec.ClientTools.Util
         /// </summary>
         public static string? CountryName(CountryCode Country)
         {
-            if (Country == CountryCode._NotUsed)
+            if (Country == CountryCode.Unknown)
                 return null;
 
             var name = AppEnums.Countries.ToString((int)Country);
@@ -272,7 +272,7 @@ namespace Torlatec.ClientTools.Util
         {
             try
             {
-                if (language != Language._NotSet)
+                if (language != Language.Default)
                     return new CultureInfo(GetCultureNameFromLanguage(language));
             }
             catch { }
@@ -286,7 +286,7 @@ namespace Torlatec.ClientTools.Util
         {
             try
             {
-                if (language != Language._NotSet)
+                if (language != Language.Default)
                     return new CultureInfo(GetCultureNameFromLanguage(language));
             }
             catch { }

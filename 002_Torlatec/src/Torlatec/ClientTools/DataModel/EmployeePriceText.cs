@@ -1,0 +1,12 @@
+namespace Torlatec.ClientTools.DataModel
+{
+    /// <summary>
+    /// Static label texts. Display attributes that name ResourceType EmployeePriceText resolve their Name
+    /// to a property here. Each read does a fresh Localization lookup, so labels follow the current
+    /// language.
+    /// </summary>
+    public static class EmployeePriceText
+    {
+        public static string Creditor { get { return Torlatec.ClientTools.Localization.lookup("Creditor"); } }
+    }
+}

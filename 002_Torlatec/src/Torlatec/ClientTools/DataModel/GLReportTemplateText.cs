@@ -1,0 +1,12 @@
+namespace Torlatec.ClientTools.DataModel
+{
+    /// <summary>
+    /// Static label texts. Display attributes that name ResourceType GLReportTemplateText resolve their Name
+    /// to a property here. Each read does a fresh Localization lookup, so labels follow the current
+    /// language.
+    /// </summary>
+    public static class GLReportTemplateText
+    {
+        public static string Name { get { return Torlatec.ClientTools.Localization.lookup("Name"); } }
+    }
+}

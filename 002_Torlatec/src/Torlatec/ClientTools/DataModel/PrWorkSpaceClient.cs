@@ -1,0 +1,17 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.ComponentModel.DataAnnotations;
+using Torlatec.Common;
+using Torlatec.DataModel;
+
+namespace Torlatec.ClientTools.DataModel
+{
+    /// <summary>
+    /// Client-side project work space. Number, Name and PropertyChanged come from DCOrderGroup.
+    /// </summary>
+    [ClientTable(LabelKey = "PrWorkSpace")]
+    public class PrWorkSpaceClient : PrWorkSpace
+    {
+    }
+}

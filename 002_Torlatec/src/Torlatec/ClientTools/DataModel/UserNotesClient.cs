@@ -1,0 +1,35 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.ComponentModel.DataAnnotations;
+using Torlatec.Common;
+using Torlatec.DataModel;
+
+namespace Torlatec.ClientTools.DataModel
+{
+    /// <summary>
+    /// Client-side note on a record. SetMaster links it to the record it belongs to.
+    /// </summary>
+    [ClientTable(LabelKey = "Notes")]
+    public class UserNotesClient : UserNotes, INotifyPropertyChanged
+    {
+        [Display(Name = "UserNote", ResourceType = typeof(UserNotesClientText))]
+        public string Text { get { return _Text; } set { _Text = value; NotifyPropertyChanged("Text"); } }
+        [Display(Name = "CreateDate", ResourceType = typeof(UserNotesClientText))]
+        public DateTime Created { get { return _Created; } set { _Created = value; NotifyPropertyChanged("Created"); } }
+        [Display(Name = "UserName", ResourceType = typeof(UserNotesClientText))]
+        public string UserName { get { return _UserName; } }
+
+        public event PropertyChangedEventHandler PropertyChanged;
+        public void NotifyPropertyChanged(string propertyName)
+        {
+            if (PropertyChanged != null)
+                PropertyChanged(this, new PropertyChangedEventArgs(propertyName));
+        }
+
+        public object CalculatedFields { get { return this; } }
+
+        [Reporting]
+        public CompanyClient CompanyRef { get { return Global.CompanyRef(this.CompanyId); } }
+    }
+}

@@ -1,0 +1,16 @@
+using System;
+
+namespace Torlatec.Common
+{
+    /// <summary>
+    /// Names the concrete type to use for an API parameter that is declared with a base type.
+    /// </summary>
+    public class TypeKeyAttribute : System.Attribute
+    {
+        public Type KeyType { get; private set; }
+        public TypeKeyAttribute(Type keyType)
+        {
+            KeyType = keyType;
+        }
+    }
+}

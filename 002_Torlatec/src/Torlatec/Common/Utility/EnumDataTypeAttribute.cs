@@ -1,0 +1,16 @@
+using System;
+
+namespace Torlatec.Common.Utility
+{
+    /// <summary>
+    /// Names the enum whose values a numeric property holds.
+    /// </summary>
+    public class EnumDataTypeAttribute : System.Attribute
+    {
+        public Type EnumType { get; private set; }
+        public EnumDataTypeAttribute(Type enumType)
+        {
+            EnumType = enumType;
+        }
+    }
+}

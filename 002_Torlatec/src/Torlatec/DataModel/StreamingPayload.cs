@@ -1,0 +1,8 @@
+namespace Torlatec.DataModel
+{
+    public enum StreamingPayload
+    {
+        ShortString,
+        String,
+    }
+}
