@@ -1,0 +1,53 @@
+using Torlatec.ClientTools.DataModel;
+using Torlatec.Common;
+using Torlatec.DataModel;
+using Xunit;
+
+namespace Stregkodescanner.Tests
+{
+    public class EntityTests
+    {
+        public EntityTests() { Startup.OnLoad(); }
+
+        [Fact]
+        public void RecordRoundTripsThroughTheStream()
+        {
+            var user = new User { Uid = 7, _LoginId = "lager", _Name = "Lager Jensen", _DefaultCompany = 1, _Created = new DateTime(2026, 1, 2), _AutoSave = true };
+
+            var copy = (User)StreamingManager.Clone(user);
+
+            Assert.Equal(7, copy.Uid);
+            Assert.Equal("lager", copy._LoginId);
+            Assert.Equal("Lager Jensen", copy._Name);
+            Assert.Equal(1, copy._DefaultCompany);
+            Assert.Equal(new DateTime(2026, 1, 2), copy._Created.Date);
+            Assert.True(copy._AutoSave);
+        }
+
+        [Fact]
+        public void ClientClassStreamsAsItsRecordWithTheSameClassId()
+        {
+            var line = new DebtorOrderLineClient { Item = "A100", Qty = 3, Price = 100, Note = "hylde 4" };
+            var record = new DebtorOrderLine();
+
+            StreamingManager.Copy(0, line, record);
+
+            Assert.Equal(line.ClassId(), record.ClassId());
+            Assert.Equal("A100", record._Item);
+            Assert.Equal(3, record._Qty);
+            Assert.Equal(100, record._Price);
+            Assert.Equal("hylde 4", record._Note);
+        }
+
+        [Fact]
+        public void OrderLineTotalsAreComputedFromTheLine()
+        {
+            var line = new DebtorOrderLineClient { Qty = 2, Price = 100, DiscountPct = 5 };
+            line._Discount = 10;
+            line._CostPrice = 40.125;
+
+            Assert.Equal(171, line.Total);
+            Assert.Equal(80.25, line._CostPriceLine);
+        }
+    }
+}
