@@ -14,7 +14,6 @@ using Torlatec.Common;
 using Torlatec.DataModel;
 using Stregkodescanner.Adapters;
 using Torlatec.ClientTools.DataModel;
-using Torlatec.DataModel.Standard.CrmSystemSettings;
 using ZenmeTor.System;
 
 namespace Stregkodescanner
@@ -342,7 +341,7 @@ namespace Stregkodescanner
             }
 
             //Post counting journal
-            var postingApi = new PostingAPI(Common.CApi);
+            var postingApi = new ZenmeTor.Inventory.PostingAPI(Common.CApi);
             // The number of generated lines is passed to the posting call along with the journal.
             var result = await postingApi.PostJournal(opt, DateTime.Now, null, null, null, 0, false, new GLTransClientTotal(), skCounting.Count());
 

@@ -620,7 +620,8 @@ namespace Torlatec.ClientTools
                     else
                         b = _getLocalization(Torlatec.Common.Language.de);
                 }
-                loc = new Localization(res, b);
+                new Localization(res, b);
+                loc = languages[(int)res];
             }
             return loc ?? Eng;
         }
@@ -647,6 +648,10 @@ namespace Torlatec.ClientTools
         {
             var localizationFile = "/Torlatec.Xamarin.FormsAPI;component/ClientTools/LocalizationEntities/App-{0}.txt";
             var LanDict = ReadLocalizeFile(localizationFile, language.ToString().Replace('_', '-').ToLower());
+            // Without an English file English starts empty (lookups give the key), so there is always
+            // a language to fall back to.
+            if (LanDict == null && language == Torlatec.Common.Language.en)
+                LanDict = CreateLanguageDictionary();
             if (LanDict == null)
                 return;
 

@@ -304,11 +304,48 @@ namespace Torlatec.Script
         // set or get a property
         private object SetGetValue(object newValue, bool DoSet)
         {
-            return null;
+            // Walks the compiled chain on the bound object; an unbound extern (still the record
+            // type given at compile time) or a null step reads as null.
+            var obj = thisRef.obj;
+            var last = tokens.Length - 1;
+            for (int i = 1; i < last && obj != null; i++)
+                obj = propInfo[i].GetValue(obj, index);
+            if (obj == null || obj is Type)
+                return null;
+            var pi = propInfo[last];
+            if (!DoSet)
+                return pi.GetValue(obj, index);
+            var t = Nullable.GetUnderlyingType(pi.PropertyType) ?? pi.PropertyType;
+            if (newValue != null && !t.IsInstanceOfType(newValue))
+                newValue = t.IsEnum ? Enum.ToObject(t, newValue) : Convert.ChangeType(newValue, t, System.Globalization.CultureInfo.InvariantCulture);
+            pi.SetValue(obj, newValue, index);
+            return newValue;
         }
 
+        /// <summary>
+        /// Resolves tokens[1..] as public properties (case-insensitive) from the extern's object or
+        /// type, and sets the value type from the last one. Returns the name that was not found.
+        /// </summary>
         public string Compile()
         {
+            var t = thisRef.obj as Type ?? thisRef.obj?.GetType();
+            for (int i = 1; i < tokens.Length; i++)
+            {
+                var pi = t == null ? null : Array.Find(t.GetProperties(), p => string.Equals(p.Name, tokens[i], StringComparison.OrdinalIgnoreCase));
+                if (pi == null)
+                    return tokens[i];
+                propInfo[i] = pi;
+                t = pi.PropertyType;
+            }
+            t = Nullable.GetUnderlyingType(t) ?? t;
+            if (t == typeof(DateTime))
+                type = ValueType.Date;
+            else if (t == typeof(double) || t == typeof(float) || t == typeof(decimal))
+                type = ValueType.Double;
+            else if (t.IsPrimitive || t.IsEnum)
+                type = ValueType.Int;
+            else
+                type = ValueType.String;
             return null;
         }
 

@@ -146,10 +146,7 @@ namespace Torlatec.Script
             }
             expression func = parseStatements();
             if (func == null)
-            {
-                error = index;
-                return null;
-            }
+                return setError(CompileError.SyntaxError);
             if (tokenId != Operator.CURLYRIGHT)
                 return setError(CompileError.RightCurlyBracketExpected);
             getToken();
@@ -282,9 +279,8 @@ namespace Torlatec.Script
             buf = s;
             index = 0;
             error = 0;
-            // compileError starts as SyntaxError, so setError never replaces it. Only code that
-            // assigns compileError directly reports a more specific kind.
-            compileError = CompileError.SyntaxError;
+            // compileError starts as NoError; setError records the first kind found.
+            compileError = CompileError.NoError;
             codeJump = new Jump();
             codeJump.type = returnType;
             try
@@ -352,10 +348,7 @@ namespace Torlatec.Script
                             }
                             double b = NumberConvert.ToDouble(v);
                             if (double.IsNaN(b))
-                            {
-                                error = index;
-                                return null;
-                            }
+                                return (expressionStart)setError(CompileError.SyntaxError);
                             if (x)
                                 b = -b;
                             // An Int global drops the fraction: "int a = 2.7" stores 2.
@@ -380,16 +373,10 @@ namespace Torlatec.Script
                 }
                 var e = parseStatements();
                 if (e == null)
-                {
-                    error = index;
-                    return null;
-                }
+                    return (expressionStart)setError(CompileError.SyntaxError);
                 // Any token left over after the statements makes the whole parse fail.
                 if (!string.IsNullOrWhiteSpace(token))
-                {
-                    error = index;
-                    return null;
-                }
+                    return (expressionStart)setError(CompileError.SyntaxError);
                 // With NoReturnType set, the result type is taken from the parsed expression
                 // instead of returnType.
                 codeJump.type = NoReturnType ? e.expType : returnType;

@@ -25,6 +25,8 @@ namespace ZenmeTor.Plugin
         {
             if (px != null)
             {
+                if (RecordType != null)
+                    px.SetExtern("rec", RecordType);
                 var expr = px.parse(script, returnType);
                 if (expr != null)
                     return new TorlatecCompileResult(expr);

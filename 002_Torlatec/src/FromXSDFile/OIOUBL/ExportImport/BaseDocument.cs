@@ -150,9 +150,9 @@ namespace FromXSDFile.OIOUBL.ExportImport
         readonly protected List<XMLValidationError> errors;
 
         /// <summary>
-        /// Starts at 0; DecimalToString reads it on every call.
+        /// Starts at the standard 2; DecimalToString reads it on every call.
         /// </summary>
-        int numberDecimalDigits;
+        int numberDecimalDigits = DECIMALDIGITSSTANDARD;
 
         protected abstract string ProfileId
         {
@@ -401,8 +401,7 @@ namespace FromXSDFile.OIOUBL.ExportImport
                 return "0.00";
             }
 
-            // Each call overwrites the digit count set in the constructor with
-            // NumberDecimalDigits, which starts at 0 until assigned. At 6 digits, 12.5 becomes
+            // Each call uses NumberDecimalDigits (2 unless assigned). At 6 digits, 12.5 becomes
             // "12.500000"; at 2, 0.004 becomes "0.00".
             numberFormatInfo.NumberDecimalDigits = numberDecimalDigits;
 

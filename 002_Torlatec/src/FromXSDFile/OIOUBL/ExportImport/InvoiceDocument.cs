@@ -934,8 +934,26 @@ namespace FromXSDFile.OIOUBL.ExportImport
         }
         public override XmlDocument ValidateDocument(XmlDocument doc)
         {
-            // Always returns null; no validation happens here.
-            XmlDocument retDoc = null;
+            // Checks that the mandatory children of the root are present and not empty, and
+            // reports each missing one as a Schematron/Error node, the form FindErrors reads.
+            var root = doc.DocumentElement;
+            XmlDocument retDoc = new XmlDocument();
+            var schematron = retDoc.AppendChild(retDoc.CreateElement("Schematron"));
+            foreach (var name in new[] { ID, ISSUE_DATE, DOCUMENT_CURRENCY_CODE, ACCOUNTING_SUPPLIER_PARTY, ACCOUNTING_CUSTOMER_PARTY,
+                                         "LegalMonetaryTotal", creditNote ? "CreditNoteLine" : "InvoiceLine" })
+            {
+                XmlNode found = null;
+                foreach (XmlNode child in root.ChildNodes)
+                    if (child.LocalName == name && !string.IsNullOrWhiteSpace(child.InnerText))
+                        found = child;
+                if (found != null)
+                    continue;
+                var error = (XmlElement)schematron.AppendChild(retDoc.CreateElement("Error"));
+                error.SetAttribute("context", "/" + root.Name);
+                error.AppendChild(retDoc.CreateElement("Pattern")).InnerText = name;
+                error.AppendChild(retDoc.CreateElement("Description")).InnerText = name + " is mandatory and missing or empty";
+                error.AppendChild(retDoc.CreateElement("Xpath")).InnerText = "/" + root.Name + "/" + name;
+            }
             return retDoc;
         }
 

@@ -1,0 +1,39 @@
+using Torlatec.ClientTools.DataModel;
+using Torlatec.Script;
+using ValueType = Torlatec.Script.ValueType;
+using ZenmeTor.Plugin;
+using Xunit;
+
+namespace Stregkodescanner.Tests
+{
+    public class ScriptTests
+    {
+        [Fact]
+        public void ArithmeticAndStringExpressionsEvaluate()
+        {
+            var script = new TorlatecScript(false);
+            Assert.Equal(14, script.parse("2 + 3 * 4", ValueType.Int).expr.IntValue());
+            Assert.Equal("abcd", script.parse("\"ab\" + \"cd\"", ValueType.String).expr.sValue());
+        }
+
+        [Fact]
+        public void ScriptOverRecordFieldsSetsRecord()
+        {
+            var script = new TorlatecScript(false) { RecordType = typeof(DebtorClient) };
+            var compiled = script.parse("rec.Name = \"Kunde \" + rec.Account;", ValueType.Int);
+            var debtor = new DebtorClient { Account = "1001" };
+            compiled.Evaluate(debtor, null);
+            Assert.Equal("Kunde 1001", debtor.Name);
+        }
+
+        [Fact]
+        public void ScriptWithSyntaxErrorIsReported()
+        {
+            var script = new TorlatecScript(false);
+            Assert.Null(script.parse("int a;\na = (1 + 2;", ValueType.Int));
+            Assert.Equal(CompileError.RightParenthesisExpected, script.px.ErrorType);
+            script.px.ErrorPos(out var line, out var col);
+            Assert.Equal(2, line);
+        }
+    }
+}
