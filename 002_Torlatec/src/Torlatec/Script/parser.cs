@@ -339,9 +339,8 @@ namespace Torlatec.Script
                             //Global variable initialization
                             bool x = false;
                             string v = getToken();
-                            // When the token after "=" has tokenId NE, the number that follows is
-                            // negated.
-                            if (tokenId == Operator.NE)
+                            // A "-" after "=" negates the number that follows.
+                            if (tokenId == Operator.SUB)
                             {
                                 x = true;
                                 v = getToken();

@@ -215,9 +215,9 @@ namespace FromXSDFile.OIOUBL.ExportImport
                                         string code, PostalAddress address,
                                         string companyLegalEntity = null)
         {
-            // A legal entity value replaces the given code and forces the CVR scheme. The country
-            // check below runs after that and can still override it.
-            if (companyLegalEntity != null)
+            // A non-empty legal entity value replaces the given code and forces the CVR scheme.
+            // The country check below runs after that and can still override it.
+            if (!string.IsNullOrEmpty(companyLegalEntity))
             {
                 code = companyLegalEntity;
                 schemeId = EndpointIdType.DK_CVR.SchemeID; // Must always be CVR.
