@@ -80,8 +80,9 @@ namespace TorlatecServer
             w.write(false);                           // no update needed
             w.writeByte0();                           // takecare
             w.write(callKey);
-            w.writeNum(0);                            // UserPreference.Flags
-            w.write(false);                           // no stored preferences
+            w.writeNum(st.PreferenceFlags);
+            w.write(st.Preference != null);           // the stored UserPreference object follows
+            w.write(st.Preference);
             w.write((string)null);                    // MessageUrl
             return Call.Bytes(w);
         }

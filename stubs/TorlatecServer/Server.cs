@@ -24,6 +24,8 @@ namespace TorlatecServer
         public int DecryptionKey;
         public bool Compression;
         public string LoginId;
+        public ErrorCodes LastError;
+        public DateTime LastErrorTime, LastCall = DateTime.UtcNow, PreviousCall = DateTime.UtcNow;
     }
 
     /// <summary>
@@ -170,6 +172,11 @@ namespace TorlatecServer
                 }
                 call.CompanyId = call.R.ReadCompany();
                 call.Version = call.R.ApiMethodVersion;
+                if (call.Session != null)
+                {
+                    call.Session.PreviousCall = call.Session.LastCall;
+                    call.Session.LastCall = DateTime.UtcNow;
+                }
                 lock (Store.Sync)
                 {
                     try { res = Handlers.Run(call); }
@@ -180,6 +187,11 @@ namespace TorlatecServer
                     }
                 }
                 call.R.Release();
+                if (call.Session != null && res is ErrorCodes err && err != ErrorCodes.Succes)
+                {
+                    call.Session.LastError = err;
+                    call.Session.LastErrorTime = DateTime.Now;
+                }
             }
             Log?.WriteLine(op + " " + Handlers.Name(call.Method) + " company " + call.CompanyId + " -> " + Describe(res));
 

@@ -17,6 +17,9 @@ namespace TorlatecServer
         public readonly object Sync = new object();
         public string Password;
         public User User = new User();
+        /// <summary>The user's preferences as the client last sent them (flags and the streamed UserPreference).</summary>
+        public long PreferenceFlags;
+        public byte[] Preference;
         public readonly List<Company> Companies = new List<Company>();
         readonly Dictionary<(int, string), List<TorlatecBaseEntity>> tables = new Dictionary<(int, string), List<TorlatecBaseEntity>>();
         readonly Dictionary<(int, string), int> lastRowId = new Dictionary<(int, string), int>();

@@ -1,0 +1,601 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Torlatec.Common;
+using Torlatec.DataModel;
+using ZenmeTor.GeneralLedger;
+
+namespace TorlatecServer
+{
+    /// <summary>
+    /// Every other method the library sends, with small generic handlers: Ok (ErrorCodes after an optional
+    /// change to the store), Num (a number computed from request and store), Rows (the stored records of a
+    /// table the request names, as a plain or UnpackCompression list), and the postings (journal lines turned
+    /// into transactions under a new posted-journal id).
+    /// </summary>
+    public static partial class Handlers
+    {
+        static void Ok(string guid, string name, Func<Call, ErrorCodes> apply = null)
+        {
+            Add(guid, name, c => apply != null ? apply(c) : ErrorCodes.Succes);
+        }
+
+        static void Num(string guid, string name, Func<Call, long> f)
+        {
+            Add(guid, name, c => f(c));
+        }
+
+        /// <summary>Stored records of table that pass the filter the request is read into.</summary>
+        static void Rows(string guid, string name, string table, bool compressed, Func<Call, Func<TorlatecBaseEntity, bool>> filter)
+        {
+            Add(guid, name, c =>
+            {
+                var f = filter(c);
+                var recs = c.Table(table).Where(f).ToList();
+                return compressed ? c.UList(recs) : c.List(recs);
+            });
+        }
+
+        static string S(TorlatecBaseEntity r, string field)
+        {
+            return Convert.ToString(Entities.Get(r, field), System.Globalization.CultureInfo.InvariantCulture);
+        }
+
+        static DateTime D(TorlatecBaseEntity r, string field = "Date")
+        {
+            var v = Entities.Get(r, field);
+            return v is DateTime d ? d : DateTime.MinValue;
+        }
+
+        static bool InRange(DateTime d, DateTime from, DateTime to)
+        {
+            return (from == DateTime.MinValue || d >= from) && (to == DateTime.MinValue || d <= to);
+        }
+
+        static bool KeyInRange(string v, string from, string to)
+        {
+            return (from == null || string.Compare(v, from, StringComparison.OrdinalIgnoreCase) >= 0) && (to == null || string.Compare(v, to, StringComparison.OrdinalIgnoreCase) <= 0);
+        }
+
+        static TorlatecBaseEntity ByRowId(Call c, string table, long id)
+        {
+            return c.Table(table).FirstOrDefault(r => Entities.GetRowId(r) == id);
+        }
+
+        /// <summary>Removes the stored records of table that pass the test; CouldNotFind when none did.</summary>
+        static ErrorCodes RemoveWhere(Call c, string table, Func<TorlatecBaseEntity, bool> test)
+        {
+            var t = c.Table(table);
+            return t.RemoveAll(r => test(r)) > 0 ? ErrorCodes.Succes : ErrorCodes.CouldNotFind;
+        }
+
+        static ErrorCodes Found(TorlatecBaseEntity r)
+        {
+            return r != null ? ErrorCodes.Succes : ErrorCodes.CouldNotFind;
+        }
+
+        static partial void AddMore()
+        {
+            #region Session
+            Add("75bca852-e972-4936-9068-76514628a92c", "Session.GetErrors", c => c.List(c.Session.LastError == ErrorCodes.Succes ? new StandardError[0]
+                : new[] { new StandardError { error = c.Session.LastError, message = c.Session.LastError.ToString(), time = c.Session.LastErrorTime } }));
+            Ok("99827a08-6b37-4829-9d54-5ef4a0b7348b", "Session.IsLoggedIn");
+            Num("2cdbd65f-a68f-40c1-84d0-6a9b53ce2f5c", "Session.GetServerVersion", c =>
+                ((long)typeof(Server).Assembly.GetName().Version.Major << 32) | SmallDateTime.Pack(System.IO.File.GetLastWriteTimeUtc(typeof(Server).Assembly.Location)));
+            Num("7a221f37-7e63-476d-85d5-d9ff17225e46", "Session.LastActiveMS", c => (long)(DateTime.UtcNow - c.Session.PreviousCall).TotalMilliseconds);
+            Ok("6193a7d3-5bf8-4073-b6c0-2a7b01bd4a47", "Session.ChangePassword", c =>
+            {
+                var old = c.R.readString();
+                var nw = c.R.readString();
+                if (old != c.Store.Password)
+                    return ErrorCodes.UserOrPasswordIsWrong;
+                c.Store.Password = nw;
+                return ErrorCodes.Succes;
+            });
+            Ok("70e44b9e-33fd-4177-81ab-678a0ce2a9cd", "Session.RecoverPassword", c => string.Equals(c.R.readString(), c.Store.User._LoginId, StringComparison.OrdinalIgnoreCase) ? ErrorCodes.Succes : ErrorCodes.UserDoesNotExist);
+            Ok("449ac770-21ba-4a53-baa0-9fecbaa47890", "Session.ValidateToken", c => c.R.readString() != null ? ErrorCodes.Succes : ErrorCodes.NoSucces);
+            Ok("74b9d8f5-1263-4f45-893f-79b41bb9dd26", "Session.MessageRecieved");
+            Ok("0abfaaeb-0b87-43df-9dc3-6313597727f7", "Session.SetDefaultCompany", c => { c.Store.User._DefaultCompany = (int)c.R.readNum(); return ErrorCodes.Succes; });
+            Ok("5e41cae9-21c8-4747-9da1-bee5044bebfc", "Session.UpdateUserPreference", c =>
+            {
+                c.Store.PreferenceFlags = c.R.readNum();
+                c.Store.Preference = StreamingManager.readBytes(c.R);
+                return ErrorCodes.Succes;
+            });
+            Ok("3491cb08-aa7f-49a0-9a82-537880705463", "Session.RequestCompanyAccess", c =>
+            {
+                var name = c.R.readString();
+                var id = (int)c.R.readNum();
+                return Found(c.Store.Companies.FirstOrDefault(x => x.RowId == id || string.Equals(x._Name, name, StringComparison.OrdinalIgnoreCase)));
+            });
+            Add("aa47ab6e-7f33-461c-bb13-e8fad31555df", "Session.CreateCompany", c =>
+            {
+                var comp = (Company)c.R.ToObject(typeof(Company));
+                comp.RowId = c.Store.Companies.Max(x => x.RowId) + 1;
+                c.Store.Companies.Add(comp);
+                var w = c.W();
+                var v = comp.Version(88);
+                w.writeNum(comp.ClassId());
+                w.writeNum(v);
+                comp.saveFields(w, v, true, Torlatec.Common.User.AccessLevel.FullAccess);
+                return Call.Bytes(w);
+            });
+            Ok("eb855ec6-f994-436e-becc-74f598d6d591", "Session.ReportException", c => { c.Server.Log?.WriteLine("client reports: " + c.R.readString() + " " + c.R.readString()); return ErrorCodes.Succes; });
+            Num("ad3bf363-6f65-4472-ad6f-33d8d4a0e32a", "Session.ExchangeRate", c =>
+            {
+                Streaming.readSmallDate(c.R);
+                return c.R.readByte() == c.R.readByte() ? 10000000000L : 0L; // no rates kept: only a currency to itself is known
+            });
+            #endregion
+
+            #region QueryAPI / CrudAPI
+            Add("29705b6e-444f-45d5-b67d-f83e348a110d", "QueryAPI.Query(master-detail)", QueryMasterDetail);
+            Ok("bf936681-c091-4580-aad4-686dc6daf631", "QueryAPI.ValidateKeyStr", c =>
+            {
+                var table = c.R.readString();
+                var key = c.R.readString();
+                return Found(c.Table(table).FirstOrDefault(r => string.Equals((r as IdKey)?.KeyStr, key, StringComparison.OrdinalIgnoreCase)));
+            });
+            Add("e2db6586-a42c-438c-807a-f321a5919433", "QueryAPI.GetKeyValues", c =>
+            {
+                var table = c.R.readString();
+                var max = (int)c.R.readNum();
+                var filter = c.R.readString();
+                var keys = c.Table(table).OfType<IdKey>()
+                    .Where(k => filter == null || (k.KeyStr ?? "").IndexOf(filter, StringComparison.OrdinalIgnoreCase) >= 0 || ((k as IdKeyName)?.KeyName ?? "").IndexOf(filter, StringComparison.OrdinalIgnoreCase) >= 0)
+                    .Take(max > 0 ? max : int.MaxValue)
+                    .Select(k => new KeyNamePair { _RowId = k.RowId, _KeyStr = k.KeyStr, _KeyName = (k as IdKeyName)?.KeyName });
+                return c.List(keys.ToList());
+            });
+            Ok("7e806af5-1862-4c04-9c42-8a2a3c774808", "CrudAPI.SetImportSize");
+            #endregion
+
+            #region Inventory
+            Ok("4f85209d-7eff-4d3f-ac93-2ffb242f6130", "Inventory.PostingAPI.DeleteJournalLines", c =>
+            {
+                var j = ByRowId(c, "InvJournal", c.R.readNum());
+                if (j == null) return ErrorCodes.CouldNotFind;
+                c.Table("InvJournalLine").RemoveAll(l => Entities.MatchesMaster(l, j));
+                return ErrorCodes.Succes;
+            });
+            Ok("17ff2438-79c6-465d-a198-a3ab595757b3", "Inventory.PostingAPI.RestateCost");
+            Ok("16c3f095-4bdc-4964-bac3-3df70018b2a2", "Inventory.PostingAPI.RecalcStorage");
+            Ok("6cf68348-b9f7-4b5f-852f-44113b08527c", "Inventory.PostingAPI.RecalcSeriaBatch");
+            Ok("5ae681d6-26e0-4b2d-88aa-c0f084a75adc", "Inventory.PostingAPI.DeletePostedJournal", c => DeletePosted(c, "InvJournalPosted", (int)c.R.readNum(), c.R.readString(), "InvTrans", "InvJournalPostedId"));
+            Add("c9e295f4-c8dd-4bfe-b807-2278cb289ab4", "Inventory.ReportAPI.ItemStat", c => c.List(new Torlatec.Common.TorlatecStreamableEntity[0]));
+            Rows("45983600-26e7-474e-9469-92467cbe8710", "Inventory.ReportAPI.GetInvTrans", "InvTrans", true, c =>
+            {
+                var fromItem = c.R.readString();
+                var toItem = c.R.readString();
+                var from = Streaming.readSmallDate(c.R);
+                var to = Streaming.readSmallDate(c.R);
+                return r => KeyInRange(S(r, "Item"), fromItem, toItem) && InRange(D(r), from, to);
+            });
+            Add("72f453fb-2338-4843-b0cb-51f6dedf8a30", "Inventory.ReportAPI.GetInvVariantDetail", c => { var ean = c.R.readString(); return ObjectOrNotFound(c, c.Table("InvVariantDetail").FirstOrDefault(r => S(r, "EAN") == ean)); });
+            Add("57a3a355-048b-4d13-9917-8fd43cf6a650", "Inventory.ReportAPI.FindItemFromCustomerItem", c =>
+            {
+                c.R.readByte();
+                var account = c.R.readString();
+                var item = c.R.readString();
+                return ObjectOrNotFound(c, c.Table("InvItemText").FirstOrDefault(r => S(r, "CustomerItemNumber") == item || S(r, "Item") == item));
+            });
+            Num("27f4531f-3283-4741-1c2f-1566ed1f4913", "Inventory.ReportAPI.GetItemFromSerialNumber", c =>
+            {
+                var number = c.R.readString();
+                var sb = c.Table("InvSerieBatch").FirstOrDefault(r => S(r, "Number") == number);
+                return sb == null ? 0 : Entities.GetRowId(c.Table("InvItem").FirstOrDefault(i => S(i, "Item") == S(sb, "Item")) ?? sb);
+            });
+            Rows("1046dc00-5f83-4947-b3e2-738e2eed064f", "Inventory.ReportAPI.GetTransInBOM", "InvTrans", true, c =>
+            {
+                c.R.readString();
+                var date = Streaming.readSmallDate(c.R);
+                return r => D(r) == date;
+            });
+            Add("5c5e7d5c-24ba-4036-a6e9-664f3174b46e", "Inventory.ReportAPI.GetSeriaBatchInBOM", c => c.UList(new TorlatecStreamableEntity[0]));
+            Ok("3e992f28-4d3b-4c68-92b4-65fa542ebd6e", "Inventory.TransactionsAPI.ChangeStorage", c =>
+            {
+                var t = FindInvTrans(c);
+                if (t == null) return ErrorCodes.CouldNotFind;
+                t._Warehouse = c.R.readString();
+                t._Location = c.R.readString();
+                return ErrorCodes.Succes;
+            });
+            Ok("5fb139c7-0afc-4bfd-a856-6eb27140622c", "Inventory.TransactionsAPI.ChangeVariant", c =>
+            {
+                var t = FindInvTrans(c);
+                if (t == null) return ErrorCodes.CouldNotFind;
+                var n = c.R.readByte();
+                for (int i = 1; i <= n && i <= 5; i++)
+                    Entities.Set(t, "Variant" + i, c.R.readString());
+                return ErrorCodes.Succes;
+            });
+            Ok("0bff2491-1b50-4265-9070-b95d412f537c", "Inventory.TransactionsAPI.RemoveSerieBatch", c => Found(FindInvTrans(c)));
+            Ok("4ab54c14-23bf-4dfa-8667-e9961f8b7dae", "Inventory.TransactionsAPI.AttachSerieBatch", c => Found(FindInvTrans(c)));
+            Ok("2735529c-1ca4-4917-aa9a-89b37b0abadf", "Inventory.TransactionsAPI.MarkInvTransAgainstInvTrans", c => Found(FindInvTrans(c)));
+            #endregion
+
+            #region GeneralLedger
+            Add("11f8ec07-e5f1-4d2a-acb6-5ccede8b57ad", "GeneralLedger.PostingAPI.Check/PostJournal", PostGLLines);
+            Add("fa17146a-a5bb-4d44-8cb6-3ba1f154b26b", "GeneralLedger.PostingAPI.Check/PostDailyJournal", PostGLDailyJournal);
+            Add("d94f0972-2e75-468b-af75-5bdf3dc7fd0d", "GeneralLedger.PostingAPI.PostClosingSheet", PostClosingSheet);
+            Num("4815b025-745d-4fee-a825-75bf5be15e97", "GeneralLedger.PostingAPI.MaxLineNumber", c =>
+            {
+                var j = c.Table("GLDailyJournal").FirstOrDefault(r => S(r, "Journal") == c.R.readString());
+                return j == null ? 0 : (long)c.Table("GLDailyJournalLine").Where(l => Entities.MatchesMaster(l, j)).Select(l => Convert.ToDouble(Entities.Get(l, "_LineNumber"))).DefaultIfEmpty(0).Max();
+            });
+            Ok("2c0fd5d9-ec1e-4f24-ba8a-7e12274a5b19", "GeneralLedger.PostingAPI.DeleteJournalLines", c =>
+            {
+                var j = c.Table("GLDailyJournal").FirstOrDefault(r => S(r, "Journal") == c.R.readString());
+                if (j == null) return ErrorCodes.CouldNotFind;
+                c.Table("GLDailyJournalLine").RemoveAll(l => Entities.MatchesMaster(l, j));
+                return ErrorCodes.Succes;
+            });
+            Ok("45846161-5be7-49e0-86cf-32d7f4962320", "GeneralLedger.PostingAPI.MoveJournalLines", c =>
+            {
+                var from = c.Table("GLDailyJournal").FirstOrDefault(r => S(r, "Journal") == c.R.readString());
+                var to = c.Table("GLDailyJournal").FirstOrDefault(r => S(r, "Journal") == c.R.readString());
+                if (from == null || to == null) return ErrorCodes.CouldNotFind;
+                foreach (TorlatecChildEntity l in c.Table("GLDailyJournalLine").Where(l => Entities.MatchesMaster(l, from)).ToList())
+                {
+                    var id = Entities.GetRowId(l);
+                    l.SetMaster(to);
+                    Entities.SetRowId(l, id);
+                }
+                return ErrorCodes.Succes;
+            });
+            Ok("0816f9e2-e783-4d12-a77e-5106f074d138", "GeneralLedger.PostingAPI.DeletePostedJournal/Voucher", c => DeletePosted(c, "GLDailyJournalPosted", (int)c.R.readNum(), c.R.readString(), "GLTrans", "JournalPostedId"));
+            Ok("318cc9cc-13b7-449b-9b72-b2191a57e247", "GeneralLedger.PostingAPI.UpdateTransText", c => UpdateVoucher(c, (t, s) => t._Text = s));
+            Ok("2b20696a-5870-483f-8de0-d38e873f52fb", "GeneralLedger.PostingAPI.UpdateTransReference", c => UpdateVoucher(c, (t, s) => t._ReferenceNumber = s));
+            foreach (var (g, n) in new[] {
+                ("756dfc19-7098-4f72-9e4f-46d833933ad3", "SetNewDimensions"), ("617fb227-217c-40dc-878e-f4e02d72c60d", "MoveDimensions"),
+                ("3f6fe638-3ffc-4317-94cd-8ebff343c6cc", "ChangeVoidState"), ("7b8cc9cc-13b7-549b-9b72-b2911a57e293", "UpdateTransQty"),
+                ("51391c97-3d03-4250-8ff8-74f6e0f0ae60", "UpdateTransDate"), ("5467eae3-41bd-4980-8121-e8d18dc9fe12", "SetNewDCAccount"),
+                ("138cc9bb-31b7-559a-9b72-2b4c1ab79f74", "AddPhysicalVoucher"), ("182988a1-48cc-4ba3-b663-cd8f7be90670", "RemoveVat"),
+                ("232b1653-076c-4d95-b8a8-6e6d6b783ab1", "AddVat"), ("948cc9bb-c1b7-459a-9b72-2b4c1ab79f85", "CancelVoucher/InvertSignOnVoucher") })
+                Ok(g, "GeneralLedger.PostingAPI." + n, c => Found(FindVoucher(c)));
+            foreach (var (g, n) in new[] {
+                ("d2655e1d-f137-4752-b1db-8861694bf9b7", "ImportJournalLines"), ("7a2072c3-296e-4615-bd12-595357d7f9ba", "TransferBankStatementToJournal"),
+                ("dfe2c270-da17-4c02-afd5-da2ecfa0145e", "TransferBankStatementToJournal(line)"), ("11655e1d-1137-4752-b1db-8861694bf9aa", "GenerateJournalFromDocument"),
+                ("9f94e28c-9b0e-4d55-9030-2f1d9583149c", "DeleteJournalLines(closing sheet)"), ("3c8c439d-25b3-4e09-a1ef-b54179c2d07c", "GenerateCurrencyRegulation"),
+                ("5a9f43ed-6b49-4954-bfa2-ff2f08c48029", "GenerateDepreciation") })
+                Ok(g, "GeneralLedger.PostingAPI." + n);
+            foreach (var (g, n) in new[] {
+                ("394308b2-65b3-41e8-930d-41ec9a26be14", "GenerateTotalQty"), ("0a37cf8d-4d44-4b2a-af7d-3a45309f34d0", "GenerateTotal"),
+                ("3fe1a0ca-9896-4ebe-916e-cddca2ff8cf3", "GenerateTotal(dims)"), ("3b37cf8d-3d33-4b2a-af1d-2a45299f32c1", "GenerateBudgetTotals"),
+                ("79faf71a-2d8c-48bf-a3f5-0b8f2df61662", "GenerateBudgetTotal(dims)"), ("0d10541b-2e77-48a3-a14c-42fd295db23f", "VatCodeSum") })
+                Add(g, "GeneralLedger.ReportAPI." + n, Totals);
+            Rows("6821dd11-1ab9-4184-a41a-d1c462f55ad7", "GeneralLedger.ReportAPI.GetTransactions(DimParms)", "GLTrans", true, GLTransFilter);
+            Rows("64dd5d77-0994-4f11-8da8-2ce0f69d1886", "GeneralLedger.ReportAPI.GetTransactions/GetBank", "GLTrans", true, GLTransFilter);
+            Add("48d1f9e1-2619-4fb4-8ae0-9f8eb1e457ba", "GeneralLedger.PeriodTotalAPI.Generate", c =>
+            {
+                var from = Streaming.readSmallDate(c.R);
+                var to = Streaming.readSmallDate(c.R);
+                var sums = c.Table("GLTrans").OfType<GLTrans>().Where(t => InRange(t._Date, from, to))
+                    .GroupBy(t => (Account: AccountRowId(c, t._Account), Month: new DateTime(t._Date.Year, t._Date.Month, 1)))
+                    .Select(g => new GLPeriodSum { Account = g.Key.Account, Date = g.Key.Month, Debit = g.Where(t => t._AmountCent > 0).Sum(t => t._AmountCent) / 100d, Credit = -g.Where(t => t._AmountCent < 0).Sum(t => t._AmountCent) / 100d });
+                return c.List(sums.ToList());
+            });
+            foreach (var (g, n) in new[] {
+                ("382fa8a4-bd92-4b33-b890-055ced98b895", "RecalcSum"), ("bd4ba727-d6a7-4ce6-bd82-a72949d0a74c", "CheckYear"),
+                ("125ae310-fda2-430a-a84e-4668f3525c88", "EraseYear"), ("1b0fd5d9-ec1e-4f24-ba8a-7e12274a5b15", "GeneratePrimoTransactions") })
+                Ok(g, "GeneralLedger.FinancialYearAPI." + n);
+            Ok("204fb47d-431c-4c1e-bfab-0f1fb3e606c2", "GeneralLedger.MaintableAPI.JoinTwoAccounts", c =>
+            {
+                var del = ByRowId(c, "GLAccount", c.R.readNum());
+                var into = ByRowId(c, "GLAccount", c.R.readNum());
+                if (del == null || into == null) return ErrorCodes.CouldNotFind;
+                foreach (var t in c.Table("GLTrans").OfType<GLTrans>().Where(t => t._Account == S(del, "Account")))
+                    t._Account = S(into, "Account");
+                c.Store.Remove(c.CompanyId, del);
+                return ErrorCodes.Succes;
+            });
+            Ok("0741dddf-3c6a-4aca-b8ed-d1a64008a7d4", "GeneralLedger.MaintableAPI.JoinTwoDimensions");
+            foreach (var (g, n) in new[] {
+                ("7decc0ca-3f59-4a1d-936d-88e21cb96d3d", "RemoveJournalBank"), ("00f267b1-5abf-435c-9edd-936ef06a92f0", "Settle"),
+                ("1ff267b1-5abf-435c-9edd-936ef06a920f", "Settle(list)"), ("3d3a1948-73a1-45e4-91a1-9fc5c8e6eea5", "DeleteLines"),
+                ("2e03adf1-6958-4412-a6af-842067619ca3", "RemoveSettlements"), ("487ba840-09f7-43a7-a7b3-9fb7dbaa758e", "AddBankConnect"),
+                ("44d6b3ff-72f5-4d65-980c-6f1d10714363", "ActivateBankConnect") })
+                Ok(g, "GeneralLedger.BankStatementAPI." + n);
+            Rows("18d49e96-3a02-4492-09c5-0a82643c40ad", "GeneralLedger.BankStatementAPI.GetTransactions", "BankStatementLine", true, c =>
+            {
+                var bank = ByRowId(c, "BankStatement", c.R.readNum());
+                var from = Streaming.readSmallDate(c.R);
+                var to = Streaming.readSmallDate(c.R);
+                return r => bank != null && Entities.MatchesMaster(r, bank) && InRange(D(r), from, to);
+            });
+            Add("1b7b9c00-2bbc-406f-94b9-0e8694133e7a", "GeneralLedger.BankStatementAPI.ShowBankConnect", c => { var w = c.W(); w.write(c.R.readString()); return Call.Bytes(w); });
+            foreach (var (g, n) in new[] {
+                ("599b0268-7579-4d7d-9e22-79f586b297a4", "CreateAttachment"), ("77b0701f-5960-418c-a5b6-15098c5fcedf", "DocumentSetStatus"),
+                ("2c93f649-4e7a-43ac-b14e-aae5d8854a15", "DocumentSetStatus(key)"), ("3a92c127-4bd5-7f54-bf9f-ffb3db60e01c", "SendEmail2Approver"),
+                ("76ac7d66-5f2d-44c0-a8d4-66b4f280a907", "ChangeApprover"), ("c4347425-27cd-4546-acdc-270da4dbec1b", "DocumentMove") })
+                Ok(g, "GeneralLedger.DocumentAPI." + n);
+            Ok("78c17a79-064b-4840-992e-67ae58efb5f4", "GeneralLedger.DocumentAPI.DocumentUpload", c =>
+            {
+                c.R.readString();
+                c.R.readString();
+                c.Store.Add(c.CompanyId, c.ReadRecord("Document"));
+                return ErrorCodes.Succes;
+            });
+            Rows("1af56976-74f0-4e92-bc68-b12722bbdc8b", "GeneralLedger.DocumentAPI.GetEnvelopeContent", "Document", true, c =>
+            {
+                var env = (int)c.R.readNum();
+                return r => Convert.ToInt32(Entities.Get(r, "_Envelope") ?? 0) == env;
+            });
+            Rows("3324d602-48f1-4b82-91a8-ea701bd42ec0", "GeneralLedger.DocumentAPI.DocumentsForApproval", "Document", true, c =>
+            {
+                var approver = c.R.readString();
+                return r => approver == null || S(r, "Approver1") == approver;
+            });
+            Add("120c78e7-2e72-3683-9faa-a2d5114aad83", "GeneralLedger.DocumentAPI.DocumentsInJournals", c =>
+            {
+                var w = c.W();
+                foreach (var l in c.Table("GLDailyJournalLine"))
+                {
+                    var d = Convert.ToInt32(Entities.Get(l, "_DocumentRef") ?? 0);
+                    if (d != 0) w.writeNum(d);
+                }
+                w.writeByte0();
+                return Call.Bytes(w);
+            });
+            Add("1082eadb-6ea9-44b7-8695-a3ab290922bb", "GeneralLedger.DocumentAPI.Create/Delete/AppendTo/RemoveFromEnvelope", c =>
+            {
+                c.R.readByte();
+                var env = ByRowId(c, "DocumentEnvelope", c.R.readNum()) ?? c.Store.Add(c.CompanyId, Entities.Create("DocumentEnvelope"));
+                return c.Object(env);
+            });
+            Add("66371555-6eb9-4652-8494-ec7d640761df", "GeneralLedger.DocumentAPI.ReadDocument", c => ReadByKey(c, "Document"));
+            #endregion
+
+            #region DebtorCreditor, Project, System: see Handlers.Rest.cs
+            AddRest();
+            #endregion
+        }
+
+        static partial void AddRest();
+
+        static object ObjectOrNotFound(Call c, TorlatecBaseEntity r)
+        {
+            return r == null ? (object)ErrorCodes.CouldNotFind : c.Object(r);
+        }
+
+        /// <summary>A 16-byte document key (Guid) → the stored record whose Document Guid matches (or CouldNotFind).</summary>
+        static object ReadByKey(Call c, string table)
+        {
+            var key = new Guid(c.R.readBytes(16));
+            return ObjectOrNotFound(c, c.Table(table).FirstOrDefault(r => (Entities.Get(r, "DocumentGuid") as Guid?) == key || Document.GetGuid(c.CompanyId, Entities.GetRowId(r)) == key));
+        }
+
+        static ErrorCodes DeletePosted(Call c, string table, int id, string comment, string transTable, string transField)
+        {
+            var posted = ByRowId(c, table, id);
+            if (posted == null)
+                return ErrorCodes.CouldNotFind;
+            c.Table(transTable).RemoveAll(t => Convert.ToInt32(Entities.Get(t, transField) ?? 0) == id);
+            c.Store.Remove(c.CompanyId, posted);
+            return ErrorCodes.Succes;
+        }
+
+        /// <summary>s item, SmallDate, num line: the InvTrans they name.</summary>
+        static InvTrans FindInvTrans(Call c)
+        {
+            var item = c.R.readString();
+            var date = Streaming.readSmallDate(c.R);
+            var line = (int)c.R.readNum();
+            return c.Table("InvTrans").OfType<InvTrans>().FirstOrDefault(t => t._Item == item && t._Date.Date == date.Date && (line == 0 || t._LineNumber == line));
+        }
+
+        /// <summary>SmallDate, then the voucher key: the GL transactions of that date (the rest of the key is not needed to find them).</summary>
+        static GLTrans FindVoucher(Call c)
+        {
+            var date = Streaming.readSmallDate(c.R);
+            return c.Table("GLTrans").OfType<GLTrans>().FirstOrDefault(t => t._Date.Date == date.Date);
+        }
+
+        /// <summary>SmallDate, num voucher, num journal posted id, s text: applies the text to that voucher's transactions.</summary>
+        static ErrorCodes UpdateVoucher(Call c, Action<GLTrans, string> apply)
+        {
+            var date = Streaming.readSmallDate(c.R);
+            var voucher = (int)c.R.readNum();
+            var posted = (int)c.R.readNum();
+            var text = c.R.readString();
+            var trans = c.Table("GLTrans").OfType<GLTrans>().Where(t => t._Date.Date == date.Date && t._Voucher == voucher && (posted == 0 || t._JournalPostedId == posted)).ToList();
+            foreach (var t in trans)
+                apply(t, text);
+            return trans.Count > 0 ? ErrorCodes.Succes : ErrorCodes.CouldNotFind;
+        }
+
+        static Func<TorlatecBaseEntity, bool> GLTransFilter(Call c)
+        {
+            var account = c.R.readString();
+            var from = Streaming.readSmallDate(c.R);
+            var to = Streaming.readSmallDate(c.R);
+            return r => (account == null || S(r, "Account") == account) && InRange(D(r), from, to);
+        }
+
+        static int AccountRowId(Call c, string account)
+        {
+            var a = c.Table("GLAccount").FirstOrDefault(r => (r as IdKey)?.KeyStr == account);
+            return a != null ? Entities.GetRowId(a) : 0;
+        }
+
+        /// <summary>SmallDate from, SmallDate to: per account the debit and credit of the stored GL transactions in the period.</summary>
+        static object Totals(Call c)
+        {
+            var from = Streaming.readSmallDate(c.R);
+            var to = Streaming.readSmallDate(c.R);
+            var sums = c.Table("GLTrans").OfType<GLTrans>().Where(t => InRange(t._Date, from, to)).GroupBy(t => t._Account)
+                .Select(g => new FinancialBalance
+                {
+                    AccountRowId = AccountRowId(c, g.Key),
+                    _AccountNumber = g.Key,
+                    _Name = (c.Table("GLAccount").FirstOrDefault(r => (r as IdKey)?.KeyStr == g.Key) as IdKeyName)?.KeyName,
+                    _Debit = g.Where(t => t._AmountCent > 0).Sum(t => t._AmountCent),
+                    _Credit = -g.Where(t => t._AmountCent < 0).Sum(t => t._AmountCent),
+                    _AmountBase = g.Sum(t => t._AmountBaseCent),
+                });
+            return c.UList(sums.ToList());
+        }
+
+        #region GL posting
+        /// <summary>byte mode (0 check, 1 post, 2 simulate), GLPostingHeader, list GLPostingLine.</summary>
+        static object PostGLLines(Call c)
+        {
+            var mode = c.R.readByte();
+            var header = new GLPostingHeader();
+            c.R.ToObject(header);
+            var lines = (GLPostingLine[])c.R.ToArray(typeof(GLPostingLine));
+            var trans = lines.Select(l =>
+            {
+                var t = (GLTrans)Entities.Create("GLTrans");
+                t._Account = l.Account;
+                t._Date = l.Date != DateTime.MinValue ? l.Date : header.Date;
+                t._DocumentDate = l.DocumentDate;
+                t._Voucher = l.Voucher != 0 ? l.Voucher : header.FixedVoucherNumber;
+                t._AmountCent = (long)Math.Round(l.Amount * 100);
+                t._AmountCurCent = (long)Math.Round(l.AmountCur * 100);
+                t._Qty = l.Qty;
+                t._Text = l.Text ?? header.Comment;
+                t._TransType = l.TransType ?? header.TransType;
+                t._NumberSerie = header.NumberSerie;
+                t._Vat = l.Vat;
+                t._Project = l.Project;
+                t._PrCategory = l.PrCategory;
+                t._ReferenceNumber = l.ReferenceNumber;
+                t._DocumentRef = l.DocumentRef;
+                int inv;
+                if (int.TryParse(l.Invoice, out inv))
+                    t._Invoice = inv;
+                return t;
+            }).ToList();
+            return PostGL(c, mode, trans, header.Comment, 0);
+        }
+
+        /// <summary>
+        /// num journal RowId, SmallDate, s comment, byte post (1) / check (0), byte simulation, s, num LinesToPost,
+        /// bool AddVoucherNumber, byte 1 + lines | 0. The journal's lines (or those sent) become GL transactions:
+        /// debit − credit on the account and the opposite on the offset account.
+        /// </summary>
+        static object PostGLDailyJournal(Call c)
+        {
+            var journal = ByRowId(c, "GLDailyJournal", c.R.readNum());
+            var date = Streaming.readSmallDate(c.R);
+            var comment = c.R.readString();
+            var post = c.R.readByte() != 0;
+            var simulate = c.R.readByte() != 0;
+            c.R.readString();
+            var linesToPost = (int)c.R.readNum();
+            c.R.readBoolean();
+            var sent = c.R.readByte() != 0 ? c.ReadList<GLDailyJournalLine>("GLDailyJournalLine") : null;
+            if (journal == null)
+                return ErrorCodes.CouldNotFind;
+            var stored = Select(c, "GLDailyJournalLine", new[] { journal }).Cast<GLDailyJournalLine>().OrderBy(l => l._LineNumber).ToList();
+            IEnumerable<GLDailyJournalLine> lines = sent ?? (IEnumerable<GLDailyJournalLine>)stored;
+            if (linesToPost == -1) lines = lines.Where(l => l._Debit != 0);
+            else if (linesToPost == -2) lines = lines.Where(l => l._Credit != 0);
+            else if (linesToPost > 0) lines = lines.Take(linesToPost);
+            var posting = lines.ToList();
+            var trans = new List<GLTrans>();
+            foreach (var l in posting)
+            {
+                var amount = l._Debit - l._Credit;
+                foreach (var (acc, sign) in new[] { (l._Account, 1), (l._OffsetAccount, -1) })
+                {
+                    if (string.IsNullOrEmpty(acc))
+                        continue;
+                    var t = (GLTrans)Entities.Create("GLTrans");
+                    Entities.CopyByName(l, t);
+                    t._Account = acc;
+                    t._Date = l._Date != DateTime.MinValue ? l._Date : date;
+                    t._AmountCent = (long)Math.Round(sign * amount * 100);
+                    t._AmountCurCent = (long)Math.Round(sign * (l._DebitCur - l._CreditCur) * 100);
+                    t._TransType = l._TransType;
+                    t._Dimension1 = l._Dim1; t._Dimension2 = l._Dim2; t._Dimension3 = l._Dim3; t._Dimension4 = l._Dim4; t._Dimension5 = l._Dim5;
+                    trans.Add(t);
+                }
+            }
+            var res = PostGL(c, !post ? (byte)(simulate ? 2 : 0) : (byte)1, trans, comment, Entities.GetRowId(journal));
+            if (post && res is byte[])
+                foreach (var l in posting)
+                    c.Table("GLDailyJournalLine").Remove(stored.FirstOrDefault(s => s == l || Entities.GetRowId(s) == Entities.GetRowId(l)));
+            return res;
+        }
+
+        /// <summary>bool Simulation, num code, SmallDate, s Comment, num FixedVoucher, num sheet RowId: the sheet's lines become GL transactions.</summary>
+        static object PostClosingSheet(Call c)
+        {
+            var simulate = c.R.readBoolean();
+            c.R.readNum();
+            var date = Streaming.readSmallDate(c.R);
+            var comment = c.R.readString();
+            var voucher = (int)c.R.readNum();
+            var sheet = ByRowId(c, "GLClosingSheet", c.R.readNum());
+            if (sheet == null)
+                return ErrorCodes.CouldNotFind;
+            var trans = Select(c, "GLClosingSheetLine", new[] { sheet }).Select(l =>
+            {
+                var t = (GLTrans)Entities.Create("GLTrans");
+                Entities.CopyByName(l, t);
+                if (t._Date == DateTime.MinValue) t._Date = date;
+                if (t._Voucher == 0) t._Voucher = voucher;
+                return t;
+            }).ToList();
+            return PostGL(c, simulate ? (byte)2 : (byte)1, trans, comment, 0);
+        }
+
+        /// <summary>
+        /// mode 0: check (nothing stored), 2: the transactions as a simulation, 1: stores them under a new
+        /// GLDailyJournalPosted (vouchers numbered on from the highest when 0) and returns its id.
+        /// </summary>
+        static object PostGL(Call c, byte mode, List<GLTrans> trans, string comment, int journalId)
+        {
+            if (trans.Count == 0)
+                return ErrorCodes.NoLinesFound;
+            if (mode == 2)
+                return c.Simulated(trans);
+            if (mode == 0)
+                return c.Posted(0);
+            var posted = Entities.Create("GLDailyJournalPosted");
+            Entities.Set(posted, "_Comment", comment);
+            Entities.Set(posted, "_Posted", DateTime.Now);
+            Entities.Set(posted, "_PostedByUser", c.Store.User.Uid);
+            Entities.Set(posted, "_Lines", trans.Count);
+            Entities.Set(posted, "_DateMin", trans.Min(t => t._Date));
+            Entities.Set(posted, "_DateMax", trans.Max(t => t._Date));
+            c.Store.Add(c.CompanyId, posted);
+            var id = Entities.GetRowId(posted);
+            var voucher = c.Table("GLTrans").OfType<GLTrans>().Select(t => t._Voucher).DefaultIfEmpty(0).Max();
+            var line = 0;
+            foreach (var t in trans)
+            {
+                if (t._Voucher == 0)
+                    t._Voucher = voucher + 1;
+                t._JournalPostedId = id;
+                t._VoucherLine = ++line;
+                c.Store.Add(c.CompanyId, t);
+            }
+            return c.Posted(id);
+        }
+        #endregion
+
+        static object QueryMasterDetail(Call c)
+        {
+            // child: mode, table, masters (none), where; master: mode, table, masters, where; flags
+            var childMode = c.R.readByte();
+            var childTable = c.R.readString();
+            if ((childMode & 1) != 0) c.ReadRecord(childTable);
+            c.ReadMasters();
+            var childWhere = c.ReadWhere();
+            var masterMode = c.R.readByte();
+            var masterTable = c.R.readString();
+            if ((masterMode & 1) != 0) c.ReadRecord(masterTable);
+            var masters = c.ReadMasters();
+            var masterWhere = c.ReadWhere();
+            var res = Select(c, masterTable, masters, masterWhere).Select(m => new ZenmeTor.System.TorlatecMasterDetail
+            {
+                Master = m,
+                Details = Select(c, childTable, new[] { m }, childWhere).ToArray(),
+            });
+            return c.UList(res.ToList());
+        }
+    }
+}
