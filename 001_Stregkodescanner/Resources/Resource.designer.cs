@@ -41,6 +41,24 @@ namespace Stregkodescanner
 			public const int journalManualModeOption = 0x7f08001e;
 			public const int journalPostModeOption = 0x7f08001f;
 			public const int btnRemoveLine = 0x7f080020;
+			public const int edtUsername = 0x7f080021;
+			public const int edtPassword = 0x7f080022;
+			public const int btnLogin = 0x7f080023;
+			public const int btnOffline = 0x7f080024;
+			public const int btnSettings = 0x7f080025;
+			public const int companyList = 0x7f080026;
+			public const int btnStart = 0x7f080027;
+			public const int btnOrders = 0x7f080028;
+			public const int btnNewOrder = 0x7f080029;
+			public const int orderList = 0x7f08002a;
+			public const int projectList = 0x7f08002b;
+			public const int edtMode = 0x7f08002c;
+			public const int edtPriceMode = 0x7f08002d;
+			public const int edtOfflineToEmail = 0x7f08002e;
+			public const int btnUseScanHardware = 0x7f08002f;
+			public const int btnInventoryUseWarehouse = 0x7f080030;
+			public const int btnInventoryUseLocation = 0x7f080031;
+			public const int btnSaveSettings = 0x7f080032;
 
 			private Id()
 			{
@@ -56,6 +74,10 @@ namespace Stregkodescanner
 			public const int inventory_journal_selection_layout = 0x7f0b0004;
 			public const int listview_sale_item = 0x7f0b0005;
 			public const int listview_sale_newitem = 0x7f0b0006;
+			public const int activity_login = 0x7f0b0007;
+			public const int order_selection_layout = 0x7f0b0008;
+			public const int project_selection_layout = 0x7f0b0009;
+			public const int activity_settings = 0x7f0b000a;
 
 			private Layout()
 			{
@@ -128,6 +150,16 @@ namespace Stregkodescanner
 			public const int totalPriceLabel = 0x7f0f0033;
 			public const int loginAlreadyLoggedInTitle = 0x7f0f0034;
 			public const int loginAlreadyLoggedInMessage = 0x7f0f0035;
+			public const int loginTitle = 0x7f0f0036;
+			public const int loginFailed_Title = 0x7f0f0037;
+			public const int loginFailed_Message = 0x7f0f0038;
+			public const int selectCompany = 0x7f0f0039;
+			public const int selectOrder = 0x7f0f003a;
+			public const int selectProject = 0x7f0f003b;
+			public const int settingsTitle = 0x7f0f003c;
+			public const int settingUseScanHardware = 0x7f0f003d;
+			public const int settingInventoryUseWarehouse = 0x7f0f003e;
+			public const int settingInventoryUseLocation = 0x7f0f003f;
 
 			private String()
 			{
