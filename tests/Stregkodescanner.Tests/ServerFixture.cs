@@ -36,6 +36,35 @@ namespace Stregkodescanner.Tests
             return new CrudAPI(session, await session.OpenCompany(1, true));
         }
 
+        /// <summary>
+        /// Starts the app on a new device and logs in through the launcher with the seed user,
+        /// leaving the company picked and the app ready to start the job of the Mode setting.
+        /// </summary>
+        public AndroidDevice.Device LoggedInDevice(params string[] settings)
+        {
+            var device = new AndroidDevice.Device();
+            device.Start();
+            Run(device, settings);
+            var screen = Run(device, "type edtUsername scanner", "type edtPassword scan123", "tap btnLogin", "pick companyList 0");
+            Assert.Contains("btnStart", screen);
+            return device;
+        }
+
+        /// <summary>
+        /// Runs the command lines in order and returns the screen printed after the last one;
+        /// a crash inside the app fails the test.
+        /// </summary>
+        public static string Run(AndroidDevice.Device device, params string[] lines)
+        {
+            string screen = null;
+            foreach (var line in lines)
+            {
+                screen = device.Run(line);
+                Assert.DoesNotContain("!! ", screen);
+            }
+            return screen;
+        }
+
         public void Dispose() => Server.Stop();
     }
 
