@@ -162,7 +162,6 @@ namespace TorlatecServer
             Ok("16c3f095-4bdc-4964-bac3-3df70018b2a2", "Inventory.PostingAPI.RecalcStorage");
             Ok("6cf68348-b9f7-4b5f-852f-44113b08527c", "Inventory.PostingAPI.RecalcSeriaBatch");
             Ok("5ae681d6-26e0-4b2d-88aa-c0f084a75adc", "Inventory.PostingAPI.DeletePostedJournal", c => DeletePosted(c, "InvJournalPosted", (int)c.R.readNum(), c.R.readString(), "InvTrans", "InvJournalPostedId"));
-            Add("c9e295f4-c8dd-4bfe-b807-2278cb289ab4", "Inventory.ReportAPI.ItemStat", c => c.List(new Torlatec.Common.TorlatecStreamableEntity[0]));
             Rows("45983600-26e7-474e-9469-92467cbe8710", "Inventory.ReportAPI.GetInvTrans", "InvTrans", true, c =>
             {
                 var fromItem = c.R.readString();
@@ -191,7 +190,6 @@ namespace TorlatecServer
                 var date = Streaming.readSmallDate(c.R);
                 return r => D(r) == date;
             });
-            Add("5c5e7d5c-24ba-4036-a6e9-664f3174b46e", "Inventory.ReportAPI.GetSeriaBatchInBOM", c => c.UList(new TorlatecStreamableEntity[0]));
             Ok("3e992f28-4d3b-4c68-92b4-65fa542ebd6e", "Inventory.TransactionsAPI.ChangeStorage", c =>
             {
                 var t = FindInvTrans(c);
@@ -211,7 +209,7 @@ namespace TorlatecServer
             });
             Ok("0bff2491-1b50-4265-9070-b95d412f537c", "Inventory.TransactionsAPI.RemoveSerieBatch", c => Found(FindInvTrans(c)));
             Ok("4ab54c14-23bf-4dfa-8667-e9961f8b7dae", "Inventory.TransactionsAPI.AttachSerieBatch", c => Found(FindInvTrans(c)));
-            Ok("2735529c-1ca4-4917-aa9a-89b37b0abadf", "Inventory.TransactionsAPI.MarkInvTransAgainstInvTrans", c => Found(FindInvTrans(c)));
+            Ok("2735529c-1ca4-4917-aa9a-89b37b0abadf", "Inventory.TransactionsAPI.MarkInvTransAgainstInvTrans", MarkInvTrans);
             #endregion
 
             #region GeneralLedger
@@ -362,6 +360,9 @@ namespace TorlatecServer
         static object ReadByKey(Call c, string table)
         {
             var key = new Guid(c.R.readBytes(16));
+            var doc = Document.GetDocument(key);
+            if (c.CompanyId == 0 && doc != null)
+                c.CompanyId = doc.CompanyId; // the key carries the company (the call's header has none)
             return ObjectOrNotFound(c, c.Table(table).FirstOrDefault(r => (Entities.Get(r, "DocumentGuid") as Guid?) == key || Document.GetGuid(c.CompanyId, Entities.GetRowId(r)) == key));
         }
 
@@ -409,7 +410,16 @@ namespace TorlatecServer
             var account = c.R.readString();
             var from = Streaming.readSmallDate(c.R);
             var to = Streaming.readSmallDate(c.R);
-            return r => (account == null || S(r, "Account") == account) && InRange(D(r), from, to);
+            string fromAcc = null, toAcc = null;
+            if (account == null)
+            {
+                // dimensions and journal, then the account range
+                for (int i = 0; i < 5; i++) c.R.readNum();
+                c.R.readString();
+                fromAcc = c.R.readString();
+                toAcc = c.R.readString();
+            }
+            return r => (account == null ? KeyInRange(S(r, "Account"), fromAcc, toAcc) : S(r, "Account") == account) && InRange(D(r), from, to);
         }
 
         static int AccountRowId(Call c, string account)
@@ -423,7 +433,22 @@ namespace TorlatecServer
         {
             var from = Streaming.readSmallDate(c.R);
             var to = Streaming.readSmallDate(c.R);
-            var sums = c.Table("GLTrans").OfType<GLTrans>().Where(t => InRange(t._Date, from, to)).GroupBy(t => t._Account)
+            // the account RowIds asked for (none = all) follow the dimension parameters, whose shape differs per method
+            List<long> accounts = null;
+            var g = c.Method.ToString().Substring(0, 8);
+            if (g == "0a37cf8d" || g == "394308b2" || g == "3fe1a0ca")
+            {
+                if (g == "3fe1a0ca")
+                    for (int i = 0; i < 5; i++) c.R.readNum();
+                else
+                    while (c.R.readByte() != 0)
+                        for (var n = StreamingManager.readShortId(c.R); n > 0; n--) StreamingManager.readShortId(c.R);
+                c.R.readNum();
+                var count = c.R.readNum();
+                if (count > 0)
+                    accounts = Enumerable.Range(0, (int)count).Select(i => c.R.readNum()).ToList();
+            }
+            var sums = c.Table("GLTrans").OfType<GLTrans>().Where(t => InRange(t._Date, from, to) && (accounts == null || accounts.Contains(AccountRowId(c, t._Account)))).GroupBy(t => t._Account)
                 .Select(g => new FinancialBalance
                 {
                     AccountRowId = AccountRowId(c, g.Key),

@@ -45,7 +45,6 @@ namespace TorlatecServer
                 ("115a24fc-2770-4c61-8719-cc639312c2f5", "Crm.CrmAPI.SendMailTest"),
                 ("07c9b5bf-2f14-408d-abb9-78ec3fecbcdf", "DebtorCreditor.InvoiceAPI.TestSMTP"),
                 ("48cb75d5-314a-4666-80fc-a83804a509c3", "DebtorCreditor.InvoiceAPI.SendOIOUBLInvoice"),
-                ("29832b52-583c-4c96-9a29-f29c9188fad9", "DebtorCreditor.InvoiceAPI.PostInvoice/PostProjectOrder"),
                 ("394bea17-5ba0-48f4-a29b-ab7efb9b9247", "DebtorCreditor.InvoiceAPI.ImportInvoice/ImportInvoices"),
                 ("448d876e-25bb-4e96-bd30-33a393b05ce2", "DebtorCreditor.InvoiceAPI.UpdateNote"),
                 ("485fa1ca-7c78-4b8a-b23b-c9c09448e1a9", "DebtorCreditor.InvoiceAPI.InvoiceAddCost"),
@@ -54,13 +53,9 @@ namespace TorlatecServer
                 ("3df5b4da-7873-4cd1-83e6-dfaafd51b5a3", "DebtorCreditor.OrderAPI.RecalcOrderPrices"),
                 ("42760e61-6948-4825-adbf-78854240ba91", "DebtorCreditor.OrderAPI.Approve"),
                 ("50183dd9-241e-4133-85aa-2ccc1ef7be20", "DebtorCreditor.ReportAPI.DebtorCollection"),
-                ("7cc29348-af4d-4a34-9308-08650cf12b1f", "DebtorCreditor.TransactionAPI.Settle"),
-                ("fb6bd8eb-1792-4e51-92dc-0f905ad1a843", "DebtorCreditor.TransactionAPI.ReOpen"),
-                ("7988efc1-068c-4719-a824-a41c20340833", "DebtorCreditor.TransactionAPI.ReOpenAll"),
                 ("29dfeea9-33e9-411f-97ad-a989045e3ccf", "DebtorCreditor.TransactionAPI.GeneratePayments"),
                 ("0389450f-c8f0-4536-a3a1-01ac2438c071", "DebtorCreditor.TransactionAPI.CreatePaymentFilePBS"),
                 ("7cc29348-3f4d-4a34-9308-08650cf12b1e", "DebtorCreditor.TransactionAPI.DeleteOldTransactions"),
-                ("6cd94189-1c31-4b0b-8e02-aa0fec60bcc4", "Project.PostingAPI.CheckJournal/PostDailyJournal/PostEmpJournal"),
                 ("55c5405d-559d-4f02-af7f-3e4a246e3854", "Project.PostingAPI.DeletePostedJournal"),
                 ("69500896-6c77-4b0c-9738-2a50ee2882e0", "Project.PostingAPI.EmployeeSetDates"),
                 ("571f49a3-43dc-4893-b6bc-653aad18d536", "Project.PostingAPI.PostWIP"),
@@ -74,15 +69,15 @@ namespace TorlatecServer
                 ("3ef94184-db3e-430e-a305-079ca102a5ae", "System.CompanyAPI.EraseCompany"),
                 ("3a65948a-04d9-4451-92be-ab7365a8160d", "System.CompanyAPI.EraseAllTransactions"),
                 ("6825ad03-6bd0-40da-b5bf-f04ef65dea59", "System.CompanyAPI.GDPRCleanup/GDPRTextCleanup"),
-                ("3aced2f1-7f5d-4690-9ee9-a25c24f8b3be", "System.CompanyAPI.SetServerValue"),
-                ("5d1139a6-6bad-40c9-92f1-eada557b6e8f", "System.CompanyAccessAPI.GiveAccountantAccess"),
                 ("6d3c0c09-55ca-4220-8ac0-f49ba010c29b", "System.CompanyAccessAPI.GiveNewUserAccess"),
-                ("61e39170-0acd-45ba-9e3e-e4060f66e566", "System.CompanyAccessAPI.TransferOwnershipOfCompany"),
                 ("1149815c-3f19-4aec-80ee-7e9aa7bb5025", "System.EmailAPI.Send"),
                 ("3146f873-7135-48fd-a473-ad649a75ff18", "System.EmployeeAPI.SetPasswordOnEmployee"),
                 ("ffff9d3e-38bc-4302-bf1a-be780c4b6302", "System.UserAPI.CopyUserLayout"),
             })
                 Ok(g, n);
+            AddJobs();
         }
+
+        static partial void AddJobs();
     }
 }
