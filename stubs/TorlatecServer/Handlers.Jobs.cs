@@ -61,11 +61,6 @@ namespace TorlatecServer
 
         static IEnumerable<T> Recs<T>(Call c, string table) { return c.Table(table).OfType<T>(); }
 
-        static int NextOrderNumber(Call c, string table)
-        {
-            return Recs<DCOrder>(c, table).Select(o => o._OrderNumber).DefaultIfEmpty(0).Max() + 1;
-        }
-
         static List<DCOrderLine> OrderLines(Call c, DCOrder order)
         {
             return Select(c, Entities.TableName(order) + "Line", new[] { order }).Cast<DCOrderLine>().OrderBy(l => l._LineNumber).ToList();
@@ -77,13 +72,13 @@ namespace TorlatecServer
             return Math.Round(qty * price * (1 - discountPct / 100) - discount, 2);
         }
 
-        /// <summary>A new order of the table: the fields of "from" copied by name, the next order number, the lines stored under it.</summary>
+        /// <summary>A new order of the table: the fields of "from" copied by name, the next order number (given by Store.Add), the lines stored under it.</summary>
         static DCOrder NewOrder(Call c, string table, TorlatecBaseEntity from, System.Collections.IEnumerable lines, Action<DCOrderLine> line = null)
         {
             var order = (DCOrder)Entities.Create(table);
             if (from != null)
                 Entities.CopyByName(from, order);
-            order._OrderNumber = NextOrderNumber(c, table);
+            order._OrderNumber = 0;
             order._Created = DateTime.Now;
             c.Store.Add(c.CompanyId, order);
             var n = 0;

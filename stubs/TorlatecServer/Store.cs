@@ -53,13 +53,19 @@ namespace TorlatecServer
             return id;
         }
 
-        /// <summary>Stores a new record under the company; a record with a RowId field gets the next RowId.</summary>
+        /// <summary>
+        /// Stores a new record under the company; a record with a RowId field gets the next RowId, and an
+        /// order without a number the next order number of its table.
+        /// </summary>
         public TorlatecBaseEntity Add(int CompanyId, TorlatecBaseEntity rec)
         {
             var name = Entities.TableName(rec);
             rec.CompanyId = CompanyId;
             if (Entities.HasRowId(rec))
                 Entities.SetRowId(rec, NextRowId(CompanyId, name));
+            var order = rec as DCOrder;
+            if (order != null && order._OrderNumber == 0)
+                order._OrderNumber = Table(CompanyId, name).OfType<DCOrder>().Select(o => o._OrderNumber).DefaultIfEmpty(0).Max() + 1;
             Table(CompanyId, name).Add(rec);
             return rec;
         }

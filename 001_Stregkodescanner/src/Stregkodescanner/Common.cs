@@ -60,9 +60,9 @@ namespace Stregkodescanner
 				}
 				catch (Exception ex)
 				{
-					// Exceptions are shown to the user and swallowed, so the caller then receives
-					// Succes unless LoginAsync returned first.
+					// Exceptions are shown to the user, and the caller then receives Exception.
 					await LanreNor.AndroidTools.DCDialog.ShowDialog(Android.App.Application.Context.Resources.GetText(Resource.String.warning), ex.Message);
+					err = Torlatec.Common.ErrorCodes.Exception;
 				}
 			}
 			else

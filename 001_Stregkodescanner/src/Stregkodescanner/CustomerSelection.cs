@@ -34,10 +34,13 @@ namespace Stregkodescanner
 			Android.Widget.Toolbar toolbar = FindViewById<Android.Widget.Toolbar>(Resource.Id.toolbar);
 			SetActionBar(toolbar);
 
-			// Throws if "SelectedCompanyId" was never saved, since GetSetting then returns null.
-			var customerId = int.Parse(Common.GetSetting("SelectedCompanyId"));
-			// The company must be set before CApi queries debtors below.
-			await TorlatecMobile.Initializer.SetCompany(customerId);
+			if (!Common.OfflineMode)
+			{
+				// Throws if "SelectedCompanyId" was never saved, since GetSetting then returns null.
+				var customerId = int.Parse(Common.GetSetting("SelectedCompanyId"));
+				// The company must be set before CApi queries debtors below.
+				await TorlatecMobile.Initializer.SetCompany(customerId);
+			}
             LanreNor.AndroidTools.DCDialog.AddActivity(this);
             
             btnGoToLines = FindViewById<Button>(Resource.Id.btnGoToLines);
@@ -89,7 +92,10 @@ namespace Stregkodescanner
 				}
 			}
 			else
-				base.OnBackPressed();			
+			{
+				DCDialog.RemoveLastActivity();
+				base.OnBackPressed();
+			}
 		}
 		
 		private async void btnGoToLines_Click(object sender, EventArgs e)

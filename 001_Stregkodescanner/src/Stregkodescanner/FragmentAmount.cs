@@ -83,9 +83,9 @@ namespace Stregkodescanner
             {
                 txtProductName.Visibility = ViewStates.Visible;
 
-                // Requires exactly one item whose Name or EAN equals the scan; zero or several
+                // Requires exactly one item whose Item or EAN equals the scan; zero or several
                 // matches throw.
-                txtProductName.Text = invItems.Single(i => i.Name == ScanResult || i.EAN == ScanResult).Name;
+                txtProductName.Text = invItems.Single(i => i.Item == ScanResult || i.EAN == ScanResult).Name;
             }
 
 

@@ -84,7 +84,7 @@ namespace Stregkodescanner
 
         /// <summary>
         /// Loading runs without being awaited. The non-cancelable progress dialog blocks input
-        /// until LoadAsync dismisses it, which happens only in online mode.
+        /// until LoadAsync dismisses it.
         /// </summary>
         protected override async void OnCreate(Bundle savedInstanceState)
         {
@@ -125,9 +125,9 @@ namespace Stregkodescanner
             var btnRemoveLine = listView1.FindViewById<Button>(Resource.Id.btnRemoveLine);
 
             progressDialog.SetMessage(Resources.GetString(Resource.String.loadingItemsMessage));
-            invItems = await Common.CApi.Query<InvItemClient>();
             if (!Common.OfflineMode)
             {
+                invItems = await Common.CApi.Query<InvItemClient>();
                 switch (mode)
                 {
                     case "order":
@@ -168,12 +168,11 @@ namespace Stregkodescanner
                         invJournal.Load(Intent.GetStringExtra("InventoryJournal"));
                         toolbar.Subtitle = Intent.GetStringExtra("InventoryJournalWarehouse");
                         progressDialog.SetMessage(Resources.GetString(Resource.String.loadingScansMessage));
-                        
-                        LoadNonCompletedScans();
                         break;
                 }
-                progressDialog.Dismiss();
             }
+            LoadNonCompletedScans();
+            progressDialog.Dismiss();
             if (Common.OfflineMode)
                 lblTotalPrice.Text = Resources.GetText(Resource.String.scanModeOffline);
             
@@ -216,8 +215,8 @@ namespace Stregkodescanner
         public override bool OnCreateOptionsMenu(IMenu menu)
         {
             // Only the "DCScanAdmin" employee group gets the menu for exporting and importing the
-            // backup list.
-            if(Common.Employee.Group== "DCScanAdmin")
+            // backup list, and only online in inventory counts, the one mode with a backup list.
+            if(!Common.OfflineMode && mode == "inventoryCount" && Common.Employee.Group== "DCScanAdmin")
             {
                 MenuInflater.Inflate(Resource.Menu.editscan_menu, menu);
             }
@@ -401,6 +400,7 @@ namespace Stregkodescanner
                 if (exitWithoutCompleting == DCDialog.MessageResult.YES)
                 {
                     Back();
+                    return;
                 }
                 else
                     return;
@@ -491,7 +491,8 @@ namespace Stregkodescanner
                 }
                 else if (invJournal != null)
                 {
-                    if (invJournal.Complete(true) == ErrorCodes.Succeeded)
+                    var journalResult = invJournal.Complete(true);
+                    if (journalResult == ErrorCodes.Succeeded)
                     {
                         await DCDialog.ShowDialog(Resources.GetText(Resource.String.scanCompleted_Title), Resources.GetText(Resource.String.scanCompleted_InventoryList));
                         // The backup is cleared only after a successful completion, so a failed
@@ -501,7 +502,7 @@ namespace Stregkodescanner
                     }
                     else
                     {
-                        await DCDialog.ShowDialog(Resources.GetText(Resource.String.scanFailed_Title), string.Format(Resources.GetText(Resource.String.scanFailed_InventoryList), order.orderInsertResult.ToString(), order.linesInsertResult.ToString()));
+                        await DCDialog.ShowDialog(Resources.GetText(Resource.String.scanFailed_Title), string.Format(Resources.GetText(Resource.String.scanFailed_InventoryList), invJournal.JournalHeaderName, journalResult.ToString()));
                         return;
                     }
                 }
@@ -717,13 +718,13 @@ namespace Stregkodescanner
                                                 DCDialog.MessageResult.NONE);
                         }
 
-                        // This is cleared so the next scan in this mode starts with an item again.
-                        scannedItem = null;
                         break;
                 }
             }
 
-            // This is cleared so a later OnResume does not reuse the scan.
+            // These are cleared so a later OnResume does not reuse the scan and the next scan
+            // starts with an item again.
+            scannedItem = null;
             Common.ScanResult = null;
         }
 
