@@ -115,7 +115,7 @@ namespace AndroidDevice
                 string message = null;
                 try
                 {
-                    message = command();
+                    Host.RunMain(() => message = command());
                 }
                 catch (Exception ex)
                 {

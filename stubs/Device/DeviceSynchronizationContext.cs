@@ -25,7 +25,7 @@ namespace AndroidDevice
                 SetSynchronizationContext(this);
                 try
                 {
-                    d(state);
+                    Android.App.Host.RunMain(() => d(state));
                 }
                 catch (Exception ex)
                 {

@@ -151,6 +151,9 @@ namespace TorlatecServer
 
         static object Insert(Call c, TorlatecBaseEntity loaded, TorlatecBaseEntity rec)
         {
+            // a key that is stored already is refused, as the table's unique key does
+            if (!string.IsNullOrEmpty((rec as IdKey)?.KeyStr) && c.Store.Find(c.CompanyId, rec) != null)
+                return ErrorCodes.RecordExists;
             return c.Store.Add(c.CompanyId, rec);
         }
 

@@ -127,10 +127,10 @@ namespace Stregkodescanner
                 if (result == DCDialog.MessageResult.YES)
                 {
                     await TorlatecMobile.Initializer.session.LogOut();
-                    DCDialog.RemoveLastActivity();
                 }
             }
 
+            DCDialog.RemoveLastActivity();
             base.OnBackPressed();
         }
 
@@ -325,10 +325,9 @@ namespace Stregkodescanner
                 lastLine = line;
             }
 
-            // Closes the last group, which the loop never reaches through an item change. The
-            // group line itself is used for the storage lookup because its Item, Warehouse and
-            // Location were copied from the scanned lines.
-            SetText_Qty_And_TypeCounting(skCounting.Last(), skCounting.Last(), itemStorages, lastJournalLineEmployees, ref amountOfItemCounted);
+            // Closes the last group, which the loop never reaches through an item change. Like the
+            // other groups, its stock is looked up with the last scanned line.
+            SetText_Qty_And_TypeCounting(lastLine, skCounting.Last(), itemStorages, lastJournalLineEmployees, ref amountOfItemCounted);
 
             //Insert converted journal lines
             var createConvertedLinesError = await Common.CApi.Insert(skCounting);

@@ -200,8 +200,10 @@ namespace Stregkodescanner
                 if (invJournal.LineCount > 0)
                     invJournal.ClearLines();
 
+                // Warehouse and location are passed as a live scan passes them (see AddResult).
+                var warehouse = warehouseEnabled && Intent.GetBooleanExtra("WarehouseFound", false) ? invJournal.JournalHeaderName : null;
                 foreach (var item in invJournal.BackupItemList)
-                    invJournal.AddLine(item.ProductNo, double.Parse(item.Amount), invJournal.JournalHeaderName, item.Location);
+                    invJournal.AddLine(item.ProductNo, double.Parse(item.Amount), warehouse, warehouse != null && locationEnabled ? item.Location : null);
 
                 // In inventory-count mode the label shows the number of lines, not a price.
                 lblTotalPrice.Text = invJournal.BackupItemList.Count.ToString();

@@ -43,7 +43,8 @@ namespace Android.App
         {
             Host.HideWindow(owner, this);
             IsShowing = false;
-            fragment?.DismissedByDialog();
+            if (fragment != null)
+                Host.Later(fragment.DismissedByDialog);
         }
 
         public void Cancel() => Dismiss();

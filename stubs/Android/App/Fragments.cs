@@ -1,5 +1,6 @@
 // Stand-in for the Android host: fragments as plain objects. DialogFragment.Show runs OnCreate and
-// OnCreateView at once and shows the view in a dialog window; Dismiss closes it and calls OnDismiss.
+// OnCreateView at once and shows the view in a dialog window; Dismiss closes it and calls OnDismiss once the
+// main-thread work that dismissed it has ended, as Android does.
 using System.Collections.Generic;
 using System.Linq;
 using Android.Content;

@@ -54,6 +54,34 @@ namespace Android.App
                 context.Post(_ => action(), null);
         }
 
+        // What main-thread work now running has put off until it ends, as Android's message queue does.
+        [ThreadStatic] static List<Action> later;
+
+        internal static void Later(Action action)
+        {
+            if (later != null)
+                later.Add(action);
+            else
+                Post(action);
+        }
+
+        // Runs a piece of main-thread work (a command, a posted callback), then what it put off.
+        internal static void RunMain(Action work)
+        {
+            var outer = later;
+            later = new List<Action>();
+            try
+            {
+                work();
+                for (int i = 0; i < later.Count; i++)
+                    later[i]();
+            }
+            finally
+            {
+                later = outer;
+            }
+        }
+
         internal static void ReportCrash(Exception ex)
         {
             lock (Sync)

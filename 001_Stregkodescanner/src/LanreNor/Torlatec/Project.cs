@@ -85,7 +85,7 @@ namespace LanreNor.Torlatec
 
         FindPrices SetPriceLookup(ProjectJournalLineClient rec)
         {
-            var journal = new global::Torlatec.DataModel.Project { _Number = rec.Journal };
+            var journal = new global::Torlatec.DataModel.Project { _Number = rec.Project };
             CApi.Read(journal).Wait();
 
             // journal was just constructed and is never null here, so this guard never returns.
