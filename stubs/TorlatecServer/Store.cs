@@ -1,3 +1,4 @@
+// Part of the stand-in for the ERP server (see Program.cs).
 using System;
 using System.Collections.Generic;
 using System.IO;
