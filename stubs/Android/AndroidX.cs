@@ -19,10 +19,6 @@ namespace AndroidX.AppCompat.Widget
 {
     public class Toolbar : ViewGroup, IActionBarView
     {
-        public Toolbar(Context context) : base(context)
-        {
-        }
-
         public string Subtitle { get; set; }
 
         public IMenu Menu { get; } = new Android.Views.Menu();

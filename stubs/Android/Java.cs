@@ -16,7 +16,6 @@ namespace Java.Lang
         public static implicit operator Object(string value) => value == null ? null : new Object { value = value };
         public static implicit operator Object(int value) => new Object { value = value };
         public static explicit operator int(Object value) => (int)value.value;
-        public static explicit operator string(Object value) => value?.ToString();
 
         public override string ToString() => value != null ? value.ToString() : base.ToString();
     }

@@ -3,7 +3,6 @@
 using System;
 using System.Threading.Tasks;
 using Android.App;
-using Android.Content;
 using Android.Views;
 using Android.Widget;
 
@@ -11,10 +10,7 @@ namespace Xamarin.Essentials
 {
     public enum NetworkAccess
     {
-        Unknown = 0,
         None = 1,
-        Local = 2,
-        ConstrainedInternet = 3,
         Internet = 4,
     }
 
@@ -46,15 +42,7 @@ namespace ZXing.Mobile
 
         public string TopText { get; set; }
 
-        public string BottomText { get; set; }
-
         public Task<ZXing.Result> Scan() => Host.OpenCamera(this);
-
-        public void Cancel()
-        {
-            if (Host.Camera == this)
-                Host.CloseCamera(null);
-        }
     }
 }
 
@@ -62,10 +50,6 @@ namespace AndroidSwipeLayout
 {
     public class SwipeLayout : ViewGroup
     {
-        public SwipeLayout(Context context) : base(context)
-        {
-        }
-
         public event EventHandler<OpenedEventArgs> Opened;
 
         // The user swipes the row open.
@@ -76,7 +60,7 @@ namespace AndroidSwipeLayout
 
         public class OpenedEventArgs : EventArgs
         {
-            public OpenedEventArgs(SwipeLayout layout)
+            internal OpenedEventArgs(SwipeLayout layout)
             {
                 Layout = layout;
             }

@@ -22,7 +22,7 @@ namespace AndroidDevice
 {
     public sealed class Device
     {
-        public const string Help =
+        const string Help =
             "show | tap <id> [row] | type <id> <text…> | key <id> <Enter|Back> | pick <id> <row> | menu <id> | " +
             "press <button> | scan <barcode> | back | net <on|off> | wait [ms] | quit";
 
@@ -31,31 +31,28 @@ namespace AndroidDevice
         int intentsShown;
 
         // How long the app must stay idle before the screen is printed, and how long a command may take.
-        public TimeSpan Quiet { get; set; } = TimeSpan.FromMilliseconds(50);
-        public TimeSpan Timeout { get; set; } = TimeSpan.FromSeconds(10);
+        static readonly TimeSpan Quiet = TimeSpan.FromMilliseconds(50);
+        static readonly TimeSpan Timeout = TimeSpan.FromSeconds(10);
 
         public bool Quit { get; private set; }
 
-        public Device(Assembly app = null)
+        public Device()
         {
-            this.app = app ?? Assembly.Load(new AssemblyName("Stregkodescanner"));
+            app = Assembly.Load(new AssemblyName("Stregkodescanner"));
             Host.Reset();
-            ResourceTable.Register(this.app);
+            ResourceTable.Register(app);
             Host.MainContext = context;
             context.Crash = Host.ReportCrash;
             Watch.Start();
         }
 
-        // The app's activity marked [Activity(MainLauncher = true)].
-        public Type Launcher => app.GetTypes().FirstOrDefault(t => typeof(Android.App.Activity).IsAssignableFrom(t)
-            && t.GetCustomAttribute<ActivityAttribute>()?.MainLauncher == true);
-
-        // Starts the app like tapping its icon; returns the first screen.
+        // Starts the app like tapping its icon (its activity marked [Activity(MainLauncher = true)]); returns the first screen.
         public string Start()
         {
             return Execute(() =>
             {
-                var launcher = Launcher;
+                var launcher = app.GetTypes().FirstOrDefault(t => typeof(Android.App.Activity).IsAssignableFrom(t)
+                    && t.GetCustomAttribute<ActivityAttribute>()?.MainLauncher == true);
                 if (launcher == null)
                     return "no activity with [Activity(MainLauncher = true)] in the app";
                 Host.StartActivity(new Intent(Host.App, launcher));
@@ -275,7 +272,7 @@ namespace AndroidDevice
             if (view == null)
                 return refusal;
             // A view in a swipe row is reached by swiping the row open first.
-            for (var parent = view.Parent; parent != null; parent = parent.Parent)
+            for (var parent = view.parent; parent != null; parent = parent.parent)
                 if (parent is SwipeLayout swipe)
                 {
                     swipe.Open();
@@ -350,7 +347,7 @@ namespace AndroidDevice
             if (top.windows.Count > 0)
                 return "close the open window first";
             CreateOptionsMenu();
-            var item = top.optionsMenu?.items.FirstOrDefault(i => i.idName == id && i.visible);
+            var item = top.optionsMenu?.items.FirstOrDefault(i => i.idName == id);
             if (item == null)
                 return $"no menu item '{id}'";
             if (!item.enabled)
@@ -376,9 +373,9 @@ namespace AndroidDevice
                 ?? buttons.FirstOrDefault(b => localized != null && b.text == localized)
                 ?? (name?.ToLowerInvariant() switch
                 {
-                    "positive" => buttons.FirstOrDefault(b => b.which == -1),
-                    "negative" => buttons.FirstOrDefault(b => b.which == -2),
-                    "neutral" => buttons.FirstOrDefault(b => b.which == -3),
+                    "positive" => dialog.buttons[0],
+                    "negative" => dialog.buttons[1],
+                    "neutral" => dialog.buttons[2],
                     _ => null,
                 });
             if (button == null)
@@ -469,7 +466,7 @@ namespace AndroidDevice
             if (window.fragment != null)
                 window.fragment.Dismiss();
             else
-                window.Cancel();
+                window.Dismiss();
             return null;
         }
 

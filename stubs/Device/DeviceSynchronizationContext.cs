@@ -39,8 +39,6 @@ namespace AndroidDevice
             });
         }
 
-        public override void Send(SendOrPostCallback d, object state) => d(state);
-
         public override void OperationStarted() => Interlocked.Increment(ref operations);
 
         public override void OperationCompleted() => Interlocked.Decrement(ref operations);

@@ -40,7 +40,7 @@ namespace AndroidDevice
                 sb.AppendLine(" ==");
                 Views(sb, top.content, "");
 
-                var items = top.optionsMenu?.items.Where(i => i.visible).ToList();
+                var items = top.optionsMenu?.items;
                 if (items != null && items.Count > 0)
                     sb.Append("menu: ").AppendLine(string.Join(", ", items.Select(i => $"{i.idName} \"{i.title}\"" + (i.enabled ? "" : " (disabled)"))));
 
@@ -57,8 +57,6 @@ namespace AndroidDevice
                 sb.AppendLine("-- camera: waiting for a barcode (scan <barcode>, back to cancel) --");
                 if (!string.IsNullOrEmpty(camera.TopText))
                     sb.Append("  ").AppendLine(camera.TopText);
-                if (!string.IsNullOrEmpty(camera.BottomText))
-                    sb.Append("  ").AppendLine(camera.BottomText);
             }
 
             List<Intent> sent;

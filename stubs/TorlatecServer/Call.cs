@@ -84,7 +84,7 @@ namespace TorlatecServer
         }
 
         /// <summary>A list of records of one table as the library streams it (ToStream(list)).</summary>
-        public T[] ReadList<T>(string TableName) where T : TorlatecBaseEntity
+        public T[] ReadList<T>(string TableName)
         {
             return R.ToArray(Entities.RecordType(TableName)).Cast<T>().ToArray();
         }
@@ -132,9 +132,9 @@ namespace TorlatecServer
             return Bytes(w);
         }
 
-        public byte[] Posted(int JournalPostedId, int InvoiceNumber = 0)
+        public byte[] Posted(int JournalPostedId)
         {
-            return Object(new PostingResult { Err = ErrorCodes.Succes, JournalPostedlId = JournalPostedId, InvoiceNumber = InvoiceNumber });
+            return Object(new PostingResult { Err = ErrorCodes.Succes, JournalPostedlId = JournalPostedId });
         }
 
         /// <summary>A simulated PostingResult: the transactions that posting would make.</summary>

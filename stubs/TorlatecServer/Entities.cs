@@ -44,9 +44,13 @@ namespace TorlatecServer
             });
         }
 
-        public static TorlatecBaseEntity Create(string name)
+        /// <summary>A new record of the table, with the fields of "from" (when given) copied by name.</summary>
+        public static TorlatecBaseEntity Create(string name, object from = null)
         {
-            return (TorlatecBaseEntity)Activator.CreateInstance(RecordType(name));
+            var rec = (TorlatecBaseEntity)Activator.CreateInstance(RecordType(name));
+            if (from != null)
+                CopyByName(from, rec);
+            return rec;
         }
 
         /// <summary>The table name of a record (its BaseEntityType, as the library streams it).</summary>

@@ -21,6 +21,9 @@ namespace TorlatecServer
         /// <summary>Per (company, key): server values, accountant rights and payment ids handed out.</summary>
         static readonly Dictionary<(int, string), object> values = new Dictionary<(int, string), object>();
 
+        /// <summary>Marked InvTrans pairs: (company, item, marking id of the transaction) → marking id of the other.</summary>
+        static readonly Dictionary<(int Company, string Item, long Trans), long> marks = new Dictionary<(int, string, long), long>();
+
         /// <summary>Settled pairs per company: (DC type, master RowId, settled RowId, amount moved to the master).</summary>
         static readonly List<(int Company, byte DCType, int Master, int Settle, double Amount)> settlements = new List<(int, byte, int, int, double)>();
 
@@ -76,17 +79,20 @@ namespace TorlatecServer
         /// <summary>A new order of the table: the fields of "from" copied by name, the next order number (given by Store.Add), the lines stored under it.</summary>
         static DCOrder NewOrder(Call c, string table, TorlatecBaseEntity from, System.Collections.IEnumerable lines, Action<DCOrderLine> line = null)
         {
-            var order = (DCOrder)Entities.Create(table);
-            if (from != null)
-                Entities.CopyByName(from, order);
+            var order = (DCOrder)Entities.Create(table, from);
             order._OrderNumber = 0;
             order._Created = DateTime.Now;
             c.Store.Add(c.CompanyId, order);
-            var n = 0;
+            return AddOrderLines(c, order, lines, line);
+        }
+
+        /// <summary>Stores the lines under the order (fields copied by name, numbered on after its last line) and sums its totals.</summary>
+        static DCOrder AddOrderLines(Call c, DCOrder order, System.Collections.IEnumerable lines, Action<DCOrderLine> line = null)
+        {
+            var n = OrderLines(c, order).Select(l => l._LineNumber).DefaultIfEmpty(0).Max();
             foreach (var l in lines)
             {
-                var ol = (DCOrderLine)Entities.Create(table + "Line");
-                Entities.CopyByName(l, ol);
+                var ol = (DCOrderLine)Entities.Create(Entities.TableName(order) + "Line", l);
                 ((TorlatecChildEntity)ol).SetMaster(order);
                 ol._LineNumber = ++n;
                 line?.Invoke(ol);
@@ -113,9 +119,7 @@ namespace TorlatecServer
         /// </summary>
         static InvoicePostingResult Invoice(Call c, byte dcType, string account, DateTime date, string number, TorlatecBaseEntity from, List<InvTrans> lines, bool simulate, bool pdf)
         {
-            var inv = (DCInvoice)Entities.Create(InvoiceTable(dcType));
-            if (from != null)
-                Entities.CopyByName(from, inv);
+            var inv = (DCInvoice)Entities.Create(InvoiceTable(dcType), from);
             inv._DCAccount = account;
             inv._Date = date == DateTime.MinValue ? DateTime.Today : date;
             inv._InvoiceNumber = long.TryParse(number, out var nr) && nr != 0 ? nr : Recs<DCInvoice>(c, InvoiceTable(dcType)).Select(i => i._InvoiceNumber).DefaultIfEmpty(0).Max() + 1;
@@ -129,7 +133,7 @@ namespace TorlatecServer
                 t._InvoiceNumber = (int)inv._InvoiceNumber;
                 t._LineNumber = ++line;
                 if (t._CostValueCent == 0)
-                    t._CostValueCent = (long)Math.Round(Entities.Convert(Entities.Get(t, "CostPrice") ?? 0d, typeof(double)) is double cp ? cp * t._Qty * 100 : 0);
+                    t._CostValueCent = (long)Math.Round((double)Entities.Convert(Entities.Get(t, "CostPrice") ?? 0d, typeof(double)) * t._Qty * 100);
             }
             inv._LineTotal = lines.Sum(t => Amount(t._Qty, t._Price, t._DiscountPct, t._Discount));
             inv._CostValue = lines.Sum(t => t._CostValueCent) / 100d;
@@ -137,12 +141,7 @@ namespace TorlatecServer
             if (!simulate)
             {
                 c.Store.Add(c.CompanyId, inv);
-                var posted = Entities.Create("GLDailyJournalPosted");
-                Entities.Set(posted, "_Comment", "Faktura " + inv._InvoiceNumber);
-                Entities.Set(posted, "_Posted", DateTime.Now);
-                Entities.Set(posted, "_PostedByUser", c.Store.User.Uid);
-                Entities.Set(posted, "_Lines", lines.Count);
-                c.Store.Add(c.CompanyId, posted);
+                var posted = NewPosted(c, "GLDailyJournalPosted", "Faktura " + inv._InvoiceNumber, 0, lines.Select(t => t._Date).ToList());
                 res.JournalPostedlId = inv._JournalPostedId = Entities.GetRowId(posted);
                 foreach (var t in lines)
                 {
@@ -164,13 +163,6 @@ namespace TorlatecServer
             if (pdf)
                 res.pdf = Pdf(c, inv, lines);
             return res;
-        }
-
-        static InvTrans ToInvTrans(TorlatecStreamableEntity line)
-        {
-            var t = (InvTrans)Entities.Create("InvTrans");
-            Entities.CopyByName(line, t);
-            return t;
         }
 
         /// <summary>
@@ -224,7 +216,7 @@ namespace TorlatecServer
             var dcType = c.R.readByte();
             var table = OrderTable(dcType);
             var order = orderId == 0 ? (DCOrder)c.ReadRecord(table) : (DCOrder)ByRowId(c, table, orderId);
-            var sent = c.R.readBoolean() ? c.R.ToArray(Entities.RecordType(table + "Line")).Cast<DCOrderLine>().ToList() : null;
+            var sent = c.R.readBoolean() ? c.ReadList<DCOrderLine>(table + "Line").ToList() : null;
             var number = c.R.readString();
             c.R.readBoolean();
             c.R.readByte();
@@ -252,7 +244,7 @@ namespace TorlatecServer
             var simulate = (option & 1) != 0;
             var trans = lines.Select(l =>
             {
-                var t = ToInvTrans(l);
+                var t = (InvTrans)Entities.Create("InvTrans", l);
                 if ((option & 32) != 0)
                     t._Qty = l._QtyDelivered;
                 t._OrderNumber = order._OrderNumber;
@@ -261,8 +253,7 @@ namespace TorlatecServer
             var res = Invoice(c, dcType == 2 ? (byte)2 : (byte)1, order._DCAccount, date, number ?? order._InvoiceNumber, order, trans, simulate, (option & 16) != 0);
             if (!simulate)
             {
-                foreach (var l in lines)
-                    c.Store.Remove(c.CompanyId, (TorlatecBaseEntity)(stored.FirstOrDefault(s => s == l || s.RowId == l.RowId) ?? l));
+                RemovePosted(c, stored, lines);
                 foreach (var o in orders.Where(o => Entities.GetRowId(o) != 0))
                     if (OrderLines(c, o).Count == 0)
                         c.Store.Remove(c.CompanyId, o);
@@ -368,10 +359,10 @@ namespace TorlatecServer
             return open.Count == 0 ? ErrorCodes.NoLinesFound : Settle(c, dcType, open[0], open.Skip(1));
         }
 
-        /// <summary>The marking id of an InvTrans (its date and line, as InvTrans._MarkingId).</summary>
+        /// <summary>The marking id of the InvTrans of that date and line (InvTrans._MarkingId).</summary>
         static long InvTransRef(DateTime date, int line)
         {
-            return ((long)SmallDate.Pack(date) << 32) + line;
+            return new InvTrans { _Date = date, _LineNumber = line }._MarkingId;
         }
 
         static InvTrans InvTransByRef(Call c, string item, long r)
@@ -386,22 +377,17 @@ namespace TorlatecServer
             var other = c.R.readNum();
             if (t == null || (other != 0 && InvTransByRef(c, t._Item, other) == null))
                 return ErrorCodes.CouldNotFind;
-            var key = (c.CompanyId, "Mark " + t._Item + " " + t._MarkingId);
+            var key = (c.CompanyId, t._Item, t._MarkingId);
             if (other == 0)
-                values.Remove(key);
+                marks.Remove(key);
             else
-                values[key] = other;
+                marks[key] = other;
             return ErrorCodes.Succes;
         }
 
         #endregion
 
         #region project
-        static TorlatecBaseEntity ProjectByNumber(Call c, string number)
-        {
-            return c.Table("Project").FirstOrDefault(p => S(p, "Number") == number);
-        }
-
         /// <summary>The project's transactions (in the period, of the category) that are neither invoiced nor on an order.</summary>
         static List<ProjectTrans> OpenProjectTrans(Call c, string project, DateTime from, DateTime to, string category = null)
         {
@@ -427,7 +413,7 @@ namespace TorlatecServer
 
         static InvTrans ProjectInvTrans(ProjectTrans p)
         {
-            var t = ToInvTrans(p);
+            var t = (InvTrans)Entities.Create("InvTrans", p);
             t._Price = p._SalesPrice;
             t._CostValueCent = (long)Math.Round(p._CostPrice * p._Qty * 100);
             return t;
@@ -436,7 +422,7 @@ namespace TorlatecServer
         /// <summary>Invoices the project transactions to the project's debtor and marks them invoiced.</summary>
         static object ProjectInvoice(Call c, string project, DateTime date, bool simulate, List<ProjectTrans> trans, List<InvTrans> extra = null)
         {
-            var proj = ProjectByNumber(c, project);
+            var proj = ByField(c, "Project", "Number", project);
             if (proj == null)
                 return ErrorCodes.CouldNotFind;
             var lines = trans.Select(ProjectInvTrans).Concat(extra ?? new List<InvTrans>()).ToList();
@@ -471,7 +457,7 @@ namespace TorlatecServer
                 var emp = ByRowId(c, "Employee", id);
                 if (emp == null)
                     return ErrorCodes.CouldNotFind;
-                lines = c.R.ToArray(Entities.RecordType("PrJournalLine")).Cast<PrJournalLine>().ToList();
+                lines = c.ReadList<PrJournalLine>("PrJournalLine").ToList();
                 foreach (var l in lines.Where(l => l._Employee == null))
                     l._Employee = S(emp, "Number");
             }
@@ -485,45 +471,34 @@ namespace TorlatecServer
             }
             if (lines.Count == 0)
                 return ErrorCodes.NoLinesFound;
+            if (simulate)
+                return c.Simulated(new TorlatecStreamableEntity[0]);
+            if (kind == 0)
+                return c.Posted(0);
             var trans = lines.Select(l =>
             {
-                var t = (ProjectTrans)Entities.Create("ProjectTrans");
-                Entities.CopyByName(l, t);
+                var t = (ProjectTrans)Entities.Create("ProjectTrans", l);
                 if (t._Date == DateTime.MinValue)
                     t._Date = date == DateTime.MinValue ? DateTime.Today : date;
                 if (t._Text == null)
                     t._Text = comment;
                 return t;
             }).ToList();
-            if (simulate)
-                return c.Simulated(new TorlatecStreamableEntity[0]);
-            if (kind == 0)
-                return c.Posted(0);
-            var posted = (PrJournalPosted)Entities.Create("PrJournalPosted");
-            posted._Posted = DateTime.Now;
-            posted._PostedBy = c.Store.User._Name;
-            posted._PostedByUser = c.Store.User.Uid;
-            posted._Lines = trans.Count;
-            posted._DateMin = trans.Min(t => t._Date);
-            posted._DateMax = trans.Max(t => t._Date);
-            posted._Comment = comment;
-            c.Store.Add(c.CompanyId, posted);
             var voucher = Recs<ProjectTrans>(c, "ProjectTrans").Select(t => t._Voucher).DefaultIfEmpty(0).Max() + 1;
             var line = Recs<ProjectTrans>(c, "ProjectTrans").Select(t => t._LineNumber).DefaultIfEmpty(0).Max();
-            posted._Voucher = voucher;
+            var posted = NewPosted(c, "PrJournalPosted", comment, voucher, trans.Select(t => t._Date).ToList());
             foreach (var t in trans)
             {
                 t._Voucher = voucher;
                 t._LineNumber = ++line;
                 c.Store.Add(c.CompanyId, t);
             }
-            foreach (var l in lines.Where(stored.Contains))
-                c.Store.Remove(c.CompanyId, l);
+            RemovePosted(c, stored, lines);
             return c.Posted(Entities.GetRowId(posted));
         }
         #endregion
 
-        static partial void AddJobs()
+        static void AddJobs()
         {
             #region DebtorCreditor InvoiceAPI
             Add("790d8350-6ae3-489f-8a0b-8f3927d66721", "DebtorCreditor.InvoiceAPI.PostInvoice/PostInvoicePDF/PostProjectOrder", PostOrderInvoice);
@@ -596,7 +571,7 @@ namespace TorlatecServer
                 var order = NewOrder(c, "DebtorOrder", offer, OrderLines(c, offer));
                 if (!keep)
                 {
-                    c.Table("DebtorOfferLine").RemoveAll(l => Entities.MatchesMaster(l, offer));
+                    RemoveLines(c, offer, "DebtorOfferLine");
                     c.Store.Remove(c.CompanyId, offer);
                 }
                 else
@@ -648,8 +623,8 @@ namespace TorlatecServer
                 {
                     // the transaction marked against this one (MarkInvTransAgainstInvTrans), either way round
                     var self = InvTransRef(Streaming.readSmallDate(c.R), (int)c.R.readNum());
-                    r = values.TryGetValue((c.CompanyId, "Mark " + item + " " + self), out var m) ? (long)m
-                        : values.Where(v => v.Key.Item1 == c.CompanyId && v.Key.Item2.StartsWith("Mark " + item + " ") && (long)v.Value == self).Select(v => long.Parse(v.Key.Item2.Substring(v.Key.Item2.LastIndexOf(' ') + 1))).FirstOrDefault();
+                    r = marks.TryGetValue((c.CompanyId, item, self), out var m) ? m
+                        : marks.Where(v => v.Key.Company == c.CompanyId && v.Key.Item == item && v.Value == self).Select(v => v.Key.Trans).FirstOrDefault();
                 }
                 else
                     r = c.R.readNum();
@@ -885,7 +860,7 @@ namespace TorlatecServer
                 var to = Streaming.readSmallDate(c.R);
                 var project = c.R.readString();
                 var category = c.R.readString();
-                var proj = ProjectByNumber(c, project);
+                var proj = ByField(c, "Project", "Number", project);
                 if (proj == null) return ErrorCodes.CouldNotFind;
                 var trans = OpenProjectTrans(c, project, from, to);
                 var order = NewOrder(c, "DebtorOrder", null, trans, l => l._Price = l._SalesPrice);
@@ -907,18 +882,10 @@ namespace TorlatecServer
                     t._SendToOrder = 0;
                     c.Table(lineTable).RemoveAll(l => Entities.MatchesMaster(l, order) && S(l, "Project") == t._Project && S(l, "Text") == t._Text && Convert.ToDouble(Entities.Get(l, "_Qty")) == t._Qty);
                 }
-                var n = OrderLines(c, order).Select(l => l._LineNumber).DefaultIfEmpty(0).Max();
+                AddOrderLines(c, order, included, l => l._Price = l._SalesPrice);
                 foreach (var t in included)
-                {
-                    var ol = (DCOrderLine)Entities.Create(lineTable);
-                    Entities.CopyByName(t, ol);
-                    ((TorlatecChildEntity)ol).SetMaster(order);
-                    ol._Price = t._SalesPrice;
-                    ol._LineNumber = ++n;
-                    c.Store.Add(c.CompanyId, (TorlatecBaseEntity)ol);
                     t._SendToOrder = order._OrderNumber;
-                }
-                return c.Object(Totals(c, order));
+                return c.Object(order);
             });
             Add("685d20b2-1c1d-4852-a7fe-9a7b2e8f7d2a", "Project.InvoiceAPI.GetTransNotOnOrder", c =>
             {
@@ -937,8 +904,7 @@ namespace TorlatecServer
                 var byType = c.R.readByte() == 1;
                 var fromProj = c.R.readString();
                 var toProj = c.R.readString();
-                var cats = c.Table("PrCategory");
-                Func<string, CategoryType> catType = k => (CategoryType)Entities.Convert(Entities.Get(cats.FirstOrDefault(x => (x as IdKey)?.KeyStr == k) ?? (object)new ProjectTrans(), "CatType") ?? 0, typeof(CategoryType));
+                Func<string, CategoryType> catType = k => (ByKey(c, "PrCategory", k) as PrCategory)?._CatType ?? default(CategoryType);
                 var like = new ZenmeTor.Project.ProjectTotals();
                 var rows = Recs<ProjectTrans>(c, "ProjectTrans").Where(t => KeyInRange(t._Project, fromProj, toProj) && InRange(t._Date, from, to))
                     .GroupBy(t => (t._Project, Category: byType ? null : t._PrCategory, Type: catType(t._PrCategory)))
@@ -1078,11 +1044,12 @@ namespace TorlatecServer
                 var zip = c.R.readString();
                 var house = c.R.readString();
                 var recs = new[] { "Debtor", "Creditor", "CrmProspect" }.SelectMany(c.Table).Concat(c.Store.Companies).Where(r => S(r, "ZipCode") == zip && !string.IsNullOrEmpty(S(r, "City"))).ToList();
-                var rec = recs.FirstOrDefault(r => house != null && (S(r, "Address1") ?? "").Split(' ').Contains(house)) ?? recs.FirstOrDefault();
+                Func<TorlatecBaseEntity, bool> hasHouse = r => house != null && (S(r, "Address1") ?? "").Split(' ').Contains(house);
+                var rec = recs.FirstOrDefault(hasHouse) ?? recs.FirstOrDefault();
                 if (rec == null) return ErrorCodes.CouldNotFind;
                 var w = c.W();
                 w.write(S(rec, "City"));
-                w.write(house != null && (S(rec, "Address1") ?? "").Split(' ').Contains(house) ? string.Join(" ", S(rec, "Address1").Split(' ').TakeWhile(p => p != house)) : null);
+                w.write(hasHouse(rec) ? string.Join(" ", S(rec, "Address1").Split(' ').TakeWhile(p => p != house)) : null);
                 w.write(zip);
                 return Call.Bytes(w);
             });

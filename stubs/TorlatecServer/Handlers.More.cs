@@ -63,11 +63,25 @@ namespace TorlatecServer
             return c.Table(table).FirstOrDefault(r => Entities.GetRowId(r) == id);
         }
 
-        /// <summary>Removes the stored records of table that pass the test; CouldNotFind when none did.</summary>
-        static ErrorCodes RemoveWhere(Call c, string table, Func<TorlatecBaseEntity, bool> test)
+        /// <summary>The first stored record of table whose field has that value.</summary>
+        static TorlatecBaseEntity ByField(Call c, string table, string field, string value)
         {
-            var t = c.Table(table);
-            return t.RemoveAll(r => test(r)) > 0 ? ErrorCodes.Succes : ErrorCodes.CouldNotFind;
+            return c.Table(table).FirstOrDefault(r => S(r, field) == value);
+        }
+
+        /// <summary>The stored record of table whose key (IdKey.KeyStr) is key.</summary>
+        static TorlatecBaseEntity ByKey(Call c, string table, string key)
+        {
+            return c.Table(table).FirstOrDefault(r => (r as IdKey)?.KeyStr == key);
+        }
+
+        /// <summary>Removes the master's stored lines of table; CouldNotFind when there is no master.</summary>
+        static ErrorCodes RemoveLines(Call c, TorlatecBaseEntity master, string table)
+        {
+            if (master == null)
+                return ErrorCodes.CouldNotFind;
+            c.Table(table).RemoveAll(l => Entities.MatchesMaster(l, master));
+            return ErrorCodes.Succes;
         }
 
         static ErrorCodes Found(TorlatecBaseEntity r)
@@ -75,14 +89,13 @@ namespace TorlatecServer
             return r != null ? ErrorCodes.Succes : ErrorCodes.CouldNotFind;
         }
 
-        static partial void AddMore()
+        static void AddMore()
         {
             #region Session
             Add("75bca852-e972-4936-9068-76514628a92c", "Session.GetErrors", c => c.List(c.Session.LastError == ErrorCodes.Succes ? new StandardError[0]
                 : new[] { new StandardError { error = c.Session.LastError, message = c.Session.LastError.ToString(), time = c.Session.LastErrorTime } }));
             Ok("99827a08-6b37-4829-9d54-5ef4a0b7348b", "Session.IsLoggedIn");
-            Num("2cdbd65f-a68f-40c1-84d0-6a9b53ce2f5c", "Session.GetServerVersion", c =>
-                ((long)typeof(Server).Assembly.GetName().Version.Major << 32) | SmallDateTime.Pack(System.IO.File.GetLastWriteTimeUtc(typeof(Server).Assembly.Location)));
+            Num("2cdbd65f-a68f-40c1-84d0-6a9b53ce2f5c", "Session.GetServerVersion", c => ((long)ServerVersion << 32) | SmallDateTime.Pack(BuildTime));
             Num("7a221f37-7e63-476d-85d5-d9ff17225e46", "Session.LastActiveMS", c => (long)(DateTime.UtcNow - c.Session.PreviousCall).TotalMilliseconds);
             Ok("6193a7d3-5bf8-4073-b6c0-2a7b01bd4a47", "Session.ChangePassword", c =>
             {
@@ -115,10 +128,7 @@ namespace TorlatecServer
                 comp.RowId = c.Store.Companies.Max(x => x.RowId) + 1;
                 c.Store.Companies.Add(comp);
                 var w = c.W();
-                var v = comp.Version(88);
-                w.writeNum(comp.ClassId());
-                w.writeNum(v);
-                comp.saveFields(w, v, true, Torlatec.Common.User.AccessLevel.FullAccess);
+                WriteCompany(w, comp);
                 return Call.Bytes(w);
             });
             Ok("eb855ec6-f994-436e-becc-74f598d6d591", "Session.ReportException", c => { c.Server.Log?.WriteLine("client reports: " + c.R.readString() + " " + c.R.readString()); return ErrorCodes.Succes; });
@@ -152,17 +162,11 @@ namespace TorlatecServer
             #endregion
 
             #region Inventory
-            Ok("4f85209d-7eff-4d3f-ac93-2ffb242f6130", "Inventory.PostingAPI.DeleteJournalLines", c =>
-            {
-                var j = ByRowId(c, "InvJournal", c.R.readNum());
-                if (j == null) return ErrorCodes.CouldNotFind;
-                c.Table("InvJournalLine").RemoveAll(l => Entities.MatchesMaster(l, j));
-                return ErrorCodes.Succes;
-            });
+            Ok("4f85209d-7eff-4d3f-ac93-2ffb242f6130", "Inventory.PostingAPI.DeleteJournalLines", c => RemoveLines(c, ByRowId(c, "InvJournal", c.R.readNum()), "InvJournalLine"));
             Ok("17ff2438-79c6-465d-a198-a3ab595757b3", "Inventory.PostingAPI.RestateCost");
             Ok("16c3f095-4bdc-4964-bac3-3df70018b2a2", "Inventory.PostingAPI.RecalcStorage");
             Ok("6cf68348-b9f7-4b5f-852f-44113b08527c", "Inventory.PostingAPI.RecalcSeriaBatch");
-            Ok("5ae681d6-26e0-4b2d-88aa-c0f084a75adc", "Inventory.PostingAPI.DeletePostedJournal", c => DeletePosted(c, "InvJournalPosted", (int)c.R.readNum(), c.R.readString(), "InvTrans", "InvJournalPostedId"));
+            Ok("5ae681d6-26e0-4b2d-88aa-c0f084a75adc", "Inventory.PostingAPI.DeletePostedJournal", c => DeletePosted(c, "InvJournalPosted", (int)c.R.readNum(), "InvTrans", "InvJournalPostedId"));
             Rows("45983600-26e7-474e-9469-92467cbe8710", "Inventory.ReportAPI.GetInvTrans", "InvTrans", true, c =>
             {
                 var fromItem = c.R.readString();
@@ -171,7 +175,7 @@ namespace TorlatecServer
                 var to = Streaming.readSmallDate(c.R);
                 return r => KeyInRange(S(r, "Item"), fromItem, toItem) && InRange(D(r), from, to);
             });
-            Add("72f453fb-2338-4843-b0cb-51f6dedf8a30", "Inventory.ReportAPI.GetInvVariantDetail", c => { var ean = c.R.readString(); return ObjectOrNotFound(c, c.Table("InvVariantDetail").FirstOrDefault(r => S(r, "EAN") == ean)); });
+            Add("72f453fb-2338-4843-b0cb-51f6dedf8a30", "Inventory.ReportAPI.GetInvVariantDetail", c => { var ean = c.R.readString(); return ObjectOrNotFound(c, ByField(c, "InvVariantDetail", "EAN", ean)); });
             Add("57a3a355-048b-4d13-9917-8fd43cf6a650", "Inventory.ReportAPI.FindItemFromCustomerItem", c =>
             {
                 c.R.readByte();
@@ -182,8 +186,8 @@ namespace TorlatecServer
             Num("27f4531f-3283-4741-1c2f-1566ed1f4913", "Inventory.ReportAPI.GetItemFromSerialNumber", c =>
             {
                 var number = c.R.readString();
-                var sb = c.Table("InvSerieBatch").FirstOrDefault(r => S(r, "Number") == number);
-                return sb == null ? 0 : Entities.GetRowId(c.Table("InvItem").FirstOrDefault(i => S(i, "Item") == S(sb, "Item")) ?? sb);
+                var sb = ByField(c, "InvSerieBatch", "Number", number);
+                return sb == null ? 0 : Entities.GetRowId(ByField(c, "InvItem", "Item", S(sb, "Item")) ?? sb);
             });
             Rows("1046dc00-5f83-4947-b3e2-738e2eed064f", "Inventory.ReportAPI.GetTransInBOM", "InvTrans", true, c =>
             {
@@ -219,20 +223,14 @@ namespace TorlatecServer
             Add("d94f0972-2e75-468b-af75-5bdf3dc7fd0d", "GeneralLedger.PostingAPI.PostClosingSheet", PostClosingSheet);
             Num("4815b025-745d-4fee-a825-75bf5be15e97", "GeneralLedger.PostingAPI.MaxLineNumber", c =>
             {
-                var j = c.Table("GLDailyJournal").FirstOrDefault(r => S(r, "Journal") == c.R.readString());
+                var j = ByField(c, "GLDailyJournal", "Journal", c.R.readString());
                 return j == null ? 0 : (long)c.Table("GLDailyJournalLine").Where(l => Entities.MatchesMaster(l, j)).Select(l => Convert.ToDouble(Entities.Get(l, "_LineNumber"))).DefaultIfEmpty(0).Max();
             });
-            Ok("2c0fd5d9-ec1e-4f24-ba8a-7e12274a5b19", "GeneralLedger.PostingAPI.DeleteJournalLines", c =>
-            {
-                var j = c.Table("GLDailyJournal").FirstOrDefault(r => S(r, "Journal") == c.R.readString());
-                if (j == null) return ErrorCodes.CouldNotFind;
-                c.Table("GLDailyJournalLine").RemoveAll(l => Entities.MatchesMaster(l, j));
-                return ErrorCodes.Succes;
-            });
+            Ok("2c0fd5d9-ec1e-4f24-ba8a-7e12274a5b19", "GeneralLedger.PostingAPI.DeleteJournalLines", c => RemoveLines(c, ByField(c, "GLDailyJournal", "Journal", c.R.readString()), "GLDailyJournalLine"));
             Ok("45846161-5be7-49e0-86cf-32d7f4962320", "GeneralLedger.PostingAPI.MoveJournalLines", c =>
             {
-                var from = c.Table("GLDailyJournal").FirstOrDefault(r => S(r, "Journal") == c.R.readString());
-                var to = c.Table("GLDailyJournal").FirstOrDefault(r => S(r, "Journal") == c.R.readString());
+                var from = ByField(c, "GLDailyJournal", "Journal", c.R.readString());
+                var to = ByField(c, "GLDailyJournal", "Journal", c.R.readString());
                 if (from == null || to == null) return ErrorCodes.CouldNotFind;
                 foreach (TorlatecChildEntity l in c.Table("GLDailyJournalLine").Where(l => Entities.MatchesMaster(l, from)).ToList())
                 {
@@ -242,29 +240,30 @@ namespace TorlatecServer
                 }
                 return ErrorCodes.Succes;
             });
-            Ok("0816f9e2-e783-4d12-a77e-5106f074d138", "GeneralLedger.PostingAPI.DeletePostedJournal/Voucher", c => DeletePosted(c, "GLDailyJournalPosted", (int)c.R.readNum(), c.R.readString(), "GLTrans", "JournalPostedId"));
+            Ok("0816f9e2-e783-4d12-a77e-5106f074d138", "GeneralLedger.PostingAPI.DeletePostedJournal/Voucher", c => DeletePosted(c, "GLDailyJournalPosted", (int)c.R.readNum(), "GLTrans", "JournalPostedId"));
             Ok("318cc9cc-13b7-449b-9b72-b2191a57e247", "GeneralLedger.PostingAPI.UpdateTransText", c => UpdateVoucher(c, (t, s) => t._Text = s));
             Ok("2b20696a-5870-483f-8de0-d38e873f52fb", "GeneralLedger.PostingAPI.UpdateTransReference", c => UpdateVoucher(c, (t, s) => t._ReferenceNumber = s));
             foreach (var (g, n) in new[] {
-                ("756dfc19-7098-4f72-9e4f-46d833933ad3", "SetNewDimensions"), ("617fb227-217c-40dc-878e-f4e02d72c60d", "MoveDimensions"),
-                ("3f6fe638-3ffc-4317-94cd-8ebff343c6cc", "ChangeVoidState"), ("7b8cc9cc-13b7-549b-9b72-b2911a57e293", "UpdateTransQty"),
+                ("756dfc19-7098-4f72-9e4f-46d833933ad3", "SetNewDimensions"), ("3f6fe638-3ffc-4317-94cd-8ebff343c6cc", "ChangeVoidState"),
+                ("7b8cc9cc-13b7-549b-9b72-b2911a57e293", "UpdateTransQty"),
                 ("51391c97-3d03-4250-8ff8-74f6e0f0ae60", "UpdateTransDate"), ("5467eae3-41bd-4980-8121-e8d18dc9fe12", "SetNewDCAccount"),
                 ("138cc9bb-31b7-559a-9b72-2b4c1ab79f74", "AddPhysicalVoucher"), ("182988a1-48cc-4ba3-b663-cd8f7be90670", "RemoveVat"),
                 ("232b1653-076c-4d95-b8a8-6e6d6b783ab1", "AddVat"), ("948cc9bb-c1b7-459a-9b72-2b4c1ab79f85", "CancelVoucher/InvertSignOnVoucher") })
                 Ok(g, "GeneralLedger.PostingAPI." + n, c => Found(FindVoucher(c)));
             foreach (var (g, n) in new[] {
-                ("d2655e1d-f137-4752-b1db-8861694bf9b7", "ImportJournalLines"), ("7a2072c3-296e-4615-bd12-595357d7f9ba", "TransferBankStatementToJournal"),
-                ("dfe2c270-da17-4c02-afd5-da2ecfa0145e", "TransferBankStatementToJournal(line)"), ("11655e1d-1137-4752-b1db-8861694bf9aa", "GenerateJournalFromDocument"),
-                ("9f94e28c-9b0e-4d55-9030-2f1d9583149c", "DeleteJournalLines(closing sheet)"), ("3c8c439d-25b3-4e09-a1ef-b54179c2d07c", "GenerateCurrencyRegulation"),
-                ("5a9f43ed-6b49-4954-bfa2-ff2f08c48029", "GenerateDepreciation") })
+                ("617fb227-217c-40dc-878e-f4e02d72c60d", "MoveDimensions"), ("d2655e1d-f137-4752-b1db-8861694bf9b7", "ImportJournalLines"),
+                ("7a2072c3-296e-4615-bd12-595357d7f9ba", "TransferBankStatementToJournal"), ("dfe2c270-da17-4c02-afd5-da2ecfa0145e", "TransferBankStatementToJournal(line)"),
+                ("11655e1d-1137-4752-b1db-8861694bf9aa", "GenerateJournalFromDocument"), ("9f94e28c-9b0e-4d55-9030-2f1d9583149c", "DeleteJournalLines(closing sheet)"),
+                ("3c8c439d-25b3-4e09-a1ef-b54179c2d07c", "GenerateCurrencyRegulation"), ("5a9f43ed-6b49-4954-bfa2-ff2f08c48029", "GenerateDepreciation") })
                 Ok(g, "GeneralLedger.PostingAPI." + n);
-            foreach (var (g, n) in new[] {
-                ("394308b2-65b3-41e8-930d-41ec9a26be14", "GenerateTotalQty"), ("0a37cf8d-4d44-4b2a-af7d-3a45309f34d0", "GenerateTotal"),
-                ("3fe1a0ca-9896-4ebe-916e-cddca2ff8cf3", "GenerateTotal(dims)"), ("3b37cf8d-3d33-4b2a-af1d-2a45299f32c1", "GenerateBudgetTotals"),
-                ("79faf71a-2d8c-48bf-a3f5-0b8f2df61662", "GenerateBudgetTotal(dims)"), ("0d10541b-2e77-48a3-a14c-42fd295db23f", "VatCodeSum") })
-                Add(g, "GeneralLedger.ReportAPI." + n, Totals);
-            Rows("6821dd11-1ab9-4184-a41a-d1c462f55ad7", "GeneralLedger.ReportAPI.GetTransactions(DimParms)", "GLTrans", true, GLTransFilter);
-            Rows("64dd5d77-0994-4f11-8da8-2ce0f69d1886", "GeneralLedger.ReportAPI.GetTransactions/GetBank", "GLTrans", true, GLTransFilter);
+            foreach (var (g, n, dims) in new (string, string, Action<Call>)[] {
+                ("394308b2-65b3-41e8-930d-41ec9a26be14", "GenerateTotalQty", SkipDimParms), ("0a37cf8d-4d44-4b2a-af7d-3a45309f34d0", "GenerateTotal", SkipDimParms),
+                ("3fe1a0ca-9896-4ebe-916e-cddca2ff8cf3", "GenerateTotal(dims)", c => { SkipDims(c); c.R.readNum(); /* detail mask */ }),
+                ("3b37cf8d-3d33-4b2a-af1d-2a45299f32c1", "GenerateBudgetTotals", null), ("79faf71a-2d8c-48bf-a3f5-0b8f2df61662", "GenerateBudgetTotal(dims)", null),
+                ("0d10541b-2e77-48a3-a14c-42fd295db23f", "VatCodeSum", null) })
+                Add(g, "GeneralLedger.ReportAPI." + n, c => Totals(c, dims));
+            Rows("6821dd11-1ab9-4184-a41a-d1c462f55ad7", "GeneralLedger.ReportAPI.GetTransactions(DimParms)", "GLTrans", true, c => GLTransFilter(c, SkipDimParms));
+            Rows("64dd5d77-0994-4f11-8da8-2ce0f69d1886", "GeneralLedger.ReportAPI.GetTransactions/GetBank", "GLTrans", true, c => GLTransFilter(c, SkipDims));
             Add("48d1f9e1-2619-4fb4-8ae0-9f8eb1e457ba", "GeneralLedger.PeriodTotalAPI.Generate", c =>
             {
                 var from = Streaming.readSmallDate(c.R);
@@ -344,13 +343,7 @@ namespace TorlatecServer
             });
             Add("66371555-6eb9-4652-8494-ec7d640761df", "GeneralLedger.DocumentAPI.ReadDocument", c => ReadByKey(c, "Document"));
             #endregion
-
-            #region DebtorCreditor, Project, System: see Handlers.Rest.cs
-            AddRest();
-            #endregion
         }
-
-        static partial void AddRest();
 
         static object ObjectOrNotFound(Call c, TorlatecBaseEntity r)
         {
@@ -367,7 +360,7 @@ namespace TorlatecServer
             return ObjectOrNotFound(c, c.Table(table).FirstOrDefault(r => (Entities.Get(r, "DocumentGuid") as Guid?) == key || Document.GetGuid(c.CompanyId, Entities.GetRowId(r)) == key));
         }
 
-        static ErrorCodes DeletePosted(Call c, string table, int id, string comment, string transTable, string transField)
+        static ErrorCodes DeletePosted(Call c, string table, int id, string transTable, string transField)
         {
             var posted = ByRowId(c, table, id);
             if (posted == null)
@@ -406,7 +399,8 @@ namespace TorlatecServer
             return trans.Count > 0 ? ErrorCodes.Succes : ErrorCodes.CouldNotFind;
         }
 
-        static Func<TorlatecBaseEntity, bool> GLTransFilter(Call c)
+        /// <summary>s account (0 = a range follows), SmallDate from, SmallDate to, dimension parameters (skipDims), s journal, s from account, s to account.</summary>
+        static Func<TorlatecBaseEntity, bool> GLTransFilter(Call c, Action<Call> skipDims)
         {
             var account = c.R.readString();
             var from = Streaming.readSmallDate(c.R);
@@ -414,9 +408,8 @@ namespace TorlatecServer
             string fromAcc = null, toAcc = null;
             if (account == null)
             {
-                // dimensions and journal, then the account range
-                for (int i = 0; i < 5; i++) c.R.readNum();
-                c.R.readString();
+                skipDims(c);
+                c.R.readString(); // journal
                 fromAcc = c.R.readString();
                 toAcc = c.R.readString();
             }
@@ -425,26 +418,37 @@ namespace TorlatecServer
 
         static int AccountRowId(Call c, string account)
         {
-            var a = c.Table("GLAccount").FirstOrDefault(r => (r as IdKey)?.KeyStr == account);
+            var a = ByKey(c, "GLAccount", account);
             return a != null ? Entities.GetRowId(a) : 0;
         }
 
-        /// <summary>SmallDate from, SmallDate to: per account the debit and credit of the stored GL transactions in the period.</summary>
-        static object Totals(Call c)
+        /// <summary>Dimension parameters as a list: per dimension its number and values, a 0 byte, the detail mask.</summary>
+        static void SkipDimParms(Call c)
+        {
+            while (c.R.readByte() != 0)
+                for (var n = StreamingManager.readShortId(c.R); n > 0; n--) StreamingManager.readShortId(c.R);
+            c.R.readNum();
+        }
+
+        /// <summary>Dimension parameters one by one: the five dimension values (-1 = any).</summary>
+        static void SkipDims(Call c)
+        {
+            for (int i = 0; i < 5; i++) c.R.readNum();
+        }
+
+        /// <summary>
+        /// SmallDate from, SmallDate to: per account the debit and credit of the stored GL transactions in the period.
+        /// With skipDims, the dimension parameters it skips are followed by the account RowIds asked for (none = all);
+        /// without, all accounts are summed.
+        /// </summary>
+        static object Totals(Call c, Action<Call> skipDims)
         {
             var from = Streaming.readSmallDate(c.R);
             var to = Streaming.readSmallDate(c.R);
-            // the account RowIds asked for (none = all) follow the dimension parameters, whose shape differs per method
             List<long> accounts = null;
-            var g = c.Method.ToString().Substring(0, 8);
-            if (g == "0a37cf8d" || g == "394308b2" || g == "3fe1a0ca")
+            if (skipDims != null)
             {
-                if (g == "3fe1a0ca")
-                    for (int i = 0; i < 5; i++) c.R.readNum();
-                else
-                    while (c.R.readByte() != 0)
-                        for (var n = StreamingManager.readShortId(c.R); n > 0; n--) StreamingManager.readShortId(c.R);
-                c.R.readNum();
+                skipDims(c);
                 var count = c.R.readNum();
                 if (count > 0)
                     accounts = Enumerable.Range(0, (int)count).Select(i => c.R.readNum()).ToList();
@@ -454,7 +458,7 @@ namespace TorlatecServer
                 {
                     AccountRowId = AccountRowId(c, g.Key),
                     _AccountNumber = g.Key,
-                    _Name = (c.Table("GLAccount").FirstOrDefault(r => (r as IdKey)?.KeyStr == g.Key) as IdKeyName)?.KeyName,
+                    _Name = (ByKey(c, "GLAccount", g.Key) as IdKeyName)?.KeyName,
                     _Debit = g.Where(t => t._AmountCent > 0).Sum(t => t._AmountCent),
                     _Credit = -g.Where(t => t._AmountCent < 0).Sum(t => t._AmountCent),
                     _AmountBase = g.Sum(t => t._AmountBaseCent),
@@ -528,8 +532,7 @@ namespace TorlatecServer
                 {
                     if (string.IsNullOrEmpty(acc))
                         continue;
-                    var t = (GLTrans)Entities.Create("GLTrans");
-                    Entities.CopyByName(l, t);
+                    var t = (GLTrans)Entities.Create("GLTrans", l);
                     t._Account = acc;
                     t._Date = l._Date != DateTime.MinValue ? l._Date : date;
                     t._AmountCent = (long)Math.Round(sign * amount * 100);
@@ -541,8 +544,7 @@ namespace TorlatecServer
             }
             var res = PostGL(c, !post ? (byte)(simulate ? 2 : 0) : (byte)1, trans, comment, Entities.GetRowId(journal));
             if (post && res is byte[])
-                foreach (var l in posting)
-                    c.Table("GLDailyJournalLine").Remove(stored.FirstOrDefault(s => s == l || Entities.GetRowId(s) == Entities.GetRowId(l)));
+                RemovePosted(c, stored, posting);
             return res;
         }
 
@@ -559,8 +561,7 @@ namespace TorlatecServer
                 return ErrorCodes.CouldNotFind;
             var trans = Select(c, "GLClosingSheetLine", new[] { sheet }).Select(l =>
             {
-                var t = (GLTrans)Entities.Create("GLTrans");
-                Entities.CopyByName(l, t);
+                var t = (GLTrans)Entities.Create("GLTrans", l);
                 if (t._Date == DateTime.MinValue) t._Date = date;
                 if (t._Voucher == 0) t._Voucher = voucher;
                 return t;
@@ -580,15 +581,7 @@ namespace TorlatecServer
                 return c.Simulated(trans);
             if (mode == 0)
                 return c.Posted(0);
-            var posted = Entities.Create("GLDailyJournalPosted");
-            Entities.Set(posted, "_Comment", comment);
-            Entities.Set(posted, "_Posted", DateTime.Now);
-            Entities.Set(posted, "_PostedByUser", c.Store.User.Uid);
-            Entities.Set(posted, "_Lines", trans.Count);
-            Entities.Set(posted, "_DateMin", trans.Min(t => t._Date));
-            Entities.Set(posted, "_DateMax", trans.Max(t => t._Date));
-            c.Store.Add(c.CompanyId, posted);
-            var id = Entities.GetRowId(posted);
+            var id = Entities.GetRowId(NewPosted(c, "GLDailyJournalPosted", comment, 0, trans.Select(t => t._Date).ToList()));
             var voucher = c.Table("GLTrans").OfType<GLTrans>().Select(t => t._Voucher).DefaultIfEmpty(0).Max();
             var line = 0;
             foreach (var t in trans)

@@ -1,6 +1,5 @@
 // Part of the stand-in for the ERP server (see Program.cs).
 using System;
-using System.Linq;
 using Torlatec.Common;
 
 namespace TorlatecServer
@@ -10,7 +9,7 @@ namespace TorlatecServer
         /// <summary>Number series: the last number handed out per (company, series).</summary>
         static readonly System.Collections.Generic.Dictionary<(int, string), long> numbers = new System.Collections.Generic.Dictionary<(int, string), long>();
 
-        static partial void AddRest()
+        static void AddRest()
         {
             Num("0f481660-cbe6-481d-898d-6a32cd4a0170", "NumberSerieAPI.GetNewNumber/ViewNextNumber", c =>
             {
@@ -29,14 +28,7 @@ namespace TorlatecServer
                     numbers[key] = n - 1;
                 return ErrorCodes.Succes;
             });
-            Ok("4982fd77-6aed-447b-b846-b737eeba4617", "Project.PostingAPI.DeleteJournalLines", c =>
-            {
-                var name = c.R.readString();
-                var j = c.Table("PrJournal").FirstOrDefault(r => S(r, "Journal") == name);
-                if (j == null) return ErrorCodes.CouldNotFind;
-                c.Table("PrJournalLine").RemoveAll(l => Entities.MatchesMaster(l, j));
-                return ErrorCodes.Succes;
-            });
+            Ok("4982fd77-6aed-447b-b846-b737eeba4617", "Project.PostingAPI.DeleteJournalLines", c => RemoveLines(c, ByField(c, "PrJournal", "Journal", c.R.readString()), "PrJournalLine"));
             Ok("00000000-0000-0000-0000-000000000000", "Project.ReportAPI.ProjectBudgetCreate/ProjectBudgetUpdatePrices");
             // Methods whose reply is only an ErrorCodes (or none): accepted as they come.
             foreach (var (g, n) in new[] {
@@ -76,9 +68,6 @@ namespace TorlatecServer
                 ("ffff9d3e-38bc-4302-bf1a-be780c4b6302", "System.UserAPI.CopyUserLayout"),
             })
                 Ok(g, n);
-            AddJobs();
         }
-
-        static partial void AddJobs();
     }
 }

@@ -40,7 +40,7 @@ namespace TorlatecServer
         static Handlers()
         {
             // Session
-            Add("e8c46c66-ecb0-43b9-b50f-ac61a131d756", "Session.Login", Login);
+            table.Add(LoginGuid, ("Session.Login", Login));
             Add("01e4a552-2fa1-4d9f-9e06-346993e76524", "Session.LogOut", c => { c.Server.EndSession(c.Session); return ErrorCodes.Succes; });
             Add("b5df2709-ed88-466b-a7cc-6aefdcaf20b6", "Session.GetCompanies", GetCompanies);
             Add("dff0430f-dff2-4522-83ed-f33ad3547d4e", "Session.GetCompany", GetCompany);
@@ -55,9 +55,9 @@ namespace TorlatecServer
             // Inventory
             Add("6633832b-3f2c-46ed-b944-780c9e301c7d", "Inventory.PostingAPI.PostJournal", PostInvJournal);
             AddMore();
+            AddRest();
+            AddJobs();
         }
-
-        static partial void AddMore();
 
         #region session
         static object Login(Call c)
@@ -70,13 +70,12 @@ namespace TorlatecServer
             if (!string.Equals(l.LoginId, st.User._LoginId, StringComparison.OrdinalIgnoreCase) || l.password != st.Password)
                 return ErrorCodes.UserOrPasswordIsWrong;
 
-            c.Session = c.Server.NewSession(key, l.compression, st.User._LoginId);
+            c.Session = c.Server.NewSession(key, l.compression);
             var w = c.W();
             w.ToStream(st.User);
             w.write(c.Session.Cookie);
-            var asm = typeof(Server).Assembly;
-            StreamingManager.writeSmallDateTime(File.GetLastWriteTimeUtc(asm.Location), w);
-            w.writeNum(asm.GetName().Version.Major);   // server version
+            StreamingManager.writeSmallDateTime(BuildTime, w);
+            w.writeNum(ServerVersion);
             w.writeNum(l.ClientAPIVersion);           // program version: the API version the client speaks
             w.write(false);                           // no update needed
             w.writeByte0();                           // takecare
@@ -87,6 +86,10 @@ namespace TorlatecServer
             w.write((string)null);                    // MessageUrl
             return Call.Bytes(w);
         }
+
+        /// <summary>The stand-in's version: its assembly's major version, built at the assembly file's time.</summary>
+        static int ServerVersion { get { return typeof(Server).Assembly.GetName().Version.Major; } }
+        static DateTime BuildTime { get { return File.GetLastWriteTimeUtc(typeof(Server).Assembly.Location); } }
 
         static object GetCompanies(Call c)
         {
@@ -104,15 +107,21 @@ namespace TorlatecServer
             if (comp == null)
                 return ErrorCodes.CouldNotFind;
             var w = c.W();
-            var v = comp.Version(88);
-            w.writeNum(comp.ClassId());
-            w.writeNum(v);
-            comp.saveFields(w, v, true, Torlatec.Common.User.AccessLevel.FullAccess);
+            WriteCompany(w, comp);
             w.writeNum(0);      // no user-defined fields
             w.writeByte0();     // no user tables
             w.writeNum(0);      // no labels
             w.write(false);     // no AD control
             return Call.Bytes(w);
+        }
+
+        /// <summary>The company as one object (ClassId, version, fields) with every field, as for full access.</summary>
+        static void WriteCompany(StreamingManagerReuse w, Company comp)
+        {
+            var v = comp.Version(88);
+            w.writeNum(comp.ClassId());
+            w.writeNum(v);
+            comp.saveFields(w, v, true, Torlatec.Common.User.AccessLevel.FullAccess);
         }
         #endregion
 
@@ -140,14 +149,21 @@ namespace TorlatecServer
         {
             c.R.readByte(); // options
             var echo = new List<TorlatecBaseEntity>();
-            foreach (var e in c.ReadCrudList(pairs))
+            var err = Steps(c, c.ReadCrudList(pairs), step, echo);
+            return err != null ? (object)err.Value : c.List(echo);
+        }
+
+        /// <summary>Runs the step on each { loaded, record } entry and adds the record it returns to echo; the first error ends it.</summary>
+        static ErrorCodes? Steps(Call c, List<TorlatecBaseEntity[]> entries, Func<Call, TorlatecBaseEntity, TorlatecBaseEntity, object> step, List<TorlatecBaseEntity> echo)
+        {
+            foreach (var e in entries)
             {
                 var res = step(c, e[0], e[1]);
                 if (res is ErrorCodes err)
                     return err;
                 echo.Add((TorlatecBaseEntity)res);
             }
-            return c.List(echo);
+            return null;
         }
 
         static object Insert(Call c, TorlatecBaseEntity loaded, TorlatecBaseEntity rec)
@@ -196,15 +212,9 @@ namespace TorlatecServer
             var updates = c.ReadCrudList(pairs);
             var deletes = c.ReadCrudList(false);
             var echo = new List<TorlatecBaseEntity>();
-            foreach (var e in inserts)
-                echo.Add(c.Store.Add(c.CompanyId, e[1]));
-            foreach (var e in updates)
-            {
-                var res = Update(c, e[0], e[1]);
-                if (res is ErrorCodes err)
-                    return err;
-                echo.Add(e[1]);
-            }
+            var err = Steps(c, inserts, Insert, echo) ?? Steps(c, updates, Update, echo);
+            if (err != null)
+                return err.Value;
             foreach (var e in deletes)
             {
                 var old = c.Store.Find(c.CompanyId, e[1]);
@@ -245,30 +255,20 @@ namespace TorlatecServer
             if (post.Count == 0)
                 return ErrorCodes.NoLinesFound;
 
+            if (simulation)
+                return c.Simulated(new TorlatecStreamableEntity[0]);
+
             var trans = post.Select(l =>
             {
-                var t = (InvTrans)Entities.Create("InvTrans");
-                Entities.CopyByName(l, t);
+                var t = (InvTrans)Entities.Create("InvTrans", l);
                 if (t._Date == DateTime.MinValue)
                     t._Date = date;
                 if (t._Text == null)
                     t._Text = text;
                 return t;
             }).ToList();
-            if (simulation)
-                return c.Simulated(new TorlatecStreamableEntity[0]);
-
-            var posted = (InvJournalPosted)Entities.Create("InvJournalPosted");
+            var posted = (InvJournalPosted)NewPosted(c, "InvJournalPosted", comment, voucher, trans.Select(t => t._Date).ToList());
             posted._JournalId = journalId;
-            posted._Lines = post.Count;
-            posted._Posted = DateTime.Now;
-            posted._PostedBy = c.Store.User._Name;
-            posted._PostedByUser = c.Store.User.Uid;
-            posted._DateMin = trans.Min(t => t._Date);
-            posted._DateMax = trans.Max(t => t._Date);
-            posted._Comment = comment;
-            posted._Voucher = voucher;
-            c.Store.Add(c.CompanyId, posted);
             var postedId = Entities.GetRowId(posted);
 
             foreach (var t in trans)
@@ -277,12 +277,7 @@ namespace TorlatecServer
                 c.Store.Add(c.CompanyId, t);
                 AddStock(c, t);
             }
-            foreach (var l in post)
-            {
-                var old = stored.FirstOrDefault(s => s == l || (Entities.GetRowId(l) != 0 && Entities.GetRowId(s) == Entities.GetRowId(l)));
-                if (old != null)
-                    c.Store.Remove(c.CompanyId, old);
-            }
+            RemovePosted(c, stored, post);
             return c.Posted(postedId);
         }
 
@@ -291,13 +286,41 @@ namespace TorlatecServer
         {
             if (string.IsNullOrEmpty(t._Item))
                 return;
-            var probe = (InvItemStorage)Entities.Create("InvItemStorage");
-            Entities.CopyByName(t, probe);
+            var probe = (InvItemStorage)Entities.Create("InvItemStorage", t);
             probe._Qty = 0;
             var st = (InvItemStorage)c.Store.Find(c.CompanyId, probe);
             if (st == null)
                 st = (InvItemStorage)c.Store.Add(c.CompanyId, probe);
             st._Qty += t._Qty;
+        }
+
+        /// <summary>
+        /// Stores a new posted journal of the table (InvJournalPosted, GLDailyJournalPosted, PrJournalPosted):
+        /// posted now by the user, with the comment, the voucher, and the count and range of the transactions' dates.
+        /// </summary>
+        static TorlatecBaseEntity NewPosted(Call c, string table, string comment, int voucher, IList<DateTime> dates)
+        {
+            var posted = Entities.Create(table);
+            Entities.Set(posted, "_Posted", DateTime.Now);
+            Entities.Set(posted, "_PostedBy", c.Store.User._Name);
+            Entities.Set(posted, "_PostedByUser", c.Store.User.Uid);
+            Entities.Set(posted, "_Comment", comment);
+            Entities.Set(posted, "_Voucher", voucher);
+            Entities.Set(posted, "_Lines", dates.Count);
+            Entities.Set(posted, "_DateMin", dates.Min());
+            Entities.Set(posted, "_DateMax", dates.Max());
+            return c.Store.Add(c.CompanyId, posted);
+        }
+
+        /// <summary>Removes from the store the journal lines that were posted: the stored line itself, or the stored line with the sent line's RowId.</summary>
+        static void RemovePosted<T>(Call c, List<T> stored, IEnumerable<T> posted) where T : class
+        {
+            foreach (var l in posted)
+            {
+                var old = stored.FirstOrDefault(s => s == l || (Entities.GetRowId(l) != 0 && Entities.GetRowId(s) == Entities.GetRowId(l)));
+                if (old != null)
+                    c.Store.Remove(c.CompanyId, (TorlatecBaseEntity)(object)old);
+            }
         }
         #endregion
     }

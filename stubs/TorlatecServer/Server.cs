@@ -24,7 +24,6 @@ namespace TorlatecServer
         public byte[] Cookie;
         public int DecryptionKey;
         public bool Compression;
-        public string LoginId;
         public ErrorCodes LastError;
         public DateTime LastErrorTime, LastCall = DateTime.UtcNow, PreviousCall = DateTime.UtcNow;
     }
@@ -227,9 +226,9 @@ namespace TorlatecServer
             return ((long)e).ToString();
         }
 
-        internal SessionState NewSession(int DecryptionKey, bool Compression, string LoginId)
+        internal SessionState NewSession(int DecryptionKey, bool Compression)
         {
-            var s = new SessionState { Cookie = Guid.NewGuid().ToByteArray(), DecryptionKey = DecryptionKey, Compression = Compression, LoginId = LoginId };
+            var s = new SessionState { Cookie = Guid.NewGuid().ToByteArray(), DecryptionKey = DecryptionKey, Compression = Compression };
             s.Cookie[0] |= 1; // never all zero
             lock (sessions)
                 sessions[Convert.ToBase64String(s.Cookie)] = s;

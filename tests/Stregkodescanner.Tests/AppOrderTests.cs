@@ -98,10 +98,12 @@ namespace Stregkodescanner.Tests
             screen = ServerFixture.Run(device, "press OK", "back", "press YES", "back",
                 "tap btnSettings", "type edtOfflineToEmail kontor@example.com", "tap btnSaveSettings",
                 "tap btnOffline", "type autocomplete Bygmester Ole", "tap btnGoToLines",
-                "scan ABC-1", "type txtAmount 5", "tap btnEndScanning", "tap btnExit", "press YES");
+                "scan ABC-1", "type txtAmount 5", "tap btnNext", "scan ABC-2", "type txtAmount 1", "tap btnEndScanning",
+                "tap removeBtn 1", "tap btnExit", "press YES");
             Assert.Contains("android.intent.extra.EMAIL: kontor@example.com", screen);
             Assert.Contains("android.intent.extra.SUBJECT: Bygmester Ole", screen);
             Assert.Contains("ABC-1 - 5", screen);
+            Assert.DoesNotContain("ABC-2", screen);
         }
 
         [Fact]

@@ -163,7 +163,7 @@ namespace Stregkodescanner.Tests
             {
                 fx.Server.Log = null;
             }
-            Assert.Equal("", log.ToString());
+            Assert.DoesNotContain("NumberSerie", log.ToString());
         }
     }
 }

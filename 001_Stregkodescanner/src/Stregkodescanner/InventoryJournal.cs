@@ -30,7 +30,7 @@ namespace Stregkodescanner
         public InventoryJournal()
         {
             var json = Common.GetSetting("BackupItemList");
-            backupItemList = string.IsNullOrEmpty(json) ? new List<LineItem>() : JsonConvert.DeserializeObject<List<LineItem>>(json) ?? new List<LineItem>();
+            backupItemList = string.IsNullOrEmpty(json) ? new List<LineItem>() : JsonConvert.DeserializeObject<List<LineItem>>(json);
         }
 
         /// <summary>
@@ -88,9 +88,6 @@ namespace Stregkodescanner
             };
             // Warehouse clears Location when set, so the location goes in after it.
             line.Location = location;
-
-            if (journalHeader != null)
-                line.SetMaster(journalHeader);
 
             lines.Add(line);
             SaveBackup();

@@ -736,12 +736,13 @@ namespace Stregkodescanner
         /// </summary>
         private void ListAdapter_OnRemove(object sender, RemoveEventArgs e)
         {
+                // Offline no model is loaded; the line is only in the list.
                 if (mode == "order")
-                    order.RemoveAt(e.Position);
+                    order?.RemoveAt(e.Position);
                 else if (mode == "project")
-                    project.RemoteAt(e.Position);
+                    project?.RemoteAt(e.Position);
                 else if (mode == "inventoryCount")
-                    invJournal.RemoveAt(e.Position);
+                    invJournal?.RemoveAt(e.Position);
 
             // The inventory-count label is not refreshed on removal.
             if (mode != "inventoryCount")

@@ -18,7 +18,7 @@ namespace Android.App
         public ConfigChanges ConfigurationChanges { get; set; }
     }
 
-    [AttributeUsage(AttributeTargets.Class | AttributeTargets.Assembly)]
+    [AttributeUsage(AttributeTargets.Class)]
     public sealed class ApplicationAttribute : Attribute
     {
     }
@@ -39,11 +39,11 @@ namespace Android.App
         internal readonly List<Dialog> windows = new List<Dialog>();
         FragmentManager fragmentManager;
 
-        public Intent Intent { get; set; }
+        public Intent Intent { get; internal set; }
 
         public Application Application => Host.App;
 
-        public MenuInflater MenuInflater => new MenuInflater(this);
+        public MenuInflater MenuInflater => new MenuInflater();
 
         public FragmentManager FragmentManager => fragmentManager ??= new FragmentManager(this);
 
@@ -59,8 +59,6 @@ namespace Android.App
             set { title = value; }
         }
 
-        public bool IsFinishing => finished;
-
         public void SetTitle(int titleId)
         {
             Title = Resources.GetString(titleId);
@@ -71,9 +69,7 @@ namespace Android.App
             content = LayoutInflater.From(this).Inflate(layoutResID, null);
         }
 
-        public View FindViewById(int id) => content?.FindViewById(id);
-
-        public T FindViewById<T>(int id) where T : View => (T)FindViewById(id);
+        public T FindViewById<T>(int id) where T : View => (T)content?.FindViewById(id);
 
         public void SetActionBar(Android.Widget.Toolbar toolbar)
         {
@@ -81,7 +77,7 @@ namespace Android.App
             InvalidateOptionsMenu();
         }
 
-        public void InvalidateOptionsMenu()
+        internal void InvalidateOptionsMenu()
         {
             menuCreated = false;
         }

@@ -21,7 +21,7 @@ namespace Android.App
 
         public Window Window { get; } = new Window();
 
-        public bool IsShowing { get; private set; }
+        internal bool IsShowing { get; private set; }
 
         public void SetTitle(string title)
         {
@@ -46,19 +46,16 @@ namespace Android.App
             if (fragment != null)
                 Host.Later(fragment.DismissedByDialog);
         }
-
-        public void Cancel() => Dismiss();
     }
 
     public class AlertDialog : Dialog
     {
         internal string message;
-        internal readonly Button[] buttons = new Button[3];
+        internal readonly Button[] buttons = new Button[3];   // positive, negative, neutral
 
         internal sealed class Button
         {
             internal string text;
-            internal int which;
             internal EventHandler<DialogClickEventArgs> handler;
         }
 
@@ -75,7 +72,7 @@ namespace Android.App
         internal void Press(Button button)
         {
             Dismiss();
-            button.handler?.Invoke(this, new DialogClickEventArgs(button.which));
+            button.handler?.Invoke(this, new DialogClickEventArgs());
         }
 
         public class Builder
@@ -110,15 +107,15 @@ namespace Android.App
             }
 
             // A button with an empty text is not shown.
-            public Builder SetPositiveButton(string text, EventHandler<DialogClickEventArgs> handler) => SetButton(0, -1, text, handler);
+            public Builder SetPositiveButton(string text, EventHandler<DialogClickEventArgs> handler) => SetButton(0, text, handler);
 
-            public Builder SetNegativeButton(string text, EventHandler<DialogClickEventArgs> handler) => SetButton(1, -2, text, handler);
+            public Builder SetNegativeButton(string text, EventHandler<DialogClickEventArgs> handler) => SetButton(1, text, handler);
 
-            public Builder SetNeutralButton(string text, EventHandler<DialogClickEventArgs> handler) => SetButton(2, -3, text, handler);
+            public Builder SetNeutralButton(string text, EventHandler<DialogClickEventArgs> handler) => SetButton(2, text, handler);
 
-            Builder SetButton(int index, int which, string text, EventHandler<DialogClickEventArgs> handler)
+            Builder SetButton(int index, string text, EventHandler<DialogClickEventArgs> handler)
             {
-                dialog.buttons[index] = string.IsNullOrEmpty(text) ? null : new Button { text = text, which = which, handler = handler };
+                dialog.buttons[index] = string.IsNullOrEmpty(text) ? null : new Button { text = text, handler = handler };
                 return this;
             }
 

@@ -14,9 +14,9 @@ namespace Android.App
     {
         public Bundle Arguments { get; set; }
 
-        public Activity Activity { get; internal set; }
+        internal Activity Activity { get; set; }
 
-        public string Tag { get; internal set; }
+        internal string Tag { get; set; }
 
         public Resources Resources => Activity.Resources;
 

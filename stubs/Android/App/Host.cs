@@ -138,7 +138,7 @@ namespace Android.App
         }
 
         // The camera closes with a decoded barcode, or null when cancelled (back).
-        internal static bool CloseCamera(ZXing.Result result)
+        internal static void CloseCamera(ZXing.Result result)
         {
             TaskCompletionSource<ZXing.Result> pending;
             lock (Sync)
@@ -147,10 +147,7 @@ namespace Android.App
                 Camera = null;
                 cameraResult = null;
             }
-            if (pending == null)
-                return false;
-            pending.TrySetResult(result);
-            return true;
+            pending?.TrySetResult(result);
         }
 
         internal static void ShowWindow(Context owner, Dialog dialog)

@@ -36,18 +36,10 @@ namespace Android.Content
 
     public interface IDialogInterface
     {
-        void Dismiss();
-        void Cancel();
     }
 
     public class DialogClickEventArgs : EventArgs
     {
-        public DialogClickEventArgs(int which)
-        {
-            Which = which;
-        }
-
-        public int Which { get; }
     }
 
     public class Intent : Java.Lang.Object
@@ -70,9 +62,9 @@ namespace Android.Content
             component = type;
         }
 
-        public string Action { get; }
+        internal string Action { get; }
 
-        public string Type { get; private set; }
+        internal string Type { get; private set; }
 
         public Intent SetType(string type)
         {
@@ -110,7 +102,6 @@ namespace Android.Content.PM
 
     public enum Permission
     {
-        Denied = -1,
         Granted = 0,
     }
 }

@@ -12,13 +12,20 @@ using System.Xml.Linq;
 
 namespace Android.Content.Res
 {
-    public partial class Resources : Java.Lang.Object
+    public class Resources : Java.Lang.Object
     {
         internal static readonly Resources Instance = new Resources();
 
         public string GetString(int id) => ResourceTable.String(id);
 
         public string GetText(int id) => ResourceTable.String(id);
+
+        public class NotFoundException : Exception
+        {
+            public NotFoundException(string message) : base(message)
+            {
+            }
+        }
     }
 
     internal static class ResourceTable
@@ -26,19 +33,17 @@ namespace Android.Content.Res
         internal static readonly XNamespace AndroidNs = "http://schemas.android.com/apk/res/android";
 
         static Assembly app;
-        static Dictionary<string, Dictionary<string, int>> ids;   // kind -> name -> id
-        static Dictionary<int, (string kind, string name)> names;
+        static Dictionary<int, (string kind, string name)> names;   // id -> Resource.<kind>.<name>
+        static Dictionary<string, int> viewIds;                      // Resource.Id: name -> id
         static Dictionary<string, string> strings;
 
-        // The app's assembly (the one holding its Resource class); found in the entry or loaded assemblies
-        // unless registered.
+        // The app's assembly (the one holding its Resource class); the device registers it.
         internal static void Register(Assembly assembly)
         {
             lock (typeof(ResourceTable))
             {
                 app = assembly;
-                ids = null;
-                strings = null;
+                names = null;
             }
         }
 
@@ -46,66 +51,27 @@ namespace Android.Content.Res
         {
             lock (typeof(ResourceTable))
             {
-                if (ids != null)
+                if (names != null)
                     return;
-                var resourceType = FindResourceType();
-                var kinds = new Dictionary<string, Dictionary<string, int>>();
+                var resourceType = app.GetTypes().First(t => t.Name == "Resource" && t.GetNestedType("Layout") != null && t.GetNestedType("Id") != null);
                 var reverse = new Dictionary<int, (string, string)>();
+                var ids = new Dictionary<string, int>();
                 foreach (var nested in resourceType.GetNestedTypes())
-                {
-                    var map = new Dictionary<string, int>();
                     foreach (var field in nested.GetFields(BindingFlags.Public | BindingFlags.Static).Where(f => f.IsLiteral && f.FieldType == typeof(int)))
                     {
                         var id = (int)field.GetRawConstantValue();
-                        map[field.Name] = id;
                         reverse[id] = (nested.Name, field.Name);
+                        if (nested.Name == "Id")
+                            ids[field.Name] = id;
                     }
-                    kinds[nested.Name] = map;
-                }
                 strings = LoadStrings();
+                viewIds = ids;
                 names = reverse;
-                ids = kinds;
             }
         }
 
-        static Type FindResourceType()
-        {
-            var candidates = app != null ? new[] { app } : new[] { Assembly.GetEntryAssembly() }.Concat(AppDomain.CurrentDomain.GetAssemblies());
-            foreach (var assembly in candidates.Where(a => a != null && a != typeof(ResourceTable).Assembly))
-            {
-                Type[] types;
-                try { types = assembly.GetTypes(); }
-                catch (ReflectionTypeLoadException ex) { types = ex.Types.Where(t => t != null).ToArray(); }
-                var found = types.FirstOrDefault(t => t.Name == "Resource" && t.GetNestedType("Layout") != null && t.GetNestedType("Id") != null);
-                if (found != null)
-                {
-                    app ??= assembly;
-                    return found;
-                }
-            }
-            throw new InvalidOperationException("No app Resource class (Resource.Layout/Resource.Id) found");
-        }
-
-        // A folder of the app (Resources, Assets): beside the running program, else beside the app's assembly.
-        internal static string Directory(string name)
-        {
-            var here = Path.Combine(AppContext.BaseDirectory, name);
-            if (System.IO.Directory.Exists(here) || app == null)
-                return here;
-            return Path.Combine(Path.GetDirectoryName(app.Location), name);
-        }
-
-        internal static int Id(string kind, string name)
-        {
-            Load();
-            return ids.TryGetValue(kind, out var map) && map.TryGetValue(name, out var id) ? id : 0;
-        }
-
-        internal static string Name(int id)
-        {
-            Load();
-            return names.TryGetValue(id, out var entry) ? entry.name : null;
-        }
+        // A folder of the app (Resources, Assets), copied beside the app's assembly.
+        internal static string Directory(string name) => Path.Combine(Path.GetDirectoryName(app.Location), name);
 
         internal static string String(int id)
         {
@@ -134,8 +100,9 @@ namespace Android.Content.Res
         {
             if (value == null)
                 return (0, null);
+            Load();
             var name = value.Substring(value.IndexOf('/') + 1);
-            return (Id("Id", name), name);
+            return (viewIds.TryGetValue(name, out var id) ? id : 0, name);
         }
 
         internal static XElement Xml(string folder, string kind, int id)
@@ -177,19 +144,6 @@ namespace Android.Content.Res
                     sb.Append(text[i]);
             }
             return sb.ToString();
-        }
-    }
-}
-
-namespace Android.Content.Res
-{
-    public partial class Resources
-    {
-        public class NotFoundException : Exception
-        {
-            public NotFoundException(string message) : base(message)
-            {
-            }
         }
     }
 }

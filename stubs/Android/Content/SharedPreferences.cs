@@ -17,7 +17,6 @@ namespace Android.Content
         ISharedPreferencesEditor PutBoolean(string key, bool value);
         ISharedPreferencesEditor Remove(string key);
         void Apply();
-        bool Commit();
     }
 
     internal sealed class SharedPreferences : Java.Lang.Object, ISharedPreferences
@@ -88,9 +87,7 @@ namespace Android.Content
                 return this;
             }
 
-            public void Apply() => Commit();
-
-            public bool Commit()
+            public void Apply()
             {
                 lock (prefs.values)
                 {
@@ -103,7 +100,6 @@ namespace Android.Content
                     }
                 }
                 changes.Clear();
-                return true;
             }
         }
     }

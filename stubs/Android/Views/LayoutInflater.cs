@@ -11,26 +11,18 @@ namespace Android.Views
 {
     public class LayoutInflater : Java.Lang.Object
     {
-        readonly Context context;
-
         // Java class names in layouts that are not plain android.widget / android.view names.
         static readonly Dictionary<string, Type> classes = new Dictionary<string, Type>
         {
             ["androidx.appcompat.widget.Toolbar"] = typeof(AndroidX.AppCompat.Widget.Toolbar),
             ["com.daimajia.swipe.SwipeLayout"] = typeof(AndroidSwipeLayout.SwipeLayout),
-            ["LinearLayout"] = typeof(ViewGroup),
-            ["RelativeLayout"] = typeof(ViewGroup),
-            ["FrameLayout"] = typeof(ViewGroup),
-            ["ScrollView"] = typeof(ViewGroup),
-            ["ImageView"] = typeof(View),
         };
 
-        LayoutInflater(Context context)
+        LayoutInflater()
         {
-            this.context = context;
         }
 
-        public static LayoutInflater From(Context context) => new LayoutInflater(context);
+        public static LayoutInflater From(Context context) => new LayoutInflater();
 
         public View Inflate(int resource, ViewGroup root) => Inflate(resource, root, root != null);
 
@@ -38,8 +30,8 @@ namespace Android.Views
         {
             var view = resource switch
             {
-                Android.Resource.Layout.SimpleListItem2 => new TwoLineListItem(context),
-                Android.Resource.Layout.SimpleDropDownItem1Line => new TextView(context) { idName = "text1" },
+                Android.Resource.Layout.SimpleListItem2 => new TwoLineListItem(),
+                Android.Resource.Layout.SimpleDropDownItem1Line => new TextView { idName = "text1" },
                 _ => Build(ResourceTable.Xml("layout", "Layout", resource)),
             };
             if (root != null && attachToRoot)
@@ -53,15 +45,16 @@ namespace Android.Views
         View Build(XElement element)
         {
             var name = element.Name.LocalName;
+            // Other tags (LinearLayout, ImageView) are a plain group, or a plain view when empty.
             if (!classes.TryGetValue(name, out var type))
                 type = typeof(View).Assembly.GetType("Android.Widget." + name) ?? typeof(View).Assembly.GetType("Android.Views." + name)
                     ?? (element.HasElements ? typeof(ViewGroup) : typeof(View));
-            var view = (View)Activator.CreateInstance(type, context);
+            var view = (View)Activator.CreateInstance(type);
 
             var (id, idName) = ResourceTable.ViewId(Attr(element, "id"));
-            view.Id = id;
+            view.id = id;
             view.idName = idName;
-            view.Visibility = Attr(element, "visibility") switch { "gone" => ViewStates.Gone, "invisible" => ViewStates.Invisible, _ => ViewStates.Visible };
+            view.Visibility = Attr(element, "visibility") == "gone" ? ViewStates.Gone : ViewStates.Visible;
             if (view is TextView textView)
             {
                 textView.Text = ResourceTable.Text(Attr(element, "text")) ?? string.Empty;

@@ -1,7 +1,6 @@
 // Stand-in for the Android host: options menus, inflated from the app's menu XML.
 using System.Collections.Generic;
 using System.Linq;
-using Android.Content;
 using Android.Content.Res;
 
 namespace Android.Views
@@ -22,7 +21,6 @@ namespace Android.Views
         internal string idName;
         internal string title;
         internal bool enabled = true;
-        internal bool visible = true;
 
         public int ItemId { get; internal set; }
 
@@ -49,7 +47,7 @@ namespace Android.Views
 
     public class MenuInflater : Java.Lang.Object
     {
-        internal MenuInflater(Context context)
+        internal MenuInflater()
         {
         }
 
@@ -65,7 +63,6 @@ namespace Android.Views
                     idName = name,
                     title = ResourceTable.Text((string)element.Attribute(ResourceTable.AndroidNs + "title")),
                     enabled = (string)element.Attribute(ResourceTable.AndroidNs + "enabled") != "false",
-                    visible = (string)element.Attribute(ResourceTable.AndroidNs + "visible") != "false",
                 });
             }
         }

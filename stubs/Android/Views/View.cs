@@ -1,14 +1,12 @@
 // Stand-in for the Android host: views as plain objects (id, text, visibility, click and key events).
 using System;
 using System.Collections.Generic;
-using Android.Content;
 
 namespace Android.Views
 {
     public enum ViewStates
     {
         Visible = 0,
-        Invisible = 4,
         Gone = 8,
     }
 
@@ -16,12 +14,6 @@ namespace Android.Views
     {
         Back = 4,
         Enter = 66,
-    }
-
-    public enum KeyEventActions
-    {
-        Down = 0,
-        Up = 1,
     }
 
     [Flags]
@@ -32,13 +24,10 @@ namespace Android.Views
 
     public class KeyEvent : Java.Lang.Object
     {
-        public KeyEvent(KeyEventActions action, Keycode code)
+        internal KeyEvent(Keycode code)
         {
-            Action = action;
             KeyCode = code;
         }
-
-        public KeyEventActions Action { get; }
 
         public Keycode KeyCode { get; }
     }
@@ -59,22 +48,13 @@ namespace Android.Views
 
     public class View : Java.Lang.Object
     {
+        internal int id;
         internal string idName;
-
-        public View(Context context)
-        {
-            Context = context;
-        }
-
-        public Context Context { get; }
-
-        public int Id { get; set; }
+        internal ViewGroup parent;
 
         public ViewStates Visibility { get; set; }
 
         public Java.Lang.Object Tag { get; set; }
-
-        public ViewGroup Parent { get; internal set; }
 
         public event EventHandler Click;
 
@@ -93,7 +73,7 @@ namespace Android.Views
         {
             if (KeyPress == null)
                 return false;
-            var e = new KeyEventArgs(true, code, new KeyEvent(KeyEventActions.Down, code));
+            var e = new KeyEventArgs(true, code, new KeyEvent(code));
             KeyPress(this, e);
             return e.Handled;
         }
@@ -102,13 +82,13 @@ namespace Android.Views
 
         public T FindViewById<T>(int id) where T : View => (T)FindViewTraversal(id);
 
-        internal virtual View FindViewTraversal(int id) => id != 0 && Id == id ? this : null;
+        internal virtual View FindViewTraversal(int id) => id != 0 && this.id == id ? this : null;
 
         internal virtual IEnumerable<View> Children => Array.Empty<View>();
 
         public class KeyEventArgs : EventArgs
         {
-            public KeyEventArgs(bool handled, Keycode keyCode, KeyEvent e)
+            internal KeyEventArgs(bool handled, Keycode keyCode, KeyEvent e)
             {
                 Handled = handled;
                 KeyCode = keyCode;
@@ -127,13 +107,9 @@ namespace Android.Views
     {
         internal readonly List<View> children = new List<View>();
 
-        public ViewGroup(Context context) : base(context)
+        internal void AddView(View child)
         {
-        }
-
-        public void AddView(View child)
-        {
-            child.Parent = this;
+            child.parent = this;
             children.Add(child);
         }
 
@@ -159,7 +135,6 @@ namespace Android.Views.InputMethods
 {
     public enum ImeAction
     {
-        ImeNull = 0,
         Done = 6,
     }
 }

@@ -16,10 +16,6 @@ namespace Android.Widget
         internal string hint;
         string text = string.Empty;
 
-        public TextView(Context context) : base(context)
-        {
-        }
-
         public string Text
         {
             get => text;
@@ -32,43 +28,31 @@ namespace Android.Widget
 
         internal bool HasEditorAction => EditorAction != null;
 
-        internal bool PerformEditorAction(ImeAction action)
+        internal void PerformEditorAction(ImeAction action)
         {
-            var e = new EditorActionEventArgs(true, action, null);
-            EditorAction?.Invoke(this, e);
-            return EditorAction != null && e.Handled;
+            EditorAction?.Invoke(this, new EditorActionEventArgs(true, action));
         }
 
         public class EditorActionEventArgs : EventArgs
         {
-            public EditorActionEventArgs(bool handled, ImeAction actionId, KeyEvent e)
+            internal EditorActionEventArgs(bool handled, ImeAction actionId)
             {
                 Handled = handled;
                 ActionId = actionId;
-                Event = e;
             }
 
             public bool Handled { get; set; }
 
             public ImeAction ActionId { get; }
-
-            public KeyEvent Event { get; }
         }
     }
 
     public class Button : TextView
     {
-        public Button(Context context) : base(context)
-        {
-        }
     }
 
     public class EditText : TextView
     {
-        public EditText(Context context) : base(context)
-        {
-        }
-
         // Typing: a digits key listener drops the characters it does not accept.
         internal void Type(string typed)
         {
@@ -84,10 +68,6 @@ namespace Android.Widget
     public class AutoCompleteTextView : EditText
     {
         internal bool dropDownDismissed;
-
-        public AutoCompleteTextView(Context context) : base(context)
-        {
-        }
 
         public BaseAdapter Adapter { get; set; }
 
@@ -110,27 +90,14 @@ namespace Android.Widget
 
     public abstract class AdapterView : ViewGroup
     {
-        protected AdapterView(Context context) : base(context)
-        {
-        }
-
         public class ItemClickEventArgs : EventArgs
         {
-            public ItemClickEventArgs(AdapterView parent, View view, int position, long id)
+            internal ItemClickEventArgs(int position)
             {
-                Parent = parent;
-                View = view;
                 Position = position;
-                Id = id;
             }
 
-            public AdapterView Parent { get; }
-
-            public View View { get; }
-
             public int Position { get; }
-
-            public long Id { get; }
         }
     }
 
@@ -139,10 +106,6 @@ namespace Android.Widget
         BaseAdapter adapter;
         readonly List<View> rows = new List<View>();
         bool dirty;
-
-        public ListView(Context context) : base(context)
-        {
-        }
 
         public BaseAdapter Adapter
         {
@@ -185,7 +148,7 @@ namespace Android.Widget
                         for (int i = 0; i < count; i++)
                         {
                             var row = adapter.GetView(i, i < rows.Count ? rows[i] : null, this);
-                            row.Parent = this;
+                            row.parent = this;
                             if (i < rows.Count)
                                 rows[i] = row;
                             else
@@ -203,8 +166,7 @@ namespace Android.Widget
 
         internal void PerformItemClick(int position)
         {
-            var view = Rows[position];
-            ItemClick?.Invoke(this, new ItemClickEventArgs(this, view, position, adapter.GetItemId(position)));
+            ItemClick?.Invoke(this, new ItemClickEventArgs(position));
         }
     }
 
@@ -255,10 +217,10 @@ namespace Android.Widget
 
     public class TwoLineListItem : ViewGroup
     {
-        public TwoLineListItem(Context context) : base(context)
+        public TwoLineListItem()
         {
-            Text1 = new TextView(context) { idName = "text1" };
-            Text2 = new TextView(context) { idName = "text2" };
+            Text1 = new TextView { idName = "text1" };
+            Text2 = new TextView { idName = "text2" };
             AddView(Text1);
             AddView(Text2);
         }
@@ -270,10 +232,6 @@ namespace Android.Widget
 
     public class Toolbar : ViewGroup, IActionBarView
     {
-        public Toolbar(Context context) : base(context)
-        {
-        }
-
         public string Subtitle { get; set; }
 
         public IMenu Menu { get; } = new Android.Views.Menu();

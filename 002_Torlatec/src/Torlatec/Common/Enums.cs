@@ -1006,10 +1006,8 @@ namespace Torlatec.DataModel
         /// </summary>
         Blanks = CalculationExpression,
         BalancePosting = 25,
-        PriceAdjustments = 26,
-        ProjractIncome = 27,
-        ProjractCost = 28,
-        ProjractCommission = 29,
+        ProjractCost = 26,
+        ProjractCommission = 27,
     }
 
     public enum GLDailyJournalPostedReference {

@@ -24,8 +24,6 @@ namespace Torlatec.Common
         /// Set when the table is known to have changed on the server; cleared by UpdateAllValues.
         /// </summary>
         public bool IsUpdated;
-        public DateTime Loaded;
-        public int version;
         public List<SQLCacheFilter> CacheFilters;
 
         public SQLCache(IdKey[] arr) : this(arr, null, false)
@@ -44,7 +42,6 @@ namespace Torlatec.Common
             ArrayType = ObjectType ?? arr?.GetType().GetElementType() ?? typeof(IdKey);
             this.ReadOnly = ReadOnly;
             arrRowId = SortByRowId(arr);
-            Loaded = DateTime.UtcNow;
         }
 
         #region Comparers
@@ -71,13 +68,12 @@ namespace Torlatec.Common
             public int Compare(IdKey x, IdKey y) { return x.RowId.CompareTo(y.RowId); }
         }
 
-        static CompareKeyStr keyStrSorter;
         static readonly CompareRowId rowIdSorter = new CompareRowId();
 
         /// <summary>
         /// Sorts records by KeyStr, case-insensitive; the order SQLCacheTemplate.Find searches.
         /// </summary>
-        public static CompareKeyStr KeyStrSorter { get { return keyStrSorter ?? (keyStrSorter = new CompareKeyStr()); } }
+        public static readonly CompareKeyStr KeyStrSorter = new CompareKeyStr();
         #endregion
 
         #region Reading
@@ -190,7 +186,6 @@ namespace Torlatec.Common
                 rec = Fit(rec);
                 arrRowId = Insert(arr, ~i, rec);
                 InsertKeyStr(rec);
-                version++;
             }
             return rec;
         }
@@ -220,14 +215,8 @@ namespace Torlatec.Common
                 var arr = arrRowId;
                 arrRowId = Insert(arr, ~FindRowId(rec.RowId, arr), rec);
                 InsertKeyStr(rec);
-                version++;
             }
             return true;
-        }
-
-        public bool Update(IdKey rec)
-        {
-            return Update(rec, null);
         }
 
         /// <summary>
@@ -244,7 +233,6 @@ namespace Torlatec.Common
                 if (old == null)
                     return null;
                 Remove(old);
-                version++;
                 return old;
             }
         }
@@ -259,8 +247,6 @@ namespace Torlatec.Common
             {
                 arrRowId = sorted;
                 arrKeyStr = null;
-                version++;
-                Loaded = DateTime.UtcNow;
                 IsUpdated = false;
             }
         }
@@ -331,7 +317,6 @@ namespace Torlatec.Common
                         var arr = arrRowId;
                         arrRowId = Insert(arr, ~FindRowId(newrec.RowId, arr), newrec);
                         InsertKeyStr(newrec);
-                        version++;
                     }
                 }
             }

@@ -7,10 +7,8 @@ namespace Torlatec.Common
     /// </summary>
     public class TypeKeyAttribute : System.Attribute
     {
-        public Type KeyType { get; private set; }
         public TypeKeyAttribute(Type keyType)
         {
-            KeyType = keyType;
         }
     }
 }

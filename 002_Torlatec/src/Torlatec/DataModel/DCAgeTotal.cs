@@ -19,8 +19,6 @@ namespace Torlatec.DataModel
         public double _NotDue;
         public double _Due1, _Due2, _Due3, _Due4;
 
-        public double _Total { get { return _NotDue + _Due1 + _Due2 + _Due3 + _Due4; } }
-
         public virtual byte __DCType() { return 0; }
 
         /// <summary>

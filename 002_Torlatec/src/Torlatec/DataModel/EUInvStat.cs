@@ -1,15 +1,14 @@
 using System;
-using Torlatec.Common;
 
 namespace Torlatec.DataModel
 {
     /// <summary>
     /// Item sales to other EU countries (EU sales statistics). Same layout as InvSum, own table.
     /// </summary>
-    public class EUInvStat : InvSum, TorlatecBaseEntity, TorlatecStreamableEntity
+    public class EUInvStat : InvSum
     {
         public new const int CLASSID = 5017;
-        public new Type BaseEntityType() { return typeof(EUInvStat); }
+        public override Type BaseEntityType() { return typeof(EUInvStat); }
         public override int ClassId() { return CLASSID; }
     }
 }

@@ -6,11 +6,11 @@ namespace Torlatec.DataModel
     /// <summary>
     /// Debtor sales per employee (sales person). InvSum's layout followed by the employee.
     /// </summary>
-    public class EmployeeDebSales : InvSum, TorlatecBaseEntity, TorlatecStreamableEntity
+    public class EmployeeDebSales : InvSum
     {
         public new const int CLASSID = 5018;
         public string _Employee;
-        public new Type BaseEntityType() { return typeof(EmployeeDebSales); }
+        public override Type BaseEntityType() { return typeof(EmployeeDebSales); }
         public override int ClassId() { return CLASSID; }
 
         public override void saveFields(CustomWriter w, int SaveVersion)

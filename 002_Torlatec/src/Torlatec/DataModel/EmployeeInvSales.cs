@@ -6,11 +6,11 @@ namespace Torlatec.DataModel
     /// <summary>
     /// Item sales per employee (sales person). InvSum's layout followed by the employee.
     /// </summary>
-    public class EmployeeInvSales : InvSum, TorlatecBaseEntity, TorlatecStreamableEntity
+    public class EmployeeInvSales : InvSum
     {
         public new const int CLASSID = 5019;
         public string _Employee;
-        public new Type BaseEntityType() { return typeof(EmployeeInvSales); }
+        public override Type BaseEntityType() { return typeof(EmployeeInvSales); }
         public override int ClassId() { return CLASSID; }
 
         public override void saveFields(CustomWriter w, int SaveVersion)

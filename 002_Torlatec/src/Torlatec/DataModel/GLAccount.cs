@@ -127,7 +127,7 @@ namespace Torlatec.DataModel
                     _SystemAccount == ((byte)SystemAccountTypes.Money);
             } }
         public bool _IsCostAccount { get { return (_AccountType >= (byte)GLAccountTypes.CostOfGoodSold && _AccountType <= (byte)GLAccountTypes.Expense) || (_AccountType >= (byte)GLAccountTypes.ProjractCost && _AccountType <= (byte)GLAccountTypes.ProjractCommission); } }
-        public bool _IsSalesAccount { get { return (_AccountType >= (byte)GLAccountTypes.Revenue && _AccountType <= (byte)GLAccountTypes.Income) || (_AccountType >= (byte)GLAccountTypes.PriceAdjustments && _AccountType <= (byte)GLAccountTypes.ProjractIncome); } }
+        public bool _IsSalesAccount { get { return _AccountType >= (byte)GLAccountTypes.Revenue && _AccountType <= (byte)GLAccountTypes.Income; } }
 
         public bool _BlockedInJournal { get { return (_Flags & 0x0001) != 0; } set { _Flags = (Int16)((_Flags & ~0x0001) | (value ? 0x0001 : 0)); } }
         public bool _Blocked { get { return (_Flags & 0x0002) != 0; } set { _Flags = (Int16)((_Flags & ~0x0002) | (value ? 0x0002 : 0)); } }

@@ -332,7 +332,7 @@ namespace Torlatec.DataModel
             // _DCType is read before _PriceList because it decides whether the key is looked up as
             // a creditor or a debtor price list. The write order puts the DCType byte first for
             // the same reason.
-            if ((flags & F_PriceList) != 0) _PriceList = Streaming.ReadKeyStr(r, _DCType == 2 ? typeof(CreditorPriceList) : typeof(DebtorPriceList)); else _PriceList = client._PriceList;
+            if ((flags & F_PriceList) != 0) _PriceList = Streaming.ReadKeyStr(r, _DCType == ZenmeTor.Global.Creditor ? typeof(CreditorPriceList) : typeof(DebtorPriceList)); else _PriceList = client._PriceList;
             if ((flags & F_Item) != 0) _Item = Streaming.ReadKeyStr(r, typeof(InvItem)); else _Item = client._Item;
             if ((flags & F_Variant1) != 0) _Variant1 = Streaming.ReadKeyStr(r, typeof(InvVariant1)); else _Variant1 = null;
             if ((flags & F_Variant2) != 0) _Variant2 = Streaming.ReadKeyStr(r, typeof(InvVariant2)); else _Variant2 = null;

@@ -6,13 +6,8 @@ namespace Torlatec.DataModel
     /// Orders the combinations of a standard variant by their line numbers, first variant first,
     /// then by the variant codes where the line numbers are equal.
     /// </summary>
-    public class InvStandardVariantCombiSort : IComparer<InvStandardVariantCombi>, System.Collections.IComparer
+    public class InvStandardVariantCombiSort : IComparer<InvStandardVariantCombi>
     {
-        public int Compare(object x, object y)
-        {
-            return Compare((InvStandardVariantCombi)x, (InvStandardVariantCombi)y);
-        }
-
         public int Compare(InvStandardVariantCombi x, InvStandardVariantCombi y)
         {
             var c = x._LineNumber1.CompareTo(y._LineNumber1);

@@ -27,7 +27,7 @@ namespace Torlatec.DataModel
         public double _Cost;
         public double _Sales;
 
-        public Type BaseEntityType() { return typeof(InvSum); }
+        public virtual Type BaseEntityType() { return typeof(InvSum); }
 
         /// <summary>
         /// Two sums are equal when they have the same key (date, item, variants, account, VAT).

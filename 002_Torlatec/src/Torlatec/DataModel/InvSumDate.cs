@@ -1,15 +1,14 @@
 using System;
-using Torlatec.Common;
 
 namespace Torlatec.DataModel
 {
     /// <summary>
     /// Item statistics per date. Same layout as InvSum, own table.
     /// </summary>
-    public class InvSumDate : InvSum, TorlatecBaseEntity, TorlatecStreamableEntity
+    public class InvSumDate : InvSum
     {
         public new const int CLASSID = 5021;
-        public new Type BaseEntityType() { return typeof(InvSumDate); }
+        public override Type BaseEntityType() { return typeof(InvSumDate); }
         public override int ClassId() { return CLASSID; }
     }
 }

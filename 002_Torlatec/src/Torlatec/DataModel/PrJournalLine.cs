@@ -132,10 +132,5 @@ namespace Torlatec.DataModel
             get { return _RowId; }
             set { _RowId = value; }
         }
-
-        public int JournalId
-        {
-            get { return _JournalId; }
-        }
     }
 }

@@ -108,11 +108,7 @@ namespace Torlatec.DataModel
         /// </summary>
         public static void writeSmallDate(DateTime d, CustomWriter w)
         {
-            var i = SmallDate.Pack(d);
-            if (i != 0)
-                w.write(i);
-            else
-                w.writeByte0();
+            StreamingManager.writeSmallDateNull(d, w);
         }
 
         public static DateTime readSmallDate(CustomReader r)

@@ -22,7 +22,6 @@ namespace Torlatec.DataModel
         byte _Flags;
 
         public int PartnerDLLRowId { get { return _PartnerDLLRowId; } set { _PartnerDLLRowId = value; } }
-        public bool _Disable { get { return (_Flags & 1) != 0; } set { _Flags = (byte)((_Flags & ~1) | (value ? 1 : 0)); } }
 
         public Type BaseEntityType() { return typeof(UserPlugin); }
 

@@ -6,7 +6,7 @@ namespace ZenmeTor.GeneralLedger
 {
     /// <summary>
     /// Balance for one account, optionally split by VAT code and up to five dimensions, as read
-    /// from the service; saveFields writes nothing.
+    /// from the service.
     /// </summary>
     public class FinancialBalance : TorlatecStreamableEntity, IdKey, IRowId
     {

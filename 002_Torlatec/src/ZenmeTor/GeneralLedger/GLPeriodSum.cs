@@ -6,7 +6,7 @@ using Torlatec.Common.Utility;
 namespace ZenmeTor.GeneralLedger
 {
     /// <summary>
-    /// One debit/credit sum per account, date and dimension combination; saveFields writes nothing.
+    /// One debit/credit sum per account, date and dimension combination.
     /// </summary>
     public class GLPeriodSum : TorlatecStreamableEntity
     {

@@ -27,7 +27,6 @@ namespace ZenmeTor.Service
         public static bool UpdateCacheOnQuery = true;
 
         public readonly APITarget Target;
-        public readonly string Url;
         internal readonly ITorlatecService ServiceConnection;
 
         /// <summary>
@@ -45,7 +44,6 @@ namespace ZenmeTor.Service
             ClientHelper.Init();
 
             this.Target = Target;
-            Url = url;
             ServiceConnection = new TorlatecRemoteService(url, !Binary, true, false).srv;
         }
     }

@@ -5,6 +5,7 @@ namespace FromXSDFile.OIOUBL.ExportImport
     using System;
     using System.Collections.Generic;
     using System.IO.Compression;
+    using System.Linq;
     using System.Xml;
     using File = System.IO.File;
     using System.IO;
@@ -942,11 +943,7 @@ namespace FromXSDFile.OIOUBL.ExportImport
             foreach (var name in new[] { ID, ISSUE_DATE, DOCUMENT_CURRENCY_CODE, ACCOUNTING_SUPPLIER_PARTY, ACCOUNTING_CUSTOMER_PARTY,
                                          "LegalMonetaryTotal", creditNote ? "CreditNoteLine" : "InvoiceLine" })
             {
-                XmlNode found = null;
-                foreach (XmlNode child in root.ChildNodes)
-                    if (child.LocalName == name && !string.IsNullOrWhiteSpace(child.InnerText))
-                        found = child;
-                if (found != null)
+                if (root.ChildNodes.Cast<XmlNode>().Any(c => c.LocalName == name && !string.IsNullOrWhiteSpace(c.InnerText)))
                     continue;
                 var error = (XmlElement)schematron.AppendChild(retDoc.CreateElement("Error"));
                 error.SetAttribute("context", "/" + root.Name);

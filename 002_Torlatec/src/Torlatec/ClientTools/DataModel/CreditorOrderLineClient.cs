@@ -24,34 +24,10 @@ namespace Torlatec.ClientTools.DataModel
         public string Text { get { return _Text; } set { _Text = value; NotifyPropertyChanged("Text"); } }
 
         [Display(Name = "Qty", ResourceType = typeof(InventoryText))]
-        public double Qty { get { return _Qty; } set { _Qty = value; NotifyPropertyChanged("Qty"); NotifyPropertyChanged("Total"); } }
-
-        [Display(Name = "Price", ResourceType = typeof(InventoryText))]
-        public double Price { get { return _Price; } set { _Price = value; NotifyPropertyChanged("Price"); NotifyPropertyChanged("Total"); } }
-
-        [Display(Name = "DiscountPct", ResourceType = typeof(DCOrderText))]
-        public double DiscountPct { get { return _DiscountPct; } set { _DiscountPct = value; NotifyPropertyChanged("DiscountPct"); NotifyPropertyChanged("Total"); } }
-
-        /// <summary>
-        /// The line amount in the order currency: (price - unit discount) * qty less the
-        /// percentage, as DCOrderLine._Amount computes it.
-        /// </summary>
-        [Display(Name = "Total", ResourceType = typeof(InventoryText)), NoSQL]
-        public double Total { get { return _Amount; } }
-
-        /// <summary>
-        /// Cost of the whole line: cost price times quantity, rounded to 2 decimals.
-        /// </summary>
-        public double _CostPriceLine { get { return Math.Round(_CostPrice * _Qty, 2); } }
+        public double Qty { get { return _Qty; } set { _Qty = value; NotifyPropertyChanged("Qty"); } }
 
         [Display(Name = "Date", ResourceType = typeof(InventoryText))]
         public DateTime Date { get { return _Date; } set { _Date = value; NotifyPropertyChanged("Date"); } }
-
-        [StringLength(500), Display(Name = "Note", ResourceType = typeof(DCOrderText))]
-        public string Note { get { return _Note; } set { _Note = value; NotifyPropertyChanged("Note"); } }
-
-        [ForeignKey(ForeignKeyTable = typeof(InvWarehouse)), Display(Name = "Warehouse", ResourceType = typeof(DCOrderText))]
-        public string Warehouse { get { return _Warehouse; } set { _Warehouse = value; NotifyPropertyChanged("Warehouse"); } }
 
         /// <summary>
         /// Sets a user-defined field from its text form, converted to the field's own type
@@ -76,7 +52,5 @@ namespace Torlatec.ClientTools.DataModel
             if (PropertyChanged != null)
                 PropertyChanged(this, new PropertyChangedEventArgs(propertyName));
         }
-
-        public object CalculatedFields { get { return this; } }
     }
 }

@@ -1,4 +1,3 @@
-using System;
 using System.ComponentModel;
 using System.ComponentModel.DataAnnotations;
 using Torlatec.Common;
@@ -39,10 +38,5 @@ namespace Torlatec.ClientTools.DataModel
             if (PropertyChanged != null)
                 PropertyChanged(this, new PropertyChangedEventArgs(propertyName));
         }
-
-        public object CalculatedFields { get { return this; } }
-
-        [Reporting]
-        public CompanyClient CompanyRef { get { return Global.CompanyRef(this.CompanyId); } }
     }
 }

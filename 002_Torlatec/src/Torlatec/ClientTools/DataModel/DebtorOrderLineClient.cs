@@ -14,9 +14,6 @@ namespace Torlatec.ClientTools.DataModel
     [ClientTable(LabelKey = "OrderLine")]
     public class DebtorOrderLineClient : DebtorOrderLine, INotifyPropertyChanged
     {
-        [Display(Name = "OrderNumber", ResourceType = typeof(DCOrderText))]
-        public int OrderNumber { get { return _OrderNumber; } set { _OrderNumber = value; NotifyPropertyChanged("OrderNumber"); } }
-
         [ForeignKey(ForeignKeyTable = typeof(InvItem)), Display(Name = "Item", ResourceType = typeof(InventoryText))]
         public string Item { get { return _Item; } set { if (_Item == value) return; _Item = value; NotifyPropertyChanged("Item"); } }
 
@@ -50,9 +47,6 @@ namespace Torlatec.ClientTools.DataModel
         [StringLength(500), Display(Name = "Note", ResourceType = typeof(DCOrderText))]
         public string Note { get { return _Note; } set { _Note = value; NotifyPropertyChanged("Note"); } }
 
-        [ForeignKey(ForeignKeyTable = typeof(InvWarehouse)), Display(Name = "Warehouse", ResourceType = typeof(DCOrderText))]
-        public string Warehouse { get { return _Warehouse; } set { _Warehouse = value; NotifyPropertyChanged("Warehouse"); } }
-
         /// <summary>
         /// Sets a user-defined field from its text form, converted to the field's own type
         /// (invariant culture). Returns false when the table has no field by that name.
@@ -76,7 +70,5 @@ namespace Torlatec.ClientTools.DataModel
             if (PropertyChanged != null)
                 PropertyChanged(this, new PropertyChangedEventArgs(propertyName));
         }
-
-        public object CalculatedFields { get { return this; } }
     }
 }

@@ -1,5 +1,3 @@
-using System;
-using System.Collections.Generic;
 using System.ComponentModel;
 using System.ComponentModel.DataAnnotations;
 using Torlatec.Common;
@@ -17,10 +15,6 @@ namespace Torlatec.ClientTools.DataModel
         public string Account { get { return _Account; } set { _Account = value; NotifyPropertyChanged("Account"); } }
         [StringLength(80), Display(Name = "Name", ResourceType = typeof(GLTableText))]
         public string Name { get { return _Name; } set { _Name = value; NotifyPropertyChanged("Name"); } }
-        [ForeignKey(ForeignKeyTable = typeof(GLVat)), Display(Name = "Vat", ResourceType = typeof(GLTableText))]
-        public string Vat { get { return _Vat; } set { _Vat = value; NotifyPropertyChanged("Vat"); } }
-        [Display(Name = "Blocked", ResourceType = typeof(GLTableText))]
-        public bool Blocked { get { return _Blocked; } set { _Blocked = value; NotifyPropertyChanged("Blocked"); } }
 
         public event PropertyChangedEventHandler PropertyChanged;
         public void NotifyPropertyChanged(string propertyName)
@@ -28,10 +22,5 @@ namespace Torlatec.ClientTools.DataModel
             if (PropertyChanged != null)
                 PropertyChanged(this, new PropertyChangedEventArgs(propertyName));
         }
-
-        public object CalculatedFields { get { return this; } }
-
-        [Reporting]
-        public CompanyClient CompanyRef { get { return Global.CompanyRef(this.CompanyId); } }
     }
 }

@@ -1,8 +1,3 @@
-using System;
-using System.Collections.Generic;
-using System.ComponentModel;
-using System.ComponentModel.DataAnnotations;
-using Torlatec.Common;
 using Torlatec.DataModel;
 
 namespace Torlatec.ClientTools.DataModel

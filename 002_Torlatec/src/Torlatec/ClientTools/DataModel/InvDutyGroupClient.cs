@@ -1,7 +1,4 @@
-using System;
-using System.Collections.Generic;
 using System.ComponentModel;
-using System.ComponentModel.DataAnnotations;
 using Torlatec.Common;
 using Torlatec.DataModel;
 
@@ -13,21 +10,11 @@ namespace Torlatec.ClientTools.DataModel
     [ClientTable(LabelKey = "InvDutyGroup")]
     public class InvDutyGroupClient : InvDutyGroup, INotifyPropertyChanged, IdKey
     {
-        [StringLength(20), Display(Name = "DutyGroup", ResourceType = typeof(InventoryText)), Key, Required]
-        public string DutyGroup { get { return _DutyGroup; } set { _DutyGroup = value; NotifyPropertyChanged("DutyGroup"); } }
-        [StringLength(40), Display(Name = "Name", ResourceType = typeof(GLTableText))]
-        public string Name { get { return _Name; } set { _Name = value; NotifyPropertyChanged("Name"); } }
-
         public event PropertyChangedEventHandler PropertyChanged;
         public void NotifyPropertyChanged(string propertyName)
         {
             if (PropertyChanged != null)
                 PropertyChanged(this, new PropertyChangedEventArgs(propertyName));
         }
-
-        public object CalculatedFields { get { return this; } }
-
-        [Reporting]
-        public CompanyClient CompanyRef { get { return Global.CompanyRef(this.CompanyId); } }
     }
 }

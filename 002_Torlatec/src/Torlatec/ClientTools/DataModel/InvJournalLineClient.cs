@@ -21,9 +21,6 @@ namespace Torlatec.ClientTools.DataModel
         [Display(Name = "Qty", ResourceType = typeof(InvJournalLineLineText))]
         public double Qty { get { return _Qty; } set { _Qty = value; NotifyPropertyChanged("Qty"); } }
 
-        [Display(Name = "Price", ResourceType = typeof(InvJournalLineLineText))]
-        public double Price { get { return _Price; } set { _Price = value; NotifyPropertyChanged("Price"); } }
-
         [StringLength(60), Display(Name = "Text", ResourceType = typeof(InvJournalLineLineText))]
         public string Text { get { return _Text; } set { _Text = value; NotifyPropertyChanged("Text"); } }
 
@@ -45,10 +42,5 @@ namespace Torlatec.ClientTools.DataModel
             if (PropertyChanged != null)
                 PropertyChanged(this, new PropertyChangedEventArgs(propertyName));
         }
-
-        public object CalculatedFields { get { return this; } }
-
-        [Reporting]
-        public InvLocationClient LocationRef { get { return InvLocationClient.Lookup(CompanyId, _Warehouse, _Location); } }
     }
 }

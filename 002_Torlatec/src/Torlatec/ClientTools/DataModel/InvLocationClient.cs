@@ -1,5 +1,3 @@
-using System;
-using System.Collections.Generic;
 using System.ComponentModel;
 using System.ComponentModel.DataAnnotations;
 using Torlatec.Common;
@@ -13,8 +11,6 @@ namespace Torlatec.ClientTools.DataModel
     [ClientTable(LabelKey = "InvLocations")]
     public class InvLocationClient : InvLocation, INotifyPropertyChanged, IdKey
     {
-        [ForeignKey(ForeignKeyTable = typeof(InvWarehouse)), Display(Name = "Warehouse", ResourceType = typeof(DCOrderText)), Key]
-        public string Warehouse { get { return _Warehouse; } set { _Warehouse = value; NotifyPropertyChanged("Warehouse"); } }
         [StringLength(20), Display(Name = "Location", ResourceType = typeof(DCOrderText)), Key]
         public string Location { get { return _Location; } set { _Location = value; NotifyPropertyChanged("Location"); } }
         [StringLength(40), Display(Name = "Name", ResourceType = typeof(GLTableText))]
@@ -38,10 +34,5 @@ namespace Torlatec.ClientTools.DataModel
             if (PropertyChanged != null)
                 PropertyChanged(this, new PropertyChangedEventArgs(propertyName));
         }
-
-        public object CalculatedFields { get { return this; } }
-
-        [Reporting]
-        public CompanyClient CompanyRef { get { return Global.CompanyRef(this.CompanyId); } }
     }
 }

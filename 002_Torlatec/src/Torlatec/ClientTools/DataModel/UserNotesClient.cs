@@ -1,8 +1,6 @@
 using System;
-using System.Collections.Generic;
 using System.ComponentModel;
 using System.ComponentModel.DataAnnotations;
-using Torlatec.Common;
 using Torlatec.DataModel;
 
 namespace Torlatec.ClientTools.DataModel
@@ -17,8 +15,6 @@ namespace Torlatec.ClientTools.DataModel
         public string Text { get { return _Text; } set { _Text = value; NotifyPropertyChanged("Text"); } }
         [Display(Name = "CreateDate", ResourceType = typeof(UserNotesClientText))]
         public DateTime Created { get { return _Created; } set { _Created = value; NotifyPropertyChanged("Created"); } }
-        [Display(Name = "UserName", ResourceType = typeof(UserNotesClientText))]
-        public string UserName { get { return _UserName; } }
 
         public event PropertyChangedEventHandler PropertyChanged;
         public void NotifyPropertyChanged(string propertyName)
@@ -26,10 +22,5 @@ namespace Torlatec.ClientTools.DataModel
             if (PropertyChanged != null)
                 PropertyChanged(this, new PropertyChangedEventArgs(propertyName));
         }
-
-        public object CalculatedFields { get { return this; } }
-
-        [Reporting]
-        public CompanyClient CompanyRef { get { return Global.CompanyRef(this.CompanyId); } }
     }
 }

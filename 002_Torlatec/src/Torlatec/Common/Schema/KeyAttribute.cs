@@ -5,10 +5,8 @@ namespace Torlatec.Common.Schema
     /// </summary>
     public class KeyAttribute : System.Attribute
     {
-        public string[] Keys { get; private set; }
         public KeyAttribute(params string[] keys)
         {
-            Keys = keys;
         }
     }
 }

@@ -7,10 +7,8 @@ namespace Torlatec.Common.Utility
     /// </summary>
     public class EnumDataTypeAttribute : System.Attribute
     {
-        public Type EnumType { get; private set; }
         public EnumDataTypeAttribute(Type enumType)
         {
-            EnumType = enumType;
         }
     }
 }
