@@ -39,9 +39,12 @@ namespace Stregkodescanner.Tests
         public async Task InsertQueryUpdateReadDelete()
         {
             var api = await fx.Api();
+            var cache = await api.CompanyEntity.LoadCache(typeof(Torlatec.DataModel.Debtor), api);
+            Assert.NotNull(cache.Get("1000"));
             var debtor = new DebtorClient { Account = "T-CRUD", Name = "Test Kunde" };
             Assert.Equal(ErrorCodes.Succes, await api.Insert(debtor));
             Assert.NotEqual(0, debtor.RowId);
+            Assert.Equal("Test Kunde", ((Torlatec.DataModel.Debtor)cache.Get("T-CRUD"))._Name);
 
             var found = await api.Query<DebtorClient>(new[] { PropValuePair.GenereteWhereElements("Account", "T-CRUD") });
             var loaded = Assert.Single(found);
