@@ -1,7 +1,6 @@
 using System;
 using System.ComponentModel;
 using System.ComponentModel.DataAnnotations;
-using System.Globalization;
 using Torlatec.Common;
 using Torlatec.DataModel;
 
@@ -46,23 +45,6 @@ namespace Torlatec.ClientTools.DataModel
 
         [StringLength(500), Display(Name = "Note", ResourceType = typeof(DCOrderText))]
         public string Note { get { return _Note; } set { _Note = value; NotifyPropertyChanged("Note"); } }
-
-        /// <summary>
-        /// Sets a user-defined field from its text form, converted to the field's own type
-        /// (invariant culture). Returns false when the table has no field by that name.
-        /// </summary>
-        public bool SetUserField(string Name, string value)
-        {
-            var idx = GetUserFieldIndex(Name);
-            if (idx < 0)
-                return false;
-            var t = UserFieldDef()[idx].PropertyType;
-            t = Nullable.GetUnderlyingType(t) ?? t;
-            object v = (value == null || t == typeof(string)) ? (object)value : Convert.ChangeType(value, t, CultureInfo.InvariantCulture);
-            SetUserFieldIdx(idx, v);
-            NotifyPropertyChanged(Name);
-            return true;
-        }
 
         public event PropertyChangedEventHandler PropertyChanged;
         public void NotifyPropertyChanged(string propertyName)
