@@ -14,6 +14,7 @@ namespace Stregkodescanner.Tests
             var script = new TorlatecScript(false);
             Assert.Equal(14, script.parse("2 + 3 * 4", ValueType.Int).expr.IntValue());
             Assert.Equal("abcd", script.parse("\"ab\" + \"cd\"", ValueType.String).expr.sValue());
+            Assert.Equal(-6, script.parse("double a = -2; a*3", ValueType.Double).expr.Value());
         }
 
         [Fact]

@@ -327,7 +327,7 @@ namespace Torlatec.ClientTools
     /// Only vat, address, companyform, life, contact and Address2 survive a save/load round trip;
     /// every other property comes back null.
     /// </summary>
-    public class CompanyInfo : StreamableEntity
+    public class CompanyInfo : TorlatecStreamableEntity
     {
         /// <summary>
         /// Set when the class is used as an entry of the session's open-company list.
@@ -355,14 +355,14 @@ namespace Torlatec.ClientTools
         public AddressCompany Address2 { get; set; }
         public List<Participant> participants { get; set; }
 
-        public override int Version(Int32 ClientAPIVersion) { return 1; }
-        public override Int32 ClassId() { return 449; }
+        public int Version(Int32 ClientAPIVersion) { return 1; }
+        public Int32 ClassId() { return 449; }
 
         /// <summary>
         /// Any saved version other than 1 is rejected through VersionException before anything is
         /// read.
         /// </summary>
-        public override void loadFields(CustomReader r, Int32 SavedWithVersion)
+        public void loadFields(CustomReader r, Int32 SavedWithVersion)
         {
             if (SavedWithVersion != 1)
                 VersionException.Exit(this, SavedWithVersion);
@@ -398,7 +398,7 @@ namespace Torlatec.ClientTools
             }
         }
 
-        public override void saveFields(CustomWriter w, Int32 SaveVersion)
+        public void saveFields(CustomWriter w, Int32 SaveVersion)
         {
             // Each non-null block adds its bit, e.g. address and contact present gives 1 + 8 = 9.
             // The blocks are then written in the same ascending bit order loadFields expects.
@@ -648,10 +648,6 @@ namespace Torlatec.ClientTools
         {
             var localizationFile = "/Torlatec.Xamarin.FormsAPI;component/ClientTools/LocalizationEntities/App-{0}.txt";
             var LanDict = ReadLocalizeFile(localizationFile, language.ToString().Replace('_', '-').ToLower());
-            // Without an English file English starts empty (lookups give the key), so there is always
-            // a language to fall back to.
-            if (LanDict == null && language == Torlatec.Common.Language.en)
-                LanDict = CreateLanguageDictionary();
             if (LanDict == null)
                 return;
 

@@ -795,7 +795,6 @@ namespace Torlatec.DataModel
         Contact = 4,
         Project = 5,
         ProjectTask = 6,
-        Item = 7,
     }
 
     /// <summary>

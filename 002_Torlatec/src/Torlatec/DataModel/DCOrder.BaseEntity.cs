@@ -3,7 +3,7 @@ using Torlatec.Common;
 
 namespace Torlatec.DataModel
 {
-    public abstract partial class DCOrder : TorlatecBaseEntity
+    public abstract partial class DCOrder : TorlatecBaseEntity, IdKey
     {
         /// <summary>
         /// Table type for this order type, following the same __DCType mapping as ClassId (types 8

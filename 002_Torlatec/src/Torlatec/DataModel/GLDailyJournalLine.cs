@@ -249,7 +249,7 @@ public class GLDailyJournalLine : ITableFieldData, TorlatecChildEntity
  public void saveFields(CustomWriter w, int SaveVersion)
  {
   var AccTypeVal = _AccountType;
-  // Account types above Creditor are written as Account, so the reader never meets a type code it
+  // Account types above Creditor are written as Finans, so the reader never meets a type code it
   // cannot map to Debtor, GLAccount or Creditor.
   if (AccTypeVal > (byte)GLJournalAccountType.Creditor)
       AccTypeVal = (byte)GLJournalAccountType.Finans;

@@ -5,10 +5,8 @@ namespace Torlatec.DataModel
     /// </summary>
     public class MeasurementAttribute : System.Attribute
     {
-        public StreamingPayload Payload { get; private set; }
         public MeasurementAttribute(StreamingPayload payload)
         {
-            Payload = payload;
         }
     }
 }

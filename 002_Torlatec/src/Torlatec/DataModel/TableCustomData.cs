@@ -98,19 +98,19 @@ namespace Torlatec.DataModel
                 var ce = MasterEntity as CrmCampaignMember;
                 if (ce != null)
                 {
-                    // A campaign member is stored against the lead, debtor, item or creditor it
+                    // A campaign member is stored against the debtor, creditor, prospect or contact it
                     // refers to. Any other DC type keeps class id 187.
                     _TableRowId = ce._DCRowId;
                     switch (ce._DCType)
                     {
-                        case CrmCampaignMemberType.Prospect:
                         case CrmCampaignMemberType.Debtor:
+                        case CrmCampaignMemberType.Creditor:
                             _TableId = ((byte)ce._DCType) - 1 + 50; // enum values 1 and 2 map to ClassId 50 and 51
                             break;
-                        case CrmCampaignMemberType.Item:
+                        case CrmCampaignMemberType.Prospect:
                             _TableId = 184;
                             break;
-                        case CrmCampaignMemberType.Creditor:
+                        case CrmCampaignMemberType.Contact:
                             _TableId = 60;
                             break;
                     }

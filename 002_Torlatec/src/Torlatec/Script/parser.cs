@@ -297,7 +297,7 @@ namespace Torlatec.Script
                         // is also tagged STRING and the keyword map can give the same id to
                         // another word. Any other spelling ends the declaration block, and the
                         // token is then parsed as a statement.
-                        if (string.Compare(token, "float", StringComparison.OrdinalIgnoreCase) != 0)
+                        if (string.Compare(token, "double", StringComparison.OrdinalIgnoreCase) != 0)
                             break;
                         valueType = ValueType.Double;
                     }

@@ -6,7 +6,7 @@ namespace ZenmeTor.GeneralLedger
 {
     /// <summary>
     /// Balance for one account, optionally split by VAT code and up to five dimensions, as read
-    /// from the service.
+    /// from the service; saveFields writes nothing.
     /// </summary>
     public class FinancialBalance : TorlatecStreamableEntity, IdKey, IRowId
     {
@@ -49,31 +49,8 @@ namespace ZenmeTor.GeneralLedger
         {
             return 124;
         }
-        /// <summary>
-        /// Writes every part loadFields can read: debit, credit, base amount, names, and VAT and
-        /// dimensions when present.
-        /// </summary>
         public void saveFields(CustomWriter w, int SaveVersion)
         {
-            int prop = 1 | 2 | 4 | 16 | (VatRowId != 0 ? 8 : 0) | (Dimensions != null ? 32 : 0);
-            w.writeByte((byte)prop);
-            w.writeNum(AccountRowId);
-            if ((prop & 8) != 0)
-            {
-                w.writeByte((byte)VatRowId);
-                w.writeByte(VatOperation);
-            }
-            w.writeNum(_Debit);
-            w.writeNum(_Credit);
-            w.writeNum(_AmountBase);
-            w.write(_AccountNumber);
-            w.write(_Name);
-            if ((prop & 32) != 0)
-            {
-                w.writeByte((byte)Dimensions.Length);
-                foreach (var d in Dimensions)
-                    StreamingManager.writeShortId((short)d, w);
-            }
         }
         public void loadFields(CustomReader r, int SavedWithVersion)
         {

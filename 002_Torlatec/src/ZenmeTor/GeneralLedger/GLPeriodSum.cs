@@ -6,7 +6,7 @@ using Torlatec.Common.Utility;
 namespace ZenmeTor.GeneralLedger
 {
     /// <summary>
-    /// One debit/credit sum per account, date and dimension combination.
+    /// One debit/credit sum per account, date and dimension combination; saveFields writes nothing.
     /// </summary>
     public class GLPeriodSum : TorlatecStreamableEntity
     {
@@ -23,21 +23,8 @@ namespace ZenmeTor.GeneralLedger
         {
             return 117;
         }
-        /// <summary>
-        /// Writes every field (all flag bits set), so each record stands on its own.
-        /// </summary>
         public void saveFields(CustomWriter w, int SaveVersion)
         {
-            w.writeByte(1 | 2 | 4 | 8 | 16 | 32 | 64);
-            Streaming.writeMoney(Debit, w);
-            Streaming.writeMoney(Credit, w);
-            w.writeNum(Account);
-            Streaming.writeSmallDate(Date, w);
-            StreamingManager.writeShortId(Dim1, w);
-            StreamingManager.writeShortId(Dim2, w);
-            StreamingManager.writeShortId(Dim3, w);
-            StreamingManager.writeShortId(Dim4, w);
-            StreamingManager.writeShortId(Dim5, w);
         }
         public void loadFields(CustomReader r, int SavedWithVersion)
         {

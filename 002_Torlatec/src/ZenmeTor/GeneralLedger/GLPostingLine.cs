@@ -142,7 +142,7 @@ namespace ZenmeTor.GeneralLedger
             {
                 p |= 2048;
                 // Settle type only travels when settlements are present; on load the bit restores
-                // only Voucher or None.
+                // only Voucher or Invoice.
                 if (SettleType != SettleValueType.Invoice) p |= 4096;
             }
             if (Streaming.HasValue(Project)) p |= 8192;

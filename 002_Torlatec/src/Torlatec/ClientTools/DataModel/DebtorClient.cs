@@ -17,18 +17,6 @@ namespace Torlatec.ClientTools.DataModel
         [StringLength(60), Display(Name = "Name", ResourceType = typeof(DCAccountText))]
         public string Name { get { return _Name; } set { _Name = value; NotifyPropertyChanged("Name"); } }
 
-        [StringLength(40), Display(Name = "Address1", ResourceType = typeof(DCAccountText))]
-        public string Address1 { get { return _Address1; } set { _Address1 = value; NotifyPropertyChanged("Address1"); } }
-
-        [StringLength(30), Display(Name = "City", ResourceType = typeof(DCAccountText))]
-        public string City { get { return _City; } set { _City = value; NotifyPropertyChanged("City"); } }
-
-        [StringLength(12), Display(Name = "ZipCode", ResourceType = typeof(DCAccountText))]
-        public string ZipCode { get { return _ZipCode; } set { _ZipCode = value; NotifyPropertyChanged("ZipCode"); } }
-
-        [ForeignKey(ForeignKeyTable = typeof(DebtorGroup)), Display(Name = "Group", ResourceType = typeof(DCAccountText))]
-        public string Group { get { return _Group; } set { _Group = value; NotifyPropertyChanged("Group"); } }
-
         [ForeignKey(ForeignKeyTable = typeof(DebtorPriceList)), Display(Name = "PriceList", ResourceType = typeof(DCAccountText))]
         public string PriceList { get { return _PriceList; } set { _PriceList = value; NotifyPropertyChanged("PriceList"); } }
 
