@@ -49,7 +49,6 @@ namespace Stregkodescanner
 			public const int companyList = 0x7f080026;
 			public const int btnStart = 0x7f080027;
 			public const int btnOrders = 0x7f080028;
-			public const int btnNewOrder = 0x7f080029;
 			public const int orderList = 0x7f08002a;
 			public const int projectList = 0x7f08002b;
 			public const int edtMode = 0x7f08002c;
@@ -160,6 +159,8 @@ namespace Stregkodescanner
 			public const int settingUseScanHardware = 0x7f0f003d;
 			public const int settingInventoryUseWarehouse = 0x7f0f003e;
 			public const int settingInventoryUseLocation = 0x7f0f003f;
+			public const int noEmployeeTitle = 0x7f0f0040;
+			public const int noEmployeeMessage = 0x7f0f0041;
 
 			private String()
 			{

@@ -224,10 +224,13 @@ namespace TorlatecServer
         /// <summary>
         /// True when the record belongs to the master: the master key fields are the fields that SetMaster
         /// gives a fresh record of this class (ids ending in "Id" and strings equal to the master's key); the
-        /// record must hold the same values there. Records that are not children match any master.
+        /// record must hold the same values there. Records that are not children match any master. Order lines
+        /// (debtor, creditor) are joined to their order by order number, as the server keys them.
         /// </summary>
         public static bool MatchesMaster(TorlatecBaseEntity rec, TorlatecBaseEntity master)
         {
+            if (rec is DCOrderLine line && master is DCOrder order)
+                return line._OrderNumber == order._OrderNumber;
             if (!(rec is TorlatecChildEntity))
                 return true;
             var t = rec.GetType();

@@ -31,16 +31,25 @@ namespace Stregkodescanner.Tests
         }
 
         [Fact]
-        public void ProjectJournalIsStoredOnExit()
+        public async Task ProjectJournalIsStoredOnExit()
         {
             var device = fx.LoggedInDevice("tap btnSettings", "type edtMode project", "tap btnSaveSettings");
 
-            var screen = ServerFixture.Run(device, "tap btnStart", "pick projectList 0", "scan 101", "type txtAmount 4", "tap btnEndScanning", "tap btnExit", "press YES");
+            var screen = ServerFixture.Run(device, "tap btnStart", "pick projectList 0", "scan 5701234000024", "type txtAmount 4", "tap btnEndScanning", "tap btnExit", "press YES");
             Assert.Contains("Linjerne er gemt i projektkladden", screen);
             ServerFixture.Run(device, "press OK");
 
             Assert.Contains(fx.Server.Store.Records<PrJournalLine>(1), l => l._Journal == "Scanner" && l._Project == "P100" && l._Item == "101"
                 && l._Qty == 4 && l._Employee == "10" && l._CostPrice == 80 && l._SalesPrice == 149);
+
+            // A new journal made by the helper holds its line.
+            var api = await fx.Api();
+            var project = new LanreNor.Torlatec.Project(api);
+            project.CreateJournal("NEW", null);
+            project.AddLine("5701234000017", 3, "P100");
+            Assert.Equal(ErrorCodes.Succeeded, project.Complete());
+            var line = Assert.Single(await api.Query<ProjectJournalLineClient>((await api.Query<ProjectJournalClient>()).Single(j => j.Journal == "NEW")));
+            Assert.Equal(("100", 3d), (line.Item, line.Qty));
         }
 
         [Fact]
@@ -65,8 +74,9 @@ namespace Stregkodescanner.Tests
         {
             var device = fx.LoggedInDevice(CountWithWarehouseAndLocation);
             ServerFixture.Run(device, "tap btnStart", "pick journalSelectionList 1", "scan 101", "press OK", "scan A1",
-                "type txtAmount 9", "tap btnEndScanning", "tap btnExit", "press YES", "press OK");
+                "type txtAmount 9", "tap btnNext", "scan 101", "press OK", "scan B2", "type txtAmount 5", "tap btnEndScanning", "tap btnExit", "press YES", "press OK");
             var counted = (await JournalLines("HOV")).Where(l => l.Item == "101" && l.Warehouse == "HOV" && l.Location == "A1").Sum(l => l.Qty);
+            var countedB2 = (await JournalLines("HOV")).Where(l => l.Item == "101" && l.Warehouse == "HOV" && l.Location == "B2").Sum(l => l.Qty);
             var before = Stock("101", "HOV", "A1");
 
             var screen = ServerFixture.Run(device, "menu journalPostModeOption", "pick journalSelectionList 1", "wait");
@@ -75,7 +85,7 @@ namespace Stregkodescanner.Tests
 
             Assert.Contains(fx.Server.Store.Records<InvTrans>(1), t => t._Item == "101" && t._Warehouse == "HOV" && t._Location == "A1"
                 && t._MovementType == (byte)InvMovementType.Counting && t._Qty == counted - before && t._Text == "10");
-            Assert.Equal(counted, Stock("101", "HOV", "A1"));
+            Assert.Equal((counted, countedB2), (Stock("101", "HOV", "A1"), Stock("101", "HOV", "B2")));
             Assert.Empty(await JournalLines("HOV"));
             Assert.Empty(await JournalLines("Optællingsbogføring"));
         }

@@ -1,3 +1,5 @@
+using Torlatec.ClientTools.DataModel;
+using Torlatec.Common;
 using Torlatec.DataModel;
 using Xunit;
 
@@ -16,10 +18,10 @@ namespace Stregkodescanner.Tests
         List<DebtorOrderLine> Lines() => fx.Server.Store.Table(1, "DebtorOrderLine").OfType<DebtorOrderLine>().ToList();
 
         [Fact]
-        public void NewOrderForACustomerIsStoredWithItsLines()
+        public async Task NewOrderForACustomerIsStoredWithItsLines()
         {
             var device = fx.LoggedInDevice();
-            int orders = Orders().Count, lines = Lines().Count;
+            int orders = Orders().Count;
 
             var screen = ServerFixture.Run(device, "tap btnStart", "type autocomplete Ukendt", "tap btnGoToLines");
             Assert.Contains("Kunden Ukendt findes ikke.", screen);
@@ -47,9 +49,10 @@ namespace Stregkodescanner.Tests
 
             var order = Assert.Single(Orders().Skip(orders));
             Assert.Equal("1002", order._DCAccount);
-            Assert.Equal(new[] { ("5701234000017", 2d), ("102", 1d) },
-                Lines().Skip(lines).Select(l => (l._Item, l._Qty)).ToArray());
-            Assert.All(Lines().Skip(lines), l => Assert.Equal(order._OrderNumber, l._OrderNumber));
+            var api = await fx.Api();
+            var stored = Assert.Single(await api.Query<DebtorOrderClient>(new[] { PropValuePair.GenereteWhereElements("OrderNumber", order._OrderNumber, CompareOperator.Equal) }));
+            Assert.Equal(new[] { ("100", 2d), ("102", 1d) },
+                (await api.Query<DebtorOrderLineClient>(stored)).Select(l => (l.Item, l.Qty)).ToArray());
         }
 
         [Fact]
@@ -122,7 +125,7 @@ namespace Stregkodescanner.Tests
 
             screen = ServerFixture.Run(device, "tap btnExit", "press YES");
             Assert.Contains("Ordren er oprettet.", screen);
-            Assert.Equal(new[] { ("5701234000031", 1d), ("101", 2d) },
+            Assert.Equal(new[] { ("102", 1d), ("101", 2d) },
                 Lines().Skip(lines).Select(l => (l._Item, l._Qty)).ToArray());
         }
 

@@ -78,8 +78,9 @@ namespace Stregkodescanner
 
 
             tbxBarcode.Text = tbxBarcode.Text + " " + ScanResult;
-            // Reads the saved "Mode" setting, not Common.Mode.
-            if (Common.GetSetting("Mode") == "inventoryCount")
+            // Reads the saved "Mode" setting, not Common.Mode; offline work is the order flow, with
+            // no catalog.
+            if (!Common.OfflineMode && Common.GetSetting("Mode") == "inventoryCount")
             {
                 txtProductName.Visibility = ViewStates.Visible;
 

@@ -260,8 +260,8 @@ namespace Stregkodescanner
             var itemStorages = await Common.CApi.Query<InvItemStorageClient>();
 
             var skCounting = new List<InvJournalLineClient>();
-            // The OrderBy on Item is what makes the change-of-item grouping below work. The ThenBy
-            // calls only order lines within one item.
+            // The sort puts the lines of one item, warehouse and location together, which the
+            // grouping below relies on.
             var invJourLines = lines.OrderBy(i => i.Item);
 
             if (Common.GetSetting("InventoryUseWarehouse", false))
@@ -280,8 +280,8 @@ namespace Stregkodescanner
 
             foreach (var line in lines)
             {
-                // The first scanned line opens the first group. Later groups are opened only on an
-                // item change.
+                // The first scanned line opens the first group. Later groups are opened when the
+                // item, warehouse or location changes.
                 if (skCounting.Count() == 0)
                 {
                     skCounting.Add(new InvJournalLineClient());
@@ -293,13 +293,12 @@ namespace Stregkodescanner
                     skCounting.Last().SetMaster(opt);
                 }
 
-                // A group closes only when the Item changes. Lines with the same item but another
-                // warehouse or location still add into the current group, even though the sort
-                // puts them next to each other.
-                if (lastLine != null && line.Item != lastLine.Item)
+                // A group closes when the item, warehouse or location changes, so each location is
+                // adjusted to its own count.
+                if (lastLine != null && (line.Item != lastLine.Item || line.Warehouse != lastLine.Warehouse || line.Location != lastLine.Location))
                 {
                     // The previous group is finished before the new one starts, so the accumulated
-                    // quantity and employees belong only to lastLine's item.
+                    // quantity and employees belong only to lastLine's item and location.
                     SetText_Qty_And_TypeCounting(lastLine, skCounting.Last(), itemStorages, lastJournalLineEmployees, ref amountOfItemCounted);
 
                     // An item whose count equals available stock needs no adjustment line, so its

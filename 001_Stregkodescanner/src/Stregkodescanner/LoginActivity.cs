@@ -12,8 +12,8 @@ namespace Stregkodescanner
 {
     /// <summary>
     /// The start screen: log in, pick a company, then go on by the "Mode" setting. The offline
-    /// entry goes on the same way without logging in. Back on the screen that follows logs out
-    /// and returns here.
+    /// entry starts the order flow without logging in, whatever the Mode. Back on the screen that
+    /// follows logs out and returns here.
     /// </summary>
     [Activity(Label = "Stregkodescanner", MainLauncher = true, ConfigurationChanges = Android.Content.PM.ConfigChanges.ScreenSize | Android.Content.PM.ConfigChanges.Orientation)]
     public class LoginActivity : Activity
@@ -106,7 +106,8 @@ namespace Stregkodescanner
         private void btnOffline_Click(object sender, EventArgs e)
         {
             Common.OfflineMode = true;
-            StartMode();
+            Common.OrderMode = "new";
+            StartActivity(typeof(CustomerSelection));
         }
 
         void StartMode()

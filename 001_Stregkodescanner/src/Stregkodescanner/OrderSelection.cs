@@ -10,8 +10,7 @@ using Torlatec.ClientTools.DataModel;
 namespace Stregkodescanner
 {
     /// <summary>
-    /// Lists the sales orders; a pick scans more lines into that order, "new order" goes to the
-    /// customer selection instead.
+    /// Lists the sales orders; a pick scans more lines into that order.
     /// </summary>
     [Activity(Label = "Ordrer")]
     public class OrderSelection : Activity
@@ -26,7 +25,6 @@ namespace Stregkodescanner
 
             orderList = FindViewById<ListView>(Resource.Id.orderList);
             orderList.ItemClick += OrderList_ItemClick;
-            FindViewById<Button>(Resource.Id.btnNewOrder).Click += btnNewOrder_Click;
 
             var orders = await Common.CApi.Query<DebtorOrderClient>();
             var debtors = await Common.CApi.Query<DebtorClient>();
@@ -47,16 +45,6 @@ namespace Stregkodescanner
             // ScanLoop reads the number with GetIntExtra, so it is put as an int.
             scanLoopActivity.PutExtra("OrderNumber", selectedOrder.Number);
             StartActivity(scanLoopActivity);
-        }
-
-        /// <summary>
-        /// This screen closes, so Back on the customer selection (log out) returns to the login.
-        /// </summary>
-        private void btnNewOrder_Click(object sender, EventArgs e)
-        {
-            Common.OrderMode = "new";
-            StartActivity(typeof(CustomerSelection));
-            Finish();
         }
     }
 }

@@ -560,7 +560,7 @@ namespace Stregkodescanner
 
         /// <summary>
         /// Offline mode leaves the offline text on the label. The currency falls back to the
-        /// company currency when there is no order or the order's currency is NotUsed. Unmapped
+        /// company currency when there is no order or the order's currency is XXX. Unmapped
         /// currencies show their enum name as the symbol.
         /// </summary>
         private void UpdateTotalPrice()
@@ -683,11 +683,11 @@ namespace Stregkodescanner
                     case "project":
                         logErrorCodePr = project.AddLine(result, amount, projectNumber);
 
-                        if (logErrorCodePr == ErrorCodes.LoginAlreadyLoggedIn)
+                        if (logErrorCodePr == ErrorCodes.UserDoesNotExist)
                         {
                             // The dialog is not awaited, so AddResult carries on at once.
-                            DCDialog.ShowDialog(Resources.GetString(Resource.String.loginAlreadyLoggedInTitle),
-                                                string.Format(Resources.GetString(Resource.String.loginAlreadyLoggedInMessage), Common.CApi.session.LoginId),
+                            DCDialog.ShowDialog(Resources.GetString(Resource.String.noEmployeeTitle),
+                                                string.Format(Resources.GetString(Resource.String.noEmployeeMessage), Common.CApi.session.LoginId),
                                                 false, false,
                                                 DCDialog.MessageResult.OK,
                                                 DCDialog.MessageResult.NONE,

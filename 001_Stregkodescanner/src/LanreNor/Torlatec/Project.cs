@@ -59,14 +59,14 @@ namespace LanreNor.Torlatec
                 PropValuePair.GenereteWhereElements("_EAN", item)
             };
             where.Last().Nodetype = SelectType.Or;
-            // When neither the item number nor the EAN matches, items is null and reading its
-            // warehouse throws.
+            // When neither the item number nor the EAN matches, items is null and reading it
+            // throws.
             var items = CApi.Query<InvItem>(where).Result.FirstOrDefault();
 
             lines.Add(new ProjectJournalLineClient
             {
                 Date = DateTime.Now,
-                Item = item,
+                Item = items._Item,
                 Qty = quantity,
                 Project = projectNumber,
                 Employee = Employee.Number,
@@ -92,7 +92,8 @@ namespace LanreNor.Torlatec
             if (journal == null) return null;
 
             var order = new DebtorOrder { _DCAccount = journal._DCAccount };
-            var priceLookup = new FindPrices(order, CApi);
+            var priceLookup = new FindPrices(order, CApi) { UseCustomerPrices = true };
+            System.Threading.Tasks.Task.Run(() => priceLookup.loadPriceList()).Wait();
 
             return priceLookup;
         }
@@ -129,14 +130,10 @@ namespace LanreNor.Torlatec
             var journals = journalHeaders;
             journalInsertRestult = CApi.Insert(journals).Result;
 
-            // Lines get the journal as master only when the header insert did not succeed, such as
-            // when it already exists.
-            if (journalInsertRestult != ErrorCodes.Succeeded)
+            // Lines get the journal as master whether it was just inserted or already exists.
+            foreach (var line in lines)
             {
-                foreach (var line in lines)
-                {
-                    line.SetMaster(journals[0]);
-                }
+                line.SetMaster(journals[0]);
             }
 
             linesInsertResult = CApi.Insert(lines).Result;

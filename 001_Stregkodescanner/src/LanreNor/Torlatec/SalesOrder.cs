@@ -136,9 +136,10 @@ namespace LanreNor.Torlatec
                 PropValuePair.GenereteWhereElements("_EAN", item)
             };
             where.Last().Nodetype = SelectType.Or;
-            // Matches item number or EAN like the project journal; the first hit is used for
-            // pricing.
+            // Matches item number or EAN like the project journal; the first hit gives the line its
+            // item number and its price.
             var items = CApi.Query<InvItemClient>(where).Result.FirstOrDefault();
+            orderLine.Item = items?.Item ?? item;
 
             PriceLookup.SetPriceFromItem(orderLine, items);
 
@@ -231,9 +232,8 @@ namespace LanreNor.Torlatec
         {
             PriceLookup = new FindPrices(orderHeader, CApi);
             PriceLookup.UseCustomerPrices = true;
-            // The price list load is started but not awaited, so early lines may be priced before
-            // it finishes.
-            PriceLookup.loadPriceList();
+            // The price list is loaded before any line is priced.
+            System.Threading.Tasks.Task.Run(() => PriceLookup.loadPriceList()).Wait();
         }
         void LoadHeader(string field, string value)
         {

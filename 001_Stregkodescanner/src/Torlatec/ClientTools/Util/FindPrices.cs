@@ -98,16 +98,18 @@ namespace Torlatec.ClientTools.Util
         }
 
         /// <summary>
-        /// Prices a purchase line from its item. A line that is not new keeps a price already on
-        /// it.
+        /// Prices a purchase line from its item, found by number or EAN; the line takes the item's
+        /// number. A line that is not new keeps a price already on it.
         /// </summary>
         public async Task GetCustomerPrice(CreditorOrderLineClient line, bool IsNewLine)
         {
             if (!IsNewLine && line._Price != 0)
                 return;
 
-            var where = new List<PropValuePair> { PropValuePair.GenereteWhereElements("Item", line._Item, CompareOperator.Equal) };
+            var where = new List<PropValuePair> { PropValuePair.GenereteWhereElements("Item", line._Item, CompareOperator.Equal), PropValuePair.GenereteWhereElements("EAN", line._Item, CompareOperator.Equal) };
+            where.Last().Nodetype = SelectType.Or;
             var item = (await api.Query<InvItemClient>(where)).FirstOrDefault();
+            line._Item = item?._Item ?? line._Item;
 
             SetPriceFromItem(line, item);
         }
