@@ -11,14 +11,14 @@ using ZenmeTor.DebtorCreditor;
 namespace TorlatecServer
 {
     /// <summary>
-    /// The debtor/creditor, project, system and CRM calls whose replies carry content: invoices posted from
-    /// order or project lines (stored invoice, its InvTrans and an open post), orders made from invoices,
-    /// orders, offers and projects, settlements of open posts, project journal posting and totals, and the
-    /// system lookups answered from the store.
+    /// The debtor/creditor, project, system and CRM calls: invoices posted from order or project lines (stored
+    /// invoice, its InvTrans and an open post), orders made from invoices, orders, offers and projects, orders
+    /// joined, moved, priced and approved, settlements of open posts, project journal posting and totals, CRM
+    /// campaign members, and the system lookups answered from the store.
     /// </summary>
     public static partial class Handlers
     {
-        /// <summary>Per (company, key): server values, accountant rights and payment ids handed out.</summary>
+        /// <summary>Per (company, key): server values, accountant rights, payment ids handed out and employee passwords.</summary>
         static readonly Dictionary<(int, string), object> values = new Dictionary<(int, string), object>();
 
         /// <summary>Marked InvTrans pairs: (company, item, marking id of the transaction) → marking id of the other.</summary>
@@ -112,6 +112,32 @@ namespace TorlatecServer
             return order;
         }
 
+        /// <summary>
+        /// Moves the stored lines of one order (all, or the one with that RowId) to the end of the other, RowIds
+        /// kept, and sums both orders.
+        /// </summary>
+        static ErrorCodes MoveLines(Call c, DCOrder from, DCOrder to, int lineId = 0)
+        {
+            if (from == null || to == null)
+                return ErrorCodes.CouldNotFind;
+            if (from == to)
+                return ErrorCodes.NoChange;
+            var lines = OrderLines(c, from).Where(l => lineId == 0 || l.RowId == lineId).ToList();
+            if (lineId != 0 && lines.Count == 0)
+                return ErrorCodes.CouldNotFind;
+            var n = OrderLines(c, to).Select(l => l._LineNumber).DefaultIfEmpty(0).Max();
+            foreach (var l in lines)
+            {
+                var id = l.RowId;
+                ((TorlatecChildEntity)l).SetMaster(to);
+                Entities.SetRowId(l, id);
+                l._LineNumber = ++n;
+            }
+            Totals(c, from);
+            Totals(c, to);
+            return ErrorCodes.Succes;
+        }
+
         #region invoices
         /// <summary>
         /// The invoice of the lines: a stored invoice (the number asked for, else the next), its lines as InvTrans,
@@ -132,8 +158,6 @@ namespace TorlatecServer
                 t._Date = inv._Date;
                 t._InvoiceNumber = (int)inv._InvoiceNumber;
                 t._LineNumber = ++line;
-                if (t._CostValueCent == 0)
-                    t._CostValueCent = (long)Math.Round((double)Entities.Convert(Entities.Get(t, "CostPrice") ?? 0d, typeof(double)) * t._Qty * 100);
             }
             inv._LineTotal = lines.Sum(t => Amount(t._Qty, t._Price, t._DiscountPct, t._Discount));
             inv._CostValue = lines.Sum(t => t._CostValueCent) / 100d;
@@ -248,9 +272,14 @@ namespace TorlatecServer
                 if ((option & 32) != 0)
                     t._Qty = l._QtyDelivered;
                 t._OrderNumber = order._OrderNumber;
+                t._CostValueCent = CostCent(c, l._Item, t._Qty, l._CostPrice != 0 ? l._CostPrice : (double?)null);
                 return t;
             }).ToList();
-            var res = Invoice(c, dcType == 2 ? (byte)2 : (byte)1, order._DCAccount, date, number ?? order._InvoiceNumber, order, trans, simulate, (option & 16) != 0);
+            // a number asked for that an invoice has already is refused: no invoice number is given twice
+            number = number ?? order._InvoiceNumber;
+            if (long.TryParse(number, out var nr) && nr != 0 && Recs<DCInvoice>(c, InvoiceTable(dcType)).Any(i => i._InvoiceNumber == nr && (dcType != 2 || i._DCAccount == order._DCAccount)))
+                return ErrorCodes.InvoiceWasUsed;
+            var res = Invoice(c, dcType == 2 ? (byte)2 : (byte)1, order._DCAccount, date, number, order, trans, simulate, (option & 16) != 0);
             if (!simulate)
             {
                 RemovePosted(c, stored, lines);
@@ -392,7 +421,7 @@ namespace TorlatecServer
         static List<ProjectTrans> OpenProjectTrans(Call c, string project, DateTime from, DateTime to, string category = null)
         {
             return Recs<ProjectTrans>(c, "ProjectTrans").Where(t => (project == null || t._Project == project) && InRange(t._Date, from, to)
-                && (category == null || t._PrCategory == category) && t._InvoicedOn == 0 && t._SendToOrder == 0).ToList();
+                && (category == null || t._PrCategory == category) && t._InvoicedOn == 0 && !t._Invoiced && t._SendToOrder == 0).ToList();
         }
 
         /// <summary>num line, SmallDate, s project (0 = same as before) … until num 0: the project transactions named.</summary>
@@ -491,12 +520,76 @@ namespace TorlatecServer
             {
                 t._Voucher = voucher;
                 t._LineNumber = ++line;
+                t._PrJournalPostedId = Entities.GetRowId(posted);
                 c.Store.Add(c.CompanyId, t);
             }
             RemovePosted(c, stored, lines);
             return c.Posted(Entities.GetRowId(posted));
         }
         #endregion
+
+        /// <summary>Tables of transactions and what they make: postings, open posts, invoices, posted journals, stock.</summary>
+        static bool IsTrans(string table)
+        {
+            return table.EndsWith("Trans") || table.EndsWith("TransOpen") || table.EndsWith("Invoice") || table.EndsWith("Posted") || table == "InvItemStorage";
+        }
+
+        /// <summary>
+        /// With the user's password: clears the call's company's tables that pass the test, with the settlements and
+        /// marks made in it, and with company removes the company itself.
+        /// </summary>
+        static ErrorCodes Erase(Call c, string password, Func<string, bool> which, bool company)
+        {
+            var comp = c.Store.GetCompany(c.CompanyId);
+            if (comp == null)
+                return ErrorCodes.CouldNotFind;
+            if (password != c.Store.Password)
+                return ErrorCodes.UserOrPasswordIsWrong;
+            foreach (var t in c.Store.TableNames(comp.RowId).Where(which))
+                c.Store.Table(comp.RowId, t).Clear();
+            settlements.RemoveAll(x => x.Company == comp.RowId);
+            foreach (var k in marks.Keys.Where(k => k.Company == comp.RowId).ToList())
+                marks.Remove(k);
+            if (company)
+                c.Store.Companies.Remove(comp);
+            return ErrorCodes.Succes;
+        }
+
+        /// <summary>
+        /// Copies company from's records of the tables that pass the test into company to with their RowIds; a record whose
+        /// key to already has is left out, one whose RowId it has gets a new one.
+        /// </summary>
+        static void CopyTables(Call c, int from, int to, Func<string, bool> which)
+        {
+            foreach (var t in c.Store.TableNames(from).Where(which))
+            {
+                var into = c.Store.Table(to, t);
+                foreach (var r in c.Store.Table(from, t).Where(r => !(r is IdKey k) || !into.Any(x => (x as IdKey)?.KeyStr == k.KeyStr)).ToList())
+                {
+                    var (rec, id) = (Entities.Create(t, r), Entities.GetRowId(r));
+                    if (!Entities.HasRowId(rec) || into.Any(x => Entities.GetRowId(x) == id))
+                        c.Store.Add(to, rec);
+                    else
+                    {
+                        Entities.SetRowId(rec, id);
+                        rec.CompanyId = to;
+                        into.Add(rec);
+                    }
+                }
+            }
+        }
+
+        /// <summary>The user's stored access to the call's company (made when there is none), given those rights.</summary>
+        static CompanyUserAccess Access(Call c, int uid, long rights)
+        {
+            var a = Recs<CompanyUserAccess>(c, "CompanyUserAccess").FirstOrDefault(x => x._Uid == uid);
+            if (a == null)
+                c.Store.Add(c.CompanyId, a = (CompanyUserAccess)Entities.Create("CompanyUserAccess"));
+            a._Uid = uid;
+            a._Rights = rights;
+            if (uid == c.Store.User.Uid) a._Name = c.Store.User._Name;
+            return a;
+        }
 
         static void AddJobs()
         {
@@ -509,6 +602,38 @@ namespace TorlatecServer
                 if (inv == null) return ErrorCodes.CouldNotFind;
                 if ((flags & 1) != 0) inv._SendTimeOIO = DateTime.Now;
                 else inv._SendTime = DateTime.Now;
+                return ErrorCodes.Succes;
+            });
+            Ok("448d876e-25bb-4e96-bd30-33a393b05ce2", "DebtorCreditor.InvoiceAPI.UpdateNote", c =>
+            {
+                // byte DC type, s account, num line, num invoice RowId, SmallDate, s note: the note of that invoice line
+                var dcType = c.R.readByte();
+                var account = c.R.readString();
+                var line = (int)c.R.readNum();
+                var id = (int)c.R.readNum();
+                Streaming.readSmallDate(c.R);
+                var t = Recs<InvTrans>(c, "InvTrans").FirstOrDefault(x => x._InvoiceRowId == id && x._LineNumber == line && (dcType == 0 || x._MovementType == dcType) && (account == null || x._DCAccount == account));
+                if (t == null) return ErrorCodes.CouldNotFind;
+                t._Note = c.R.readString();
+                return ErrorCodes.Succes;
+            });
+            Ok("485fa1ca-7c78-4b8a-b23b-c9c09448e1a9", "DebtorCreditor.InvoiceAPI.InvoiceAddCost", c =>
+            {
+                // s account, num creditor invoice RowId, SmallDate, cost lines: each amount goes onto the cost of the
+                // invoice's lines of its item (no item: all its lines), shared by quantity
+                var account = c.R.readString();
+                var id = c.R.readNum();
+                Streaming.readSmallDate(c.R);
+                var costs = c.ReadList<CreditorOrderCostLine>("CreditorOrderCostLine");
+                var inv = Recs<DCInvoice>(c, "CreditorInvoice").FirstOrDefault(i => i.RowId == id && i._DCAccount == account);
+                if (inv == null) return ErrorCodes.CouldNotFind;
+                var lines = InvoiceLines(c, inv);
+                Func<CreditorOrderCostLine, List<InvTrans>> on = k => lines.Where(t => k._Item == null || t._Item == k._Item).ToList();
+                if (costs.Any(k => on(k).Sum(t => t._Qty) == 0)) return ErrorCodes.NoLinesFound;
+                foreach (var k in costs)
+                    foreach (var t in on(k))
+                        t._CostValueCent += (long)Math.Round(k._Amount * t._Qty / on(k).Sum(x => x._Qty) * 100);
+                inv._CostValue = lines.Sum(t => t._CostValueCent) / 100d;
                 return ErrorCodes.Succes;
             });
             Add("0d2039e1-7c01-4df1-b7ac-0b0a972da114", "DebtorCreditor.InvoiceAPI.GetInvoicePdf(Guid)", c =>
@@ -578,6 +703,52 @@ namespace TorlatecServer
                     offer._RelatedOrder = order._OrderNumber;
                 return (long)order._OrderNumber << 32;
             });
+            Ok("62b3638d-1cdc-4f02-935c-7d27f8b32bc6", "DebtorCreditor.OrderAPI.JoinTwoOrders", c =>
+            {
+                // num order to delete, num order it joins, byte DC type: the lines move, the first order goes
+                var del = c.R.readNum();
+                var into = c.R.readNum();
+                var table = OrderTable(c.R.readByte());
+                var from = (DCOrder)ByRowId(c, table, del);
+                var res = MoveLines(c, from, (DCOrder)ByRowId(c, table, into));
+                if (res == ErrorCodes.Succes)
+                    c.Store.Remove(c.CompanyId, from);
+                return res;
+            });
+            Ok("25c51e5a-4047-4d3c-b415-0f1d710d40e4", "DebtorCreditor.OrderAPI.MoveOrderLine", c =>
+            {
+                var from = c.R.readNum();
+                var to = c.R.readNum();
+                var line = (int)c.R.readNum();
+                var table = OrderTable(c.R.readByte());
+                return MoveLines(c, (DCOrder)ByRowId(c, table, from), (DCOrder)ByRowId(c, table, to), line);
+            });
+            Ok("3df5b4da-7873-4cd1-83e6-dfaafd51b5a3", "DebtorCreditor.OrderAPI.RecalcOrderPrices", c =>
+            {
+                // byte DC type, order RowIds until 0 (an empty list is the 0 alone): the lines take their item's prices
+                var dcType = c.R.readByte();
+                var orders = new List<DCOrder>();
+                for (var id = dcType == 0 ? 0 : c.R.readNum(); id != 0; id = c.R.readNum())
+                    orders.Add((DCOrder)ByRowId(c, OrderTable(dcType), id));
+                if (orders.Contains(null)) return ErrorCodes.CouldNotFind;
+                foreach (var l in orders.SelectMany(o => OrderLines(c, o)))
+                    if (ByField(c, "InvItem", "Item", l._Item) is InvItem item)
+                    {
+                        l._Price = dcType == 2 ? item._PurchasePrice : item._SalesPrice1;
+                        l._CostPrice = item._CostPrice;
+                    }
+                orders.ForEach(o => Totals(c, o));
+                return ErrorCodes.Succes;
+            });
+            Ok("42760e61-6948-4825-adbf-78854240ba91", "DebtorCreditor.OrderAPI.Approve", c =>
+            {
+                var id = c.R.readNum();
+                var order = (DCOrder)ByRowId(c, OrderTable(c.R.readByte()), id);
+                if (order == null) return ErrorCodes.CouldNotFind;
+                order._Approved = true;
+                order._ApprovedDate = DateTime.UtcNow;
+                return ErrorCodes.Succes;
+            });
             Add("78fc53a8-5edc-4406-b933-d7e8740a70e2", "DebtorCreditor.OrderAPI.CreateOrderFromInvoice", c =>
             {
                 var id = c.R.readNum();
@@ -590,6 +761,7 @@ namespace TorlatecServer
                 var invert = (options & (int)CreditOrderOption.InvertSign) != 0;
                 var order = NewOrder(c, offer ? "DebtorOffer" : OrderTable(Ledger(dcType)), inv, InvoiceLines(c, inv), l => { if (invert) l._Qty = -l._Qty; });
                 order._DCAccount = account ?? inv._DCAccount;
+                order._InvoiceNumber = null; // the copy is invoiced under a new number
                 return c.Object(order);
             });
             Add("68fc53a6-5edc-4406-b933-d7e8740a70d1", "DebtorCreditor.OrderAPI.CreateOrderFromOrder", c =>
@@ -863,11 +1035,22 @@ namespace TorlatecServer
                 var proj = ByField(c, "Project", "Number", project);
                 if (proj == null) return ErrorCodes.CouldNotFind;
                 var trans = OpenProjectTrans(c, project, from, to);
-                var order = NewOrder(c, "DebtorOrder", null, trans, l => l._Price = l._SalesPrice);
+                // the request names no order type: what is made from a project is the project's invoice proposal
+                var order = NewOrder(c, "ProjectInvoiceProposal", null, trans, l => l._Price = l._SalesPrice);
                 order._DCAccount = S(proj, "DCAccount");
+                order._Project = project;
                 foreach (var t in trans)
                     t._SendToOrder = order._OrderNumber;
                 return c.Object(order);
+            });
+            Ok("637429ad-5aa3-456e-bc07-053c02a070fa", "Project.InvoiceAPI.MarkAsInvoiced", c =>
+            {
+                var proj = ByRowId(c, "Project", c.R.readNum());
+                var trans = ReadProjectTransKeys(c);
+                if (proj == null || trans.Count == 0) return ErrorCodes.CouldNotFind;
+                foreach (var t in trans)
+                    t._Invoiced = true;
+                return ErrorCodes.Succes;
             });
             Add("0f95395c-52af-435b-9312-d4b6766523e3", "Project.InvoiceAPI.RegenerateOrderFromProject", c =>
             {
@@ -978,6 +1161,109 @@ namespace TorlatecServer
                 w.write(values.TryGetValue((id != 0 ? id : c.CompanyId, "ServerValue"), out var v) ? (string)v : null);
                 return Call.Bytes(w);
             });
+            Ok("6de68824-3f23-4fa4-b767-c3927ebb4453", "System.CompanyAPI.CreateCopy", c =>
+            {
+                var from = c.Store.GetCompany((int)c.R.readNum());
+                var copy = c.R.readByte();
+                var name = c.R.readString();
+                if (from == null)
+                    return ErrorCodes.CouldNotFind;
+                if (string.IsNullOrWhiteSpace(name))
+                    return ErrorCodes.KeyIsEmpty;
+                if (c.Store.Companies.Any(x => string.Equals(x._Name, name, StringComparison.OrdinalIgnoreCase)))
+                    return ErrorCodes.KeyExists;
+                var comp = new Company { RowId = c.Store.Companies.Max(x => x.RowId) + 1 };
+                Entities.CopyByName(from, comp);
+                comp._Name = name;
+                comp._OwnerUid = c.Store.User.Uid;
+                comp._Created = DateTime.Today;
+                comp._Deleted = comp._Deactivated = DateTime.MinValue;
+                c.Store.Companies.Add(comp);
+                // base data always; transactions, physical vouchers and attachments when copy has bit 1, 2 or 4
+                Func<string, int> part = t => IsTrans(t) ? 1 : t.StartsWith("Document") ? 2 : t == "TableAddOnData" ? 4 : 0;
+                CopyTables(c, from.RowId, comp.RowId, t => part(t) == 0 || (copy & part(t)) != 0);
+                return ErrorCodes.Succes;
+            });
+            Ok("dbd8788b-68f0-4234-9149-0f8983df09a6", "System.CompanyAPI.CopyBaseData", c =>
+            {
+                var (from, to, what) = (c.Store.GetCompany((int)c.R.readNum()), c.Store.GetCompany((int)c.R.readNum()), c.R.readNum());
+                if (from == null || to == null)
+                    return ErrorCodes.CompanyDoesNotExist;
+                // the mask's bits: dimensions, transaction types, number series, payments, journals, groups, chart of accounts, VAT, project
+                Func<string, long> bit = t => t.StartsWith("GLDimType") ? 1 : t == "GLTransType" ? 2 : t == "NumberSerie" ? 4 : t == "PaymentTerm" || t.EndsWith("PaymentFormat") ? 8
+                    : t.EndsWith("Journal") ? 0x10 : t.EndsWith("Group") ? 0x20 : t == "GLAccount" ? 0x40 : t.StartsWith("GLVat") ? 0x80 : t == "PrCategory" || t == "PrType" || t == "PrStandard" ? 0x100 : 0;
+                CopyTables(c, from.RowId, to.RowId, t => (bit(t) & what) != 0);
+                return ErrorCodes.Succes;
+            });
+            // Delete/Undelete and Deactivate/Activate: the bool sent is true to clear the company's date, false to set it
+            foreach (var (g, n, field, already) in new[] { ("145d178a-1a43-41f3-a52d-0bdff8d567a2", "Delete/Undelete", "_Deleted", ErrorCodes.RecordIsAlreadyDeleted),
+                ("0bac6cd2-7b1a-46c9-bca0-82455e8e447a", "Deactivate/Activate", "_Deactivated", ErrorCodes.CompanyIsDeactivated) })
+                Ok(g, "System.CompanyAPI." + n, c =>
+                {
+                    var clear = c.R.readBoolean();
+                    var comp = c.Store.GetCompany(c.CompanyId);
+                    if (comp == null)
+                        return ErrorCodes.CouldNotFind;
+                    if (!clear && D(comp, field) != DateTime.MinValue)
+                        return already;
+                    Entities.Set(comp, field, clear ? DateTime.MinValue : DateTime.Today);
+                    return ErrorCodes.Succes;
+                });
+            Ok("1ccdc82e-6a32-444b-bbe8-720aa3075130", "System.CompanyAPI.SwapDoInvoice", c =>
+            {
+                var comp = c.Store.GetCompany(c.CompanyId);
+                if (comp == null)
+                    return ErrorCodes.CouldNotFind;
+                comp._DoInvoice = !comp._DoInvoice;
+                return ErrorCodes.Succes;
+            });
+            Ok("3ef94184-db3e-430e-a305-079ca102a5ae", "System.CompanyAPI.EraseCompany", c => Erase(c, c.R.readString(), t => true, true));
+            Ok("3a65948a-04d9-4451-92be-ab7365a8160d", "System.CompanyAPI.EraseAllTransactions", c => Erase(c, c.R.readString(), IsTrans, false));
+            Add("6825ad03-6bd0-40da-b5bf-f04ef65dea59", "System.CompanyAPI.GDPRCleanup/GDPRTextCleanup", c =>
+            {
+                // One request id: GDPRCleanup calls C3 and reads an error code, GDPRTextCleanup calls C1 and reads a
+                // count and that many numbers. The cleanup is the host's own work: none is done here, so the count is 0,
+                // with a 0 after it since the client takes a one-byte reply for an error code.
+                if (c.Op != "C1")
+                    return ErrorCodes.Succes;
+                var w = c.W();
+                w.writeNum(0);
+                w.writeByte0();
+                return Call.Bytes(w);
+            });
+            Ok("ffff9d3e-38bc-4302-bf1a-be780c4b6302", "System.UserAPI.CopyUserLayout", c =>
+                // the store keeps one user, so the only layout there is to copy is the user's own: nothing changes
+                string.Equals(c.R.readString(), c.Store.User._LoginId, StringComparison.OrdinalIgnoreCase) ? ErrorCodes.Succes : ErrorCodes.UserDoesNotExist);
+            Ok("3146f873-7135-48fd-a473-ad649a75ff18", "System.EmployeeAPI.SetPasswordOnEmployee", c =>
+            {
+                // on the user's own employee in the company; Employee has no field for it, so it is kept in values
+                var password = c.R.readString();
+                var u = c.Store.User;
+                var emp = Recs<Employee>(c, "Employee").FirstOrDefault(e => e._Uid == u.Uid || string.Equals(e._UserLogidId, u._LoginId, StringComparison.OrdinalIgnoreCase));
+                if (string.IsNullOrEmpty(password))
+                    return ErrorCodes.FieldCannotBeBlank;
+                if (emp == null)
+                    return ErrorCodes.CouldNotFind;
+                values[(c.CompanyId, "EmployeePassword " + emp._Number)] = password;
+                return ErrorCodes.Succes;
+            });
+            Ok("1149815c-3f19-4aec-80ee-7e9aa7bb5025", "System.EmailAPI.Send", c =>
+            {
+                // the mail goes to the store's outbox and the log, through a stored e-mail setup (CompanySMTP)
+                var setup = c.R.readString();
+                var m = new ZenmeTor.System.EmailAPI.EmailContent { To = c.R.readString(), CC = c.R.readString(), Bcc = c.R.readString(), Subject = c.R.readString(), Body = c.R.readString(), BodyIsHtml = c.R.readBoolean() };
+                var files = new List<ZenmeTor.System.EmailAPI.EmailAttachment>();
+                for (var i = c.R.readNum(); i > 0; i--)
+                    files.Add(new ZenmeTor.System.EmailAPI.EmailAttachment { Attachment = StreamingManager.readBytes(c.R), Extension = (FileextensionsTypes)c.R.readByte(), Name = c.R.readString() });
+                m.Attachments = files;
+                if (string.IsNullOrWhiteSpace(m.To))
+                    return ErrorCodes.NoEmail;
+                if (ByKey(c, "CompanySMTP", setup) == null)
+                    return ErrorCodes.CouldNotFind;
+                c.Store.Outbox.Add(m);
+                c.Server.Log?.WriteLine("outbox: " + setup + " to " + m.To + ": " + m.Subject + " [" + string.Join(", ", files.Select(f => f.Name)) + "]");
+                return ErrorCodes.Succes;
+            });
             Ok("5d1139a6-6bad-40c9-92f1-eada557b6e8f", "System.CompanyAccessAPI.GiveAccountantAccess", c =>
             {
                 var pid = c.R.readNum();
@@ -1005,13 +1291,20 @@ namespace TorlatecServer
                 var a = t.OfType<CompanyUserAccess>().FirstOrDefault(x => x._Uid == uid);
                 if (method != 1)
                     return a != null && t.Remove(a) ? ErrorCodes.Succes : ErrorCodes.CouldNotFind;
-                if (a == null)
-                    c.Store.Add(c.CompanyId, a = (CompanyUserAccess)Entities.Create("CompanyUserAccess"));
-                a._Uid = uid;
-                a._Rights = rights;
+                a = Access(c, uid, rights);
                 a._Menu = menu;
                 Entities.Set(a, "_Flags", flags);
-                if (uid == c.Store.User.Uid) a._Name = c.Store.User._Name;
+                return ErrorCodes.Succes;
+            });
+            Ok("6d3c0c09-55ca-4220-8ac0-f49ba010c29b", "System.CompanyAccessAPI.GiveNewUserAccess", c =>
+            {
+                // the user found by login id, e-mail or name gets the permission level on every task (ViewAll is level 1 on each)
+                var search = c.R.readString();
+                var level = c.R.readByte();
+                var u = c.Store.User;
+                if (string.IsNullOrEmpty(search) || !new[] { u._LoginId, u._Email, u._Name }.Contains(search, StringComparer.OrdinalIgnoreCase))
+                    return ErrorCodes.UserDoesNotExist;
+                Access(c, u.Uid, level * Torlatec.Common.User.AccessLevel.ViewAll);
                 return ErrorCodes.Succes;
             });
             foreach (var (g, n, requests) in new[] { ("6e40d93a-34b2-4df8-8137-7326c4f9f237", "GetUserRights", false), ("2d4e2c6f-2c0d-4834-83d5-6bc31d8f4ede", "GetUserRequests", true) })
@@ -1056,6 +1349,32 @@ namespace TorlatecServer
             #endregion
 
             #region Crm
+            Ok("170d575b-3a17-4d1e-ad99-52e844ca0364", "Crm.CrmAPI.DeleteMembers", c =>
+            {
+                var campaign = ByRowId(c, "CrmCampaign", c.R.readNum());
+                if (campaign == null) return ErrorCodes.CouldNotFind;
+                c.Table("CrmCampaignMember").RemoveAll(m => ((CrmCampaignMember)m)._Campaign == Entities.GetRowId(campaign));
+                return ErrorCodes.Succes;
+            });
+            Ok("26d4c3a0-3094-47ea-a6c1-817af0aec165", "Crm.CrmAPI.CreateFollowUpMembers", c =>
+            {
+                // num campaign RowId, the follow-up: one like it for each member of the campaign
+                var campaign = ByRowId(c, "CrmCampaign", c.R.readNum());
+                var like = c.ReadRecord("CrmFollowUp");
+                if (campaign == null) return ErrorCodes.CouldNotFind;
+                var members = Recs<CrmCampaignMember>(c, "CrmCampaignMember").Where(m => m._Campaign == Entities.GetRowId(campaign)).ToList();
+                if (members.Count == 0) return ErrorCodes.NoLinesFound;
+                foreach (var m in members)
+                {
+                    var f = (CrmFollowUp)Entities.Create("CrmFollowUp", like);
+                    f._Campaign = Entities.GetRowId(campaign);
+                    f._Account = m._Account;
+                    f._DCType = m._DCType;
+                    f._Created = DateTime.Now;
+                    c.Store.Add(c.CompanyId, f);
+                }
+                return ErrorCodes.Succes;
+            });
             Add("7b18d130-2f29-468d-a757-a3348942e0ba", "Crm.CrmAPI.ConvertToDebtor", c =>
             {
                 var prospect = ByRowId(c, "CrmProspect", c.R.readNum());

@@ -95,6 +95,9 @@ namespace TorlatecServer
         {
             var standard = c.R.readByte();
             c.R.readByte(); // country
+            var uid = c.R.readNum(); // 0 = the logged-in user
+            if (uid != 0 && uid != c.Store.User.Uid)
+                return ErrorCodes.UserDoesNotExist;
             // Standard (1) and read-only (2) companies are templates the stand-in has none of.
             return c.List(standard == 0 ? c.Store.Companies : new List<Company>());
         }
@@ -229,8 +232,9 @@ namespace TorlatecServer
         /// <summary>
         /// SmallDate, bool Simulation, s TransType, s Text, s Comment, num FixedVoucher, num Journal RowId,
         /// byte 1 + lines | byte 0, num LinesToPost. The lines (sent, or the journal's stored lines, at most
-        /// LinesToPost) become InvTrans under a new InvJournalPosted, change the stock (InvItemStorage) by
-        /// their quantity and leave the journal.
+        /// LinesToPost) become InvTrans with their cost value (a transfer line two: out of its warehouse, into the
+        /// one it goes to) under a new InvJournalPosted, change the stock (InvItemStorage) by their quantity and
+        /// leave the journal.
         /// </summary>
         static object PostInvJournal(Call c)
         {
@@ -258,14 +262,23 @@ namespace TorlatecServer
             if (simulation)
                 return c.Simulated(new TorlatecStreamableEntity[0]);
 
-            var trans = post.Select(l =>
+            var trans = post.SelectMany(l =>
             {
                 var t = (InvTrans)Entities.Create("InvTrans", l);
                 if (t._Date == DateTime.MinValue)
                     t._Date = date;
                 if (t._Text == null)
                     t._Text = text;
-                return t;
+                t._CostValueCent = l._CostValue != null ? (long)Math.Round(l._CostValue.Value * 100) : CostCent(c, t._Item, t._Qty, l._CostPrice);
+                if (l._WarehouseTo == null && l._LocationTo == null)
+                    return new[] { t };
+                // a transfer: the quantity leaves the line's warehouse and location and arrives where it goes to
+                var to = (InvTrans)Entities.Create("InvTrans", t);
+                to._Warehouse = l._WarehouseTo ?? l._Warehouse;
+                to._Location = l._LocationTo;
+                t._Qty = -t._Qty;
+                t._CostValueCent = -t._CostValueCent;
+                return new[] { t, to };
             }).ToList();
             var posted = (InvJournalPosted)NewPosted(c, "InvJournalPosted", comment, voucher, trans.Select(t => t._Date).ToList());
             posted._JournalId = journalId;
@@ -281,8 +294,14 @@ namespace TorlatecServer
             return c.Posted(postedId);
         }
 
-        /// <summary>Adds a transaction's quantity to the stock of its item, warehouse, location and variant.</summary>
-        static void AddStock(Call c, InvTrans t)
+        /// <summary>The cost value in cents of qty of the item: at the cost price given, else at the item's cost price.</summary>
+        static long CostCent(Call c, string item, double qty, double? costPrice)
+        {
+            return (long)Math.Round((costPrice ?? (ByField(c, "InvItem", "Item", item) as InvItem)?._CostPrice ?? 0) * qty * 100);
+        }
+
+        /// <summary>Adds a transaction's quantity (sign -1: takes it back) to the stock of its item, warehouse, location and variant.</summary>
+        static void AddStock(Call c, InvTrans t, int sign = 1)
         {
             if (string.IsNullOrEmpty(t._Item))
                 return;
@@ -291,7 +310,7 @@ namespace TorlatecServer
             var st = (InvItemStorage)c.Store.Find(c.CompanyId, probe);
             if (st == null)
                 st = (InvItemStorage)c.Store.Add(c.CompanyId, probe);
-            st._Qty += t._Qty;
+            st._Qty += sign * t._Qty;
         }
 
         /// <summary>

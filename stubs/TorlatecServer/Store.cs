@@ -22,6 +22,8 @@ namespace TorlatecServer
         public long PreferenceFlags;
         public byte[] Preference;
         public readonly List<Company> Companies = new List<Company>();
+        /// <summary>The mails EmailAPI.Send was asked to send (the stand-in sends none; it prints them).</summary>
+        public readonly List<ZenmeTor.System.EmailAPI.EmailContent> Outbox = new List<ZenmeTor.System.EmailAPI.EmailContent>();
         readonly Dictionary<(int, string), List<TorlatecBaseEntity>> tables = new Dictionary<(int, string), List<TorlatecBaseEntity>>();
         readonly Dictionary<(int, string), int> lastRowId = new Dictionary<(int, string), int>();
 
@@ -31,6 +33,12 @@ namespace TorlatecServer
             if (!tables.TryGetValue((CompanyId, TableName), out t))
                 tables.Add((CompanyId, TableName), t = new List<TorlatecBaseEntity>());
             return t;
+        }
+
+        /// <summary>The names of the tables stored under the company.</summary>
+        public List<string> TableNames(int CompanyId)
+        {
+            return tables.Keys.Where(k => k.Item1 == CompanyId).Select(k => k.Item2).ToList();
         }
 
         /// <summary>The stored records of a table as the given class (e.g. Records&lt;InvTrans&gt;).</summary>
@@ -55,8 +63,8 @@ namespace TorlatecServer
         }
 
         /// <summary>
-        /// Stores a new record under the company; a record with a RowId field gets the next RowId, and an
-        /// order without a number the next order number of its table.
+        /// Stores a new record under the company; a record with a RowId field gets the next RowId, an order
+        /// without a number the next order number of its table, and a bank statement line the next line number.
         /// </summary>
         public TorlatecBaseEntity Add(int CompanyId, TorlatecBaseEntity rec)
         {
@@ -67,6 +75,8 @@ namespace TorlatecServer
             var order = rec as DCOrder;
             if (order != null && order._OrderNumber == 0)
                 order._OrderNumber = Table(CompanyId, name).OfType<DCOrder>().Select(o => o._OrderNumber).DefaultIfEmpty(0).Max() + 1;
+            if (rec is BankStatementLine line && line.LineNumber == 0)
+                Entities.Set(line, "_LineNumber", Table(CompanyId, name).OfType<BankStatementLine>().Select(l => l.LineNumber).DefaultIfEmpty(0).Max() + 1);
             Table(CompanyId, name).Add(rec);
             return rec;
         }

@@ -50,9 +50,11 @@ namespace Stregkodescanner.Tests
 
             var balance = await report.GenerateTotal(new List<int> { sales.RowId }, Date, Date, (string)null, null);
             var b = Assert.Single(balance);
-            Assert.Equal("T1010", b._AccountNumber);
+            Assert.Equal(sales.RowId, b.AccountRowId);
             Assert.Equal(125050, b._Credit);
             Assert.Equal(0, b._Debit);
+            var rows = report.Format(await report.GenerateTotals(Date, Date), await api.CompanyEntity.LoadCache(typeof(GLAccount), api));
+            Assert.Equal(-125050, Assert.Single(rows, r => r.Account._Account == "T1010").SumAll());
         }
 
         [Fact]
