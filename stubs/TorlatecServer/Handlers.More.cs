@@ -962,17 +962,18 @@ namespace TorlatecServer
             return ErrorCodes.Succes;
         }
 
-        /// <summary>Stores GL or debtor/creditor transactions under a new GLDailyJournalPosted.</summary>
-        static void Book(Call c, string comment, List<TorlatecBaseEntity> trans)
+        /// <summary>Stores GL or debtor/creditor transactions under a new GLDailyJournalPosted and returns its id (0: none to store).</summary>
+        static int Book(Call c, string comment, List<TorlatecBaseEntity> trans)
         {
             if (trans.Count == 0)
-                return;
+                return 0;
             var id = Entities.GetRowId(NewPosted(c, "GLDailyJournalPosted", comment, 0, trans.Select(t => D(t, "_Date")).ToList()));
             foreach (var t in trans)
             {
                 Entities.Set(t, "_JournalPostedId", id);
                 c.Store.Add(c.CompanyId, t);
             }
+            return id;
         }
 
         /// <summary>s account (0 = a range follows), SmallDate from, SmallDate to, dimension parameters (skipDims), s journal, s from account, s to account.</summary>
@@ -1169,28 +1170,23 @@ namespace TorlatecServer
                 return ErrorCodes.CouldNotFind;
             if (mode == 0)
                 return c.Posted(0);
-            var id = Entities.GetRowId(NewPosted(c, "GLDailyJournalPosted", comment, 0, trans.Select(t => t._Date).ToList()));
             var voucher = c.Table("GLTrans").OfType<GLTrans>().Select(t => t._Voucher).DefaultIfEmpty(0).Max();
             var line = 0;
-            foreach (var t in trans)
+            var stored = trans.Select(t =>
             {
                 if (t._Voucher == 0)
                     t._Voucher = voucher + 1;
-                t._JournalPostedId = id;
                 t._VoucherLine = ++line;
                 if (!IsDC(t))
-                {
-                    c.Store.Add(c.CompanyId, t);
-                    continue;
-                }
+                    return (TorlatecBaseEntity)t;
                 var open = (DCTrans)Entities.Create(TransTable((byte)t._DCType), t);
                 open._DueDate = open._Date;
                 open._Amount = open._AmountOpen = t._Amount;
                 open._AmountCur = open._AmountOpenCur = t._AmountCur;
                 open._Open = true;
-                c.Store.Add(c.CompanyId, (TorlatecBaseEntity)open);
-            }
-            return c.Posted(id);
+                return (TorlatecBaseEntity)open;
+            }).ToList();
+            return c.Posted(Book(c, comment, stored));
         }
 
         static bool IsDC(GLTrans t) { return t._DCType == GLTransRefType.Debtor || t._DCType == GLTransRefType.Creditor; }
