@@ -466,7 +466,7 @@ namespace AndroidDevice
             if (window.fragment != null)
                 window.fragment.Dismiss();
             else
-                window.Dismiss();
+                window.Cancel();
             return null;
         }
 

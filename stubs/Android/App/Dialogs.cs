@@ -23,6 +23,8 @@ namespace Android.App
 
         internal bool IsShowing { get; private set; }
 
+        public event EventHandler CancelEvent;
+
         public void SetTitle(string title)
         {
             this.title = title;
@@ -45,6 +47,13 @@ namespace Android.App
             IsShowing = false;
             if (fragment != null)
                 Host.Later(fragment.DismissedByDialog);
+        }
+
+        // Back or a tap outside a cancelable dialog: the cancel handlers run, then the dialog closes.
+        internal void Cancel()
+        {
+            CancelEvent?.Invoke(this, EventArgs.Empty);
+            Dismiss();
         }
     }
 

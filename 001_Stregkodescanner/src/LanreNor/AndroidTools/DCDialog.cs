@@ -51,7 +51,8 @@ namespace LanreNor.AndroidTools
             // and callers must await it.
             BeginInvokeOnMainThread(() =>
             {
-                dialog.Show();
+                AlertDialog shown = dialog.Show();
+                shown.CancelEvent += (s, e) => tcs.TrySetResult(MessageResult.NONE);
             });
 
             return tcs.Task;
