@@ -22,9 +22,9 @@ namespace LanreNor.Torlatec
         CreditorOrderClient orderHeader;
 
         /// <summary>
-        /// Throws when no header was added to orders, which Load and Exists never do.
+        /// Reads the number of the header held, whether created, loaded or found by Exists.
         /// </summary>
-        public int OrderNo { get { return orders[0].OrderNumber; } }
+        public int OrderNo { get { return orderHeader.OrderNumber; } }
         List<CreditorOrderClient> orders = new List<CreditorOrderClient>();
         List<CreditorOrderLineClient> orderLines = new List<CreditorOrderLineClient>();
 
@@ -140,9 +140,10 @@ namespace LanreNor.Torlatec
          */
         public ErrorCodes Complete()
         {
-            // The header was inserted or loaded earlier, so only the line insert decides the
-            // result here.
-            orderInsertResult = ErrorCodes.Succeeded;
+            // A loaded header needs no insert, so only a created header's insert result counts
+            // here.
+            if (orders.Count == 0)
+                orderInsertResult = ErrorCodes.Succeeded;
             linesInsertResult = CApi.Insert(orderLines).Result;
 
             if (orderInsertResult == ErrorCodes.Succeeded && linesInsertResult == ErrorCodes.Succeeded)
