@@ -79,7 +79,7 @@ namespace LanreNor.Torlatec
                 LoadHeader(nameof(DCOrder._DCAccount), debtor.Account);
             }
 
-            var order = (DebtorOrder)orderHeader;
+            var order = (DebtorOrder)orders[0];
             // The appended text always ends with a line break, even when no comment is given.
             order.Remark += commentToAppend + "\r\n";
 
