@@ -56,6 +56,24 @@ namespace Stregkodescanner.Tests
         }
 
         [Fact]
+        public async Task CustomerWhoseNameIsSharedCanStillBePicked()
+        {
+            var api = await fx.Api();
+            var twins = new[] { new DebtorClient { Account = "1010", Name = "Larsen Tømrer" }, new DebtorClient { Account = "1011", Name = "Larsen Tømrer" } };
+            Assert.Equal(ErrorCodes.Succes, await api.Insert(twins));
+            try
+            {
+                var device = fx.LoggedInDevice();
+                var screen = ServerFixture.Run(device, "tap btnStart", "type autocomplete Larsen Tømrer", "tap btnGoToLines");
+                Assert.Contains("== Scan varer | Larsen Tømrer", screen);
+            }
+            finally
+            {
+                await api.Delete(twins);
+            }
+        }
+
+        [Fact]
         public void LinesAreAddedToAnExistingOrder()
         {
             var device = fx.LoggedInDevice();

@@ -58,7 +58,7 @@ namespace Stregkodescanner
 			}
 			else
 			{
-				string[] DEBTOR_NAMES = GetDebitorNames();
+				string[] DEBTOR_NAMES = await System.Threading.Tasks.Task.Run(() => GetDebitorNames());
 
 				// Debtors without a name are left out of the suggestions.
 				var autoCompleteAdapter = new ArrayAdapter(this, Android.Resource.Layout.SimpleDropDownItem1Line, DEBTOR_NAMES.Where(i => i != null).ToArray());
@@ -117,10 +117,10 @@ namespace Stregkodescanner
 			}
 			else
             {
-				// Matching is by exact name. Single throws if two debtors share the same name.
+				// Matching is by exact name. The first debtor with that name is selected.
 				if (Array.Exists(Common.Debitors, i => i.Name == autocompleteTextView.Text))
 				{
-					Common.SelectedDebtor = Common.Debitors.Single(i => i.Name == autocompleteTextView.Text);
+					Common.SelectedDebtor = Common.Debitors.First(i => i.Name == autocompleteTextView.Text);
 					StartActivity(typeof(ScanLoop));
 				}
 				else
