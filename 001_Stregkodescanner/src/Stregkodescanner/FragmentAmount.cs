@@ -71,8 +71,8 @@ namespace Stregkodescanner
 
             btnNext = rootView.FindViewById<Button>(Resource.Id.btnNext);
 
-            // Restricts input to a decimal number so double.Parse below succeeds for non-empty
-            // text.
+            // Restricts input to a decimal number; ValidateInput rejects text that double.Parse
+            // below cannot read.
             txtAmount.KeyListener = new DecimalKeyListener();
             txtAmount.KeyPress += TxtAmount_KeyPress;
 
@@ -105,7 +105,10 @@ namespace Stregkodescanner
         {
             // Enter acts as Next and Back as End, so a keyboard-only user can finish each line.
             if (e.KeyCode == Keycode.Enter)
-                btnNext.PerformClick();
+            {
+                if (e.Event.Action == KeyEventActions.Down)
+                    btnNext.PerformClick();
+            }
             else if (e.KeyCode == Keycode.Back)
                 btnEndScanning.PerformClick();
             else
@@ -155,7 +158,7 @@ namespace Stregkodescanner
         /// </summary>
         private async Task<bool> ValidateInput()
         {
-            if (txtAmount.Text == "")
+            if (!double.TryParse(txtAmount.Text, out _))
             {
                 await DCDialog.ShowDialog(Resources.GetText(Resource.String.gotNoAmount), Resources.GetText(Resource.String.youNeedToEnterTheAmount));
                 return true;

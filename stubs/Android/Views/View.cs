@@ -16,6 +16,12 @@ namespace Android.Views
         Enter = 66,
     }
 
+    public enum KeyEventActions
+    {
+        Down = 0,
+        Up = 1,
+    }
+
     [Flags]
     public enum SoftInput
     {
@@ -24,10 +30,13 @@ namespace Android.Views
 
     public class KeyEvent : Java.Lang.Object
     {
-        internal KeyEvent(Keycode code)
+        internal KeyEvent(KeyEventActions action, Keycode code)
         {
+            Action = action;
             KeyCode = code;
         }
+
+        public KeyEventActions Action { get; }
 
         public Keycode KeyCode { get; }
     }
@@ -73,7 +82,7 @@ namespace Android.Views
         {
             if (KeyPress == null)
                 return false;
-            var e = new KeyEventArgs(true, code, new KeyEvent(code));
+            var e = new KeyEventArgs(true, code, new KeyEvent(KeyEventActions.Down, code));
             KeyPress(this, e);
             return e.Handled;
         }
