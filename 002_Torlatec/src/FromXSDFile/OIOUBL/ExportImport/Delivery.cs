@@ -59,9 +59,9 @@ namespace FromXSDFile.OIOUBL.ExportImport
                 if (postalAddress.AddressLine1 != null || postalAddress.StreetName != null)
                 {
                     XmlElement deliveryAddress = baseDoc.AppendCacElement(doc, deliveryEle, DELIVERY_LOCATION);
-                    // Only an empty deliveryId leaves out the ID. When it is written, it comes
+                    // Only a null or empty deliveryId leaves out the ID. When it is written, it comes
                     // before the address and uses scheme ZZZ.
-                    if (deliveryId != string.Empty)
+                    if (!string.IsNullOrEmpty(deliveryId))
                     {
                         XmlElement idEle = baseDoc.AppendCbcElement(doc, deliveryAddress, "ID", deliveryId);
                         idEle.SetAttribute("schemeID", DELIVERY_SCHEME_ZZZ);
