@@ -118,8 +118,7 @@ namespace FromXSDFile.OIOUBL.ExportImport
         protected DateTime salesOrderIssueDate;
         protected String customerReference;
         /// <summary>
-        /// Each party is optional; a null party simply omits its element, except that
-        /// sellerSupplierParty also reads supplierParty's CompanyLegalId.
+        /// Each party is optional; a null party simply omits its element.
         /// </summary>
         protected Party supplierParty,sellerSupplierParty, customerParty, buyerCustomerParty;
         protected PaymentTerms paymentTerms;
@@ -788,10 +787,9 @@ namespace FromXSDFile.OIOUBL.ExportImport
                 // Party needs a postaladdress
                 AppendPostalAddress(doc, elemParty, POSTAL_ADDRESS, sellerSupplierParty.PostalAddress);
 
-                // CompanyLegalId comes from supplierParty, not sellerSupplierParty, so
-                // supplierParty must be non-null whenever a seller party is set.
+                // The legal entity reuses the endpoint id and scheme, and adds CompanyLegalId.
                 this.AppendLegalEntity(doc, elemParty, sellerSupplierParty.Name, sellerSupplierParty.EndpointIdType.SchemeID,
-                   sellerSupplierParty.EndpointId, sellerSupplierParty.PostalAddress, supplierParty.CompanyLegalId);
+                   sellerSupplierParty.EndpointId, sellerSupplierParty.PostalAddress, sellerSupplierParty.CompanyLegalId);
 
                 AppendContactPerson(doc, elemParty, sellerSupplierParty);
             }
