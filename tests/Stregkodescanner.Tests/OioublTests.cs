@@ -69,6 +69,22 @@ namespace Stregkodescanner.Tests
         }
 
         [Fact]
+        public void CreditNoteLineWithoutDeliveryIsWritten()
+        {
+            var doc = NewInvoice(withCustomer: true);
+            doc.CreditNote = true;
+            var tax = new TaxTotal(25.0, "DKK") { SubTotals = { new TaxSubTotal(100.0, 25.0, "DKK", TaxCategory.Moms) } };
+            doc.Lines.Clear();
+            doc.Lines.Add(new InvoiceLine("1", new InvoicedQuantity("EA", 1, true), 100.0, "DKK", null, tax,
+                new Item("A-100", "Vare A-100"), new Price(100.0, "DKK", 2, null), null, DateTime.MinValue, null, creditNote: true));
+            var xml = doc.CreateXmlDocument();
+
+            var line = xml.SelectSingleNode("/*/cac:CreditNoteLine", Ns(xml));
+            Assert.Equal("100.00", line.SelectSingleNode("cbc:LineExtensionAmount", Ns(xml)).InnerText);
+            Assert.Null(line.SelectSingleNode("cac:Delivery", Ns(xml)));
+        }
+
+        [Fact]
         public void InvoiceMissingCustomerPartyIsReported()
         {
             var doc = NewInvoice(withCustomer: false);

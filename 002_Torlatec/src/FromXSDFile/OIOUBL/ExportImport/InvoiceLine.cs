@@ -181,9 +181,8 @@ namespace FromXSDFile.OIOUBL.ExportImport
 
             if (creditNote)
             {
-                // Only an empty string skips the block; a null deliveryId passes this test and
-                // writes a Delivery with an empty ID.
-                if (deliveryId != string.Empty)
+                // A null or empty deliveryId skips the block.
+                if (!string.IsNullOrEmpty(deliveryId))
                 {
                     var elemAC = baseDoc.AppendCacElement(doc, souper, DELIVERY);
                     var elemDL = baseDoc.AppendCacElement(doc, elemAC, DELIVERYLOCATION);
