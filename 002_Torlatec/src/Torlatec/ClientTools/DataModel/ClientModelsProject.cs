@@ -63,7 +63,7 @@ namespace Torlatec.ClientTools.DataModel
 
         [ForeignKey(ForeignKeyTable = typeof(GLAccount))]
         [DisplayAttribute(Name = "RevenueAccount", ResourceType = typeof(DCOrderText))]
-        public string Account { get { return _Account; } set { _Account = value; NotifyPropertyChanged("_Account"); } }
+        public string Account { get { return _Account; } set { _Account = value; NotifyPropertyChanged("Account"); } }
 
         [ForeignKey(ForeignKeyTable = typeof(InvItem))]
         [DisplayAttribute(Name = "ItemNumber", ResourceType = typeof(DCOrderText))]
