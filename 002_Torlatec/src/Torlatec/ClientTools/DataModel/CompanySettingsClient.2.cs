@@ -49,7 +49,7 @@ namespace Torlatec.ClientTools.DataModel
         [Display(Name = "Period", ResourceType = typeof(CompanyFinancePeriodText))]
         public int Period { get { return _Period; } }
 
-        [Display(Name = "FromDate", ResourceType = typeof(CompanyFinancePeriodText), Prompt = "PeriodStartDate")]
+        [Display(Name = "FromDate", ResourceType = typeof(CompanyFinancePeriodText), Prompt = "FromDate")]
         [Required]
         public DateTime FromDate
         {
@@ -61,7 +61,7 @@ namespace Torlatec.ClientTools.DataModel
             }
         }
 
-        [Display(Name = "ToDate", ResourceType = typeof(CompanyFinancePeriodText), Prompt = "PeriodEndDate")]
+        [Display(Name = "ToDate", ResourceType = typeof(CompanyFinancePeriodText), Prompt = "ToDate")]
         [Required]
         public DateTime ToDate
         {
