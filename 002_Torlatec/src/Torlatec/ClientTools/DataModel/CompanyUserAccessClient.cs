@@ -90,7 +90,7 @@ namespace Torlatec.ClientTools.DataModel
             set 
                 {
                     _LoginId = value;
-                    this.NotifyPropertyChanged("LoginId");
+                    this.NotifyPropertyChanged("UserLoginId");
                 }
         }
 
