@@ -203,7 +203,8 @@ namespace Torlatec.ClientTools.DataModel
                     return;
 
                 _Account = value;
-                NotifyPropertyChanged("Account");
+                NotifyPropertyChanged("DCAccount");
+                NotifyPropertyChanged("Name");
 
                 dc = null;
                 pros = null;
