@@ -79,9 +79,9 @@ namespace Torlatec.ClientTools.DataModel
         {
             get
             {
-                // The posted production header is looked up by the line number rather than an
-                // invoice row id, so a zero line number gives null.
-                if (_LineNumber == 0 || _MovementType != (byte)DCType.Production)
+                // The posted production header is looked up by the invoice row id, so a zero
+                // row id gives null.
+                if (_InvoiceRowId == 0 || _MovementType != (byte)DCType.Production)
                     return null;
                 var comp = Company.Get(_CompanyId);
                 if (comp == null)
@@ -94,7 +94,7 @@ namespace Torlatec.ClientTools.DataModel
                     comp.ProductionsPosted = new IRowIdCache<ProductionPostedClient>();
                     comp.ProductionsPosted.Load(new QueryAPI(api, comp));
                 }
-                return comp.ProductionsPosted.Get(_LineNumber);
+                return comp.ProductionsPosted.Get(_InvoiceRowId);
             }
         }
     }
