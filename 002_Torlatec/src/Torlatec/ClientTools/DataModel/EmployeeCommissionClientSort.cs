@@ -41,11 +41,12 @@ namespace Torlatec.ClientTools.DataModel
             if (c != 0) return c;
             c = Cmp(_x._DebGroup, _y._DebGroup);
             if (c != 0) return c;
-            if (_x._FromDate == DateTime.MinValue && _y._ToDate != DateTime.MinValue) return -1;
-            if (_x._FromDate != DateTime.MinValue && _y._ToDate == DateTime.MinValue) return 1;
+            if (_x._FromDate == DateTime.MinValue && _y._FromDate != DateTime.MinValue) return -1;
+            if (_x._FromDate != DateTime.MinValue && _y._FromDate == DateTime.MinValue) return 1;
             c = DateTime.Compare(_x._FromDate, _y._FromDate);
             if (c != 0) return c;
             if (_x._FixedPrice < _y._FixedPrice) return -1;
+            if (_x._FixedPrice > _y._FixedPrice) return 1;
             return 0;
         }
 
