@@ -43,7 +43,7 @@ namespace Torlatec.ClientTools.DataModel
             // writes only _Item, so while _UserItemNumber is non-null the displayed value does not
             // follow what was set.
             get { return _UserItemNumber ?? _Item; }
-            set { _Item = value; NotifyPropertyChanged("Item"); }
+            set { _Item = value; _itm = null; NotifyPropertyChanged("Item"); }
         }
         [Display(Name = "ItemName", ResourceType = typeof(Torlatec.ClientTools.DataModel.InvTransText))]
         [Torlatec.Common.NoSQL]
@@ -532,8 +532,8 @@ namespace Torlatec.ClientTools.DataModel
 
         /// <summary>
         /// Loaded on first use through GetRefForceLoad and kept in _itm. Every later read,
-        /// including Unit, EAN, Group and Decimals, reuses that same record. The Item setter does
-        /// not touch _itm.
+        /// including Unit, EAN, Group and Decimals, reuses that same record. The Item setter
+        /// clears _itm so the next read loads the new item.
         /// </summary>
         protected internal Torlatec.Common.IdKey itm { get { return _itm ?? (_itm = ClientHelper.GetRefForceLoad(_CompanyId, typeof(Torlatec.DataModel.InvItem),_Item)); } }
 
