@@ -398,7 +398,7 @@ namespace Torlatec.ClientTools.DataModel
         public new int Sid
         {
             get { return _Sid; }
-            set { _Sid = value; NotifyPropertyChanged("Subscriptionid"); }
+            set { _Sid = value; NotifyPropertyChanged("Sid"); NotifyPropertyChanged("SubscriptionRef"); }
         }
 
         [Display(Name = "Ledger", ResourceType = typeof(CrmFollowUpClientText))]
