@@ -272,6 +272,7 @@ namespace Torlatec.ClientTools.DataModel
                 if (_Item == value)
                     return;
                 _Item = value;
+                _itemRec = null;
                 NotifyPropertyChanged("Item");
                 NotifyPropertyChanged("ItemName");
                 // Text falls back to ItemName when there is no own text, so a Text notice is
