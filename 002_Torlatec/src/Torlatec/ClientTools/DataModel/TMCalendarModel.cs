@@ -58,7 +58,7 @@ namespace Torlatec.ClientTools.DataModel
         public string Description { get { return _Description; } set { _Description = value; NotifyPropertyChanged("Description"); } }
         [Display(Name = nameof(EmployeeText.Date), ResourceType = typeof(EmployeeText))]
         [Key]
-        public DateTime Date { get { return _Date; } set { _Date = value; NotifyPropertyChanged("Dates"); NotifyPropertyChanged("Week"); NotifyPropertyChanged("Month"); } }
+        public DateTime Date { get { return _Date; } set { _Date = value; NotifyPropertyChanged("Date"); NotifyPropertyChanged("WeekMonday"); NotifyPropertyChanged("FirstDayOfMonth"); } }
         [Display(Name = nameof(EmployeeText.Hours), ResourceType = typeof(EmployeeText))]
         public double Hours { get { return _Hours; } set { _Hours = value; NotifyPropertyChanged("Hours"); } }
         
