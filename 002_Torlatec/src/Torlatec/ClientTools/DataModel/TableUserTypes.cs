@@ -275,6 +275,7 @@ namespace Torlatec.ClientTools.DataModel
                         il = midfield.GetILGenerator();
 
                         il.Emit(OpCodes.Ldtoken, MasterTypeToken);
+                        il.Emit(OpCodes.Call, typeof(Type).GetMethod("GetTypeFromHandle", new Type[] { typeof(RuntimeTypeHandle) }));
                         il.Emit(OpCodes.Ret);
 
                         var MasterTypeproperty = builder.DefineProperty("MasterType", PropertyAttributes.HasDefault, typeof(Type), null);
@@ -354,8 +355,8 @@ namespace Torlatec.ClientTools.DataModel
                 property.SetSetMethod(setterBuilder);
 
             // A prompt that starts with '@' is a localization key; for example, "@Amount" is
-            // looked up as "Amount". A missing prompt falls back to the property name.
-            if (Prompt == null || Prompt == propertyName)
+            // looked up as "Amount". A missing or empty prompt falls back to the property name.
+            if (string.IsNullOrEmpty(Prompt) || Prompt == propertyName)
                 Prompt = propertyName;
             else if (Prompt[0] == '@')
                 Prompt = Torlatec.ClientTools.Localization.lookup(Prompt.Substring(1));
