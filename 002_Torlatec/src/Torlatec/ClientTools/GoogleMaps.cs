@@ -14,10 +14,10 @@ namespace Torlatec.ClientTools
 
             const string Gurl = "https://maps.googleapis.com/maps/api/distancematrix/json?&origins=";
 
-            fromAddress = System.Text.RegularExpressions.Regex.Replace(fromAddress, "&", "");
-            fromAddress = System.Text.RegularExpressions.Regex.Replace(fromAddress, "\t|\n|\r| ", "+");
-            toAddress = System.Text.RegularExpressions.Regex.Replace(toAddress, "&", "");
-            toAddress = System.Text.RegularExpressions.Regex.Replace(toAddress, "\t|\n|\r| ", "+");
+            fromAddress = Uri.EscapeDataString(System.Text.RegularExpressions.Regex.Replace(fromAddress, "&", ""));
+            fromAddress = System.Text.RegularExpressions.Regex.Replace(fromAddress, "%09|%0A|%0D|%20", "+");
+            toAddress = Uri.EscapeDataString(System.Text.RegularExpressions.Regex.Replace(toAddress, "&", ""));
+            toAddress = System.Text.RegularExpressions.Regex.Replace(toAddress, "%09|%0A|%0D|%20", "+");
             if (fromAddress == string.Empty || toAddress == string.Empty)
                 return 0;
 
