@@ -19,22 +19,18 @@ namespace Torlatec.ClientTools.Util
         }
 
         /// <summary>
-        /// Returns only 0 or 1, never negative; an earlier or equal date both give 0. A
-        /// non-EmptyDateTime argument throws InvalidCastException.
+        /// Orders by date like CompareTo(EmptyDateTime). A non-EmptyDateTime argument throws
+        /// InvalidCastException.
         /// </summary>
         public int CompareTo(object obj)
         {
             var myDate = ((EmptyDateTime)obj).date;
-            if (date.Ticks <= myDate.Ticks)
-                return 0;
-            return 1;
+            return date.Ticks.CompareTo(myDate.Ticks);
         }
 
         public int CompareTo(EmptyDateTime other)
         {
-            if (date.Ticks <= other.date.Ticks)
-                return 0;
-            return 1;
+            return date.Ticks.CompareTo(other.date.Ticks);
         }
 
         public bool Equals(EmptyDateTime other)
