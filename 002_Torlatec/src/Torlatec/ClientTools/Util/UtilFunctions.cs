@@ -71,7 +71,10 @@ namespace Torlatec.ClientTools.Util
             var buffer = ReuseBuffer.Get(10 * 1024 * 1024, 1) ?? new byte[10 * 1024 * 1024];
 
             // find encoding
-            var read = fileStream.Read(buffer, 0, buffer.Length);
+            var read = 0;
+            int n;
+            while (read < buffer.Length && (n = fileStream.Read(buffer, read, buffer.Length - read)) > 0)
+                read += n;
             if (ANSICodePage.IsUnicode(buffer, 0, read))
                 fileCodePage = Encoding.Unicode;
             else if (ANSICodePage.IsUTF8(buffer, 0, read))
