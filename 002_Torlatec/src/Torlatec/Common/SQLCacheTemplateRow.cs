@@ -29,9 +29,14 @@ namespace Torlatec.Common
         public List<int> GetKeyList()
         {
             var keys = new List<int>();
-            foreach (var obj in arrInt)
+            var items = arrInt;
+            var _UsedInArray = UsedInArray;
+            for (var i = 0; i < _UsedInArray; i++)
+            {
+                var obj = items[i];
                 if (obj != null)
                     keys.Add(obj.RowId);
+            }
 
             return keys;
         }
