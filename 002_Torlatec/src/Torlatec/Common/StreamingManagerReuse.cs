@@ -67,7 +67,7 @@ namespace Torlatec.Common
         /// </summary>
         internal void Fill(byte[] buf, int offset, int length)
         {
-            LengthOfBuffer = offset + length;
+            LengthOfBuffer = length;
             this.write(buf, offset, length);
             FillEmpty(16);
             SwapFromWriteToRead();
