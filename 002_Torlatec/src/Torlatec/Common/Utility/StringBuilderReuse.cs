@@ -287,7 +287,7 @@ namespace Torlatec.Common.Utility
             if (valLen == 0)
                 return -1;
             char chVal = Val[0];
-            var sz = pos;
+            var sz = pos - valLen + 1;
             for (int i = 0; i < sz; i++)
                 if (buf[i] == chVal)
                 {
@@ -365,8 +365,8 @@ namespace Torlatec.Common.Utility
 
             char chVal = OldVal[0];
             var oldPos = pos;
-            // Reserves room for one NewVal only; each match that is longer than OldVal grows the
-            // text again by the difference.
+            // Reserves room for one NewVal; each match that is longer than OldVal makes room for
+            // the difference again below.
             SecureSize(NewVal.Length);
 
             for (int i = 0, stop = oldPos - removeLen + 1; i < stop; i++)
@@ -381,6 +381,11 @@ namespace Torlatec.Common.Utility
                     if (k == OldVal.Length)
                     {
                         var newValLen = NewVal.Length;
+                        if (newValLen > k)
+                        {
+                            pos = oldPos;
+                            SecureSize(newValLen - k);
+                        }
                         // Moves the tail so the replacement fits exactly, right for a longer value
                         // and left for a shorter one.
                         if (newValLen != k)
@@ -428,6 +433,11 @@ namespace Torlatec.Common.Utility
                     if (k == OldVal.Length)
                     {
                         var newValLen = NewVal.Length;
+                        if (newValLen > k)
+                        {
+                            pos = oldPos;
+                            SecureSize(newValLen - k);
+                        }
                         if (newValLen != k)
                             Array.Copy(buf, i + k, buf, i + newValLen, oldPos - i - k);
 
