@@ -603,11 +603,10 @@ namespace Torlatec.DataModel
         }
         public sbyte _Position7
         {
-            // Reads bits 56-63 but the setter writes only bits 56-59 (mask 0xF, shift 56), so bits
-            // 60-63 are kept as they were. Position7 takes the top byte while Position8 takes bits
+            // Reads and writes bits 56-63. Position7 takes the top byte while Position8 takes bits
             // 48-55, so the properties do not run in byte order.
             get { return (sbyte)(_Positions >> 56); }
-            set { _Positions = (_Positions & ~0xF00000000000000L) | ((value & 0xFL) << 56); }
+            set { _Positions = (_Positions & ~(0xFFL << 56)) | ((value & 0xFFL) << 56); }
         }
         public sbyte _Position8
         {
@@ -652,10 +651,8 @@ namespace Torlatec.DataModel
         public sbyte _Position16
         {
             get { return (sbyte)(_PositionsB >> 56); }
-            // Writes only the low nibble at bit 56 and leaves bits 60-63 untouched, while the
-            // getter returns all of bits 56-63. Setting -1 therefore stores 0xF in bits 56-59, and
-            // reading it back gives -1 only if bits 60-63 were already set.
-            set { _PositionsB = (_PositionsB & ~0xF00000000000000L) | ((value & 0xFL) << 56); }
+            // Writes all of bits 56-63, the same bits the getter returns.
+            set { _PositionsB = (_PositionsB & ~(0xFFL << 56)) | ((value & 0xFFL) << 56); }
         }
         public GLVatType() { }
         
