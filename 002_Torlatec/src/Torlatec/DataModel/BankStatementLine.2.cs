@@ -345,6 +345,7 @@ namespace Torlatec.DataModel
             }
             // MultiLine comes from the flag byte read earlier. Each entry starts with a non-zero
             // JournalPostedId, and a zero ends the list.
+            MultiMark = null;
             if (_MultiLine)
             {
                 int nextId;
@@ -371,8 +372,8 @@ namespace Torlatec.DataModel
                             ls.JourRowId = (int)r.readNum();
                         }
                     }
-                    // Entries are appended to any existing MultiMark list; the list is not cleared
-                    // before loading.
+                    // Entries are added to a MultiMark list that is started afresh on each
+                    // load.
                     if (MultiMark == null)
                         MultiMark = new System.Collections.Generic.List<BankStatementLineToTrans>();
                     MultiMark.Add(ls);
