@@ -821,9 +821,9 @@ namespace Torlatec.DataModel
                 _TableNo = (int)r.readNum();
             TableData tableData = r.clientParm as TableData;
             // When a previous row exists in this stream, the master type and master table id are
-            // copied from it instead of being looked up again for every row. This assignment also
-            // replaces any table number read under bit 8.
-            if (tableData != null)
+            // copied from it instead of being looked up again for every row, unless a different
+            // table number was read under bit 8.
+            if (tableData != null && ((keyFlags & 8) == 0 || tableData._TableNo == _TableNo))
             {
                 _TableNo = tableData._TableNo;
                 _MasterType = tableData._MasterType;
