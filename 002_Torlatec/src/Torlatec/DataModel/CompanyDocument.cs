@@ -5,8 +5,8 @@ using System;
 namespace Torlatec.DataModel
 {
     /// <summary>
-    /// A stored company document. Equals compares only the UseFor byte, so two documents count as
-    /// equal whenever their use matches, whatever their data.
+    /// A stored company document. Equals compares the CompanyId and the UseFor byte, so two documents
+    /// count as equal whenever their company and use match, whatever their data.
     /// </summary>
     public class CompanyDocument : TorlatecBaseEntity, TorlatecStreamableEntity
     {
@@ -22,7 +22,7 @@ namespace Torlatec.DataModel
 
         public override bool Equals(object obj)
         {
-            return obj is CompanyDocument companyDocument ? (int) this._UseFor == (int) companyDocument._UseFor : this == obj;
+            return obj is CompanyDocument companyDocument ? this._CompanyId == companyDocument._CompanyId && (int) this._UseFor == (int) companyDocument._UseFor : this == obj;
         }
 
         public override int GetHashCode()
