@@ -190,7 +190,8 @@ namespace Torlatec.DataModel
             // Body and password are read with no length limit.
             _Body = r.readString(reuse._Body);
             _SmtpPsw = r.readString(reuse._SmtpPsw);
-            AttachmentFlags = r.readByte();
+            if (SavedWithVersion >= 2)
+                AttachmentFlags = r.readByte();
         }
 
         #region Used For Docs
