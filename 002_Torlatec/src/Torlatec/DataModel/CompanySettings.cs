@@ -178,13 +178,19 @@ namespace Torlatec.DataModel
                 Streaming.writeMoney(_MaxPennyDif, w);
             Streaming.writeString(_DebtorVoucherSerie, w);
             Streaming.writeString(_CreditorVoucherSerie, w);
-            Streaming.writeString(_TMJournalVoucherSerie, w);
-            Streaming.writeString(_ProjectOrderVoucherSerie, w);
-            w.write(_GDPRjoinDebtor);
-            w.write(_GDPRjoinCreditor);
-            w.writeByte(_GDPRYears);
-            Streaming.writeString(_ZeroInvoiceItem, w);
-            Streaming.writeString(_ApproveSMTP, w);
+            if (SaveVersion >= 8)
+                Streaming.writeString(_TMJournalVoucherSerie, w);
+            if (SaveVersion >= 12)
+            {
+                Streaming.writeString(_ProjectOrderVoucherSerie, w);
+                w.write(_GDPRjoinDebtor);
+                w.write(_GDPRjoinCreditor);
+                w.writeByte(_GDPRYears);
+            }
+            if (SaveVersion >= 9)
+                Streaming.writeString(_ZeroInvoiceItem, w);
+            if (SaveVersion >= 10)
+                Streaming.writeString(_ApproveSMTP, w);
 
             Streaming.writeMaxVal(_SalesOrder, int.MaxValue, w);
             Streaming.writeMaxVal(_PurchaceOrder, int.MaxValue, w);
@@ -225,7 +231,8 @@ namespace Torlatec.DataModel
                 VersionException.Exit(this, SavedWithVersion);
             // The company comes from the reader's context, not from the stored bytes.
             _CompanyId = r.CompanyId;
-            _MaxPennyDif = Streaming.readMoney(r);
+            if (SavedWithVersion >= 6)
+                _MaxPennyDif = Streaming.readMoney(r);
             _DebtorVoucherSerie = Streaming.ReadKeyStr(r, typeof(Torlatec.DataModel.NumberSerie));
             _CreditorVoucherSerie = Streaming.ReadKeyStr(r, typeof(Torlatec.DataModel.NumberSerie));
             if (SavedWithVersion >= 8)
