@@ -26,7 +26,7 @@ public class CreditorOrderCostLine : TorlatecChildEntity
     {
         return Streaming.HasValue(_CostGroup);
     }
-    public Type GetMaster() { return typeof(GLOffsetAccountTemplate); }
+    public Type GetMaster() { return typeof(CreditorOrderCost); }
     public void SetMaster(TorlatecBaseEntity MasterEntity)
     {
         _CompanyId = MasterEntity.CompanyId;
