@@ -84,7 +84,7 @@ namespace Torlatec.DataModel
             _CompanyId = w.CompanyId;
             // Parsed user fields win over raw bytes; the raw block is written only at version 2 or
             // later, when nothing has been parsed.
-            var streamMgr = this.userFields?.PackFieldsInStreamingManager(this.UserFieldDef());
+            var streamMgr = SaveVersion >= 2 ? this.userFields?.PackFieldsInStreamingManager(this.UserFieldDef()) : null;
             if (streamMgr != null)
             {
                 w.writeBytes(streamMgr);
