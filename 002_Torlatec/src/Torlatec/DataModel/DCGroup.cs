@@ -216,22 +216,32 @@ namespace Torlatec.DataModel
             Streaming.writeString(_VatOpr3, w);
             Streaming.writeString(_VatOpr4, w);
             Streaming.writeString(this._PriceList, w);
-            Streaming.writeString(_AutoNumber, w);
-            Streaming.writeString(_LayoutGroup, w);
-            Streaming.writeString(_ItemNameGroup, w);
-            Streaming.writeString(_CurrencyAdjustment, w);
-            Streaming.writeString(_DiscountAccount, w);
-            Streaming.writeString(_DiscountAccountOffset, w);
-            Streaming.writeString(_InvoiceSerie, w);
-            Streaming.writeMoney(_PaymentFee, w);
+            if (SaveVersion >= 3)
+                Streaming.writeString(_AutoNumber, w);
+            if (SaveVersion >= 4)
+            {
+                Streaming.writeString(_LayoutGroup, w);
+                Streaming.writeString(_ItemNameGroup, w);
+            }
+            if (SaveVersion >= 5)
+                Streaming.writeString(_CurrencyAdjustment, w);
+            if (SaveVersion >= 8)
+            {
+                Streaming.writeString(_DiscountAccount, w);
+                Streaming.writeString(_DiscountAccountOffset, w);
+            }
+            if (SaveVersion >= 9)
+                Streaming.writeString(_InvoiceSerie, w);
+            if (SaveVersion >= 6)
+                Streaming.writeMoney(_PaymentFee, w);
             // The company is taken from the writer so that the user-field definitions below
             // resolve against the right company.
             _CompanyId = w.CompanyId; // save it for new record created below
 
-            // Unpacked user fields are re-packed and written unconditionally, or a single zero
+            // Unpacked user fields are re-packed and written from version 7, or a single zero
             // byte if packing yields nothing. Raw custom-field bytes are written only from version
             // 7.
-            if (userFields != null)
+            if (userFields != null && SaveVersion >= 7)
             {
                 var userFieldCollection = userFields.PackFieldsInStreamingManager(UserFieldDef());
                 if (userFieldCollection != null)
