@@ -377,11 +377,11 @@ namespace Torlatec.DataModel
             if ((set & 65536) != 0) Streaming.writeMoney(_VatBase2, w);
             if ((set & 131072) != 0) Streaming.writeMoney(_VatBase3, w);
             if ((set & 70368744177664) != 0) Streaming.writeMoneyNotNull(_NoEndDiscountAmount, w);
-            // VAT percentages are stored as whole numbers of half-hundredths. Example: 25% becomes
-            // 5000 and 12.5% becomes 2500.
-            if ((set & 0x00040000) != 0) w.writeNum(NumberConvert.ToLong(_VatPct * 200));
-            if ((set & 0x00080000) != 0) w.writeNum(NumberConvert.ToLong(_VatPct2 * 200));
-            if ((set & 0x00100000) != 0) w.writeNum(NumberConvert.ToLong(_VatPct3 * 200));
+            // From version 15 VAT percentages are stored as whole numbers of half-hundredths, older
+            // versions use hundredths. Example: 25% becomes 5000 and 12.5% becomes 2500.
+            if ((set & 0x00040000) != 0) w.writeNum(NumberConvert.ToLong(_VatPct * (SaveVersion >= 15 ? 200 : 100)));
+            if ((set & 0x00080000) != 0) w.writeNum(NumberConvert.ToLong(_VatPct2 * (SaveVersion >= 15 ? 200 : 100)));
+            if ((set & 0x00100000) != 0) w.writeNum(NumberConvert.ToLong(_VatPct3 * (SaveVersion >= 15 ? 200 : 100)));
             if ((set & 0x00200000) != 0) Streaming.writeMoney(_EndDiscountPct, w);
             // The CashDiscount bit gates both the amount and the cash discount date further down,
             // so the two are always present together.
