@@ -50,5 +50,17 @@ namespace Stregkodescanner.Tests
             Assert.Null(NumberConvert.ToStringNull(0));
             Assert.Equal(42L, NumberConvert.GetOnlyNumbers("nr. 4-2", out _));
         }
+
+        [Fact]
+        public void InvoiceLineNoteKeepsUserFieldsSetBeforeSaving()
+        {
+            var note = new DCInvoiceLineNote { _Note = "Levering" };
+            note.SetUserFields(new object[] { "Palle 3" });
+
+            var copy = (DCInvoiceLineNote)StreamingManager.Clone(note);
+
+            Assert.Equal("Levering", copy._Note);
+            Assert.Equal("Palle 3", copy.GetUserFieldIdx(0));
+        }
     }
 }

@@ -101,7 +101,7 @@ namespace Torlatec.DataModel
                 w.write(__DCType());
                 flags = 0;
                 if (_Note != null) flags |= 1;
-                if (_CustomFields != null) flags |= 2;
+                if (_CustomFields != null || userFields != null) flags |= 2;
                 if (Streaming.HasValue(_DateOnOrder)) flags |= 4;
                 if (Streaming.HasValue(_ExpectedDate)) flags |= 8;
                 if (Streaming.HasValue(_Week)) flags |= 16;
