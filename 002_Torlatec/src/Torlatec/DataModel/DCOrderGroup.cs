@@ -263,7 +263,7 @@ namespace Torlatec.DataModel
             // Assigned before UserFieldDef below, so packing uses the writer's company field
             // definitions.
             _CompanyId = w.CompanyId;
-            if (userFields != null)
+            if (userFields != null && SaveVersion >= 3)
             {
                 // If packing yields nothing, a zero byte is written in place of the field block. A
                 // packed result is released once it has been written.
