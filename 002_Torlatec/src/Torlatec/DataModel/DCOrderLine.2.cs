@@ -629,7 +629,8 @@ namespace Torlatec.DataModel
 
             // Only the variants up to the last non-null one are written, preceded by their count.
             // For example, with only _Variant1 and _Variant3 set, the count is 3, and _Variant2 is
-            // written as null in between.
+            // written as null in between. Before version 14 exactly two variants are written, with
+            // no count.
             if ((mask & 0x20) != 0)
             {
                 int c;
@@ -639,7 +640,10 @@ namespace Torlatec.DataModel
                 else if (_Variant2 != null) c = 2;
                 else if (_Variant1 != null) c = 1;
                 else c = 0;
-                w.writeByte(((byte)c));
+                if (SaveVersion < 14)
+                    c = 2;
+                else
+                    w.writeByte(((byte)c));
                 if (c >= 1)
                 {
                     Streaming.writeString(_Variant1, w);
@@ -910,9 +914,8 @@ namespace Torlatec.DataModel
                 _Warehouse = Streaming.ReadKeyStr(r, typeof(InvWarehouse));
                 // A location is stored after the warehouse, but it is kept only if the warehouse
                 // key resolves.
-                if (_Warehouse != null)
-                    _Location = r.readString(_Location);
-                else
+                _Location = r.readString(_Location);
+                if (_Warehouse == null)
                     _Location = null;
             }
             else
