@@ -86,10 +86,16 @@ namespace Torlatec.DataModel
             w.writeNum(_OrderLineRowId);
             w.writeNum(_InvSerieBatchRowId);
             w.write(_DCType);
-            StreamingManager.writeDouble(_Qty, w);
+            if (SaveVersion >= 3)
+                StreamingManager.writeDouble(_Qty, w);
+            else
+                Streaming.writeMoney(_Qty * 100d, w);
             w.write(_Item);
-            w.write(_Warehouse);
-            w.write(_Location);
+            if (SaveVersion >= 4)
+            {
+                w.write(_Warehouse);
+                w.write(_Location);
+            }
             // Trailing zero byte; loadFields skips it with Skip(1), so both sides must keep it.
             w.writeByte0();
         }
