@@ -113,7 +113,12 @@ public abstract class DCPaymentFormat
         if (SaveVersion >= 2)
             Streaming.writeString(_Journal, w);
         if (SaveVersion >= 4)
+        {
+            // Layout 4 has an extra string in this position, before the direct debit id.
+            if (SaveVersion == 4)
+                Streaming.writeString(string.Empty, w);
             Streaming.writeString(_CredDirectDebitId, w);
+        }
 
         var data = _Data;
         Streaming.writeBytes(data, w);
