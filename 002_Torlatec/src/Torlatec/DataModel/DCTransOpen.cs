@@ -215,7 +215,11 @@ namespace Torlatec.DataModel
                     Streaming.writeMoney(_AmountOpenCur, w);
             }
             if ((mask & 0x04) != 0)
+            {
+                if (SaveVersion < 9)
+                    w.writeByte(__DCType());
                 Streaming.writeString(_Account, w);
+            }
             if ((mask & 0x08) != 0)
                 Streaming.writeString(_TransType, w);
             if ((mask & 0x40) != 0)
@@ -709,7 +713,7 @@ namespace Torlatec.DataModel
             Streaming.writeString(_PaymentFormat, w);
             Streaming.writeString(_Payment, w);
 
-            if (_VatOfCashDiscount != 0 || _VatAmount != 0 || _VatAmount2 != 0 || _VatAmount3 != 0)
+            if (SaveVersion >= 11 && (_VatOfCashDiscount != 0 || _VatAmount != 0 || _VatAmount2 != 0 || _VatAmount3 != 0))
             {
                 w.writeByte(1);
                 Streaming.writeMoney(_VatOfCashDiscount, w);
@@ -720,7 +724,7 @@ namespace Torlatec.DataModel
                 Streaming.writeString(_Vat2, w);
                 Streaming.writeString(_Vat3, w);
             }
-            else
+            else if (SaveVersion >= 11)
                 w.writeByte0();
 
             if (Trans?._Account != null)
