@@ -468,10 +468,10 @@ namespace Torlatec.DataModel
             w.clientParm = this;
             _CompanyId = w.CompanyId;
 
-            // Parsed custom fields are packed against the current definitions. If none were
-            // parsed, the raw bytes are passed through unchanged, but only for layout 11 and
-            // later.
-            var customData = userFields?.PackFieldsInStreamingManager(UserFieldDef());
+            // Custom fields are written only for layout 11 and later. Parsed ones are packed
+            // against the current definitions; if none were parsed, the raw bytes are passed
+            // through unchanged.
+            var customData = SaveVersion >= 11 ? userFields?.PackFieldsInStreamingManager(UserFieldDef()) : null;
             if (customData != null)
             {
                 w.writeBytes(customData);
