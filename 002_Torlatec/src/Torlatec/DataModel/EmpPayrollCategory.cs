@@ -63,8 +63,18 @@ namespace Torlatec.DataModel
                 this.tcs = tcs;
                 var t = qapi.Query<EmpPayrollCategoryEmployeeClient>(this);
                 // The continuation stores the result, clears the in-flight marker, then completes
-                // the task, so a caller woken by the task sees Rates set and IsLoading false.
+                // the task, so a caller woken by the task sees Rates set and IsLoading false. A
+                // failed or cancelled query clears the marker and ends the task the same way.
                 t.ContinueWith((r) => {
+                    if (r.IsFaulted || r.IsCanceled)
+                    {
+                        this.tcs = null;
+                        if (r.IsFaulted)
+                            tcs.TrySetException(r.Exception.InnerExceptions);
+                        else
+                            tcs.TrySetCanceled();
+                        return;
+                    }
                     var list = r.Result;
                     Rates = list;
                     this.tcs = null;
