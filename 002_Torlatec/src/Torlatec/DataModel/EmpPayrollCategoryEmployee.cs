@@ -91,8 +91,8 @@ namespace Torlatec.DataModel
         }
         public int ClassId() { return 162; }
         /// <summary>
-        /// RowId, project, category and debtor are written at every version, but loadFields reads
-        /// them only from version 3 and the debtor only from 4.
+        /// RowId, project and category are written from version 3 and the debtor from version 4,
+        /// matching what loadFields reads.
         /// </summary>
         public void saveFields(CustomWriter w, int SaveVersion)
         {
@@ -104,10 +104,14 @@ namespace Torlatec.DataModel
             Streaming.writeString(_Dim3, w);
             Streaming.writeString(_Dim4, w);
             Streaming.writeString(_Dim5, w);
-            StreamingManager.writeNum(_RowId, w);
-            Streaming.writeString(_Project, w);
-            Streaming.writeString(_PrCategory, w);
-            Streaming.writeString(_DCAccount, w);
+            if (SaveVersion >= 3)
+            {
+                StreamingManager.writeNum(_RowId, w);
+                Streaming.writeString(_Project, w);
+                Streaming.writeString(_PrCategory, w);
+                if (SaveVersion >= 4)
+                    Streaming.writeString(_DCAccount, w);
+            }
             w.write(_Flags);
             Streaming.writeMoney(_Rate, w);
             Streaming.writeMoney(_SalesPrice, w);
