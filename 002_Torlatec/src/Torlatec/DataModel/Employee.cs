@@ -92,9 +92,8 @@ namespace Torlatec.DataModel
         public bool IsLoading() { return tcs != null; }
         /// <summary>
         /// Calls made while a query is running share one task, because the pending source is stored
-        /// in tcs until the query completes. When the query fails, reading _.Result throws inside
-        /// the continuation, and the returned task and tcs are then never completed, so later calls
-        /// keep getting the same task.
+        /// in tcs until the query completes. When the query fails or is cancelled, tcs is cleared
+        /// and the returned task ends the same way, so a later call starts a new query.
         /// </summary>
         public System.Threading.Tasks.Task<IEnumerable<EmpPayrollCategoryEmployeeClient>> LoadPrices(QueryAPI qapi)
         {
@@ -110,6 +109,12 @@ namespace Torlatec.DataModel
                 var task = qapi.Query<EmpPayrollCategoryEmployeeClient>(this);
                 task.ContinueWith(_ =>
                 {
+                    if (_.IsFaulted || _.IsCanceled)
+                    {
+                        this.tcs = null;
+                        if (_.IsCanceled) tc.TrySetCanceled(); else tc.TrySetException(_.Exception.InnerExceptions);
+                        return;
+                    }
                     var result = _.Result;
                     _EmpPrices = result;
                     this.tcs = null;
@@ -146,6 +151,12 @@ namespace Torlatec.DataModel
                 var task = qapi.Query<TMJournalLineClient>(this, propValues);
                 task.ContinueWith(_ =>
                 {
+                    if (_.IsFaulted || _.IsCanceled)
+                    {
+                        this.tts = null;
+                        if (_.IsCanceled) tc.TrySetCanceled(); else tc.TrySetException(_.Exception.InnerExceptions);
+                        return;
+                    }
                     var result = _.Result;
                     _TMTransactions = result;
                     this.tts = null;
