@@ -303,9 +303,8 @@ namespace Torlatec.DataModel
             // The company id is taken from the writer, even when the record already had one.
             _CompanyId = w.CompanyId;
             // Live user field values take precedence over the raw stored bytes. A failed pack
-            // writes a single zero byte in their place. The raw bytes are written only from
-            // version 8.
-            if (userFields != null)
+            // writes a single zero byte in their place. Either is written only from version 8.
+            if (SaveVersion >= 8 && userFields != null)
             {
                 var mgr = userFields.PackFieldsInStreamingManager(UserFieldDef());
                 if (mgr != null)
