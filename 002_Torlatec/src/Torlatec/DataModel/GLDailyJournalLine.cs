@@ -581,16 +581,20 @@ public class GLDailyJournalLine : ITableFieldData, TorlatecChildEntity
    _ReferenceNumber = Streaming.readStringClientOrg(r, _ReferenceNumber, 20);
   else
       _ReferenceNumber = null;
-  // Unlike the other optional fields, _Qty keeps its old value when the bit is clear.
+  // Like the other optional fields, _Qty is reset to zero when the bit is clear.
   if ((filter & 67108864L * 256) != 0)
    _Qty = Streaming.readMoney32(r);
+  else
+   _Qty = 0d;
         if ((filter & 67108864L * 2048) != 0)
             _ProjectText = Streaming.readStringClientOrg(r, _ProjectText, 1000);
         else
             _ProjectText = null;
-        // _BankStatementLine also keeps its old value when the bit is clear.
+        // _BankStatementLine is also reset to zero when the bit is clear.
         if ((filter & 67108864L*16384) != 0)
             _BankStatementLine = (int)r.readNum();
+        else
+            _BankStatementLine = 0;
         if ((filter & 67108864L*65536) != 0)
             _SWIFT = Streaming.readStringClientOrg(r, _SWIFT, 11);
         else
