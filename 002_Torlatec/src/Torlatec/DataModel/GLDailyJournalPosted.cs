@@ -60,9 +60,10 @@ namespace Torlatec.DataModel
         public void saveFields(CustomWriter w, int SaveVersion)
         {
             w.clientParm = this;
-            // Writes the full mask 2047 (bits 1 to 1024), so every optional field follows and a
-            // reader never needs a default record for this stream.
-            w.writeNum(2047L);
+            // For version 2, writes the full mask 2047 (bits 1 to 1024), so every optional field follows and a
+            // reader never needs a default record for this stream. Version 1 carries no mask.
+            if (SaveVersion >= 2)
+                w.writeNum(2047L);
             w.writeNum(_RowId);
             w.writeNum(_ReferenceId);
             Streaming.writeNum(_ExternalNumber, w);
