@@ -217,7 +217,7 @@ namespace Torlatec.DataModel
                 if (_Project != old._Project && SaveVersion >= 7)
                     flagcols |= 1L << 28;
             }
-            if (JournalId != 0)
+            if (JournalId != 0 && SaveVersion >= 6)
                 flagcols |= 1L << 30;
             if (_Flags != 0)
                 flagcols |= 1L << 15;
@@ -240,10 +240,10 @@ namespace Torlatec.DataModel
             if (Streaming.HasValue(_PrCategory) && SaveVersion >= 7)
                 flagcols |= 1L << 29;
 
-            if (_AssetPostType != 0)
+            if (_AssetPostType != 0 && SaveVersion >= 6)
                 flagcols |= 1L << 31;
 
-            if (userFields != null || _CustomFields != null)
+            if ((userFields != null || _CustomFields != null) && SaveVersion >= 6)
                 flagcols |= 1L << 32;
 
             if (SaveVersion >= 6)
@@ -445,9 +445,9 @@ namespace Torlatec.DataModel
             }
             else
                 _JournalPostedId = old._JournalPostedId;
-            // _Flags keeps its prior value when bit 15 is clear, because the writer sets that bit
+            // _Flags is reset to zero when bit 15 is clear, because the writer sets that bit
             // whenever the flags are nonzero.
-            if ((flagcols & (1 << 15)) != 0) _Flags = StreamingManager.readShortId(r);
+            if ((flagcols & (1 << 15)) != 0) _Flags = StreamingManager.readShortId(r); else _Flags = 0;
             if ((flagcols & (1 << 19)) != 0) _AmountBaseCent = r.readNum(); else _AmountBaseCent = 0L;
             // These optional fields are never inherited. They are cleared so that a reused object
             // does not keep the values of another row.
