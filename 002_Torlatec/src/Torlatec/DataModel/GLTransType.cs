@@ -77,7 +77,8 @@ namespace Torlatec.DataModel
                 saveFlags = 0x1;
             else
                 saveFlags = 0;
-            w.writeByte((byte)saveFlags);
+            if (SaveVersion >= 3)
+                w.writeByte((byte)saveFlags);
 
             if ((saveFlags & 0x1) != 0)
                 w.write(_Code);
