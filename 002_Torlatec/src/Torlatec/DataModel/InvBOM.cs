@@ -235,8 +235,8 @@ namespace Torlatec.DataModel
             if ((flags & (1 << 3)) != 0)
             {
                 int nVariants;
-                // Only variants up to the last non-null one are written. For example, with only
-                // Variant2 set the count is 2, and Variant1 is written as null.
+                // From version 6, only variants up to the last non-null one are written. For
+                // example, with only Variant2 set the count is 2, and Variant1 is written as null.
                 if (_Variant5 != null)
                     nVariants = 5;
                 else if (_Variant4 != null)
@@ -249,7 +249,10 @@ namespace Torlatec.DataModel
                     nVariants = 1;
                 else
                     nVariants = 0;
-                w.writeByte((byte)nVariants);
+                if (SaveVersion >= 6)
+                    w.writeByte((byte)nVariants);
+                else
+                    nVariants = 2;
                 if (nVariants >= 1)
                 {
                     Streaming.writeString(_Variant1, w);
@@ -407,8 +410,8 @@ namespace Torlatec.DataModel
             {
                 bool hasChanged;
                 _CustomFields = Streaming.readBytes(_CustomFields, r, out hasChanged);
-                // Unpacked user fields are kept only when the packed bytes changed and the reader
-                // is not for internal use; otherwise the unpacked copy is dropped.
+                // Unpacked user fields are kept only when the packed bytes did not change and the
+                // reader is not for internal use; otherwise the unpacked copy is dropped.
                 if (r.InternalUse || !hasChanged)
                     userFields = null;
             }
