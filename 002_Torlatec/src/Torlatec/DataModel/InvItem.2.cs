@@ -244,7 +244,7 @@ namespace Torlatec.DataModel
             // Before version 5 the flags go out as a single byte, so bit 0x100 is lost. The reader
             // then ORs 0x100 back in, which means versions below 5 always carry the item.
             if (SaveVersion >= 5) w.writeNum(flags); else w.writeByte((byte)flags);
-            if ((flags & 0x100) != 0)
+            if ((flags & 0x100) != 0 || SaveVersion < 5)
                 w.write(_Item);
             if ((flags & 0x1) != 0)
                 w.writeNotNullStr(_Warehouse);
@@ -266,7 +266,10 @@ namespace Torlatec.DataModel
                     variants = 1;                
                 else
                     variants = 0;   
-                w.writeByte((byte)variants);
+                if (SaveVersion >= 4)
+                    w.writeByte((byte)variants);
+                else
+                    variants = 2;
                 if (variants >= 1) {
                     Streaming.writeString(_Variant1, w);
                     if (variants >= 2) {
@@ -493,7 +496,10 @@ namespace Torlatec.DataModel
                 variants = 1;                
             else
                 variants = 0;  
-            w.write((byte)variants);
+            if (SaveVersion >= 5)
+                w.write((byte)variants);
+            else
+                variants = 2;
             if (variants >= 1) {
                 Streaming.writeString(_Variant1, w);
                 if (variants >= 2) {
@@ -517,10 +523,10 @@ namespace Torlatec.DataModel
             // The writer's company is taken before the user-field definitions are looked up,
             // because UserFieldDef depends on _CompanyId.
             _CompanyId = w.CompanyId;
-            var sm = userFields?.PackFieldsInStreamingManager(UserFieldDef());
+            var sm = SaveVersion >= 6 ? userFields?.PackFieldsInStreamingManager(UserFieldDef()) : null;
             // Unpacked user fields are packed with the current field definitions and written after
             // the note, then the packed buffer is released. Otherwise version 6 writes the note
-            // and the raw bytes as they stand. Below version 6 with no unpacked fields, neither
+            // and the raw bytes as they stand. Below version 6 nothing is packed, and neither
             // the note nor the fields are written.
             if (sm != null) {
                 Streaming.writeString(_Note, w);
