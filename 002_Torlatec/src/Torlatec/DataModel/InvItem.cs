@@ -484,9 +484,19 @@ namespace Torlatec.DataModel
             if ((fieldStreamSet & (1L << 29)) != 0)
                 Streaming.writeMoneyNotNull(_SalesQty, w);
             if ((fieldStreamSet & (1L << 11)) != 0)
-                StreamingManager.writeDouble(_Weight * 1000, w);
+            {
+                if (SaveVersion >= 10)
+                    StreamingManager.writeDouble(_Weight * 1000, w);
+                else
+                    w.writeNum(NumberConvert.ToLong(_Weight * 1000d));
+            }
             if ((fieldStreamSet & (1L << 12)) != 0)
-                StreamingManager.writeDouble(_Volume * 100, w);
+            {
+                if (SaveVersion >= 10)
+                    StreamingManager.writeDouble(_Volume * 100, w);
+                else
+                    Streaming.writeMoney(_Volume, w);
+            }
             if ((fieldStreamSet & (1L << 13)) != 0)
                 Streaming.writeMoneyNotNull(_MinStockLevel, w);
             if ((fieldStreamSet & (1L << 14)) != 0)
@@ -497,7 +507,12 @@ namespace Torlatec.DataModel
                 Streaming.writeMoneyNotNull(_PurchaseMin, w);
 
             if ((fieldStreamSet & (1L << 8)) != 0)
-                StreamingManager.writeDouble(_Cartons * 1000, w);
+            {
+                if (SaveVersion >= 10)
+                    StreamingManager.writeDouble(_Cartons * 1000, w);
+                else
+                    w.writeNum(NumberConvert.ToLong(_Cartons * 1000d));
+            }
             if ((fieldStreamSet & (1L << 48)) != 0)
                 Streaming.writeSmallDate(_LastCounted, w);
             if ((fieldStreamSet & (1L << 50)) != 0)
