@@ -570,10 +570,10 @@ namespace Torlatec.DataModel
         }
         
         /// <summary>
-        /// Price times quantity divided by 100, rounded to 2 decimals; price 250 with quantity 4
-        /// gives 10.
+        /// Price times quantity, rounded to 2 decimals; price 250 with quantity 4
+        /// gives 1000.
         /// </summary>
-        public double _Amount => Math.Round(_Price * _Qty / 100d, 2);
+        public double _Amount => Math.Round(_Price * _Qty, 2);
 
         public InvJournalLine() { }
 
