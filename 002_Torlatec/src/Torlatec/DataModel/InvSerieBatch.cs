@@ -153,13 +153,13 @@ namespace Torlatec.DataModel
             _CompanyId = w.CompanyId;
             // Unpacked user fields take precedence over the raw bytes; the packed buffer is
             // released once written.
-            var customfields = userFields?.PackFieldsInStreamingManager(UserFieldDef());
+            var customfields = SaveVersion >= 5 ? userFields?.PackFieldsInStreamingManager(UserFieldDef()) : null;
             if (customfields != null)
             {
                 w.writeBytes(customfields);
                 customfields.Release();
             }
-            else
+            else if (SaveVersion >= 5)
                 Streaming.writeBytes(_CustomFields, w);
         }
 
@@ -211,7 +211,7 @@ namespace Torlatec.DataModel
             {
                 _QtyMarked = Streaming.readMoney(r) / 100d;
                 if (SavedWithVersion >= 4)
-                    _QtyInitial = Streaming.readMoneyNull(r);
+                    _QtyInitial = Streaming.readMoneyNull(r) / 100d;
             }
         }
 
