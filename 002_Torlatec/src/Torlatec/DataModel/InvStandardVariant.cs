@@ -166,9 +166,17 @@ namespace Torlatec.DataModel
                 qapi.Query<InvStandardVariantCombiClient>(this).ContinueWith(
                     delegate (Task<InvStandardVariantCombiClient[]> OutstandingLoad)
                     {
-                        // A failed query makes Result throw inside the continuation, so the
-                        // pending task is left uncompleted and the pending source is never
-                        // cleared.
+                        // A failed or cancelled query clears the pending source and passes the
+                        // outcome on to the pending task.
+                        if (OutstandingLoad.IsFaulted || OutstandingLoad.IsCanceled)
+                        {
+                            this.tcs = null;
+                            if (OutstandingLoad.IsFaulted)
+                                tcs.TrySetException(OutstandingLoad.Exception.InnerExceptions);
+                            else
+                                tcs.TrySetCanceled();
+                            return;
+                        }
                         var orders = OutstandingLoad.Result;
                         _Combinations = orders;
                         // A null result is stored and returned as is, without sorting.
