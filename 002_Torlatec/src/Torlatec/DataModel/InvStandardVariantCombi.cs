@@ -152,7 +152,10 @@ namespace Torlatec.DataModel
             w.clientParm = this;
             if ((Diff & 1) != 0)
                 Streaming.writeString(_StandardVariant, w);
-            w.write(NoOfVariants);
+            if (SaveVersion >= 3)
+                w.write(NoOfVariants);
+            else
+                NoOfVariants = 2;
             if (NoOfVariants >= 1 && (Diff & 2) != 0)
             {
                 Streaming.writeString(_Variant1, w);
