@@ -49,5 +49,13 @@ namespace Stregkodescanner.Tests
             Assert.Equal(171, line.Total);
             Assert.Equal(80.25, line._CostPriceLine);
         }
+
+        [Fact]
+        public void TransactionNetAmountTakesTheEndDiscountOffTheLineAmount()
+        {
+            var trans = new InvTransClient { _Price = 100, _Qty = 2, _EndDiscountPct = 10 };
+
+            Assert.Equal(180, trans._AmountNet);
+        }
     }
 }

@@ -310,7 +310,10 @@ namespace Torlatec.DataModel
                 else
                     x = 0;
 
-                w.writeByte((byte)x);
+                if (SaveVersion >= 12)
+                    w.writeByte((byte)x);
+                else
+                    x = 2;
                 if (x >= 1)
                 {
                     w.write(_Variant1);
@@ -368,7 +371,8 @@ namespace Torlatec.DataModel
 
             if ((m & (1 << 29)) != 0)
             {
-                w.ToStream(this.InvoiceSerieBatchLst, false);
+                if (SaveVersion >= 10)
+                    w.ToStream(this.InvoiceSerieBatchLst, false);
                 w.writeNum(this.InvoiceSerieBatchLst.Count());
                 foreach (var serieBatch in InvoiceSerieBatchLst)
                     w.write(serieBatch._Number);
@@ -902,8 +906,9 @@ namespace Torlatec.DataModel
                 {
                     if (_DiscountPct != 0)
                         amount = (amount * (100 - _DiscountPct)) / 100;
-                    if (_EndDiscountPct == 0)
-                        return GLVat.Round(amount, (_Flags & 128) != 0);
+                    if (_EndDiscountPct != 0)
+                        amount = (amount * (100 - _EndDiscountPct)) / 100;
+                    return GLVat.Round(amount, (_Flags & 128) != 0);
                 }
 
                 if (_Currency != 0)
