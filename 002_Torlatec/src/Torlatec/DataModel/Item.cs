@@ -123,9 +123,9 @@ namespace Torlatec.DataModel
             if ((flags & 1) != 0)
                 Streaming.writeString(_Item, w);
 
-            // Only the variant codes up to the last non-null one are written. For example,
-            // Variant1 "red", Variant2 null and Variant3 "L" give a count of 3, and Variant2 goes
-            // out as a null string.
+            // From format 3 on, only the variant codes up to the last non-null one are written.
+            // For example, Variant1 "red", Variant2 null and Variant3 "L" give a count of 3, and
+            // Variant2 goes out as a null string.
             int variantCount;
             if (_Variant5 != null)
                 variantCount = 5;
@@ -139,7 +139,10 @@ namespace Torlatec.DataModel
                 variantCount = 1;
             else
                 variantCount = 0;
-            w.write((byte)variantCount);
+            if (SaveVersion >= 3)
+                w.write((byte)variantCount);
+            else
+                variantCount = 2;
             if (variantCount >= 1)
                 Streaming.writeString(_Variant1, w);
             if (variantCount >= 2)
@@ -508,7 +511,7 @@ namespace Torlatec.DataModel
 
             // Must precede UserFieldDef, which looks up definitions by company.
             _CompanyId = w.CompanyId;
-            if (userFields != null)
+            if (SaveVersion >= 3 && userFields != null)
             {
                 var packed = userFields.PackFieldsInStreamingManager(UserFieldDef());
                 if (packed != null)
@@ -745,6 +748,15 @@ namespace Torlatec.DataModel
                 var locationRowType = qapi.CompanyEntity.CreateUserType<InvLocationClient>();
                 qapi.Query(locationRowType, new InvWarehouse[] { this }, null).ContinueWith(x =>
                 {
+                    if (x.IsFaulted || x.IsCanceled)
+                    {
+                        tcs = null;
+                        if (x.IsFaulted)
+                            t.TrySetException(x.Exception.InnerExceptions);
+                        else
+                            t.TrySetCanceled();
+                        return;
+                    }
                     var items = x.Result;
                     if (items != null)
                         Array.Sort(items, SQLCache.KeyStrSorter);
