@@ -187,7 +187,7 @@ namespace Torlatec.DataModel
             _CompanyId = r.CompanyId;
             _CountryId = (CountryCode)(byte)r.readNum();
             _Flags = r.readByte();
-            _Phone = Streaming.readString(r, P._Phone, 12);
+            _Phone = Streaming.readString(r, P._Phone, 20);
             _ContactPerson = Streaming.readString(r, P._ContactPerson, 30);
             _ContactEmail = Streaming.readString(r, P._ContactEmail, 40);
             _Description = Streaming.readString(r, P._Description, 500);
