@@ -16,7 +16,7 @@ namespace Torlatec.DataModel
         public Type BaseEntityType() { return typeof(PartnerDLLShare); }
         public Type GetMaster()
         {
-            return typeof(PartnerDLLShare);
+            return typeof(PartnerDLL);
         }
 
         public void SetMaster(TorlatecBaseEntity MasterEntity)
