@@ -118,9 +118,9 @@ namespace Torlatec.DataModel
             // field definitions.
             _CompanyId = w.CompanyId;
             // Unpacked fields take precedence over the raw bytes. When packing returns null, a
-            // single zero byte is written in their place. This branch writes even when SaveVersion
-            // is below 2, while the raw-bytes branch needs 2.
-            if (userFields != null)
+            // single zero byte is written in their place. Both branches write only when
+            // SaveVersion is 2 or higher.
+            if (SaveVersion >= 2 && userFields != null)
             {
                 var stream = userFields.PackFieldsInStreamingManager(UserFieldDef());
                 if (stream != null)
