@@ -150,10 +150,19 @@ namespace Torlatec.DataModel
             {
                 this.tcs = t;
                 var rq = qapi.Query<PrStandardCategoryClient>(this);
-                // A faulted or cancelled query makes x.Result throw inside the continuation, so
-                // tcs stays set and the returned task never completes.
+                // A faulted or cancelled query clears tcs and passes the fault or cancellation on
+                // to the returned task.
                 rq.ContinueWith(x =>
                 {
+                    if (x.IsFaulted || x.IsCanceled)
+                    {
+                        this.tcs = null;
+                        if (x.IsFaulted)
+                            t.TrySetException(x.Exception.InnerExceptions);
+                        else
+                            t.TrySetCanceled();
+                        return;
+                    }
                     var result = x.Result;
                     _Categories = result;
                     this.tcs = null;
