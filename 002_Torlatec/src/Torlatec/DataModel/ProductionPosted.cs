@@ -91,7 +91,7 @@ namespace Torlatec.DataModel
             else if (SaveVersion >= 2)
                 w.write(_Qty);
             else
-                Streaming.writeMoney((float)(NumberConvert.ToLong(_Qty * 100)), w);
+                w.writeNum(NumberConvert.ToLong(_Qty * 100));
             Streaming.writeString(_Item, w);
             Streaming.writeString(_Account, w);
             if (SaveVersion >= 4)
@@ -167,8 +167,8 @@ namespace Torlatec.DataModel
             // The custom field bytes must be read before the transaction flag, matching the write
             // order.
             _CustomFields = Streaming.readBytes(_CustomFields, r, out newSet);
-            // Any previously unpacked user fields are dropped so the freshly read bytes take
-            // effect, except when a new set was read outside internal use.
+            // Previously unpacked user fields are dropped when the bytes read differ from those
+            // held, or for internal use, so the freshly read bytes take effect.
             if (r.InternalUse || !newSet)
                 userFields = null;
             if (r.readByte() != 0)
