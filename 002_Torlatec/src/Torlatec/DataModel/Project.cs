@@ -452,12 +452,10 @@ namespace Torlatec.DataModel
                 if (SaveVersion >= 6)
                 {
                     // One bit covers the whole sales block, so the writer sends every sales value
-                    // when any of them is nonzero. _AdjustmentSales is left out of this test, so a
-                    // record whose only nonzero sales value is _AdjustmentSales writes no sales
-                    // block.
+                    // when any of them is nonzero.
                     if (_Revenue != 0d || _OnAccountSales != 0d || _MaterialsSales != 0d ||
                         _ExternalWorkSales != 0d || _LabourSales != 0d || _ExpensesSales != 0d ||
-                        _MiscellaneousSales != 0d || _OtherSales != 0d) bools |= 0x1_00000000;
+                        _MiscellaneousSales != 0d || _OtherSales != 0d || _AdjustmentSales != 0d) bools |= 0x1_00000000;
                     if (_MaterialsCost != 0d || _ExternalWorkCost != 0d || _LabourCost != 0d ||
                         _ExpensesCost != 0d || _MiscellaneousCost != 0d || _OtherCost != 0d || _AdjustmentCost != 0d)
                         bools |= 0x2_00000000;
@@ -472,9 +470,8 @@ namespace Torlatec.DataModel
                 w.writeNotNullStr(_Name!);
             if ((bools & 2L) != 0)
                 w.writeNotNullStr(_YourRef!);
-            // _OurRef is written right after _YourRef only for version 6 and above, while
-            // loadFields reads it whenever the shared bit is set, so the two sides agree only for
-            // saves at version 6 or later.
+            // _OurRef is written right after _YourRef only for version 6 and above, and
+            // loadFields likewise reads it only for records saved at version 6 or later.
             if ((bools & 0x4_00000000L) != 0 && SaveVersion >= 6)
                 w.write(_OurRef);
             if ((bools & 4L) != 0)
@@ -639,7 +636,7 @@ namespace Torlatec.DataModel
                 _YourRef = null;
             // This read sits between _YourRef and _Email to match the position the writer uses for
             // _OurRef.
-            if ((bools & 0x4_00000000L) != 0)
+            if ((bools & 0x4_00000000L) != 0 && SavedWithVersion >= 6)
                 _OurRef = Streaming.readString(r, __orgRow._OurRef, 30);
             else
                 _OurRef = null;
@@ -680,9 +677,8 @@ namespace Torlatec.DataModel
                 _StartDate = Streaming.readSmallDate(r);
             if ((bools & 2048L) != 0)
                 _EndDate = Streaming.readSmallDate(r);
-            // The same shared bit drives both this read and the _OurRef read above, so for a
-            // record saved at version 5 the _OurRef read comes first and takes the value written
-            // as the requisition.
+            // The same shared bit drives both this read and the _OurRef read above; for a
+            // record saved at version 5 only this read applies.
             if ((bools & 0x4_00000000L) != 0)
                 _Requisition = Streaming.readString(r, __orgRow._Requisition, 30);
             else
@@ -1005,9 +1001,8 @@ namespace Torlatec.DataModel
         public bool IsLoading() { return tcs != null;}
 
         /// <summary>
-        /// Concurrent callers share one pending task through tcs. tcs is cleared only when the
-        /// query completes; if the query faults, reading result.Result throws inside the
-        /// continuation and the returned task is never completed.
+        /// Concurrent callers share one pending task through tcs. tcs is cleared when the
+        /// query completes; if the query faults or is canceled, the returned task does too.
         /// </summary>
         public Task<IEnumerable<ProjectCategoryClient>> LoadCategories (QueryAPI qapi)
         {
@@ -1020,6 +1015,8 @@ namespace Torlatec.DataModel
                 var task = qapi.Query<ProjectCategoryClient>(this);
                 task.ContinueWith((result) =>
                 {
+                    if (result.IsFaulted) { tcs = null; t.TrySetException(result.Exception!.InnerExceptions); return; }
+                    if (result.IsCanceled) { tcs = null; t.TrySetCanceled(); return; }
                     var arr = result.Result;
                     this._Categories = arr;
                     tcs = null;
@@ -1080,6 +1077,8 @@ namespace Torlatec.DataModel
                 var task = qapi.Query<ProjectTaskClient>(client, new Project[] { this }, null);
                 task.ContinueWith((result) =>
                 {
+                    if (result.IsFaulted) { tts = null; t.TrySetException(result.Exception!.InnerExceptions); return; }
+                    if (result.IsCanceled) { tts = null; t.TrySetCanceled(); return; }
                     var arr = result.Result;
                     // Tasks are sorted here for the same reason, so that FindTask can look them up
                     // in the cached array.
