@@ -223,7 +223,10 @@ namespace Torlatec.DataModel
                     ic = 1;
                 else
                     ic = 0;
-                w.write((byte)ic);
+                if (SaveVersion >= 7)
+                    w.write((byte)ic);
+                else
+                    ic = 2;
                 if (ic >= 1)
                 {
                     Streaming.writeString(_Variant1, w);
@@ -270,7 +273,10 @@ namespace Torlatec.DataModel
             if (SaveVersion < 6)
                 w.writeByte0();
 
-            StreamingManager.writeDouble(_Qty, w);
+            if (SaveVersion >= 7)
+                StreamingManager.writeDouble(_Qty, w);
+            else
+                Streaming.writeMoney(_Qty, w);
             if (SaveVersion >= 2)
             {
                 if (SaveVersion < 6)
