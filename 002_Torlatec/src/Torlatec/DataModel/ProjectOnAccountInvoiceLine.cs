@@ -41,7 +41,7 @@ namespace Torlatec.DataModel
         }
 
         /// <summary>
-        /// Lines that both carry a row id compare by that id alone. Otherwise they compare by line
+        /// Lines where either carries a row id compare by that id alone. Otherwise they compare by line
         /// number, amount, project, item, employee and text.
         /// </summary>
         public override bool Equals(object obj)
@@ -49,7 +49,7 @@ namespace Torlatec.DataModel
             var inv = obj as ProjectOnAccountInvoiceLine;
             if (inv != null)
             {
-                if (inv._RowId != 0 && _RowId != 0)
+                if (inv._RowId != 0 || _RowId != 0)
                     return _RowId == inv._RowId;
                 return ((_LineNumber == inv._LineNumber) && (_Amount == inv._Amount) && (_Project == inv._Project) && (_Item == inv._Item) && (_Employee == inv._Employee) && (_Text == inv._Text));
             }
