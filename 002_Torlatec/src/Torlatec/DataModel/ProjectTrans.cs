@@ -536,9 +536,9 @@ namespace Torlatec.DataModel
                 }
                 else
                 {
-                    // Task is written only from version 4 on. With no previous record, a null Task
-                    // is left out.
-                    if (_Task != null && SaveVersion >= 4) p |= (1 << 17);
+                    // Task is written only from version 4 on, whenever it differs from the previous
+                    // record's, since the reader copies it from there when the bit is clear.
+                    if (_Task != prev._Task && SaveVersion >= 4) p |= (1 << 17);
                     if (Streaming.HasValue(_Voucher)) p |= (1 << 20);
                     if (Streaming.HasValue(_JournalPostedId)) p |= (1 << 21);
                     if (Streaming.HasValue(_PrJournalPostedId)) p |= (1 << 29);
@@ -608,7 +608,8 @@ namespace Torlatec.DataModel
             if ((p & (1ul << 39)) != 0) Streaming.writeNum(_SendToOrder, w);
             if ((p & (1ul << 40)) != 0) Streaming.writeNum(_InvoicedOn, w);
 
-            if ((p & (1 << 10)) != 0) StreamingManager.writeDouble(_Qty, w);
+            // Before version 5, Qty is written in the money format, as loadFields reads it.
+            if ((p & (1 << 10)) != 0) { if (SaveVersion >= 5) StreamingManager.writeDouble(_Qty, w); else Streaming.writeMoney(_Qty, w); }
 
             if ((p & (1 << 15)) != 0) w.writeByte(_Flags);
 
@@ -640,7 +641,11 @@ namespace Torlatec.DataModel
                 else if (_Variant2 != null) varId = 2;
                 else if (_Variant1 != null) varId = 1;
                 else varId = 0;
-                w.writeByte((byte)varId);
+                // Before version 5 no count byte is written and exactly two variants follow.
+                if (SaveVersion >= 5)
+                    w.writeByte((byte)varId);
+                else
+                    varId = 2;
                 if (varId >= 1)
                 {
                     Streaming.writeString(_Variant1, w);
@@ -681,7 +686,7 @@ namespace Torlatec.DataModel
             _CompanyId = w.CompanyId;
             // Packed user fields take priority over the raw custom-field bytes. The raw bytes are
             // written only when no row has been materialized.
-            var streamingManager = userFields?.PackFieldsInStreamingManager(UserFieldDef());
+            var streamingManager = (p & 0x10000000000) != 0 ? userFields?.PackFieldsInStreamingManager(UserFieldDef()) : null;
             if (streamingManager != null)
             {
                 w.writeBytes(streamingManager);
