@@ -300,8 +300,9 @@ namespace Torlatec.DataModel
                 _UpdatedBy = (int)r.readNum();
                 _UpdatedAt = StreamingManager.readSmallDateTime(r);
             }
-            // This byte is read at every version, while saveFields writes it only from version 8.
-            AttachmentFlags = r.readByte();
+            // saveFields writes this byte only from version 8.
+            if (SavedWithVersion >= 8)
+                AttachmentFlags = r.readByte();
             if (SavedWithVersion >= 9 && r.readBoolean())
             {
                 _ADClientId = r.GetGuid();
