@@ -119,8 +119,8 @@ namespace Torlatec.DataModel
             StreamingManager.writeNum(_Sid, w);
             w.write(_Line);
             Streaming.writeMoney(_Amount, w);
-            // At version 1 the product is not written, yet loadFields below reads it at every
-            // version.
+            // At version 1 the product is not written, and loadFields below reads it only from
+            // version 2.
             if (SaveVersion >= 2)
                 w.write((byte)_Product);
             Streaming.writeString(_Text, w);
@@ -143,7 +143,8 @@ namespace Torlatec.DataModel
             _Line = r.readByte();
             _CompanyId = r.CompanyId;
             _Amount = StreamingManager.readMoney(r);
-            _Product = (SubscriptionProduct)r.readByte();
+            if (SavedWithVersion >= 2)
+                _Product = (SubscriptionProduct)r.readByte();
             _Text = r.readString(100);
             _Flags = r.readByte();
         }
