@@ -141,10 +141,18 @@ namespace Torlatec.DataModel
             {
                 this.tcs = t;
                 var rq = qapi.Query<TMEmpCalendarLineClient>(this);
-                // A faulted query makes result.Result throw, which leaves tcs set and the task
-                // never completing.
+                // A faulted or cancelled query clears tcs and passes its outcome on to the task.
                 rq.ContinueWith((result) => 
                 {
+                    if (result.IsFaulted || result.IsCanceled)
+                    {
+                        this.tcs = null;
+                        if (result.IsFaulted)
+                            t.TrySetException(result.Exception.InnerExceptions);
+                        else
+                            t.TrySetCanceled();
+                        return;
+                    }
                     var lines = result.Result;
                     _CalendarLines = lines;
                     this.tcs = null;
