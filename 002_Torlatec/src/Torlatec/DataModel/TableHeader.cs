@@ -234,9 +234,10 @@ namespace Torlatec.DataModel
             {
                 w.writeNum(_Flags);
                 w.write(_AutoNumber);
-                // _SharedFromCompanyId is written for versions 4 and 5, but loadFields reads it
-                // only for version 6 and later.
-                w.writeNum(_SharedFromCompanyId);
+                // _SharedFromCompanyId is written only for version 6 and later, as loadFields
+                // reads it.
+                if (SaveVersion >= 6)
+                    w.writeNum(_SharedFromCompanyId);
             }
             else
                 w.write((byte)_Flags);
