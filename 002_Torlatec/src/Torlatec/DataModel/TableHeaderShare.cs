@@ -17,7 +17,7 @@ namespace Torlatec.DataModel
 
         public Type GetMaster()
         {
-            return typeof(TableHeaderShare);
+            return typeof(TableHeader);
         }
 
         public void SetMaster(TorlatecBaseEntity MasterEntity)
