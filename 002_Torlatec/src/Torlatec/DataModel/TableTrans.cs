@@ -148,9 +148,9 @@ namespace Torlatec.DataModel
                 var tableindex = (Int32)r.readNum(); // not used anymore, sent so we cannot mantain older version
             }
 
-            // Master type and table id are taken from the previous row when one exists. Otherwise
-            // FindTableNo resolves them.
-            if (original != null)
+            // Master type and table id are taken from the previous row when it has the same table
+            // number. Otherwise FindTableNo resolves them.
+            if (original != null && original._TableNo == _TableNo)
             {
                 _MasterType = original._MasterType;
                 _MasterTableId = original._MasterTableId;
