@@ -111,7 +111,7 @@ public class InvLocation: ITableFieldData, TorlatecChildEntity, IRowId, IdKey
     _CompanyId = w.CompanyId;
     // Unpacked fields are repacked from the current definitions. Otherwise, for version 3 and up,
     // the original bytes are written back unchanged.
-    var packed = userFields?.PackFieldsInStreamingManager(this.UserFieldDef());
+    var packed = SaveVersion >= 3 ? userFields?.PackFieldsInStreamingManager(this.UserFieldDef()) : null;
     if (packed != null)
     {
         w.writeBytes((Unistream)packed);
