@@ -139,7 +139,7 @@ public class InvPriceList: TorlatecBaseEntity, TorlatecStreamableEntity
     w.write(_LinkToPricelist);
     // The exchange rate is written only for a foreign currency. The loader checks the same
     // condition, so the two must change together.
-    if (_Currency != 0)
+    if ((_Currency != 0) && (SaveVersion >= 5))
          StreamingManager.writeDouble(_ExchangeRate, w);
            }
         public void loadFields(CustomReader r, int SavedWithVersion)
@@ -215,8 +215,16 @@ public class InvPriceList: TorlatecBaseEntity, TorlatecStreamableEntity
                 var tsk = qapi.Query<InvPriceListLineClient>(this);
                 tsk.ContinueWith(t =>
                 {
-                    // t.Result rethrows if the query faulted. In that case tcs is never cleared
-                    // and the task never completes.
+                    // A faulted or cancelled query clears tcs and passes its outcome on to the task.
+                    if (t.IsFaulted || t.IsCanceled)
+                    {
+                        tcs = null;
+                        if (t.IsFaulted)
+                            task.TrySetException(t.Exception.InnerExceptions);
+                        else
+                            task.TrySetCanceled();
+                        return;
+                    }
                     var result = t.Result;
                     if (result != null)
                     {
