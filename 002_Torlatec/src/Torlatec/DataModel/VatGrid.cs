@@ -116,18 +116,19 @@ namespace Torlatec.DataModel
             Streaming.writeString(_OffsetAccount, w);
             Streaming.writeString(_AccountRate2, w);
             Streaming.writeString(_OffsetAccountRate2, w);
-            // Rates are stored as integers in half-hundredths; 25.0 percent is saved as 5000 and
-            // 12.5 as 2500.
-            w.writeNum(NumberConvert.ToLong(_Rate * 200d));
-            w.writeNum(NumberConvert.ToLong(_Rate2 * 200d));
+            // Rates are stored as integers in half-hundredths from format 8 on (25.0 percent is
+            // saved as 5000 and 12.5 as 2500), and in hundredths in older formats.
+            var rateScale = SaveVersion >= 8 ? 200d : 100d;
+            w.writeNum(NumberConvert.ToLong(_Rate * rateScale));
+            w.writeNum(NumberConvert.ToLong(_Rate2 * rateScale));
             // A change date is written only when set; a single zero byte stands in for an absent
             // date, which readSmallDate must treat as MinValue, since the two after-date rates
             // follow only when a date is present.
             if (_Date != DateTime.MinValue)
             {
                 Streaming.writeSmallDate(_Date, w);
-                w.writeNum(NumberConvert.ToLong(_RateAfterDate * 200d));
-                w.writeNum(NumberConvert.ToLong(_Rate2AfterDate * 200d));
+                w.writeNum(NumberConvert.ToLong(_RateAfterDate * rateScale));
+                w.writeNum(NumberConvert.ToLong(_Rate2AfterDate * rateScale));
             }
             else
                 w.writeByte0();
@@ -142,27 +143,34 @@ namespace Torlatec.DataModel
             else
                 w.writeByte0();
 
-            // Box, countries, MOSS type, rate type and id are written unconditionally, but
-            // loadFields reads them as separate fields only from format 8 on.
+            // Box, countries, MOSS type, rate type and id are written only from format 8 on;
+            // older formats hold a single number in their place, as loadFields expects.
             Streaming.writeString(_Rate1Vat, w);
             Streaming.writeString(_Rate2Vat, w);
-            w.writeByte(_Box);
-            w.writeByte((byte)_VatCountry);
-            w.writeByte((byte)_BusinessCountry);
-            w.writeByte((byte)_ShipmentCountry);
-            w.writeByte(_MOSSType);
-            w.writeByte(_RateType);
-            w.write(_Id);
+            if (SaveVersion >= 8)
+            {
+                w.writeByte(_Box);
+                w.writeByte((byte)_VatCountry);
+                w.writeByte((byte)_BusinessCountry);
+                w.writeByte((byte)_ShipmentCountry);
+                w.writeByte(_MOSSType);
+                w.writeByte(_RateType);
+                w.write(_Id);
+            }
+            else
+                w.writeNum(0);
 
-            Streaming.writeString(_OffsetVatOperation, w);
-            Streaming.writeString(_UnrealizedAccount, w);
+            if (SaveVersion >= 4)
+                Streaming.writeString(_OffsetVatOperation, w);
+            if (SaveVersion >= 5)
+                Streaming.writeString(_UnrealizedAccount, w);
 
             // The writer's company id is taken so UserFieldDef resolves definitions for the right
             // company.
             this._CompanyId = w.CompanyId;
-            // Loaded user fields are repacked from their definitions; otherwise the raw custom
-            // bytes are passed through, only from format 6 on.
-            if (userFields != null)
+            // User fields are written only from format 6 on: loaded ones are repacked from their
+            // definitions; otherwise the raw custom bytes are passed through.
+            if (userFields != null && SaveVersion >= 6)
             {
                 var stream = userFields.PackFieldsInStreamingManager(UserFieldDef());
                 if (stream != null)
