@@ -114,23 +114,43 @@ namespace Torlatec.Script
                 }
             }
             // Assumes the first n locals are the parameters, in declaration order, and that
-            // parameters holds at least n expressions.
+            // parameters holds at least n expressions. All arguments are evaluated before any
+            // slot is set, so an argument that reads a parameter sees the caller's value.
+            var args = new object[n];
+            for (int i = 0; i < n; i++)
+            {
+                switch (locals[i].type)
+                {
+                    case ValueType.Int:
+                        args[i] = parameters[i].IntValue();
+                        break;
+                    case ValueType.Double:
+                        args[i] = parameters[i].Value();
+                        break;
+                    case ValueType.String:
+                        args[i] = parameters[i].sValue();
+                        break;
+                    case ValueType.Date:
+                        args[i] = parameters[i].dValue();
+                        break;
+                }
+            }
             for (int i = 0; i < n; i++)
             {
                 expressionLocals t = locals[i];
                 switch (t.type)
                 {
                     case ValueType.Int:
-                        t.intValue = parameters[i].IntValue();
+                        t.intValue = (long)args[i];
                         break;
                     case ValueType.Double:
-                        t.DblValue = parameters[i].Value();
+                        t.DblValue = (double)args[i];
                         break;
                     case ValueType.String:
-                        t.strValue = parameters[i].sValue();
+                        t.strValue = (string)args[i];
                         break;
                     case ValueType.Date:
-                        t.dateValue = parameters[i].dValue();
+                        t.dateValue = (DateTime)args[i];
                         break;
                 }
             }
