@@ -161,8 +161,8 @@ namespace Torlatec.Script
 
         public bool Evaluate()
         {
-            // Truth reads the variable's scalar value, not the indexed element.
-            return variable.Value() == 0d ? false : true;
+            // Truth reads the numeric value of the indexed element.
+            return Value() == 0d ? false : true;
         }
 
         public long IntValue()
