@@ -18,6 +18,15 @@ namespace Stregkodescanner.Tests
         }
 
         [Fact]
+        public void MathFunctionsKeepTheFraction()
+        {
+            var script = new TorlatecScript(false);
+            Assert.Equal(2, script.parse("Math.Truncate(2.3)", ValueType.Double).expr.Value());
+            Assert.Equal(0.3, script.parse("Math.Fraction(2.3)", ValueType.Double).expr.Value(), 9);
+            Assert.Equal(2.828427125, script.parse("Math.Sqrt(2) * 2", ValueType.Double).expr.Value(), 9);
+        }
+
+        [Fact]
         public void ScriptOverRecordFieldsSetsRecord()
         {
             var script = new TorlatecScript(false) { RecordType = typeof(DebtorClient) };

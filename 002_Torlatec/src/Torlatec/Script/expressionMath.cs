@@ -6,7 +6,7 @@ namespace Torlatec.Script
 {
     /// <summary>
     /// Evaluates one math function over ex and the optional arg2, staying in whole numbers when
-    /// every argument is an integer.
+    /// every argument is an integer and the function's result is whole.
     /// </summary>
     public class expressionMath : expressionString, expression
     {
@@ -18,9 +18,29 @@ namespace Torlatec.Script
             this.ex = ex;
             this.arg2 = arg2;
             _offset = -1;
-            // Integer mode needs ex and any arg2 to be Int; one Double argument moves the whole
-            // call to double arithmetic.
-            this.isInt = ex.expType == ValueType.Int && (arg2 == null || arg2.expType == ValueType.Int);
+            // Integer mode needs a function with a whole-number result and ex and any arg2 to be
+            // Int; one Double argument moves the whole call to double arithmetic.
+            this.isInt = ex.expType == ValueType.Int && (arg2 == null || arg2.expType == ValueType.Int)
+                && HasWholeResult(this.mathFunction);
+        }
+
+        private static bool HasWholeResult(MathFunctions f)
+        {
+            switch (f)
+            {
+                case MathFunctions.Min:
+                case MathFunctions.Max:
+                case MathFunctions.Abs:
+                case MathFunctions.Ceiling:
+                case MathFunctions.Floor:
+                case MathFunctions.Truncate:
+                case MathFunctions.Fraction:
+                case MathFunctions.Sign:
+                case MathFunctions.Round:
+                case MathFunctions.Square:
+                    return true;
+            }
+            return false;
         }
 
         public ValueType expType { get { if (isInt) return ValueType.Int; return ValueType.Double; } }
@@ -75,14 +95,13 @@ namespace Torlatec.Script
         }
 
         /// <summary>
-        /// Adds or subtracts 0.4999 and rounds, e.g. 2.3 gives 2.7999 and then 3, and -2.3 gives
-        /// -3; the result leans away from zero, not toward it.
+        /// Cuts toward zero, e.g. 2.3 gives 2 and -2.3 gives -2.
         /// </summary>
         private static double Truncate(double d)
         {
             if (d > 0)
-                return Math.Round(d + 0.4999);
-            return Math.Round(d - 0.4999);
+                return Math.Floor(d);
+            return Math.Ceiling(d);
         }
 
         public bool Evaluate()
@@ -113,7 +132,7 @@ namespace Torlatec.Script
                 case MathFunctions.Truncate:
                     return Truncate(value);
                 case MathFunctions.Fraction:
-                    // The result follows the rounding above, so for 2.3 it gives -0.7, not 0.3.
+                    // The result keeps the sign of value, so for 2.3 it gives 0.3.
                     return value - Truncate(value);
                 case MathFunctions.Sign:
                     return (value > 0) ? 1 : ((value == 0) ? 0 : -1);
