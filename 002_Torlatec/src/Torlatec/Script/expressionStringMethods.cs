@@ -77,6 +77,8 @@ namespace Torlatec.Script
         }
         public string sValue()
         {
+            if (isInt)
+                return NumberConvert.ToString(IntValue());
             string text = ex.sValue();
             if (text == null)
                 return null;
@@ -112,7 +114,7 @@ namespace Torlatec.Script
                 case StringFunctions.ToUpper:
                     return text.ToUpper();
             }
-            // Functions not handled as strings, including the numeric ones, give null here.
+            // Functions not handled above give null here.
             return null;
         }
 
