@@ -84,11 +84,12 @@ namespace Torlatec.Script
         {
             switch (codeJump.type)
             {
-                // Both numeric kinds go through intValue, so for a Double jump the fraction is
+                // Each numeric kind goes through its own setter; for a Double jump the fraction is
                 // dropped before conversion to a date.
                 case ValueType.Int:
-                case ValueType.Double:
                     return expressionLocals.Long2Date(intValue());
+                case ValueType.Double:
+                    return expressionLocals.Long2Date((long)value());
                 case ValueType.String:
                     return Convert.ToDateTime(svalue());
                 case ValueType.Date: return dvalue();
