@@ -372,7 +372,7 @@ namespace Torlatec.Script
             if (right.GetType() == typeof(compareExpression))
             {
                 var opr = ((compareExpression)right).opr;
-                paren = opr != this.opr;
+                paren = opr != this.opr || opr == Operator.SUB || opr == Operator.DIV || opr == Operator.MODULUS;
             }
             if (paren)
                 s.Append('(');
@@ -1150,14 +1150,14 @@ namespace Torlatec.Script
         {
             // A missing else branch evaluates as false or as the empty value.
             if (compare.Evaluate())
-                return trueExpr.Evaluate();
+                return trueExpr != null && trueExpr.Evaluate();
             return falseExpr != null && falseExpr.Evaluate();
         }
 
         public long IntValue()
         {
             if (compare.Evaluate())
-                return trueExpr.IntValue();
+                return trueExpr != null ? trueExpr.IntValue() : 0;
             if (falseExpr != null)
                 return falseExpr.IntValue();
             return 0;
@@ -1166,7 +1166,7 @@ namespace Torlatec.Script
         public double Value()
         {
             if (compare.Evaluate())
-                return trueExpr.Value();
+                return trueExpr != null ? trueExpr.Value() : 0;
             if (falseExpr != null)
                 return falseExpr.Value();
             return 0;
@@ -1175,7 +1175,7 @@ namespace Torlatec.Script
         public string sValue()
         {
             if (compare.Evaluate())
-                return trueExpr.sValue();
+                return trueExpr != null ? trueExpr.sValue() : null;
             if (falseExpr != null)
                 return falseExpr.sValue();
             return null;
@@ -1184,7 +1184,7 @@ namespace Torlatec.Script
         public DateTime dValue()
         {
             if (compare.Evaluate())
-                return trueExpr.dValue();
+                return trueExpr != null ? trueExpr.dValue() : DateTime.MinValue;
             if (falseExpr != null)
                 return falseExpr.dValue();
             return DateTime.MinValue;
@@ -1195,7 +1195,8 @@ namespace Torlatec.Script
             expressionFormat.Append(s, "if (", space);
             compare.ToString(s, 0).AppendLine(")");
             expressionFormat.AppendLine(s, "{", space);
-            trueExpr.ToString(s, space + 4);
+            if (trueExpr != null)
+                trueExpr.ToString(s, space + 4);
             expressionFormat.ConditionalAppendLine(s);
             expressionFormat.AppendLine(s, "}", space);
             if (falseExpr != null)
