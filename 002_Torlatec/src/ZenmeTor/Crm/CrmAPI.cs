@@ -60,39 +60,47 @@ namespace ZenmeTor.Crm
             var task = Call(cs);
             task.ContinueWith((t) =>
             {
-                if (t.IsFaulted)
+                try
+                {
+                    if (t.IsFaulted || t.IsCanceled)
+                    {
+                        _LastError = ErrorCodes.Exception;
+                        tcs.TrySetResult(ErrorCodes.Exception);
+                        return;
+                    }
+                    // unpack returns null for a null buffer or a one-byte error reply. In those cases
+                    // _LastError already holds the code that is returned below.
+                    var buf = unpack(t.Result);
+                    ErrorCodes res;
+                    if (buf != null)
+                    {
+                        var response = StreamingManagerReuse.Create(CompanyId, 0, buf);
+                        // The server's version of the debtor overwrites the fields of the caller's
+                        // object, including its new RowId.
+                        response.ToObject(debtor);
+                        response.Release();
+
+                        // Local caches are updated to match the conversion: the debtor is added and
+                        // the prospect removed. A cache that was never loaded is skipped.
+                        SQLCache cache = CompanyEntity.GetCache(typeof(Debtor));
+                        if (cache != null)
+                            CrudAPI.UpdateCache(cache, debtor, CacheUpdateAction.add, null);
+
+                        cache = CompanyEntity.GetCache(typeof(CrmProspect));
+                        if (cache != null)
+                            CrudAPI.UpdateCache(cache, prospect, CacheUpdateAction.delete, null);
+
+                        res = ErrorCodes.Succes;
+                    }
+                    else
+                        res = _LastError;
+                    tcs.TrySetResult(res);
+                }
+                catch (Exception)
                 {
                     _LastError = ErrorCodes.Exception;
                     tcs.TrySetResult(ErrorCodes.Exception);
-                    return;
                 }
-                // unpack returns null for a null buffer or a one-byte error reply. In those cases
-                // _LastError already holds the code that is returned below.
-                var buf = unpack(t.Result);
-                ErrorCodes res;
-                if (buf != null)
-                {
-                    var response = StreamingManagerReuse.Create(CompanyId, 0, buf);
-                    // The server's version of the debtor overwrites the fields of the caller's
-                    // object, including its new RowId.
-                    response.ToObject(debtor);
-                    response.Release();
-
-                    // Local caches are updated to match the conversion: the debtor is added and
-                    // the prospect removed. A cache that was never loaded is skipped.
-                    SQLCache cache = CompanyEntity.GetCache(typeof(Debtor));
-                    if (cache != null)
-                        CrudAPI.UpdateCache(cache, debtor, CacheUpdateAction.add, null);
-
-                    cache = CompanyEntity.GetCache(typeof(CrmProspect));
-                    if (cache != null)
-                        CrudAPI.UpdateCache(cache, prospect, CacheUpdateAction.delete, null);
-
-                    res = ErrorCodes.Succes;
-                }
-                else
-                    res = _LastError;
-                tcs.TrySetResult(res);
             }, TaskContinuationOptions.None);
 
             // The handler gets the raw call task, whose result is the response bytes, not an
