@@ -576,9 +576,11 @@ namespace TorlatecServer
                 var delete = c.R.readBoolean();
                 var type = c.R.readByte();
                 var order = c.R.readNum();
-                // type 0 GL account, 1 debtor, 2 creditor, 3 project; with an order RowId the order of that type (3 = offer)
-                var target = type > 3 ? null : order != 0 ? ByRowId(c, type == 2 ? "CreditorOrder" : type == 3 ? "DebtorOffer" : "DebtorOrder", order)
-                    : ByKey(c, new[] { "GLAccount", "Debtor", "Creditor", "Project" }[type], acc);
+                // type 0 GL account, 1 debtor, 2 creditor, 3 project; with an order RowId the order of that type, where an
+                // offer goes as a debtor order (1): the debtor order or offer with that RowId and account
+                var target = type > 3 ? null : order == 0 ? ByKey(c, new[] { "GLAccount", "Debtor", "Creditor", "Project" }[type], acc)
+                    : type == 2 ? ByRowId(c, "CreditorOrder", order)
+                    : c.Table("DebtorOrder").Concat(c.Table("DebtorOffer")).FirstOrDefault(r => Entities.GetRowId(r) == order && S(r, "DCAccount") == acc);
                 if (doc == null || target == null)
                     return acc == null && order == 0 ? ErrorCodes.KeyIsEmpty : ErrorCodes.CouldNotFind;
                 var att = (TableAddOnData)Entities.Create("TableAddOnData");

@@ -35,6 +35,7 @@ namespace ZenmeTor.GeneralLedger
 
         /// <summary>
         /// Links the document to one order: the order's account, its type and its RowId are sent.
+        /// As in the key overload, an order of type 3 (an offer) is sent as 1.
         /// </summary>
         public Task<ErrorCodes> CreateAttachment(Document doc, DCOrder ForOrder, bool DeleteDocument)
         {
@@ -43,7 +44,7 @@ namespace ZenmeTor.GeneralLedger
             arr.writeNum(doc.RowId);
             arr.write(ForOrder._DCAccount);
             arr.write(DeleteDocument);
-            arr.write(ForOrder.__DCType());
+            arr.write((byte)(ForOrder.__DCType() == 3 ? 1 : ForOrder.__DCType()));
             arr.writeNum(ForOrder.RowId);
             return CallErrorCode(arr);
         }
