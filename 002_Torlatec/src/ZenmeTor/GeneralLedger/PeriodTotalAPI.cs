@@ -27,13 +27,23 @@ namespace ZenmeTor.GeneralLedger
             var t = Call(arr);
             t.ContinueWith(arTsk =>
             {
-                if (arTsk.IsFaulted)
+                if (arTsk.IsFaulted || arTsk.IsCanceled)
                 {
                     _LastError = ErrorCodes.Exception;
                     result.TrySetResult(null);
                 }
                 else
-                    result.TrySetResult((GLPeriodSum[])StreamingManager.ToArray(typeof(GLPeriodSum), unpack(arTsk.Result), 88, CompanyId));
+                {
+                    try
+                    {
+                        result.TrySetResult((GLPeriodSum[])StreamingManager.ToArray(typeof(GLPeriodSum), unpack(arTsk.Result), 88, CompanyId));
+                    }
+                    catch (Exception)
+                    {
+                        _LastError = ErrorCodes.Exception;
+                        result.TrySetResult(null);
+                    }
+                }
             }, TaskContinuationOptions.None);
             return result.Task;
         }
