@@ -58,6 +58,13 @@ namespace Stregkodescanner.Tests
         }
 
         [Fact]
+        public async Task DepreciationWithoutAssetListIsSentForAllAssets()
+        {
+            var api = await fx.Api();
+            Assert.Equal(ErrorCodes.Succes, await new PostingAPI(api).GenerateDepreciation(null, null, null, Date));
+        }
+
+        [Fact]
         public async Task DebtorOrderPostedAsInvoice()
         {
             var api = await fx.Api();

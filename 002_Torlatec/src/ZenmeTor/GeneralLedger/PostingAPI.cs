@@ -981,13 +981,15 @@ namespace ZenmeTor.GeneralLedger
             Streaming.writeSmallDate(PostingDate, cs);
             cs.write(TransType);
             cs.write(Journal);
-            // Each asset's row id is written, then a zero terminator. Assets cannot be null here,
-            // since enumerating null throws. An empty list sends only the terminator, which by the
-            // parameter note lets the job pick the assets itself.
-            foreach (var r in Assets)
+            // Each asset's row id is written, then a zero terminator. A null or empty list sends
+            // only the terminator, which by the parameter note lets the job pick the assets itself.
+            if (Assets != null)
             {
-                CheckCompany(r);
-                cs.writeNum(r.RowId);
+                foreach (var r in Assets)
+                {
+                    CheckCompany(r);
+                    cs.writeNum(r.RowId);
+                }
             }
             cs.writeByte0();
             return CallErrorCode(cs);
