@@ -410,6 +410,7 @@ namespace ZenmeTor.GeneralLedger
                         grp.Account._Account = rec._AccountNumber;
                         grp.Account._Name = rec._Name;
                         grp.Account._AccountType = 3;
+                        grp.Account.RowId = rec.AccountRowId;
                         if (multiDimAccount == null)
                             multiDimAccount = new List<GLAccount>();
                         multiDimAccount.Add(grp.Account);
