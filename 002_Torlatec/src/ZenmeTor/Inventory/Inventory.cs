@@ -345,7 +345,7 @@ namespace ZenmeTor.Inventory
         /// <returns></returns>
         public Task<Statistick[]> AccountStat(Statistick record, DateTime From, DateTime To)
         {
-            return GetTrans(record, From, To, 0, 0, 0);
+            return GetTrans(record, From, To, 0, 0, 1);
         }
 
         /// <summary>
