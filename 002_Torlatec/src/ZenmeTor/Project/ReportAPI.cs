@@ -35,10 +35,21 @@ namespace ZenmeTor.Project
                     _LastError = ErrorCodes.Exception;
                     tcs.TrySetException(e.Exception);
                 }
+                else if (e.IsCanceled)
+                {
+                    tcs.TrySetCanceled();
+                }
                 else
                 {
-                    var arr = (ProjectTotals[])UnpackCompression(record, e.Result);
-                    tcs.TrySetResult(arr);
+                    try
+                    {
+                        var arr = (ProjectTotals[])UnpackCompression(record, e.Result);
+                        tcs.TrySetResult(arr);
+                    }
+                    catch (Exception ex)
+                    {
+                        tcs.TrySetException(ex);
+                    }
                 }
             }, TaskContinuationOptions.None);
             return tcs.Task;
