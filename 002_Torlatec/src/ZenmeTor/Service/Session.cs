@@ -606,8 +606,8 @@ namespace ZenmeTor.Service
 
                         long cookie = sm.readInt64();
                         // The echoed value must equal the call key generated for this login.
-                        // Otherwise the login is reported as InvalidObject, even though the
-                        // session is still marked logged in below.
+                        // Otherwise the login is reported as InvalidObject and the session is
+                        // not marked logged in below.
                         if (cookie != callKey)
                             err = ErrorCodes.InvalidObject;                            
                         long flags = sm.readNum();
@@ -619,7 +619,9 @@ namespace ZenmeTor.Service
                         if (restricted)
                             MessageUrl = null;
 
-                        _LoggendIn = true; _lastLoaded = null;
+                        _LoggendIn = err == ErrorCodes.Succes; _lastLoaded = null;
+                        if (!_LoggendIn)
+                            LoggedInCookie = null;
                         sm.Release();
                     }
                     else
