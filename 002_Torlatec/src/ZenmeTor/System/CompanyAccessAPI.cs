@@ -103,8 +103,16 @@ namespace ZenmeTor.System
                 {
                     // The cast depends on ObjectType's runtime type being CompanyUserAccess or a
                     // subclass of it.
-                    var itm = (CompanyUserAccess[])StreamingManager.ToArray(ObjectType.GetType(), unpack(r.Result), 88, CompanyId);
-                    tcs.TrySetResult(itm);
+                    try
+                    {
+                        var itm = (CompanyUserAccess[])StreamingManager.ToArray(ObjectType.GetType(), unpack(r.Result), 88, CompanyId);
+                        tcs.TrySetResult(itm);
+                    }
+                    catch (Exception)
+                    {
+                        _LastError = ErrorCodes.Exception;
+                        tcs.TrySetResult(null);
+                    }
                 }
             });
             return tcs.Task;
