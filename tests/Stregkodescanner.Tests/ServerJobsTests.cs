@@ -65,6 +65,19 @@ namespace Stregkodescanner.Tests
         }
 
         [Fact]
+        public async Task DeleteOfAnotherCompanysRecordIsRefused()
+        {
+            var api = await fx.Api();
+            var mine = new DebtorClient { Account = "T-DEL1", Name = "Egen kunde" };
+            Assert.Equal(ErrorCodes.Succes, await api.Insert(mine));
+            var foreign = new DebtorClient { Account = "T-DEL1", Name = "Anden kunde" };
+            foreign.CompanyId = 2; foreign.RowId = mine.RowId;
+            await Assert.ThrowsAnyAsync<Exception>(() => api.Delete(new[] { foreign }));
+            Assert.Contains(await api.Query<DebtorClient>(), d => d.Account == "T-DEL1");
+            await api.Delete(mine);
+        }
+
+        [Fact]
         public async Task DebtorOrderPostedAsInvoice()
         {
             var api = await fx.Api();

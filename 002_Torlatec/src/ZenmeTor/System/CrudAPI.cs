@@ -647,7 +647,7 @@ namespace ZenmeTor.System
                             }
                         }
                     }
-                    else if (record.CompanyId == 0)
+                    else
                     {
                         CheckCompany(record);
                         return 0;
