@@ -1,553 +1,460 @@
 using System;
-using System.Collections;
-using System.ComponentModel;
-using System.ComponentModel.DataAnnotations;
-using Torlatec.Common.Utility;
 using Torlatec.Common;
+using Torlatec.Common.DBGenerator;
+using ZenmeTor.System;
+using ZenmeTor.Service;
+using Torlatec.Common.Utility;
 using Torlatec.DataModel;
+using System.Runtime.CompilerServices;
 
 namespace Torlatec.ClientTools.DataModel
 {
-    public class DCProjectOrderLineSort : IComparer
+    /// <summary>
+    /// Load must run before Get or Add, because cache stays null until then. Load blocks until the
+    /// query returns.
+    /// </summary>
+    public class IRowIdCache<T> where T : class, TorlatecBaseEntity, IRowId, new()
     {
-        /// <summary>
-        /// Both arguments must be DCOrderProjectLine; any other type throws InvalidCastException at
-        /// the cast.
-        /// </summary>
-        public int Compare(object _x, object _y)
+        SQLCacheTemplateRow<T> cache;
+        public void Load(QueryAPI api)
         {
-            var x = (DCOrderProjectLine)_x;
-            var y = (DCOrderProjectLine)_y;
-
-            if (x._LineNumber > y._LineNumber)
-                return 1;
-            else if (x._LineNumber < y._LineNumber)
-                return -1;
-            else
-                return x.RowId - y.RowId;
+            var qType = api.CompanyEntity.CreateUserType<T>();
+            var recs = api.Query<T>(qType).GetAwaiter().GetResult();
+            cache = new SQLCacheTemplateRow<T>(recs);
+        }
+        public T Get(int Rowid)
+        {
+            return cache.Get(Rowid);
+        }
+        public void Add(T Row)
+        {
+            cache.Add(Row);
         }
     }
-    public class ProjectInvoiceProjectLineClient : ProjectInvoiceProjectLine
+    public static class ClientHelper
     {
         /// <summary>
-        /// OrderRowId 0 means the line has no proposal, so no lookup is made and null is returned.
+        /// When set, a lookup that finds no record returns the company's shared empty row instead
+        /// of null. This applies to GetRecordClient and to a null key in the string GetRefClient.
+        /// It does not apply to a cache miss or a zero key.
         /// </summary>
-        [Display(Name = "Name", ResourceType = typeof(GLTableText))]
-        [NoSQL]
-        public string Name { get { return OrderRowId == 0 ? null : ClientHelper.GetName(CompanyId, typeof(ProjectInvoiceProposal), OrderRowId); } }
+        public static bool ReturnEmptyRecord;
+
+        static GetClientType dlgGetType;
+        public static GetRecordCacheRowId dlgGetRecordCacheRowId;
+        public static GetRecordCache dlgGetRecordCache;
+        public static GetCache dlgGetCache;
 
         /// <summary>
-        /// The lookup result is cast with as. If the referenced record is not a DCOrder, the
-        /// null-conditional access yields null instead of throwing.
+        /// The one-argument Init resets both record delegates to the API defaults. They are
+        /// assigned after it so the supplied delegates win.
         /// </summary>
-        [ForeignKey(ForeignKeyTable = typeof(Debtor))]
-        [Display(Name = "DAccount", ResourceType = typeof(DCOrderText))]
-        [NoSQL]
-        public string Account { get { return OrderRowId == 0 ? null : (ClientHelper.GetRef(CompanyId, typeof(ProjectInvoiceProposal), OrderRowId) as DCOrder)?._DCAccount; } }
-
-
-        [Reporting]
-        public ProjectInvoiceProposalClient Order
+        public static void Init(GetCache _dlgGetCache, GetRecordCache _dlgGetRecordCache, GetRecordCacheRowId _dlgGetRecordCacheRowId)
         {
-            get
+            Init(_dlgGetCache);
+            dlgGetRecordCache = _dlgGetRecordCache;
+            dlgGetRecordCacheRowId = _dlgGetRecordCacheRowId;
+        }
+        public static void Init(GetCache _dlgGetCache)
+        {
+            Global.InitTypes();
+            dlgGetCache = _dlgGetCache;
+            dlgGetRecordCache = ApiGetRecordCache;
+            dlgGetRecordCacheRowId = ApiGetRecordCacheRowId;
+        }
+
+        /// <summary>
+        /// Delegates that are already set are kept, so an earlier Init with custom delegates is not
+        /// overwritten.
+        /// </summary>
+        public static void Init()
+        {
+            Global.InitTypes();
+
+            if (dlgGetCache == null)
             {
-                // No proposal means no reference object; only a nonzero OrderRowId is looked up.
-                if (this.OrderRowId == 0)
+                dlgGetCache = ApiGetCache;
+                dlgGetRecordCache = ApiGetRecordCache;
+                dlgGetRecordCacheRowId = ApiGetRecordCacheRowId;
+            }
+        }
+
+        public static void SetClientTypeGet(GetClientType _dlgGetType)
+        {
+            dlgGetType = _dlgGetType;
+        }
+
+        static SQLCache ApiGetCache(int CompanyId, Type TableType)
+        {
+            return Company.GetCache(CompanyId, TableType);
+        }
+
+        static TorlatecBaseEntity ApiGetRecordCache(int CompanyId, Type TableType, string KeyStr) { return (TorlatecBaseEntity)GetRefForceLoad(CompanyId, TableType, KeyStr); }
+        static TorlatecBaseEntity ApiGetRecordCacheRowId(int CompanyId, Type TableType, int Key) { return (TorlatecBaseEntity)GetRefForceLoad(CompanyId, TableType, Key); }
+
+        /// <summary>
+        /// These calls go through the delegates, so one of the Init overloads must have run first.
+        /// </summary>
+        internal static TorlatecBaseEntity GetRecord(int CompanyId, Type TableType, string Key) { return dlgGetRecordCache(CompanyId, TableType, Key); }
+        internal static TorlatecBaseEntity GetRecord(int CompanyId, Type TableType, int Key) { return dlgGetRecordCacheRowId(CompanyId, TableType, Key); }
+
+        public delegate TorlatecBaseEntity GetClientType(int CompanyId, IdKey baseRec, Type ClientType);
+        public delegate SQLCache GetCache(int CompanyId, Type TableType);
+
+        public delegate TorlatecBaseEntity GetRecordCache(int CompanyId, Type TableType, string KeyStr);
+        public delegate TorlatecBaseEntity GetRecordCacheRowId(int CompanyId, Type TableType, int RowId);
+
+        /// <summary>
+        /// Retrieves the reference for this defined table-type, loading the cache if needed.
+        /// The key is expected to be the KeyStr-field.
+        /// </summary>
+        public static IdKey GetRefForceLoad(int CompanyId, Type TableType, string Key)
+        {
+            // Only null is rejected. An empty string still goes to the cache.
+            if (Key == null)
+                return null;
+            SQLCache cache = dlgGetCache(CompanyId, TableType);
+            if (cache != null)
+                return cache.Get(Key);
+            // When the delegate gives no cache, the cache is loaded through the global session.
+            // Without a session the result is null.
+            if (Session.GlobalSession != null)
+            {
+                var com = Company.Get(CompanyId);
+                return com?.GetCache(TableType, new QueryAPI(Session.GlobalSession, com))?.Get(Key);
+            }
+            return null;
+        }
+        public static IdKey GetRefForceLoad(int CompanyId, Type TableType, int Key)
+        {
+            // RowId 0 means no reference.
+            if (Key == 0)
+                return null;
+            SQLCache cache = dlgGetCache(CompanyId, TableType);
+            if (cache != null)
+                return cache.Get(Key);
+            if (Session.GlobalSession != null)
+            {
+                var com = Company.Get(CompanyId);
+                return com?.GetCache(TableType, new QueryAPI(Session.GlobalSession, com))?.Get(Key);
+            }
+            return null;
+        }
+
+        public static IdKey GetRefForceLoad(int CompanyId, int TableId, string Key)
+        {
+            // A TableId of 0 means no user table.
+            if (Key == null || TableId == 0)
+                return null;
+
+            var company = Company.Get(CompanyId);
+            if (company == null)
+                return null;
+
+            var cache = company.GetUserTableCache(TableId);
+            if (cache == null)
+            {
+                if (Session.GlobalSession == null)
                     return null;
-                return ClientHelper.GetRefClient<ProjectInvoiceProposalClient>(CompanyId, typeof(ProjectInvoiceProposal), OrderRowId);
-            }
-        }
-    }
-    public class DebtorOrderProjectLineClient : DebtorOrderProjectLine
-    {
-        /// <summary>
-        /// OrderRowId 0 means the line has no order, so no lookup is made and null is returned.
-        /// </summary>
-        [Display(Name = "Name", ResourceType = typeof(GLTableText))]
-        [NoSQL]
-        public string Name { get { return OrderRowId == 0 ? null : ClientHelper.GetName(CompanyId, typeof(DebtorOrder), OrderRowId); } }
 
-        /// <summary>
-        /// If the referenced order is not a DCOrder, the as cast and null-conditional access yield
-        /// null instead of throwing.
-        /// </summary>
-        [ForeignKey(ForeignKeyTable = typeof(Debtor))]
-        [Display(Name = "DAccount", ResourceType = typeof(DCOrderText))]
-        [NoSQL]
-        public string Account { get { return OrderRowId == 0 ? null : (ClientHelper.GetRef(CompanyId, typeof(DebtorOrder), OrderRowId) as DCOrder)?._DCAccount; } }
-
-
-        [Reporting]
-        public DebtorOrderClient Order
-        {
-            get
-            {
-                // No order means no reference object; only a nonzero OrderRowId is looked up.
-                if (this.OrderRowId == 0)
+                // Blocks the calling thread until the user table cache has loaded.
+                cache = company.LoadUserTableCache(null, TableId, new QueryAPI(Session.GlobalSession, company)).GetAwaiter().GetResult();
+                if (cache == null)
                     return null;
-                return ClientHelper.GetRefClient<DebtorOrderClient>(CompanyId, typeof(DebtorOrder), OrderRowId);
             }
+            return cache.Get(Key);
         }
-    }
-    public class DCTransSort : IComparer
-    {
-        public int Compare(object _x, object _y)
+        public static IdKey GetRefForceLoad(int CompanyId, int TableId, int Key)
         {
-            var x = (DCTrans)_x;
-            var y = (DCTrans)_y;
+            if (Key == 0 || TableId == 0)
+                return null;
 
-            // Ledger order is date, then voucher, then account. Both arguments must be DCTrans;
-            // anything else throws InvalidCastException at the cast.
-            if (x._Date > y._Date)
-                return 1;
-            else if (x._Date < y._Date)
-                return -1;
+            var company = Company.Get(CompanyId);
+            if (company == null)
+                return null;
+
+            var cache = company.GetUserTableCache(TableId);
+            if (cache == null)
+            {
+                if (Session.GlobalSession == null)
+                    return null;
+
+                cache = company.LoadUserTableCache(null, TableId, new QueryAPI(Session.GlobalSession, company)).GetAwaiter().GetResult();
+                if (cache == null)
+                    return null;
+            }
+            return cache.Get(Key);
+        }
+
+        /// <summary>
+        /// Retrieves the reference for this defined table-type from the cache.
+        /// The key is expected to be the KeyStr-field.
+        /// </summary>
+        public static IdKey GetRef(int CompanyId, Type TableType, string Key)
+        {
+            if (Key == null)
+                return null;
+            var idKey = dlgGetCache(CompanyId, TableType)?.Get(Key);
+            if (idKey == null)
+                return null;
+            // When a client-type delegate is registered, the hit goes through it with a null
+            // client type.
+            return dlgGetType == null ? idKey : (IdKey)dlgGetType(CompanyId, idKey, null);
+        }
+        public static IdKey GetRef(int CompanyId, int TableId, string Key)
+        {
+            if (Key == null)
+                return null;
+            // Unlike GetRefForceLoad, this never loads the user table cache. If that cache is not
+            // loaded, the result is null.
+            return Company.Get(CompanyId)?.GetUserTableCache(TableId)?.Get(Key);
+        }
+
+        /// <summary>
+        /// Retrieves the reference for this defined table-type from the cache.
+        /// The key is expected to be the RowId
+        /// </summary>
+        public static IdKey GetRef(int CompanyId, Type TableType, int Key)
+        {
+            // There is no zero-key check here. The key goes straight to the cache.
+            return dlgGetCache(CompanyId, TableType)?.Get(Key);
+        }
+        /// <summary>
+        /// Keeps one empty row per company and table type. Every caller gets the same instance, so
+        /// changing it changes what later lookups return. The result is null when the company or
+        /// its EmptyRows is missing, or when the stored row is not a T.
+        /// </summary>
+        internal static T GetEmptyRow<T>(int CompanyId, Type TableType) where T : class, IdKey, TorlatecBaseEntity, new()
+        {
+            var cmp = Company.Get(CompanyId);
+            var EmptyRows = cmp?.EmptyRows;
+            if (EmptyRows == null)
+                return null;
+            IdKey Row;
+            if (EmptyRows.TryGetValue(TableType, out Row))
+                return Row as T;
+
+            var table = cmp.CreateUserType<T>();
+            // CompanyId is set so references such as CompanyRef resolve from the empty row.
+            ((TorlatecBaseEntity)table).CompanyId = CompanyId;
+            lock (EmptyRows)
+            {
+                EmptyRows.Add(TableType, table);
+            }
+            return table;
+        }
+        internal static T GetRecordClient<T>(int CompanyId, Type TableType, int Key) where T : class, IdKey, TorlatecBaseEntity, new()
+        {
+            var rec = dlgGetRecordCacheRowId(CompanyId, TableType, Key);
+            if (rec == null)
+            {
+                if (ReturnEmptyRecord)
+                    return GetEmptyRow<T>(CompanyId, TableType);
+                return null;
+            }
+
+            // A record that already is a T is returned as the same instance. Otherwise it is
+            // copied into a new T.
+            var Trec = rec as T;
+            if (Trec != null)
+                return Trec;
+            var ClientTable = new T();
+            StreamingManager.Copy(rec, ClientTable);
+            return ClientTable;
+        }
+        internal static T GetRecordClient<T>(int CompanyId, Type TableType, string Key) where T : class, IdKey, TorlatecBaseEntity, new()
+        {
+            var rec = dlgGetRecordCache(CompanyId, TableType, Key);
+            if (rec == null)
+            {
+                if (ReturnEmptyRecord)
+                    return GetEmptyRow<T>(CompanyId, TableType);
+                return null;
+            }
+
+            var Trec = rec as T;
+            if (Trec != null)
+                return Trec;
+            var ClientTable = new T();
+            StreamingManager.Copy(rec, ClientTable);
+            return ClientTable;
+        }
+
+        public static T GetRefClient<T>(int CompanyId, Type TableType, string Key) where T : class, IdKey, TorlatecBaseEntity, new()
+        {
+            // A null key honours ReturnEmptyRecord. The int overload returns null for key 0
+            // regardless.
+            if (Key == null)
+            {
+                if (ReturnEmptyRecord)
+                    return GetEmptyRow<T>(CompanyId, TableType);
+                return null;
+            }
+            var cache = dlgGetCache(CompanyId, TableType);
+            if (cache == null)
+                return GetRecordClient<T>(CompanyId, TableType, Key);
+            var idKey = cache.Get(Key);
+            // A key missing from a loaded cache gives null, even when ReturnEmptyRecord is set.
+            if (idKey == null)
+                return null;
+
+            var Trec = idKey as T;
+            if (Trec != null)
+                return Trec;
+
+            // A writable cache is asked for the record as T directly.
+            if (!cache.ReadOnly)
+                return cache.Get(Key, typeof(T)) as T;
+
+            // A read-only cache is converted through the client-type delegate if one is
+            // registered, and copied into a new T otherwise.
+            if (dlgGetType != null)
+            {
+                var cTable = dlgGetType(CompanyId, idKey, typeof(T));
+                return cTable as T;
+            }
             else
             {
-                // On the same date, the lower voucher comes first. The subtraction gives the sign:
-                // vouchers 12 and 15 return -3.
-                var v = x._Voucher - y._Voucher;
-                if (v != 0)
-                    return v;
-
-                // The last tie-break is on account text. string.Compare is culture-sensitive and
-                // places null before any string, so rows with the same date and voucher still come
-                // out in a fixed order.
-                return string.Compare(x._Account, y._Account);
+                var ClientTable = new T();
+                StreamingManager.Copy((TorlatecBaseEntity)idKey, ClientTable);
+                return ClientTable;
             }
+        }
+
+        public static T GetRefClient<T>(int CompanyId, Type TableType, int Key) where T : class, IdKey, TorlatecBaseEntity, new()
+        {
+            // Key 0 gives null whatever ReturnEmptyRecord says.
+            if (Key == 0)
+                return null;
+            var cache = dlgGetCache(CompanyId, TableType);
+            if (cache == null)
+                return GetRecordClient<T>(CompanyId, TableType, Key);
+            var idKey = cache.Get(Key);
+            if (idKey == null)
+                return null;
+
+            var Trec = idKey as T;
+            if (Trec != null)
+                return Trec;
+
+            if (!cache.ReadOnly)
+                return cache.Get(Key, typeof(T)) as T;
+
+            if (dlgGetType != null)
+            {
+                var cTable = dlgGetType(CompanyId, idKey, typeof(T));
+                return cTable as T;
+            }
+            else
+            {
+                var ClientTable = new T();
+                StreamingManager.Copy((TorlatecBaseEntity)idKey, ClientTable);
+                return ClientTable;
+            }
+        }
+
+        /// <summary>
+        /// Rows are cached under the master RowId joined to the key. For example, master row 42 and
+        /// key "A1" look up "42_A1". MasterKey must not be null. The cast throws if the delegate
+        /// returns a type other than T.
+        /// </summary>
+        public static T GetServerRef<T>(IdKey MasterKey, Type TableType, string Key) where T : class, IdKey, TorlatecBaseEntity, new()
+        {
+            if (string.IsNullOrEmpty(Key))
+                return null;
+            var ca = dlgGetCache(MasterKey.CompanyId, TableType);
+            if (ca != null)
+            {
+                var _Key = NumberConvert.ToString(MasterKey.RowId) + "_" + Key;
+                var idKey = ca.Get(_Key);
+                if (idKey != null)
+                {
+                    if (dlgGetType != null)
+                        return (T)dlgGetType(MasterKey.CompanyId, idKey, typeof(T));
+                    else
+                    {
+                        var table = new T();
+                        StreamingManager.Copy((TorlatecBaseEntity)idKey, table);
+                        return table;
+                    }
+                }
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// Returns the company's cache for the table, loading it if it is not loaded yet
+        /// </summary>
+        /// <param name="CompanyId">The company the table is a part of</param>
+        /// <param name="TableType">The type the table is defined by</param>
+        /// <returns>
+        /// The cache, or {null} if the company is not found or the cache is not loaded and there is no current session.
+        /// </returns>
+        public static SQLCache ForceLoadCache(int CompanyId, Type TableType)
+        {
+            var company = Company.Get(CompanyId);
+            if (company != null)
+            {
+                var cache = company.GetCache(TableType);
+                if (cache == null)
+                {
+                    if (Session.GlobalSession == null)
+                        return null;
+                    // Loads with UpdateCacheOnQuery off, unlike the GetRefForceLoad paths.
+                    cache = company.GetCache(TableType, new QueryAPI(Session.GlobalSession, company) { UpdateCacheOnQuery = false });
+                }
+                return cache;
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// Returns the same result as GetName for a string key.
+        /// </summary>
+        public static string GetNameKey(int CompanyId, Type TableType, string Key)
+        {
+            return GetRefForceLoad(CompanyId, TableType, Key)?.KeyName;
+        }
+        public static string GetName(int CompanyId, Type TableType, string Key)
+        {
+            return GetRefForceLoad(CompanyId, TableType, Key)?.KeyName;
+        }
+        public static string GetName(int CompanyId, Type TableType, int Key)
+        {
+            return GetRefForceLoad(CompanyId, TableType, Key)?.KeyName;
+        }
+
+        public static string GetKey(int CompanyId, Type TableType, int Key)
+        {
+            return GetRefForceLoad(CompanyId, TableType, Key)?.KeyStr;
+        }
+
+        public static object GetProperty(object rec, string Prop)
+        {
+            // Gives null when rec has no public property named Prop. rec must not be null.
+            return rec.GetType().GetProperty(Prop)?.GetValue(rec);
+        }
+
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        public static DateTime? DateTestNull(DateTime Date)
+        {
+            // DateTime.MinValue is treated as no date.
+            return (Date == DateTime.MinValue) ? default(DateTime?) : Date;
+        }
+
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        public static double? DoubleTestNull(double Num) { return Num == 0d ? default(double?) : Num; }
+
+        /// <summary>
+        /// Null matches an empty string only when s1 is the null one. For example, (null, "") is
+        /// true but ("", null) is false.
+        /// </summary>
+        public static bool KeyEqual(string s1, string s2)
+        {
+            if (s1 == null && string.IsNullOrEmpty(s2))
+                return true;
+            else
+                return s1 == s2;
         }
     }
-    /// <summary>
-    /// The table attributes disallow insert, update and delete for debtor ledger rows, even though
-    /// the base class has a few setters.
-    /// </summary>
-    [ClientTable(LabelKey = "DebtorTransactions", CanDelete = false, CanUpdate = false, CanInsert = false)]
-    public class DebtorTransClient : DCTransClient
-    {
-        public Type BaseEntityType() { return typeof(DebtorTrans); }
-        public override byte __DCType() { return (byte)1; }
-
-        /// <summary>
-        /// This is one of several key members, alongside Date and PrimaryKeyId in the base class.
-        /// </summary>
-        [ForeignKey(ForeignKeyTable = typeof(Debtor))]
-        [Display(Name = "DAccount", ResourceType = typeof(DCTransText))]
-        [Key]
-        public string Account { get { return _Account; } }
-
-        /// <summary>
-        /// The name is looked up by account on every read, not stored on the row.
-        /// </summary>
-        [Display(Name = "Name", ResourceType = typeof(GLTableText)), NoSQL]
-        public string Name { get { return ClientHelper.GetName(CompanyId, typeof(Debtor), _Account); } }
-
-        [ForeignKey(ForeignKeyTable = typeof(Debtor))]
-        [Display(Name = "DeliveryAccount", ResourceType = typeof(DCOrderText))]
-        public string DeliveryAccount { get { return _DeliveryAccount; } }
-        public Guid InvoiceGuid { get { return _InvoiceGuid; } }
-        [Display(Name = "FromCreditor", ResourceType = typeof(DCTransText))]
-        [NoSQL]
-        public bool FromCreditor { get { return _FromCreditor; } }
-
-        [Reporting]
-        public DebtorClient Debtor { get { return ClientHelper.GetRefClient<DebtorClient>(CompanyId, typeof(Debtor), _Account); } }
-
-        [Reporting]
-        public DebtorClient DeliveryAccountRef { get { return ClientHelper.GetRefClient<DebtorClient>(CompanyId, typeof(Debtor), _DeliveryAccount); } }
-    }
-
-    
-
-    /// <summary>
-    /// Adds totals and overdue figures held in public fields. The getters only expose them, so
-    /// whatever fills the fields decides the values shown.
-    /// </summary>
-    public class DebtorTransClientTotal : DebtorTransClient
-    {
-        public double _SumAmount;
-        public double _SumAmountCur;
-        public double _OverDue;
-        public double _OverDueCur;
-
-        [Display(Name = "Total", ResourceType = typeof(GLDailyJournalText))]
-        public double SumAmount { get { return _SumAmount; } }
-
-        [Display(Name = "TotalCur", ResourceType = typeof(GLDailyJournalText))]
-        public double SumAmountCur { get { return _SumAmountCur; } }
-
-        [Display(Name = "DueDate", ResourceType = typeof(DCTransText))]
-        public DateTime DueDate { get { return _DueDate; } }
-
-        [Display(Name = "Remaining", ResourceType = typeof(DCTransText)), NoSQL]
-        public double AmountOpen { get { return _AmountOpen; } }
-
-        [Display(Name = "OverDue", ResourceType = typeof(DCTransText)), NoSQL]
-        public double OverDue { get { return _OverDue; } }
-
-        [Display(Name = "RemainingCur", ResourceType = typeof(DCTransText)), NoSQL]
-        public double AmountOpenCur { get { return _AmountOpenCur; } }
-
-        [Display(Name = "OverDueCur", ResourceType = typeof(DCTransText)), NoSQL]
-        public double OverDueCur { get { return _OverDueCur; } }
-
-        [Display(Name = "ViewInvoiceLink", ResourceType = typeof(DCTransText))]
-        public string ViewInvoiceLink { get { return _ViewInvoiceLink(); } }
-
-        [Display(Name = "MobilePayLink", ResourceType = typeof(DCTransText))]
-        public string MobilePayLink { get { return _MobilePayLink(); } }
-
-    }
-    public abstract class DCTransClient : DCTrans, INotifyPropertyChanged
-    {
-        /// <summary>
-        /// RowId is exposed under its own name so it can serve as a key column.
-        /// </summary>
-        [Key, NoSQL]
-        public int PrimaryKeyId { get { return RowId; } }
-
-        [Display(Name = "Date", ResourceType = typeof(GLDailyJournalText))]
-        [Key]
-        public DateTime Date { get { return _Date; } }
-
-        [Display(Name = "Voucher", ResourceType = typeof(GLDailyJournalText))]
-        public int Voucher { get { return _Voucher; } }
-
-        [Display(Name = "VoucherPrefix", ResourceType = typeof(GLDailyJournalText))]
-        [NoSQL]
-        public string VoucherX
-        {
-            get
-            {
-                // The prefix comes from the number series the transaction belongs to. With no
-                // series, or a series whose prefix is null, only the voucher number is shown. With
-                // prefix "A", voucher 42 shows as "A" followed by NumberConvert's text of 42.
-                var ns = ClientHelper.GetRef(CompanyId, typeof(NumberSerie), _NumberSerie) as NumberSerie;
-                if (ns != null && ns._Prefix != null)
-                    return ns._Prefix + NumberConvert.ToString(Voucher);
-                return NumberConvert.ToString(_Voucher);
-            }
-        }
-
-        [Display(Name = "Open", ResourceType = typeof(GLDailyJournalText))]
-        public bool Open { get { return _Open; } }
-
-        [Display(Name = "Invoice", ResourceType = typeof(GLDailyJournalText))]
-        public long Invoice
-        {
-            get { return _Invoice; }
-            set
-            {
-                _Invoice = value;
-                NotifyPropertyChanged("Invoice");
-            }
-        }
-        [Display(Name = "Invoice", ResourceType = typeof(GLDailyJournalText))]
-        public string InvoiceAN
-        {
-            // The text invoice wins when present. Otherwise the numeric invoice is converted with
-            // NumberConvert.ToStringNull.
-            get { return _InvoiceAN ?? NumberConvert.ToStringNull(_Invoice); }
-            set
-            {
-                // SetInvoice can change both the numeric and the text invoice, so both properties
-                // are announced to keep bound views in step.
-                SetInvoice(value);
-                NotifyPropertyChanged(nameof(Invoice));
-                NotifyPropertyChanged(nameof(InvoiceAN));
-            }
-        }
-
-
-        [AppEnum(EnumName = "DCPostType")]
-        [Display(Name = "TransactionType", ResourceType = typeof(GLDailyJournalText))]
-        public string PostType
-        {
-            get
-            {
-                return Torlatec.ClientTools.AppEnums.DCPostType.ToString((int)_PostType);
-            }
-            set
-            {
-                // A null value is ignored and leaves the current post type unchanged, with no
-                // change notification.
-                if (value == null) return;
-                // The text is turned back into its DCPostType index and stored as a byte; the
-                // getter maps that byte back to text.
-                _PostType = (byte)Torlatec.ClientTools.AppEnums.DCPostType.IndexOf(value);
-                NotifyPropertyChanged("PostType");
-            }
-        }
-
-        [Display(Name = "JournalPostedId", ResourceType = typeof(GLDailyJournalText))]
-        public int JournalPostedId { get { return _JournalPostedId; } }
-
-        [Display(Name = "Amount", ResourceType = typeof(GLDailyJournalText))]
-        public double Amount { get { return _Amount; } }
-
-        [Display(Name = "Debit", ResourceType = typeof(GLDailyJournalText)), NoSQL]
-        public double? Debit { get { return _Amount > 0 ? _Amount : (double?)null; } }
-
-        [Display(Name = "Credit", ResourceType = typeof(GLDailyJournalText)), NoSQL]
-        public double? Credit { get { return _Amount < 0 ? -_Amount : (double?)null; } }
-
-        [ForeignKey(ForeignKeyTable = typeof(GLTransType))]
-        [Display(Name = "TransType", ResourceType = typeof(GLDailyJournalText))]
-        public string TransType
-        {
-            get { return _TransType; }
-            set
-            {
-                _TransType = value;
-                NotifyPropertyChanged("TransType");
-            }
-        }
-
-        [Display(Name = "Currency", ResourceType = typeof(GLDailyJournalText))]
-        public Currencies? Currency { get { return _Currency == 0 ? (Currencies?)null : (Currencies)_Currency; } }
-
-        [Display(Name = "AmountCur", ResourceType = typeof(GLDailyJournalText))]
-        public double? AmountCur { get { return ClientHelper.DoubleTestNull(_AmountCur); } }
-
-        /// <summary>
-        /// Same debit and credit split as Amount, applied to the currency amount.
-        /// </summary>
-        [Display(Name = "DebitCur", ResourceType = typeof(GLDailyJournalText)), NoSQL]
-        public double? DebitCur { get { return _AmountCur > 0 ? _AmountCur : (double?)null; } }
-
-        [Display(Name = "CreditCur", ResourceType = typeof(GLDailyJournalText)), NoSQL]
-        public double? CreditCur { get { return _AmountCur < 0 ? -_AmountCur : (double?)null; } }
-
-        [Display(Name = "NumberSerie", ResourceType = typeof(GLDailyJournalText))]
-        public string NumberSerie { get { return _NumberSerie; } }
-
-        bool _isSettled;
-        public bool IsSettled { get { return _isSettled; } set { _isSettled = value; } }
-
-        [Display(Name = "SettlementType", ResourceType = typeof(DCTransText))]
-        public string SettlementType
-        {
-            get
-            {
-                // Unsettled rows show the "HasSettled" text and settled rows show the "IsSettled"
-                // text. Both are looked up at read time, so they follow the current language.
-                if (!this.IsSettled)
-                    return Torlatec.ClientTools.Localization.lookup("HasSettled");
-                return Torlatec.ClientTools.Localization.lookup("IsSettled");
-            }
-        }
-
-        [Display(Name = "SettleAmount", ResourceType = typeof(DCTransText))]
-        public double SettleAmount { get { return _SettleAmount; } }
-
-        [Display(Name = "ExchangeRegulated", ResourceType = typeof(DCTransText))]
-        public double ExchangeRegulated { get { return _ExchangeRegulated; } }
-
-        /// <summary>
-        /// Derived on each read as the amount minus the settled part. An amount of 1000 with 400
-        /// settled leaves 600. Nothing is cached, so it always follows the current fields.
-        /// </summary>
-        [Display(Name = "Remaining", ResourceType = typeof(DCTransText)), NoSQL]
-        public double Remaining { get { return _Amount - SettleAmount; } }
-
-        /// <summary>
-        /// A nonzero DocumentRef means a document is attached; VoucherReference returns the same
-        /// field.
-        /// </summary>
-        [Display(Name = "HasVoucher", ResourceType = typeof(GLDailyJournalText)), NoSQL]
-        public bool HasVoucher { get { return _DocumentRef != 0; } }
-
-        [Display(Name = "DocumentRef", ResourceType = typeof(GLDailyJournalLineText)), NoSQL]
-        public int DocumentRef { get { return _DocumentRef; } }
-
-        [StringLength(50)]
-        [Display(Name = "Text", ResourceType = typeof(GLDailyJournalText))]
-        public string Text
-        {
-            // Reads go through TextFormat, while writes store the raw _Text. The value read back
-            // after a set is whatever TextFormat makes of it, not necessarily the string just
-            // assigned.
-            get { return TextFormat; }
-            set
-            {
-                _Text = value;
-                NotifyPropertyChanged("Text");
-            }
-        }
-
-        public int VoucherReference { get { return _DocumentRef; } }
-
-        [ForeignKey(ForeignKeyTable = typeof(Torlatec.DataModel.Project))]
-        [Display(Name = "Project", ResourceType = typeof(PrStandardCategoryText))]
-        public string Project { get { return _Project; } }
-
-        [Display(Name = "IsDCInvoice", ResourceType = typeof(DCTransText)), NoSQL]
-        public bool IsDCInvoice { get { return _IsDCInvoice; } }
-
-        [Reporting]
-        public ProjectClient ProjectRef { get { return ClientHelper.GetRefClient<ProjectClient>(CompanyId, typeof(Torlatec.DataModel.Project), _Project); } }
-
-        public event PropertyChangedEventHandler PropertyChanged;
-        /// <summary>
-        /// This is public so setters here and outside callers can raise changes. With no
-        /// subscribers, the null-conditional skips the call.
-        /// </summary>
-        public void NotifyPropertyChanged(string propertyName)
-        {
-            this.PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
-        }
-
-        /// <summary>
-        /// Returns the row itself, so calculated values bind against the same object.
-        /// </summary>
-        public object CalculatedFields { get { return this; } }
-
-        [Reporting]
-        public CompanyClient CompanyRef { get { return Global.CompanyRef(this.CompanyId); } }
-    }
-
-    #region DCTransText
-    /// <summary>
-    /// Static label texts. Display attributes that name ResourceType DCTransText resolve their Name
-    /// to a property here, so renaming a property breaks those labels. Each read does a fresh
-    /// Localization lookup, so labels follow the current language. Some property names differ from
-    /// their resource keys; for example, SendToCollection reads "Collection".
-    /// </summary>
-    public class DCTransText
-    {
-
-        /// <summary>Hold the resource string 'Account'</summary>
-        public static string Account { get { return Torlatec.ClientTools.Localization.lookup("Account"); } }
-
-        /// <summary>Hold the resource string 'DAccount'</summary>
-        public static string DAccount { get { return Torlatec.ClientTools.Localization.lookup("DAccount"); } }
-
-        /// <summary>Hold the resource string 'CAccount'</summary>
-        public static string CAccount { get { return Torlatec.ClientTools.Localization.lookup("CAccount"); } }
-
-        /// <summary>Hold the resource string 'InvoiceAmount'</summary>
-        public static string InvoiceAmount { get { return Torlatec.ClientTools.Localization.lookup("InvoiceAmount"); } }
-
-        /// <summary>Hold the resource string 'Remaining'</summary>
-        public static string Remaining { get { return Torlatec.ClientTools.Localization.lookup("Remaining"); } }
-
-        /// <summary>Hold the resource string 'RemainingCur'</summary>
-        public static string RemainingCur { get { return Torlatec.ClientTools.Localization.lookup("RemainingCur"); } }
-
-        /// <summary>Hold the resource string 'CashDiscount'</summary>
-        public static string CashDiscount { get { return Torlatec.ClientTools.Localization.lookup("CashDiscount"); } }
-
-        /// <summary>Hold the resource string 'CashDiscountDate'</summary>
-        public static string CashDiscountDate { get { return Torlatec.ClientTools.Localization.lookup("CashDiscountDate"); } }
-
-        /// <summary>Hold the resource string 'DueDate'</summary>
-        public static string DueDate { get { return Torlatec.ClientTools.Localization.lookup("DueDate"); } }
-
-        /// <summary>Hold the resource string 'PaymentCode'</summary>
-        public static string PaymentCode { get { return Torlatec.ClientTools.Localization.lookup("PaymentCode"); } }
-
-        /// <summary>Hold the resource string 'Comment'</summary>
-        public static string Comment { get { return Torlatec.ClientTools.Localization.lookup("Comment"); } }
-
-        /// <summary>Hold the resource string 'LastInterest'</summary>
-        public static string LastInterest { get { return Torlatec.ClientTools.Localization.lookup("LastInterest"); } }
-
-        /// <summary>Hold the resource string 'CollectionsLetters'</summary>
-        public static string CollectionsLetters { get { return Torlatec.ClientTools.Localization.lookup("CollectionsLetters"); } }
-
-        /// <summary>Hold the resource string 'LastCollectionLetter'</summary>
-        public static string LastCollectionLetter { get { return Torlatec.ClientTools.Localization.lookup("LastCollectionLetter"); } }
-
-        /// <summary>Hold the resource string 'VATamount'</summary>
-        public static string VatAmount { get { return Torlatec.ClientTools.Localization.lookup("VATamount"); } }
-
-        /// <summary>Hold the resource string 'SettlementType'</summary>
-        public static string SettlementType { get { return Torlatec.ClientTools.Localization.lookup("SettlementType"); } }
-
-        /// <summary>Hold the resource string 'SettleAmount'</summary>
-        public static string SettleAmount { get { return Torlatec.ClientTools.Localization.lookup("SettleAmount"); } }
-        
-        /// <summary>Hold the resource string 'PaymentAmount'</summary>
-        public static string PaymentAmount { get { return Torlatec.ClientTools.Localization.lookup("PaymentAmount"); } }
-
-        /// <summary>Hold the resource string 'FeeAmount'</summary>
-        public static string FeeAmount { get { return Torlatec.ClientTools.Localization.lookup("FeeAmount"); } }
-
-
-        /// <summary>Hold the resource string 'Paid'</summary>
-        public static string Paid { get { return Torlatec.ClientTools.Localization.lookup("Paid"); } }
-
-        /// <summary>Hold the resource string 'OnHold'</summary>
-        public static string OnHold { get { return Torlatec.ClientTools.Localization.lookup("OnHold"); } }
-
-        /// <summary>Hold the resource string 'Collection'</summary>
-        public static string SendToCollection { get { return Torlatec.ClientTools.Localization.lookup("Collection"); } }
-
-        /// <summary>Hold the resource string 'ExchangeRegulated'</summary>
-        public static string ExchangeRegulated { get { return Torlatec.ClientTools.Localization.lookup("ExchangeRegulated"); } }
-
-        /// <summary>Hold the resource string 'PaymentDate'</summary>
-        public static string PaymentDate { get { return Torlatec.ClientTools.Localization.lookup("PaymentDate"); } }
-
-        /// <summary>Hold the resource string 'Message'</summary>
-        public static string Message { get { return Torlatec.ClientTools.Localization.lookup("Message"); } }
-
-        /// <summary>Hold the resource string 'PaymentReferenceId'</summary>
-        public static string PaymentRefId { get { return Torlatec.ClientTools.Localization.lookup("PaymentReferenceId"); } }
-        
-        /// <summary>Hold the resource string 'MergePayments'</summary>
-        public static string MergePaymId { get { return Torlatec.ClientTools.Localization.lookup("MergePayments"); } }
-
-        /// <summary>Hold the resource string 'StatusInfo'</summary>
-        public static string StatusInfo { get { return Torlatec.ClientTools.Localization.lookup("StatusInfo"); } }
-
-        /// <summary>Hold the resource string 'PaymentStatus'</summary>
-        public static string PaymentStatus { get { return Torlatec.ClientTools.Localization.lookup("PaymentStatus"); } }
-        
-        /// <summary>Hold the resource string 'PartialPayment'</summary>
-        public static string PartialPaymentAmount { get { return Torlatec.ClientTools.Localization.lookup("PartialPayment"); } }
-
-        /// <summary>Hold the resource string 'VatOfCashDiscount'</summary>
-        public static string VatOfCashDiscount { get { return Torlatec.ClientTools.Localization.lookup("VATAmount") + " (" + Torlatec.ClientTools.Localization.lookup("CashDiscount") + ")"; } }
-        
-        /// <summary>Hold the resource string 'TransactionText'</summary>
-        public static string TransactionText { get { return Torlatec.ClientTools.Localization.lookup("TransactionText"); } }
-
-        /// <summary>Hold the resource string 'SystemInfo'</summary>
-        public static string SystemInfo { get { return Torlatec.ClientTools.Localization.lookup("SystemInfo"); } }
-
-        /// <summary>Hold the resource string 'PaymentEndToEndId'</summary>
-        public static string PaymentEndToEndId { get { return Torlatec.ClientTools.Localization.lookup("PaymentEndToEndId"); } }
-
-        /// <summary>Hold the resource string 'PaymentCharge'</summary>
-        public static string PaymentCharge { get { return Torlatec.ClientTools.Localization.lookup("PaymentCharge"); } }
-
-        /// <summary>Hold the resource string 'AllowReplacement'</summary>
-        public static string AllowReplacement { get { return Torlatec.ClientTools.Localization.lookup("AllowReplacement"); } }
-        
-        /// <summary>Hold the resource string 'MobilePayLink'</summary>
-        public static string MobilePayLink { get { return Torlatec.ClientTools.Localization.lookup("MobilePayLink"); } }
-
-        /// <summary>Hold the resource string 'InvoiceLink'</summary>
-        public static string ViewInvoiceLink { get { return Torlatec.ClientTools.Localization.lookup("InvoiceLink"); } }
-
-        /// <summary>Hold the resource string 'FromCreditor'</summary>
-        public static string FromCreditor { get { return Torlatec.ClientTools.Localization.lookup("FromCreditor"); } }
-
-        /// <summary>Hold the resource string 'FromDebtor'</summary>
-        public static string FromDebtor { get { return Torlatec.ClientTools.Localization.lookup("FromDebtor"); } }
-
-        /// <summary>Hold the resource string 'OverDue'</summary>
-        public static string OverDue { get { return Torlatec.ClientTools.Localization.lookup("OverDue"); } }
-
-        /// <summary>Hold the resource string 'OverDueCur'</summary>
-        public static string OverDueCur { get { return Torlatec.ClientTools.Localization.lookup("OverDueCur"); } }
-
-        /// <summary>
-        /// Hold the resource string 'IsDCInvoice'
-        /// </summary>
-        public static string IsDCInvoice { get { return Torlatec.ClientTools.Localization.lookup("IsDCInvoice"); } }
-
-    }
-    #endregion
-
 }
