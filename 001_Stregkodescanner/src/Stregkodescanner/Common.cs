@@ -119,7 +119,7 @@ namespace Stregkodescanner
 			editor.Remove(name);
 			editor.Apply();
 		}
-		static int REQUEST_LOCATION = 1;
+		static int REQUEST_CAMERA = 1;
 		/// <summary>
 		/// Must run before StartScan, which dereferences the scanner created here.
 		/// </summary>
@@ -128,12 +128,12 @@ namespace Stregkodescanner
 			if (AndroidX.Core.App.ActivityCompat.ShouldShowRequestPermissionRationale(activity, Android.Manifest.Permission.Camera))
 			{
 				var requiredPermissions = new[] { Android.Manifest.Permission.Camera };
-				AndroidX.Core.App.ActivityCompat.RequestPermissions(activity, requiredPermissions, REQUEST_LOCATION);
+				AndroidX.Core.App.ActivityCompat.RequestPermissions(activity, requiredPermissions, REQUEST_CAMERA);
 			}
 			else
 			{
 				// Camera permission has not been granted yet. Request it directly.
-				AndroidX.Core.App.ActivityCompat.RequestPermissions(activity, new[] { Android.Manifest.Permission.Camera }, REQUEST_LOCATION);
+				AndroidX.Core.App.ActivityCompat.RequestPermissions(activity, new[] { Android.Manifest.Permission.Camera }, REQUEST_CAMERA);
 			}
 
 
@@ -171,8 +171,7 @@ namespace Stregkodescanner
 			}
 			templateNode.Remove();
 
-			var result = html.DocumentNode.OuterHtml;
-			return result;
+			return html.DocumentNode.OuterHtml;
 		}
 
 		public static string GetMacAddress()
@@ -212,8 +211,8 @@ namespace Stregkodescanner
         {
 			// Reads the "net.hostname" property through reflection on android.os.Build's
 			// non-public getString method.
-			Java.Lang.Class CLASS = Java.Lang.Class.ForName("android.os.Build");
-			Java.Lang.Reflect.Method declaredMethod = CLASS
+			Java.Lang.Class buildClass = Java.Lang.Class.ForName("android.os.Build");
+			Java.Lang.Reflect.Method declaredMethod = buildClass
 				.GetDeclaredMethod("getString", new Java.Lang.Class[] {
 									Java.Lang.Class.FromType(typeof(Java.Lang.String))});
 			declaredMethod.Accessible = true;

@@ -37,9 +37,9 @@ namespace Stregkodescanner
 			if (!Common.OfflineMode)
 			{
 				// Throws if "SelectedCompanyId" was never saved, since GetSetting then returns null.
-				var customerId = int.Parse(Common.GetSetting("SelectedCompanyId"));
+				var companyId = int.Parse(Common.GetSetting("SelectedCompanyId"));
 				// The company must be set before CApi queries debtors below.
-				await TorlatecMobile.Initializer.SetCompany(customerId);
+				await TorlatecMobile.Initializer.SetCompany(companyId);
 			}
             LanreNor.AndroidTools.DCDialog.AddActivity(this);
             

@@ -364,13 +364,13 @@ namespace Stregkodescanner
         /// counted 3 against 5 gives −2. With no storage row, the full counted amount becomes the
         /// adjustment. The employee list and the ref total are reset for the next group.
         /// </summary>
-        private void SetText_Qty_And_TypeCounting(InvJournalLineClient currentJournalLine, InvJournalLineClient lastJournalLine, InvItemStorageClient[] itemStorages, List<string> employeesWhoHaveScanned, ref double accoumaltedQty)
+        private void SetText_Qty_And_TypeCounting(InvJournalLineClient scannedLine, InvJournalLineClient adjustmentLine, InvItemStorageClient[] itemStorages, List<string> employeesWhoHaveScanned, ref double accoumaltedQty)
         {
-            var itemStorageForItem = GetStorageForItem(itemStorages, currentJournalLine);
+            var itemStorageForItem = GetStorageForItem(itemStorages, scannedLine);
 
-            lastJournalLine.Text = String.Join(',', employeesWhoHaveScanned);
-            lastJournalLine.Qty = accoumaltedQty - (itemStorageForItem?.Available ?? 0);
-            lastJournalLine._MovementType = InvMovementType.Counting;
+            adjustmentLine.Text = String.Join(',', employeesWhoHaveScanned);
+            adjustmentLine.Qty = accoumaltedQty - (itemStorageForItem?.Available ?? 0);
+            adjustmentLine._MovementType = InvMovementType.Counting;
 
             accoumaltedQty = 0;
             employeesWhoHaveScanned.Clear();

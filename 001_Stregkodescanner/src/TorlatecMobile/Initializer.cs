@@ -28,9 +28,7 @@ namespace TorlatecMobile
             try
             {
                 var uniconnection = new TorlatecConnection(APITarget.Live, true);
-                var uniSession = new Session(uniconnection);
-
-                session = uniSession;
+                session = new Session(uniconnection);
             }
             catch (Exception) { }
         }

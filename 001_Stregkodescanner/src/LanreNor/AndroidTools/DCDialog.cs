@@ -16,7 +16,7 @@ namespace LanreNor.AndroidTools
         /// Shows a dialog on current activity with a specified:
         /// Title, Message, and Buttons
         /// </summary>
-        public static Task<MessageResult> ShowDialog(string Title, string Message, bool SetCancelable = false, bool SetInverseBackgroundForced = false, MessageResult PositiveButton = MessageResult.OK, MessageResult NegativeButton = MessageResult.NONE, MessageResult NeutralButton = MessageResult.NONE, int IconAttribute = (int)Android.Resource.Attribute.AlertDialogIcon)
+        public static Task<MessageResult> ShowDialog(string Title, string Message, bool SetCancelable = false, bool SetInverseBackgroundForced = false, MessageResult PositiveButton = MessageResult.OK, MessageResult NegativeButton = MessageResult.NONE, MessageResult NeutralButton = MessageResult.NONE, int IconAttribute = Android.Resource.Attribute.AlertDialogIcon)
         {
             var tcs = new TaskCompletionSource<MessageResult>();
 
@@ -28,21 +28,20 @@ namespace LanreNor.AndroidTools
 
             dialog.SetInverseBackgroundForced(SetInverseBackgroundForced);
             dialog.SetCancelable(SetCancelable);
-            // NONE is 0, so a button left at NONE gets an empty label instead of a lookup of the
-            // text "NONE".
-            dialog.SetPositiveButton(PositiveButton != 0 ? Localization.GetString(PositiveButton.ToString()) : string.Empty, (senderAlert, args) =>
+            // A button left at NONE gets an empty label instead of a lookup of the text "NONE".
+            dialog.SetPositiveButton(PositiveButton != MessageResult.NONE ? Localization.GetString(PositiveButton.ToString()) : string.Empty, (senderAlert, args) =>
             {
                 // Each handler completes the same task source, so only one button press can ever
                 // set the result.
                 tcs.SetResult(PositiveButton);
             });
 
-            dialog.SetNegativeButton(NegativeButton != 0 ? Localization.GetString(NegativeButton.ToString()) : string.Empty, (e, f) =>
+            dialog.SetNegativeButton(NegativeButton != MessageResult.NONE ? Localization.GetString(NegativeButton.ToString()) : string.Empty, (e, f) =>
             {
                 tcs.SetResult(NegativeButton);
             });
 
-            dialog.SetNeutralButton(NeutralButton != 0 ? Localization.GetString(NeutralButton.ToString()) : string.Empty, (e, f) =>
+            dialog.SetNeutralButton(NeutralButton != MessageResult.NONE ? Localization.GetString(NeutralButton.ToString()) : string.Empty, (e, f) =>
             {
                 tcs.SetResult(NeutralButton);
             });
@@ -100,7 +99,7 @@ namespace LanreNor.AndroidTools
         }
 
         /// <summary>
-        /// The numeric values matter: 0 marks an absent button in ShowDialog.
+        /// NONE marks an absent button in ShowDialog.
         /// </summary>
         public enum MessageResult
         {

@@ -59,39 +59,39 @@ namespace LanreNor.Torlatec
                 PropValuePair.GenereteWhereElements("_EAN", item)
             };
             where.Last().Nodetype = SelectType.Or;
-            // When neither the item number nor the EAN matches, items is null and reading it
+            // When neither the item number nor the EAN matches, invItem is null and reading it
             // throws.
-            var items = CApi.Query<InvItem>(where).Result.FirstOrDefault();
+            var invItem = CApi.Query<InvItem>(where).Result.FirstOrDefault();
 
             lines.Add(new ProjectJournalLineClient
             {
                 Date = DateTime.Now,
-                Item = items._Item,
+                Item = invItem._Item,
                 Qty = quantity,
                 Project = projectNumber,
                 Employee = Employee.Number,
                 PrCategory = "20",
-                Warehouse = items._Warehouse,
-                Location = items._Location
+                Warehouse = invItem._Warehouse,
+                Location = invItem._Location
             });
 
             // The price lookup is built from the project customer, so prices follow that
             // customer's price list.
             var priceLookup = SetPriceLookup(lines.Last());
-            priceLookup.SetPriceFromItem(lines.Last(), items);
+            priceLookup.SetPriceFromItem(lines.Last(), invItem);
 
             return ErrorCodes.Succeeded;
         }
 
         FindPrices SetPriceLookup(ProjectJournalLineClient rec)
         {
-            var journal = new global::Torlatec.DataModel.Project { _Number = rec.Project };
-            CApi.Read(journal).Wait();
+            var project = new global::Torlatec.DataModel.Project { _Number = rec.Project };
+            CApi.Read(project).Wait();
 
-            // journal was just constructed and is never null here, so this guard never returns.
-            if (journal == null) return null;
+            // project was just constructed and is never null here, so this guard never returns.
+            if (project == null) return null;
 
-            var order = new DebtorOrder { _DCAccount = journal._DCAccount };
+            var order = new DebtorOrder { _DCAccount = project._DCAccount };
             var priceLookup = new FindPrices(order, CApi) { UseCustomerPrices = true };
             System.Threading.Tasks.Task.Run(() => priceLookup.loadPriceList()).Wait();
 
@@ -127,13 +127,12 @@ namespace LanreNor.Torlatec
             var journalHeaders = new List<ProjectJournalClient>();
             journalHeaders.Add(journalHeader);
 
-            var journals = journalHeaders;
-            journalInsertRestult = CApi.Insert(journals).Result;
+            journalInsertRestult = CApi.Insert(journalHeaders).Result;
 
             // Lines get the journal as master whether it was just inserted or already exists.
             foreach (var line in lines)
             {
-                line.SetMaster(journals[0]);
+                line.SetMaster(journalHeaders[0]);
             }
 
             linesInsertResult = CApi.Insert(lines).Result;

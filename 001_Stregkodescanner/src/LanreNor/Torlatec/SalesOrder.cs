@@ -79,9 +79,8 @@ namespace LanreNor.Torlatec
                 LoadHeader(nameof(DCOrder._DCAccount), debtor.Account);
             }
 
-            var order = (DebtorOrder)orders[0];
             // The appended text always ends with a line break, even when no comment is given.
-            order.Remark += commentToAppend + "\r\n";
+            orders[0].Remark += commentToAppend + "\r\n";
 
             // previous order have pricelist dictates thie solsbehaviour next order
             if (orderHeader.PriceList != null)
@@ -138,10 +137,10 @@ namespace LanreNor.Torlatec
             where.Last().Nodetype = SelectType.Or;
             // Matches item number or EAN like the project journal; the first hit gives the line its
             // item number and its price.
-            var items = CApi.Query<InvItemClient>(where).Result.FirstOrDefault();
-            orderLine.Item = items?.Item ?? item;
+            var invItem = CApi.Query<InvItemClient>(where).Result.FirstOrDefault();
+            orderLine.Item = invItem?.Item ?? item;
 
-            PriceLookup.SetPriceFromItem(orderLine, items);
+            PriceLookup.SetPriceFromItem(orderLine, invItem);
 
             foreach (var val in CustomLineFields)
             {
