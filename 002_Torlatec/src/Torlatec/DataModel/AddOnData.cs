@@ -380,12 +380,12 @@ namespace Torlatec.DataModel
                 // The field definitions are looked up by company, so _CompanyId must come from the
                 // writer before the user fields are packed.
                 _CompanyId = w.CompanyId;
-                var hM = userFields?.PackFieldsInStreamingManager(UserFieldDef());
-                if (hM != null)
+                var packed = userFields?.PackFieldsInStreamingManager(UserFieldDef());
+                if (packed != null)
                 {
-                    w.writeBytes(hM);
+                    w.writeBytes(packed);
                     // The packed buffer is released once it has been written.
-                    hM.Release();
+                    packed.Release();
                 }
                 else
                     Streaming.writeBytes(_CustomFields, w);
@@ -479,11 +479,11 @@ namespace Torlatec.DataModel
 
             if ((columnMask & (1 << 7)) != 0)
             {
-                _CustomFields = Streaming.readBytes(_CustomFields, r, out var overTake);
-                // The unpacked user fields are dropped unless readBytes reported taking over the
-                // buffer and the reader is not for internal use; this keeps userFields from going
+                _CustomFields = Streaming.readBytes(_CustomFields, r, out var same);
+                // The unpacked user fields are dropped unless readBytes reported the bytes
+                // unchanged and the reader is not for internal use; this keeps userFields from going
                 // stale against the new _CustomFields.
-                if (r.InternalUse || !overTake)
+                if (r.InternalUse || !same)
                     userFields = null;
             }
             else

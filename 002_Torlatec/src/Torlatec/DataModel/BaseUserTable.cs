@@ -842,15 +842,15 @@ namespace Torlatec.DataModel
             if ((keyFlags & 64) != 0)
                 AttachmentFlags = r.readByte();
 
-            bool alreadyInitialized = false;
+            bool same = false;
             if ((keyFlags & 4) != 0)
                 r.readNum();
             r.clientParm = this;
             // Any cached userFields would shadow these freshly read bytes, because UserField only
-            // parses when userFields is null. That is why it is dropped unless the bytes were
-            // already initialized and this is not internal use.
-            _CustomFields = Streaming.readBytes(_CustomFields, r, out alreadyInitialized);
-            if (r.InternalUse == true || alreadyInitialized == false)
+            // parses when userFields is null. That is why it is dropped unless the bytes are
+            // unchanged and this is not internal use.
+            _CustomFields = Streaming.readBytes(_CustomFields, r, out same);
+            if (r.InternalUse == true || same == false)
             {
                 this.userFields = null;
             }

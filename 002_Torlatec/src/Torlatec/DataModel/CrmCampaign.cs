@@ -112,11 +112,11 @@ namespace Torlatec.DataModel
             _Employee = Streaming.ReadKeyStr(r, typeof(Employee));
             if (SavedWithVersion >= 2)
             {
-                bool hasData;
-                _CustomFields = Streaming.readBytes(_CustomFields, r, out hasData);
-                // Internal reads and empty payloads drop parsed fields, so the getters fall back
+                bool same;
+                _CustomFields = Streaming.readBytes(_CustomFields, r, out same);
+                // Internal reads and changed bytes drop parsed fields, so the getters fall back
                 // to the raw bytes.
-                if (r.InternalUse || !hasData)
+                if (r.InternalUse || !same)
                     this.userFields = null;
             }
         }

@@ -247,9 +247,9 @@ namespace Torlatec.DataModel
                     _Account = r.readString(_Account, 100);
                     break;
             }
-            bool packed;
-            _CustomFields = Streaming.readBytes(_CustomFields, r, out packed);
-            if (r.InternalUse || packed == false)
+            bool same;
+            _CustomFields = Streaming.readBytes(_CustomFields, r, out same);
+            if (r.InternalUse || same == false)
             {
                 userFields = null;
             }

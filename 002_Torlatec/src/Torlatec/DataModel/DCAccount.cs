@@ -575,11 +575,11 @@ namespace Torlatec.DataModel
             // a single zero byte keeps the stream aligned for the reader.
             if (userFields != null)
             {
-                var umW = userFields.PackFieldsInStreamingManager(UserFieldDef());
-                if (umW != null)
+                var packed = userFields.PackFieldsInStreamingManager(UserFieldDef());
+                if (packed != null)
                 {
-                    w.writeBytes(umW);
-                    umW.Release();
+                    w.writeBytes(packed);
+                    packed.Release();
                 }
                 else
                     w.writeByte(0);
@@ -953,12 +953,12 @@ namespace Torlatec.DataModel
             if (SavedWithVersion >= 12)
                 _Created = Streaming.readSmallDate(r);
 
-            bool modified;
-            // The cached record's user fields are reused only when the bytes were marked modified
+            bool same;
+            // The cached record's user fields are reused only when the bytes are unchanged
             // and the reader is not for internal use. Otherwise they are unpacked again from
             // _CustomFields when first needed.
-            _CustomFields = Streaming.readBytes(cachedRec._CustomFields, r, out modified);
-            if (!r.InternalUse & modified)
+            _CustomFields = Streaming.readBytes(cachedRec._CustomFields, r, out same);
+            if (!r.InternalUse & same)
                 userFields = cachedRec.userFields;
             else
                 userFields = null;

@@ -327,8 +327,8 @@ namespace Torlatec.DataModel
                 // When the cached bytes are reused and the reader is not internal, the cached
                 // unpacked fields are shared; otherwise they are dropped so they get rebuilt from
                 // the new bytes on demand.
-                _CustomFields = Streaming.readBytes(rec._CustomFields, r, out bool promoted);
-                if (promoted && !r.InternalUse)
+                _CustomFields = Streaming.readBytes(rec._CustomFields, r, out bool same);
+                if (same && !r.InternalUse)
                     this.userFields = rec.userFields;
                 else
                     this.userFields = null;

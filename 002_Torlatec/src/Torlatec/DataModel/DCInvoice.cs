@@ -596,10 +596,10 @@ namespace Torlatec.DataModel
             // same baseline the writer used.
             r.clientParm2 = SavedWithVersion >= 12 ? this : prev;
 
-            // The raw bytes are kept; the unpacked row is dropped for internal readers or when no
-            // data was stored, so UserField rebuilds it from these bytes on demand.
-            _CustomFields = Streaming.readBytes(_CustomFields, r, out bool notNull);
-            if (r.InternalUse || !notNull)
+            // The raw bytes are kept; the unpacked row is dropped for internal readers or when the
+            // bytes changed, so UserField rebuilds it from these bytes on demand.
+            _CustomFields = Streaming.readBytes(_CustomFields, r, out bool same);
+            if (r.InternalUse || !same)
                 this.userFields = null;
         }
 
@@ -996,8 +996,8 @@ namespace Torlatec.DataModel
 
         public void SetInvoice(string Invoice)
         {
-            _InvoiceNumber = NumberConvert.GetOnlyNumbers(Invoice, out bool isNum);
-            if (isNum)
+            _InvoiceNumber = NumberConvert.GetOnlyNumbers(Invoice, out bool keepText);
+            if (keepText)
             {
                 _InvoiceAN = Invoice;
                 return;

@@ -1390,13 +1390,13 @@ namespace Torlatec.DataModel
                 _Lines = (short)r.readNum();
             }
 
-            bool hasCustomFields;
-            // A record flagged with custom fields keeps the cached user-field row, unless the
+            bool same;
+            // A record with unchanged custom field bytes keeps the cached user-field row, unless the
             // reader is for internal use. Otherwise the row is dropped, and UserField rebuilds it
             // from _CustomFields on next access.
-            _CustomFields = Streaming.readBytes(cached._CustomFields, r, out hasCustomFields);
+            _CustomFields = Streaming.readBytes(cached._CustomFields, r, out same);
 
-            if (hasCustomFields && !r.InternalUse)
+            if (same && !r.InternalUse)
                 userFields = cached.userFields;
             else
                 userFields = null;

@@ -1043,12 +1043,12 @@ namespace Torlatec.DataModel
             _ExchangeRate = r.r1;
             _OrderNumber = (int)r.readNum();
             // The raw user-field bytes are kept. A row that was already unpacked is discarded
-            // unless the reader skipped the bytes on a non-internal stream. In that case the
+            // unless the bytes are unchanged on a non-internal stream. In that case the
             // previously unpacked values remain.
             if ((mask & 0x80) != 0)
             {
-                _CustomFields = Streaming.readBytes(_CustomFields, r, out bool Skipped);
-                if (r.InternalUse || !Skipped)
+                _CustomFields = Streaming.readBytes(_CustomFields, r, out bool same);
+                if (r.InternalUse || !same)
                     userFields = null;
             }
             else

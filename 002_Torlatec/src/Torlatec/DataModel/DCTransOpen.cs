@@ -392,8 +392,8 @@ namespace Torlatec.DataModel
             if ((mask & 0x080000) != 0)
             {
                 var invAN = r.readString();
-                _Invoice = NumberConvert.GetOnlyNumbers(invAN, out var result);
-                if (result)
+                _Invoice = NumberConvert.GetOnlyNumbers(invAN, out var keepText);
+                if (keepText)
                     _InvoiceAN = invAN;
                 else
                     _InvoiceAN = null;
@@ -439,8 +439,8 @@ namespace Torlatec.DataModel
 
         public void SetInvoice(string Invoice)
         {
-            _Invoice = NumberConvert.GetOnlyNumbers(Invoice, out var result);
-            if (result)
+            _Invoice = NumberConvert.GetOnlyNumbers(Invoice, out var keepText);
+            if (keepText)
                 _InvoiceAN = Invoice;
             else
                 _InvoiceAN = null;

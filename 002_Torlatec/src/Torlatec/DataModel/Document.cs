@@ -779,12 +779,12 @@ namespace Torlatec.DataModel
                 _Approved2Date = DateTime.MinValue;
 
             // Custom fields exist from layout 11. Any previously parsed row is dropped for
-            // internal reads, or when the stream says not to use custom fields, so the freshly
+            // internal reads, or when the bytes changed, so the freshly
             // read bytes are used instead.
             if (SavedWithVersion >= 11)
             {
-                _CustomFields = Streaming.readBytes(_CustomFields, r, out var UseCustomFields);
-                if (r.InternalUse || !UseCustomFields)
+                _CustomFields = Streaming.readBytes(_CustomFields, r, out var same);
+                if (r.InternalUse || !same)
                     userFields = null;
             }
 

@@ -441,12 +441,12 @@ namespace Torlatec.DataModel
             if ((Exist & 1024) != 0) _Approver2 = (string)Streaming.ReadKeyStr(r, typeof(Employee)); else _Approver2 = null;
             if ((Exist & 524288) != 0) this._Warehouse = (string)Streaming.ReadKeyStr(r, typeof(InvWarehouse)); else this._Warehouse = null;
 
-            bool needClone;
-            _CustomFields = Streaming.readBytes(d._CustomFields, r, out needClone);
+            bool same;
+            _CustomFields = Streaming.readBytes(d._CustomFields, r, out same);
             // The unpacked user fields of the cached record are shared only when the reader
             // reports that the bytes match it and the reader is not marked internal. Otherwise
             // they are rebuilt lazily from the new bytes.
-            if (!r.InternalUse && needClone)
+            if (!r.InternalUse && same)
                 userFields = d.userFields;
             else
                 userFields = null;

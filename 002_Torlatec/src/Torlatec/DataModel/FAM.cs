@@ -571,10 +571,10 @@ namespace Torlatec.DataModel
             if ((includeBitField & (1L << 39)) != 0) _Dim4 = Streaming.ReadKeyStr(r, typeof(GLDimType4)); else _Dim4 = null;
             if ((includeBitField & (1L << 40)) != 0) _Dim5 = Streaming.ReadKeyStr(r, typeof(GLDimType5)); else _Dim5 = null;
             // The raw custom-field bytes are kept. The unpacked row is reused from the cached
-            // record only when the reader is not internal and the bytes came back unpacked.
+            // record only when the reader is not internal and the bytes are unchanged.
             // Otherwise it is dropped so UserField rebuilds it from the bytes.
-            _CustomFields = Streaming.readBytes(defaultValues._CustomFields, r, out var notPacked);
-            if (!r.InternalUse & notPacked)
+            _CustomFields = Streaming.readBytes(defaultValues._CustomFields, r, out var same);
+            if (!r.InternalUse & same)
                 userFields = defaultValues.userFields;
             else
                 userFields = null;

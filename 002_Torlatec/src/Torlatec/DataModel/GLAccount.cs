@@ -437,12 +437,12 @@ namespace Torlatec.DataModel
             // are kept.
             if (SavedWithVersion >= 8)
             {
-                bool isLocalCopy;
-                _CustomFields = Streaming.readBytes(d._CustomFields, r, out isLocalCopy);
-                // The cached parsed user fields are reused only when the bytes came from the local
-                // copy and the reader is not in internal use; otherwise they are rebuilt from the
+                bool same;
+                _CustomFields = Streaming.readBytes(d._CustomFields, r, out same);
+                // The cached parsed user fields are reused only when the bytes are unchanged
+                // and the reader is not in internal use; otherwise they are rebuilt from the
                 // bytes.
-                userFields = isLocalCopy && !r.InternalUse ? d.userFields : null;
+                userFields = same && !r.InternalUse ? d.userFields : null;
             }
         }
 

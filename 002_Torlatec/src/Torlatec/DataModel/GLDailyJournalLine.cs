@@ -699,11 +699,11 @@ public class GLDailyJournalLine : ITableFieldData, TorlatecChildEntity
             _PaymentFormat = null;
         if ((filter & 67108864L*8192) != 0)
   {
-      bool nullvalue;
-      _CustomFields = Streaming.readBytes(_CustomFields, r, out nullvalue);
-      // The unpacked user field row is dropped when the bytes are not null or the reader is for
+      bool same;
+      _CustomFields = Streaming.readBytes(_CustomFields, r, out same);
+      // The unpacked user field row is dropped when the bytes changed or the reader is for
       // internal use, so the next access rebuilds it from _CustomFields.
-      if (r.InternalUse || !nullvalue)
+      if (r.InternalUse || !same)
           userFields = null;
   }
   else

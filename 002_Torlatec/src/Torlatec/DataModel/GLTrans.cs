@@ -253,40 +253,40 @@ namespace Torlatec.DataModel
                 // Versions below 6 have only 24 flag bits, so Dimension5 (27), VoucherLine (4),
                 // Invoice (3) and Dimension4 (26) are moved to free low bits. loadFields undoes
                 // this remap, so the two must stay in step.
-                long stram = flagcols;
+                long oldFlags = flagcols;
                 const long remove1 = 1L << 4, remove2 = 1L << 27;
                 if ((flagcols & remove1) != 0)
                 {
                     // VoucherLine moves 4 -> 23 before Dimension5 moves 27 -> 4. With the steps
                     // reversed, bit 4 would hold both fields.
-                    stram &= ~remove1;
-                    stram |= 1L << 23;
+                    oldFlags &= ~remove1;
+                    oldFlags |= 1L << 23;
                 }
                 if ((flagcols & remove2) != 0)
                 {
-                    stram &= ~remove2;
-                    stram |= 1L << 4;
+                    oldFlags &= ~remove2;
+                    oldFlags |= 1L << 4;
                 }
                 const long prev3 = 1L << 3, new3 = 1L << 21;
                 if ((flagcols & prev3) != 0)
                 {
                     // Invoice moves 3 -> 21 before Dimension4 moves 26 -> 3, for the same reason.
-                    stram &= ~prev3;
-                    stram |= new3;
+                    oldFlags &= ~prev3;
+                    oldFlags |= new3;
                 }
                 const long prev4 = 1L << 26, new4 = 1L << 3;
                 if ((flagcols & prev4) != 0)
                 {
-                    stram &= ~prev4;
-                    stram |= new4;
+                    oldFlags &= ~prev4;
+                    oldFlags |= new4;
                 }
 
                 // Only the low 24 bits are written. Bits 24 and up, such as Qty, ReferenceNumber,
                 // Project, asset type and custom fields, are lost below version 6, which is why
                 // those bits are only set when SaveVersion allows them.
-                w.writeByte((byte)stram);
-                w.writeByte((byte)(stram >> 8));
-                w.writeByte((byte)(stram >> 16));
+                w.writeByte((byte)oldFlags);
+                w.writeByte((byte)(oldFlags >> 8));
+                w.writeByte((byte)(oldFlags >> 16));
             }
             // Values must be written in exactly the order loadFields reads them. The order is not
             // the order of the bits.
@@ -501,11 +501,11 @@ namespace Torlatec.DataModel
 
             if ((flagcols & (1L << 32)) != 0)
             {
-                bool hasList;
-                _CustomFields = Streaming.readBytes(_CustomFields, r, out hasList);
+                bool same;
+                _CustomFields = Streaming.readBytes(_CustomFields, r, out same);
                 // The raw custom-field bytes are kept. Any decoded user fields are dropped, so
                 // they are rebuilt lazily from these bytes through UserField.
-                if (r.InternalUse || !hasList)
+                if (r.InternalUse || !same)
                     userFields = null;
             }
             else

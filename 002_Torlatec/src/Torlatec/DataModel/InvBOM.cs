@@ -408,11 +408,11 @@ namespace Torlatec.DataModel
                 AttachmentFlags = 0;
             if ((flags & (1 << 5)) != 0)
             {
-                bool hasChanged;
-                _CustomFields = Streaming.readBytes(_CustomFields, r, out hasChanged);
+                bool same;
+                _CustomFields = Streaming.readBytes(_CustomFields, r, out same);
                 // Unpacked user fields are kept only when the packed bytes did not change and the
                 // reader is not for internal use; otherwise the unpacked copy is dropped.
-                if (r.InternalUse || !hasChanged)
+                if (r.InternalUse || !same)
                     userFields = null;
             }
             else

@@ -898,8 +898,8 @@ namespace Torlatec.DataModel
                     _DutyGroup = def._DutyGroup;
             }
 
-            _CustomFields = Streaming.readBytes(cachedEntity._CustomFields, r, out bool java);
-            if (!r.InternalUse & java)
+            _CustomFields = Streaming.readBytes(cachedEntity._CustomFields, r, out bool same);
+            if (!r.InternalUse & same)
                 userFields = cachedEntity.userFields;
             else
                 userFields = null;

@@ -199,11 +199,11 @@ namespace Torlatec.DataModel
             if (SavedWithVersion >= 6) {
                 this._Note = Streaming.readStringClientOrg(r, _Note, 4000);
                 // To optimize, read _CustomFields from reader and only create userFields if some user fields are used
-                _CustomFields = Streaming.readBytes(_CustomFields, r, out bool hasUserFields);
-                // Unpacked fields are discarded when the stream holds none or the reader is for
+                _CustomFields = Streaming.readBytes(_CustomFields, r, out bool same);
+                // Unpacked fields are discarded when the bytes changed or the reader is for
                 // internal use. Either way the raw bytes stay in _CustomFields for later
                 // unpacking.
-                if (r.InternalUse || !hasUserFields)
+                if (r.InternalUse || !same)
                     userFields = null;
             }
         }

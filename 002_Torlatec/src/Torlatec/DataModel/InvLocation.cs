@@ -141,11 +141,11 @@ public class InvLocation: ITableFieldData, TorlatecChildEntity, IRowId, IdKey
         this._Sorting = Streaming.readNum16Null(r);
     if (SavedWithVersion >= 3)
     {
-        bool valuesExists;
-        _CustomFields = Streaming.readBytes(_CustomFields, r, out valuesExists);
+        bool same;
+        _CustomFields = Streaming.readBytes(_CustomFields, r, out same);
         // Any unpacked row left over from an earlier load is discarded, so the next access unpacks
         // the freshly read bytes.
-        if (r.InternalUse || !valuesExists)
+        if (r.InternalUse || !same)
             userFields = null; // force reload
     }
         }

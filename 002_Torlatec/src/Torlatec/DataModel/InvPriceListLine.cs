@@ -368,8 +368,8 @@ namespace Torlatec.DataModel
                 // The stored parsed row is kept only when the reader reuses the client's own byte
                 // array and the reader is not InternalUse. Otherwise it would no longer match the
                 // new bytes.
-                _CustomFields = Streaming.readBytes(_CustomFields, r, out bool clientArrayIsUsed);
-                if (r.InternalUse || !clientArrayIsUsed)
+                _CustomFields = Streaming.readBytes(_CustomFields, r, out bool same);
+                if (r.InternalUse || !same)
                     userFields = null;
             }
             else

@@ -201,10 +201,10 @@ namespace Torlatec.DataModel
                 _QtyInitial = Streaming.readDoubleNull(r);
                 // Custom fields exist only in version 5 streams; they stay as raw bytes until the
                 // UserField property unpacks them.
-                _CustomFields = Streaming.readBytes(_CustomFields, r, out bool hadCustomFields); // do not release yet, it will be release in property.
-                // Internal reads, or a stream without custom fields, drop any previously unpacked
+                _CustomFields = Streaming.readBytes(_CustomFields, r, out bool same); // do not release yet, it will be release in property.
+                // Internal reads, or bytes that changed, drop any previously unpacked
                 // fields so stale values are not kept.
-                if (r.InternalUse || !hadCustomFields)
+                if (r.InternalUse || !same)
                     userFields = null;
             }
             else

@@ -239,11 +239,11 @@ namespace Torlatec.DataModel
 
             if ((flags & 8) != 0)
             {
-                bool changed;
-                _CustomFields = Streaming.readBytes(_CustomFields, r, out changed);
-                // A parsed row is kept only when the bytes changed outside internal use. Otherwise
+                bool same;
+                _CustomFields = Streaming.readBytes(_CustomFields, r, out same);
+                // A parsed row is kept only when the bytes are unchanged outside internal use. Otherwise
                 // it is dropped, so the next access reparses the new bytes.
-                if (r.InternalUse || !changed)
+                if (r.InternalUse || !same)
                     userFields = null;
             }
             else

@@ -167,12 +167,12 @@ namespace Torlatec.DataModel
             // userFields stay unchanged.
             if (SavedWithVersion >= 2)
             {
-                bool hasAlloc;
-                _CustomFields = Streaming.readBytes(standardData._CustomFields, r, out hasAlloc);
-                // When readBytes reports hasAlloc, the cached record's unpacked fields are reused.
+                bool same;
+                _CustomFields = Streaming.readBytes(standardData._CustomFields, r, out same);
+                // When readBytes reports the bytes unchanged, the cached unpacked fields are reused.
                 // Internal readers, and reads without that signal, drop userFields so they are
                 // rebuilt from _CustomFields on demand.
-                if (hasAlloc && !r.InternalUse)
+                if (same && !r.InternalUse)
                     userFields = standardData.userFields;
                 else
                     userFields = null;

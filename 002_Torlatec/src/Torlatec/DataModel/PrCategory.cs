@@ -341,11 +341,11 @@ namespace Torlatec.DataModel
             if (SavedWithVersion >= 7)
             {
                 _Sorting = Streaming.readNum16Null(r);
-                bool copied;
-                // If the bytes were copied from the cached record, its already unpacked user
+                bool same;
+                // If the bytes equal those of the cached record, its already unpacked user
                 // fields are shared too. Any other case forces a re-unpack from _CustomFields.
-                _CustomFields = Streaming.readBytes(obj._CustomFields, r, out copied);
-                if (copied && !r.InternalUse)
+                _CustomFields = Streaming.readBytes(obj._CustomFields, r, out same);
+                if (same && !r.InternalUse)
                     this.userFields = obj.userFields;
                 else
                     this.userFields = null;

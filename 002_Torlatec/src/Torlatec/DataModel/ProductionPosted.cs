@@ -105,11 +105,11 @@ namespace Torlatec.DataModel
 			// never unpacked, the raw bytes are written as they are.
 			if (userFields != null)
 			{
-				var userwr = userFields.PackFieldsInStreamingManager(UserFieldDef());
-				if (userwr != null)
+				var packed = userFields.PackFieldsInStreamingManager(UserFieldDef());
+				if (packed != null)
 				{
-					w.writeBytes(userwr);
-					userwr.Release();
+					w.writeBytes(packed);
+					packed.Release();
 				}
 				else
 					Streaming.writeBytes(_CustomFields, w);
@@ -163,13 +163,13 @@ namespace Torlatec.DataModel
             // Trans is always a new instance after loading, even when no transaction follows, so
             // it is never null here.
             Trans = new InvTransClient();
-            bool newSet;
+            bool same;
             // The custom field bytes must be read before the transaction flag, matching the write
             // order.
-            _CustomFields = Streaming.readBytes(_CustomFields, r, out newSet);
+            _CustomFields = Streaming.readBytes(_CustomFields, r, out same);
             // Previously unpacked user fields are dropped when the bytes read differ from those
             // held, or for internal use, so the freshly read bytes take effect.
-            if (r.InternalUse || !newSet)
+            if (r.InternalUse || !same)
                 userFields = null;
             if (r.readByte() != 0)
             {

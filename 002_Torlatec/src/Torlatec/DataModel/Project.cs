@@ -589,13 +589,13 @@ namespace Torlatec.DataModel
             // in for an empty field block.
             if (userFields != null)
             {
-                var tfrw = userFields.PackFieldsInStreamingManager(UserFieldDef());
-                if (tfrw != null)
+                var packed = userFields.PackFieldsInStreamingManager(UserFieldDef());
+                if (packed != null)
                 {
-                    w.writeBytes(tfrw);
+                    w.writeBytes(packed);
                     // The packed buffer is released right after being copied into the writer and
                     // must not be used afterwards.
-                    tfrw.Release();
+                    packed.Release();
                 }
                 else
                     w.writeByte0();
@@ -833,11 +833,11 @@ namespace Torlatec.DataModel
             else
                 _RootProject = null;
 
-            // The stream may refer to the custom fields already held by the cached row instead of
-            // repeating them. The parsed userFields are shared with that row only in that case and
-            // only outside internal use; otherwise they are rebuilt lazily from the bytes.
-            _CustomFields = Streaming.readBytes(__orgRow._CustomFields, r, out var referCustomFieldsFromMaster);
-            if (referCustomFieldsFromMaster && !r.InternalUse)
+            // The custom field bytes read may equal those already held by the cached row. The parsed
+            // userFields are shared with that row only in that case and only outside internal use;
+            // otherwise they are rebuilt lazily from the bytes.
+            _CustomFields = Streaming.readBytes(__orgRow._CustomFields, r, out var same);
+            if (same && !r.InternalUse)
                 userFields = __orgRow.userFields;
             else
                 userFields = null;

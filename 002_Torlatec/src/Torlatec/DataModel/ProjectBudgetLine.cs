@@ -479,8 +479,8 @@ namespace Torlatec.DataModel
 
                 if ((flags & 0x40000) != 0)
                 {
-                    _CustomFields = Streaming.readBytes(_CustomFields, r, out bool returningInternalUse);
-                    if (r.InternalUse || !returningInternalUse)
+                    _CustomFields = Streaming.readBytes(_CustomFields, r, out bool same);
+                    if (r.InternalUse || !same)
                         userFields = null;
                 }
                 else

@@ -256,11 +256,11 @@ namespace Torlatec.DataModel
                 _Description = Streaming.readStringClientOrg(r, _Description, 1000);
             if ((bits & (1 << 11)) != 0)
             {
-                _CustomFields = Streaming.readBytes(_CustomFields, r, out bool hasData);
+                _CustomFields = Streaming.readBytes(_CustomFields, r, out bool same);
                 // The raw bytes are kept, and any unpacked row is dropped so UserField rebuilds
-                // from the new bytes. For internal readers, or when no data was present, the row
+                // from the new bytes. For internal readers, or when the bytes changed, the row
                 // is discarded.
-                if (r.InternalUse || !hasData)
+                if (r.InternalUse || !same)
                     userFields = null;
             }
         }

@@ -830,9 +830,9 @@ namespace Torlatec.DataModel
             // gets rebuilt from the new bytes on next access.
             if ((p & (1ul<<40)) != 0)
             {
-                bool isNull;
-                _CustomFields = Streaming.readBytes(_CustomFields, r, out isNull);
-                if (r.InternalUse || !isNull)
+                bool same;
+                _CustomFields = Streaming.readBytes(_CustomFields, r, out same);
+                if (r.InternalUse || !same)
                     this.userFields = null;
             }
             else

@@ -159,10 +159,10 @@ namespace Torlatec.DataModel
                 FindTableNo();
 
             r.clientParm = this;
-            _CustomFields = Streaming.readBytes(_CustomFields, r, out var pack);
-            // Decoded user fields are dropped for internal use or for unpacked data, so later
+            _CustomFields = Streaming.readBytes(_CustomFields, r, out var same);
+            // Decoded user fields are dropped for internal use or for changed bytes, so later
             // access reads from _CustomFields.
-            if (r.InternalUse || !pack)
+            if (r.InternalUse || !same)
                 userFields = null;
         }
         #endregion

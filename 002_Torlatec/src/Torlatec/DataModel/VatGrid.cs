@@ -274,11 +274,11 @@ namespace Torlatec.DataModel
 
             if (SavedWithVersion >= 6)
             {
-                bool isFieldWithData;
-                _CustomFields = Streaming.readBytes(origin._CustomFields, r, out isFieldWithData);
-                // When the stream carries user-field data, the parsed row from the cached record
+                bool same;
+                _CustomFields = Streaming.readBytes(origin._CustomFields, r, out same);
+                // When the user-field bytes are unchanged, the parsed row from the cached record
                 // is reused, except for internal reads, which keep only the raw bytes.
-                if (isFieldWithData && !r.InternalUse)
+                if (same && !r.InternalUse)
                     userFields = origin.userFields;
                 else
                     userFields = null;

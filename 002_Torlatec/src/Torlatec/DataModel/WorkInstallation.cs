@@ -288,12 +288,12 @@ namespace Torlatec.DataModel
                 this.AttachmentFlags = r.readByte();
             else
                 this.AttachmentFlags = 0;
-            bool copyUserFields;
-            // copyUserFields reports whether readBytes kept the cached record's custom bytes; only
+            bool same;
+            // same reports whether readBytes kept the cached record's custom bytes; only
             // then, and only for non-internal readers, is the cached unpacked row shared. In every
             // other case it is cleared so UserField rebuilds from the new bytes.
-            this._CustomFields = Streaming.readBytes(oldEntity._CustomFields, r, out copyUserFields);
-            if (!r.InternalUse && copyUserFields)
+            this._CustomFields = Streaming.readBytes(oldEntity._CustomFields, r, out same);
+            if (!r.InternalUse && same)
                 userFields = oldEntity.userFields;
             else
                 userFields = null;
