@@ -348,7 +348,7 @@ namespace Torlatec.DataModel
                 Streaming.writeSmallDateTime(_UpdatedAt, w);
 
             if ((columnMask & (1 << 5)) != 0)
-                w.write((byte)_Flags);
+                w.write(_Flags);
 
             if ((columnMask & (1 << 3)) != 0)
                 w.write((byte)_DocumentType);
@@ -445,7 +445,7 @@ namespace Torlatec.DataModel
                 _UpdatedAt = DateTime.MinValue;
 
             if ((columnMask & (1 << 5)) != 0)
-                _Flags = (byte)r.readByte();
+                _Flags = r.readByte();
             else 
                 _Flags = 0;
 

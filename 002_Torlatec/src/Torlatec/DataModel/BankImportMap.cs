@@ -242,7 +242,7 @@ namespace Torlatec.DataModel
         {
             // Map type uses the two low bits, so only values 0 to 3 survive the round trip; the
             // setter drops higher bits.
-            get { return (MapTypeEnum)((byte)_Flags & 3); }
+            get { return (MapTypeEnum)(_Flags & 3); }
             set { _Flags = (byte)((_Flags & ~3) | (byte)((byte)value & 3)); }
         }
     }

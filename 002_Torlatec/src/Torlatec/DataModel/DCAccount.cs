@@ -699,126 +699,126 @@ namespace Torlatec.DataModel
             if (__DCType() == 1)
             {
                 if ((mask & (1 << 12)) != 0)
-                    _PriceList = (string)Streaming.ReadKeyStr(r, typeof(DebtorPriceList));
+                    _PriceList = Streaming.ReadKeyStr(r, typeof(DebtorPriceList));
                 else
                     _PriceList = orgRec._PriceList;
                 if ((mask & (1 << 13)) != 0)
-                    _InvoiceAccount = (string)Streaming.ReadKeyStr(r, typeof(Debtor));
+                    _InvoiceAccount = Streaming.ReadKeyStr(r, typeof(Debtor));
                 else
                     _InvoiceAccount = null;
 
                 // Before version 11 the writer always emitted Group, so it is read whatever bit 28
                 // says.
                 if ((mask & (1L << 28)) != 0 || SavedWithVersion < 11)
-                    _Group = (string)Streaming.ReadKeyStr(r, typeof(DebtorGroup));
+                    _Group = Streaming.ReadKeyStr(r, typeof(DebtorGroup));
                 else
                     _Group = orgRec._Group;
 
                 if ((mask & (1L << 33)) != 0)
-                    _LayoutGroup = (string)Streaming.ReadKeyStr(r, typeof(DebtorLayoutGroup));
+                    _LayoutGroup = Streaming.ReadKeyStr(r, typeof(DebtorLayoutGroup));
                 else
                     _LayoutGroup = orgRec._LayoutGroup;
 
                 // When bit 3 is clear, D2CAccount is neither read nor cleared, so it keeps
                 // whatever value this instance already held.
                 if ((mask2 & (1 << 3)) != 0)
-                    _D2CAccount = (string)Streaming.ReadKeyStr(r, typeof(Creditor));
+                    _D2CAccount = Streaming.ReadKeyStr(r, typeof(Creditor));
             }
             else
             {
                 if ((mask & (1 << 12)) != 0)
-                    _PriceList = (string)Streaming.ReadKeyStr(r, typeof(CreditorPriceList));
+                    _PriceList = Streaming.ReadKeyStr(r, typeof(CreditorPriceList));
                 else
                     _PriceList = orgRec._PriceList;
                 if ((mask & (1 << 13)) != 0)
-                    _InvoiceAccount = (string)Streaming.ReadKeyStr(r, typeof(Creditor));
+                    _InvoiceAccount = Streaming.ReadKeyStr(r, typeof(Creditor));
                 else
                     _InvoiceAccount = null;
 
                 if ((mask & (1L << 28)) != 0 || SavedWithVersion < 11)
-                    _Group = (string)Streaming.ReadKeyStr(r, typeof(CreditorGroup));
+                    _Group = Streaming.ReadKeyStr(r, typeof(CreditorGroup));
                 else
                     _Group = orgRec._Group;
 
                 if ((mask & (1L << 33)) != 0)
-                    _LayoutGroup = (string)Streaming.ReadKeyStr(r, typeof(CreditorLayoutGroup));
+                    _LayoutGroup = Streaming.ReadKeyStr(r, typeof(CreditorLayoutGroup));
                 else
                     _LayoutGroup = orgRec._LayoutGroup;
 
                 if ((mask2 & (1 << 3)) != 0)
-                    _D2CAccount = (string)Streaming.ReadKeyStr(r, typeof(Debtor));
+                    _D2CAccount = Streaming.ReadKeyStr(r, typeof(Debtor));
             }
 
 
             if ((mask & (1L << 41)) != 0)
-                _Withholding = (string)Streaming.ReadKeyStr(r, typeof(Withholding));
+                _Withholding = Streaming.ReadKeyStr(r, typeof(Withholding));
             else
                 _Withholding = orgRec._Withholding;
 
             if ((mask & (1 << 14)) != 0)
-                _Vat = (string)Streaming.ReadKeyStr(r, typeof(GLVat));
+                _Vat = Streaming.ReadKeyStr(r, typeof(GLVat));
             else
                 _Vat = orgRec._Vat;
             if ((mask & (1 << 15)) != 0)
-                _VatOperation = (string)Streaming.ReadKeyStr(r, typeof(GLVatType));
+                _VatOperation = Streaming.ReadKeyStr(r, typeof(GLVatType));
             else
                 _VatOperation = orgRec._VatOperation;
 
             if ((mask & (1 << 16)) != 0)
-                _Payment = (string)Streaming.ReadKeyStr(r, typeof(PaymentTerm));
+                _Payment = Streaming.ReadKeyStr(r, typeof(PaymentTerm));
             else
                 _Payment = orgRec._Payment;
             if ((mask & (1L << 36)) != 0)
-                _Dim1 = (string)Streaming.ReadKeyStr(r, typeof(GLDimType1));
+                _Dim1 = Streaming.ReadKeyStr(r, typeof(GLDimType1));
             else
                 _Dim1 = orgRec._Dim1;
             if ((mask & (1L << 37)) != 0)
-                _Dim2 = (string)Streaming.ReadKeyStr(r, typeof(GLDimType2));
+                _Dim2 = Streaming.ReadKeyStr(r, typeof(GLDimType2));
             else
                 _Dim2 = orgRec._Dim2;
             if ((mask & (1L << 38)) != 0)
-                _Dim3 = (string)Streaming.ReadKeyStr(r, typeof(GLDimType3));
+                _Dim3 = Streaming.ReadKeyStr(r, typeof(GLDimType3));
             else
                 _Dim3 = orgRec._Dim3;
             if ((mask & (1L << 39)) != 0)
-                _Dim4 = (string)Streaming.ReadKeyStr(r, typeof(GLDimType4));
+                _Dim4 = Streaming.ReadKeyStr(r, typeof(GLDimType4));
             else
                 _Dim4 = orgRec._Dim4;
             if ((mask & (1L << 40)) != 0)
-                _Dim5 = (string)Streaming.ReadKeyStr(r, typeof(GLDimType5));
+                _Dim5 = Streaming.ReadKeyStr(r, typeof(GLDimType5));
             else
                 _Dim5 = orgRec._Dim5;
             if ((mask & (1 << 17)) != 0)
-                _Employee = (string)Streaming.ReadKeyStr(r, typeof(Employee));
+                _Employee = Streaming.ReadKeyStr(r, typeof(Employee));
             else
                 _Employee = orgRec._Employee;
             if ((mask & (1 << 18)) != 0)
-                _ItemNameGroup = (string)Streaming.ReadKeyStr(r, typeof(InvItemNameGroup));
+                _ItemNameGroup = Streaming.ReadKeyStr(r, typeof(InvItemNameGroup));
             else
                 _ItemNameGroup = orgRec._ItemNameGroup;
             if ((mask & (1L << 35)) != 0)
-                _PostingAccount = (string)Streaming.ReadKeyStr(r, typeof(GLAccount));
+                _PostingAccount = Streaming.ReadKeyStr(r, typeof(GLAccount));
             else
                 _PostingAccount = null;
             if ((mask & (1L << 44)) != 0)
-                _CrmGroup = (string)Streaming.ReadKeyStr(r, typeof(CrmGroup));
+                _CrmGroup = Streaming.ReadKeyStr(r, typeof(CrmGroup));
             else
                 _CrmGroup = null;
             if ((mask & (1L << 45)) != 0)
-                _Shipment = (string)Streaming.ReadKeyStr(r, typeof(ShipmentType));
+                _Shipment = Streaming.ReadKeyStr(r, typeof(ShipmentType));
             else
                 _Shipment = orgRec._Shipment;
 
             if ((mask & (1L << 49)) != 0)
-                _PaymentFormat = (string)Streaming.ReadKeyStr(r, typeof(CreditorPaymentFormat));
+                _PaymentFormat = Streaming.ReadKeyStr(r, typeof(CreditorPaymentFormat));
             else
                 _PaymentFormat = null;
             if ((mask & (1L << 51)) != 0)
-                _DeliveryTerm = (string)Streaming.ReadKeyStr(r, typeof(DeliveryTerm));
+                _DeliveryTerm = Streaming.ReadKeyStr(r, typeof(DeliveryTerm));
             else
                 _DeliveryTerm = orgRec._DeliveryTerm;
             if ((mask & (1L << 53)) != 0)
-                _PrCategory = (string)Streaming.ReadKeyStr(r, typeof(PrCategory));
+                _PrCategory = Streaming.ReadKeyStr(r, typeof(PrCategory));
             else
                 _PrCategory = null;
             if ((mask2 & (1 << 4)) != 0)

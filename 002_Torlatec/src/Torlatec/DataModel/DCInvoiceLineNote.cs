@@ -331,8 +331,7 @@ namespace Torlatec.DataModel
                 // it.
                 if (userFields == null)
                 {
-                    var bytes = _CustomFields;
-                    userFields = new TableFieldDataRow(bytes, _CompanyId, DCOrderLine.OrderLineClassId(_DCType));
+                    userFields = new TableFieldDataRow(_CustomFields, _CompanyId, DCOrderLine.OrderLineClassId(_DCType));
                     _CustomFields = null;
                 }
                 return userFields;

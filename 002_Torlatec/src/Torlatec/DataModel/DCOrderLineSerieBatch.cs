@@ -113,7 +113,7 @@ namespace Torlatec.DataModel
             if (SavedWithVersion >= 3)
                 _Qty = StreamingManager.readDouble(r);
             else
-                _Qty = ((double)Streaming.readMoney(r))/100d;
+                _Qty = Streaming.readMoney(r)/100d;
             _Item = Streaming.ReadKeyStr(r, typeof(InvItem));
             // Warehouse and location exist only from version 4. Older records leave both unset.
             if (SavedWithVersion >= 4)

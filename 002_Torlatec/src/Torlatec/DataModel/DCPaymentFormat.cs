@@ -120,8 +120,7 @@ public abstract class DCPaymentFormat
             Streaming.writeString(_CredDirectDebitId, w);
         }
 
-        var data = _Data;
-        Streaming.writeBytes(data, w);
+        Streaming.writeBytes(_Data, w);
     }
     public virtual void loadFields(CustomReader r, int SavedWithVersion)
     {

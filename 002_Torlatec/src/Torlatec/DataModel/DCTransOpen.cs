@@ -275,8 +275,7 @@ namespace Torlatec.DataModel
 
             var other = r.clientParm as DCTrans;
             int mask;
-            var version = SavedWithVersion;
-            if (version >= 7)
+            if (SavedWithVersion >= 7)
                 mask = (int)r.readNum();
             else
                 mask = (int)r.readUInt16();
@@ -375,7 +374,7 @@ namespace Torlatec.DataModel
                 _Flags = other._Flags;
 
             if ((mask & 0x100) != 0)
-                _Invoice = (long)r.readNum();
+                _Invoice = r.readNum();
             if ((mask & 0x400) != 0)
                 Streaming.readMoney(r);
             if ((mask & 0x800) != 0)
@@ -525,8 +524,7 @@ namespace Torlatec.DataModel
                         comp.GLPosted = new ClientTools.DataModel.IRowIdCache<ClientTools.DataModel.GLDailyJournalPostedClient>();
                         comp.GLPosted.Load(new ZenmeTor.System.QueryAPI(ZenmeTor.Service.Session.GlobalSession, comp));
                     }
-                    var rec = comp.GLPosted.Get(_JournalPostedId);
-                    return rec;
+                    return comp.GLPosted.Get(_JournalPostedId);
                 }
                 return null;
             }

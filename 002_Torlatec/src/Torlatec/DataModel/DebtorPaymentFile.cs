@@ -129,8 +129,7 @@ namespace Torlatec.DataModel
             Streaming.writeSmallDateTime(_Created, w);
             Streaming.writeSmallDateTime(_Processed, w);
             Streaming.writeString(_Format, w);
-            var bytes = _Data;
-            Streaming.writeBytes(bytes, w);
+            Streaming.writeBytes(_Data, w);
         }
 
         /// <summary>

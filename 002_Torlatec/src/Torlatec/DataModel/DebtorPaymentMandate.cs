@@ -121,7 +121,7 @@ namespace Torlatec.DataModel
             // the load.
             if (SavedWithVersion >= 3)
             {
-                _Flags = (byte)r.readByte();
+                _Flags = r.readByte();
                 _AltMandateId = r.readString(35);
             }
         }

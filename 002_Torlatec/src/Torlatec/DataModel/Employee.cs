@@ -430,16 +430,16 @@ namespace Torlatec.DataModel
                 _Uid = 0;
             }
             if ((Exist & 67108864) != 0) AttachmentFlags = r.readByte(); else AttachmentFlags = 0;
-            if ((Exist & 2097152) != 0) this._Dim1 = (string)Streaming.ReadKeyStr(r, typeof(GLDimType1)); else this._Dim1 = null;
-            if ((Exist & 4194304) != 0) this._Dim2 = (string)Streaming.ReadKeyStr(r, typeof(GLDimType2)); else this._Dim2 = null;
-            if ((Exist & 8388608) != 0) this._Dim3 = (string)Streaming.ReadKeyStr(r, typeof(GLDimType3)); else this._Dim3 = null;
-            if ((Exist & 16777216) != 0) this._Dim4 = (string)Streaming.ReadKeyStr(r, typeof(GLDimType4)); else this._Dim4 = null;
-            if ((Exist & 33554432) != 0) this._Dim5 = (string)Streaming.ReadKeyStr(r, typeof(GLDimType5)); else this._Dim5 = null;
-            if ((Exist & 262144) != 0) this._Group = (string)Streaming.ReadKeyStr(r, typeof(EmployeeGroup)); else this._Group = null;
-            if ((Exist & 256) != 0) this._PayrollCategory = (string)Streaming.ReadKeyStr(r, typeof(EmpPayrollCategory)); else this._PayrollCategory = null;
-            if ((Exist & 512) != 0) _Approver = (string)Streaming.ReadKeyStr(r, typeof(Employee)); else _Approver = null;
-            if ((Exist & 1024) != 0) _Approver2 = (string)Streaming.ReadKeyStr(r, typeof(Employee)); else _Approver2 = null;
-            if ((Exist & 524288) != 0) this._Warehouse = (string)Streaming.ReadKeyStr(r, typeof(InvWarehouse)); else this._Warehouse = null;
+            if ((Exist & 2097152) != 0) this._Dim1 = Streaming.ReadKeyStr(r, typeof(GLDimType1)); else this._Dim1 = null;
+            if ((Exist & 4194304) != 0) this._Dim2 = Streaming.ReadKeyStr(r, typeof(GLDimType2)); else this._Dim2 = null;
+            if ((Exist & 8388608) != 0) this._Dim3 = Streaming.ReadKeyStr(r, typeof(GLDimType3)); else this._Dim3 = null;
+            if ((Exist & 16777216) != 0) this._Dim4 = Streaming.ReadKeyStr(r, typeof(GLDimType4)); else this._Dim4 = null;
+            if ((Exist & 33554432) != 0) this._Dim5 = Streaming.ReadKeyStr(r, typeof(GLDimType5)); else this._Dim5 = null;
+            if ((Exist & 262144) != 0) this._Group = Streaming.ReadKeyStr(r, typeof(EmployeeGroup)); else this._Group = null;
+            if ((Exist & 256) != 0) this._PayrollCategory = Streaming.ReadKeyStr(r, typeof(EmpPayrollCategory)); else this._PayrollCategory = null;
+            if ((Exist & 512) != 0) _Approver = Streaming.ReadKeyStr(r, typeof(Employee)); else _Approver = null;
+            if ((Exist & 1024) != 0) _Approver2 = Streaming.ReadKeyStr(r, typeof(Employee)); else _Approver2 = null;
+            if ((Exist & 524288) != 0) this._Warehouse = Streaming.ReadKeyStr(r, typeof(InvWarehouse)); else this._Warehouse = null;
 
             bool same;
             _CustomFields = Streaming.readBytes(d._CustomFields, r, out same);

@@ -108,9 +108,9 @@ namespace Torlatec.DataModel
             _SalesPrice = Streaming.readMoney(r);
             _DiscountPct = Streaming.readMoney(r);
 
-            _Employee = (string)Streaming.ReadKeyStr(r, typeof(Employee));
-            _CostCategory = (string)Streaming.ReadKeyStr(r, typeof(PrCategory));
-            _Project = (string)Streaming.ReadKeyStr(r, typeof(Project));
+            _Employee = Streaming.ReadKeyStr(r, typeof(Employee));
+            _CostCategory = Streaming.ReadKeyStr(r, typeof(PrCategory));
+            _Project = Streaming.ReadKeyStr(r, typeof(Project));
 
             _Qty = r.readDouble();
         }

@@ -409,7 +409,7 @@ namespace Torlatec.DataModel
             if ((includeBitField & (1L << 3)) != 0) w.writeNotNullStr(_Model);
             if ((includeBitField & (1L << 4)) != 0) w.writeNotNullStr(_InsuranceNo);
             // A zero period is not written, and loadFields restores it as 0.
-            if ((includeBitField & (1L << 6)) != 0) w.write((byte)_DepreciationPeriod);
+            if ((includeBitField & (1L << 6)) != 0) w.write(_DepreciationPeriod);
             if ((includeBitField & (1L << 13)) != 0) Streaming.writeMoneyNotNull(_InsuranceAmount, w);
             if ((includeBitField & (1L << 14)) != 0) Streaming.writeSmallDate(_PurchaseDate, w);
             if ((includeBitField & (1L << 15)) != 0) Streaming.writeSmallDate(_CapitalizationDate, w);

@@ -178,16 +178,16 @@ namespace Torlatec.DataModel
             _ToDate = Streaming.readSmallDate(r);
             _FromDate2 = Streaming.readSmallDateNull(r);
             _ToDate2 = Streaming.readSmallDateNull(r);
-            _FromAccount = (string)Streaming.ReadKeyStr(r, typeof(GLAccount));
-            _ToAccount = (string)Streaming.ReadKeyStr(r, typeof(GLAccount));
-            _OffsetAccount = (string)Streaming.ReadKeyStr(r, typeof(GLAccount));
-            _NumberSerie = (string)Streaming.ReadKeyStr(r, typeof(NumberSerie));
-            _TransType = (string)Streaming.ReadKeyStr(r, typeof(GLTransType));
-            _Dim1 = (string)Streaming.ReadKeyStr(r, typeof(GLDimType1));
-            _Dim2 = (string)Streaming.ReadKeyStr(r, typeof(GLDimType2));
-            _Dim3 = (string)Streaming.ReadKeyStr(r, typeof(GLDimType3));
-            _Dim4 = (string)Streaming.ReadKeyStr(r, typeof(GLDimType4));
-            _Dim5 = (string)Streaming.ReadKeyStr(r, typeof(GLDimType5));
+            _FromAccount = Streaming.ReadKeyStr(r, typeof(GLAccount));
+            _ToAccount = Streaming.ReadKeyStr(r, typeof(GLAccount));
+            _OffsetAccount = Streaming.ReadKeyStr(r, typeof(GLAccount));
+            _NumberSerie = Streaming.ReadKeyStr(r, typeof(NumberSerie));
+            _TransType = Streaming.ReadKeyStr(r, typeof(GLTransType));
+            _Dim1 = Streaming.ReadKeyStr(r, typeof(GLDimType1));
+            _Dim2 = Streaming.ReadKeyStr(r, typeof(GLDimType2));
+            _Dim3 = Streaming.ReadKeyStr(r, typeof(GLDimType3));
+            _Dim4 = Streaming.ReadKeyStr(r, typeof(GLDimType4));
+            _Dim5 = Streaming.ReadKeyStr(r, typeof(GLDimType5));
         }
 
         public GLClosingSheet() { }

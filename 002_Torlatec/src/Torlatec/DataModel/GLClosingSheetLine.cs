@@ -193,24 +193,24 @@ namespace Torlatec.DataModel
             if (SavedWithVersion >= 5)
                 _Date = Streaming.readSmallDateNull(r);
             _Voucher = Streaming.readNum32Null(r);
-            _ShowOnAccount = (string)Streaming.ReadKeyStr(r, typeof(GLAccount));
-            _Account = (string)Streaming.ReadKeyStr(r, typeof(GLAccount));
-            _OffsetAccount = (string)Streaming.ReadKeyStr(r, typeof(GLAccount));
-            _Vat = (string)Streaming.ReadKeyStr(r, typeof(GLVat));
-            _OffsetVat = (string)Streaming.ReadKeyStr(r, typeof(GLVat));
-            _TransType = (string)Streaming.ReadKeyStr(r, typeof(GLTransType));
-            _OffsetTransType = (string)Streaming.ReadKeyStr(r, typeof(GLTransType));
-            _Dim1 = (string)Streaming.ReadKeyStr(r, typeof(GLDimType1));
-            _Dim2 = (string)Streaming.ReadKeyStr(r, typeof(GLDimType2));
-            _Dim3 = (string)Streaming.ReadKeyStr(r, typeof(GLDimType3));
-            _Dim4 = (string)Streaming.ReadKeyStr(r, typeof(GLDimType4));
-            _Dim5 = (string)Streaming.ReadKeyStr(r, typeof(GLDimType5));
-            _OffsetDim1 = (string)Streaming.ReadKeyStr(r, typeof(GLDimType1));
-            _OffsetDim2 = (string)Streaming.ReadKeyStr(r, typeof(GLDimType2));
-            _OffsetDim3 = (string)Streaming.ReadKeyStr(r, typeof(GLDimType3));
-            _OffsetDim4 = (string)Streaming.ReadKeyStr(r, typeof(GLDimType4));
-            _OffsetDim5 = (string)Streaming.ReadKeyStr(r, typeof(GLDimType5));
-            _Split = (string)Streaming.ReadKeyStr(r, typeof(GLSplitTemplate));
+            _ShowOnAccount = Streaming.ReadKeyStr(r, typeof(GLAccount));
+            _Account = Streaming.ReadKeyStr(r, typeof(GLAccount));
+            _OffsetAccount = Streaming.ReadKeyStr(r, typeof(GLAccount));
+            _Vat = Streaming.ReadKeyStr(r, typeof(GLVat));
+            _OffsetVat = Streaming.ReadKeyStr(r, typeof(GLVat));
+            _TransType = Streaming.ReadKeyStr(r, typeof(GLTransType));
+            _OffsetTransType = Streaming.ReadKeyStr(r, typeof(GLTransType));
+            _Dim1 = Streaming.ReadKeyStr(r, typeof(GLDimType1));
+            _Dim2 = Streaming.ReadKeyStr(r, typeof(GLDimType2));
+            _Dim3 = Streaming.ReadKeyStr(r, typeof(GLDimType3));
+            _Dim4 = Streaming.ReadKeyStr(r, typeof(GLDimType4));
+            _Dim5 = Streaming.ReadKeyStr(r, typeof(GLDimType5));
+            _OffsetDim1 = Streaming.ReadKeyStr(r, typeof(GLDimType1));
+            _OffsetDim2 = Streaming.ReadKeyStr(r, typeof(GLDimType2));
+            _OffsetDim3 = Streaming.ReadKeyStr(r, typeof(GLDimType3));
+            _OffsetDim4 = Streaming.ReadKeyStr(r, typeof(GLDimType4));
+            _OffsetDim5 = Streaming.ReadKeyStr(r, typeof(GLDimType5));
+            _Split = Streaming.ReadKeyStr(r, typeof(GLSplitTemplate));
         }
         
         public Int32 CompanyId {

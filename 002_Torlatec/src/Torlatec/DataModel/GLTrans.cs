@@ -377,7 +377,7 @@ namespace Torlatec.DataModel
             _CompanyId = r.CompanyId;
             long flagcols;
             if (SavedWithVersion >= 6)
-                flagcols = (long)r.readNum();
+                flagcols = r.readNum();
             else
             {
                 // Streams older than version 6 carry only 24 flag bits as three bytes, low byte

@@ -553,7 +553,7 @@ namespace Torlatec.DataModel
 
             if (SaveVersion >= 7)
             {
-                var decimals = (int)Math.Min(10, (int)_Decimals);
+                var decimals = Math.Min(10, (int)_Decimals);
                 long factor = DecimalFactor[decimals];
                 w.writeNum(NumberConvert.ToLong(_Qty * factor));
 
@@ -853,7 +853,7 @@ namespace Torlatec.DataModel
 
             if (SavedWithVersion >= 7)
             {
-                var decimals = (int)Math.Min(10, (int)_Decimals);
+                var decimals = Math.Min(10, (int)_Decimals);
                 double factor = DecimalFactor[decimals];
                 _Qty = r.readNum() / factor;
                 if ((storedFields & (1L << 41)) != 0)

@@ -407,7 +407,7 @@ namespace Torlatec.DataModel
                 if (SaveVersion >= 12)
                     StreamingManager.writeDouble(_Remaining, w);
                 else
-                    w.write((double)_Remaining);
+                    w.write(_Remaining);
             }
 
             if ((m & (1L << 38)) != 0)

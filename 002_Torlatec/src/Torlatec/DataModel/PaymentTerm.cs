@@ -150,7 +150,7 @@ namespace Torlatec.DataModel
             _Payment = Streaming.readString(r, standardData._Payment, 10);
             _Name = Streaming.readString(r, standardData._Name, 100);
             _PaymentMethod = (PaymentMethodTypes)r.readByte();
-            _Flags = (byte)r.readByte();
+            _Flags = r.readByte();
             _Days = Streaming.readNum32Null(r);
             _DaysInterval = Streaming.readNum32Null(r);
             _Account = Streaming.ReadKeyStr(r, typeof(GLAccount));

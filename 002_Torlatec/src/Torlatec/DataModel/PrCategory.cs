@@ -326,8 +326,7 @@ namespace Torlatec.DataModel
             {
                 // Pre-version-6 streams carry only the low flag byte, so the upper bits load as 0.
                 // Inverted flags such as invoiceable then read as true.
-                var V = r.readByte();
-                _Flags = V;
+                _Flags = r.readByte();
             }
             _CatType = (CategoryType)r.readByte();
             _Item = Streaming.ReadKeyStr(r, typeof(Torlatec.DataModel.InvItem));

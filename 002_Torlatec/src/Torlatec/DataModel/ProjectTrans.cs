@@ -770,7 +770,7 @@ namespace Torlatec.DataModel
                 _TimeFrom = Streaming.readNum16Null(r);
                 _TimeTo = Streaming.readNum16Null(r);
             }
-            if ((p & (1 << 0)) != 0) _Item = (string) Streaming.ReadKeyStr(r, typeof(InvItem)); else  _Item = prev._Item;
+            if ((p & (1 << 0)) != 0) _Item = Streaming.ReadKeyStr(r, typeof(InvItem)); else  _Item = prev._Item;
             if ((p & (1 << 1)) != 0)
             {
                 int varId; 
@@ -782,19 +782,19 @@ namespace Torlatec.DataModel
                     varId = 2;
                 if (varId >= 1)
                 {
-                    this._Variant1 = (string)Streaming.ReadKeyStr(r, typeof(InvVariant1));
+                    this._Variant1 = Streaming.ReadKeyStr(r, typeof(InvVariant1));
                     if (varId >= 2)
                     {
-                        _Variant2 = (string)Streaming.ReadKeyStr(r, typeof(InvVariant2));
+                        _Variant2 = Streaming.ReadKeyStr(r, typeof(InvVariant2));
                         if (varId >= 3)
                         {
-                            _Variant3 = (string)Streaming.ReadKeyStr(r, typeof(InvVariant3));
+                            _Variant3 = Streaming.ReadKeyStr(r, typeof(InvVariant3));
                             if (varId >= 4)
                             {
-                                _Variant4 = (string)Streaming.ReadKeyStr(r, typeof(InvVariant4));
+                                _Variant4 = Streaming.ReadKeyStr(r, typeof(InvVariant4));
                                 if (varId >= 5)
                                 {
-                                    _Variant5 = (string)Streaming.ReadKeyStr(r, typeof(InvVariant5));
+                                    _Variant5 = Streaming.ReadKeyStr(r, typeof(InvVariant5));
                                 }
                             }
                         }
@@ -812,19 +812,19 @@ namespace Torlatec.DataModel
             else
                 _Variant1 = _Variant2 = _Variant3 = _Variant4 = _Variant5 = null;
 
-            if ((p & (1 << 2)) != 0) this._Project = (string)Streaming.ReadKeyStr(r, typeof(Project)); else _Project = prev._Project;
-            if ((p & (1 << 4)) != 0) this._PrCategory = (string)Streaming.ReadKeyStr(r, typeof(PrCategory)); else _PrCategory = prev._PrCategory;
-            if ((p & (1 << 5)) != 0) this._PayrollCategory = (string)Streaming.ReadKeyStr(r, typeof(EmpPayrollCategory)); else _PayrollCategory = prev._PayrollCategory;
-            if ((p & (1 << 6)) != 0) this._Employee = (string)Streaming.ReadKeyStr(r, typeof(Employee)); else _Employee = prev._Employee;
-            if ((p & (1 << 8)) != 0) this._CreditorAccount = (string)Streaming.ReadKeyStr(r, typeof(Creditor)); else _CreditorAccount = prev._CreditorAccount;
-            if ((p & (1 << 13)) != 0) this._TransType = (string)Streaming.ReadKeyStr(r, typeof(GLTransType)); else _TransType = prev._TransType;
-            if ((p & (1 << 14)) != 0) this._NumberSerie = (string)Streaming.ReadKeyStr(r, typeof(Torlatec.DataModel.NumberSerie)); else _NumberSerie = prev._NumberSerie;
-            if ((p & (1 << 24)) != 0) this._Dim1 = (string)Streaming.ReadKeyStr(r, typeof(Torlatec.DataModel.GLDimType1)); else _Dim1 = prev._Dim1;
-            if ((p & (1 << 25)) != 0) this._Dim2 = (string)Streaming.ReadKeyStr(r, typeof(Torlatec.DataModel.GLDimType2)); else _Dim2 = prev._Dim2;
-            if ((p & (1 << 26)) != 0) this._Dim3 = (string)Streaming.ReadKeyStr(r, typeof(Torlatec.DataModel.GLDimType3)); else _Dim3 = prev._Dim3;
-            if ((p & (1 << 27)) != 0) this._Dim4 = (string)Streaming.ReadKeyStr(r, typeof(Torlatec.DataModel.GLDimType4)); else _Dim4 = prev._Dim4;
-            if ((p & (1 << 28)) != 0) this._Dim5 = (string)Streaming.ReadKeyStr(r, typeof(Torlatec.DataModel.GLDimType5)); else _Dim5 = prev._Dim5;
-            if ((p & (1ul << 41)) != 0) this._WorkSpace = (string)Streaming.ReadKeyStr(r, typeof(Torlatec.DataModel.PrWorkSpace)); else _WorkSpace = prev._WorkSpace;
+            if ((p & (1 << 2)) != 0) this._Project = Streaming.ReadKeyStr(r, typeof(Project)); else _Project = prev._Project;
+            if ((p & (1 << 4)) != 0) this._PrCategory = Streaming.ReadKeyStr(r, typeof(PrCategory)); else _PrCategory = prev._PrCategory;
+            if ((p & (1 << 5)) != 0) this._PayrollCategory = Streaming.ReadKeyStr(r, typeof(EmpPayrollCategory)); else _PayrollCategory = prev._PayrollCategory;
+            if ((p & (1 << 6)) != 0) this._Employee = Streaming.ReadKeyStr(r, typeof(Employee)); else _Employee = prev._Employee;
+            if ((p & (1 << 8)) != 0) this._CreditorAccount = Streaming.ReadKeyStr(r, typeof(Creditor)); else _CreditorAccount = prev._CreditorAccount;
+            if ((p & (1 << 13)) != 0) this._TransType = Streaming.ReadKeyStr(r, typeof(GLTransType)); else _TransType = prev._TransType;
+            if ((p & (1 << 14)) != 0) this._NumberSerie = Streaming.ReadKeyStr(r, typeof(Torlatec.DataModel.NumberSerie)); else _NumberSerie = prev._NumberSerie;
+            if ((p & (1 << 24)) != 0) this._Dim1 = Streaming.ReadKeyStr(r, typeof(Torlatec.DataModel.GLDimType1)); else _Dim1 = prev._Dim1;
+            if ((p & (1 << 25)) != 0) this._Dim2 = Streaming.ReadKeyStr(r, typeof(Torlatec.DataModel.GLDimType2)); else _Dim2 = prev._Dim2;
+            if ((p & (1 << 26)) != 0) this._Dim3 = Streaming.ReadKeyStr(r, typeof(Torlatec.DataModel.GLDimType3)); else _Dim3 = prev._Dim3;
+            if ((p & (1 << 27)) != 0) this._Dim4 = Streaming.ReadKeyStr(r, typeof(Torlatec.DataModel.GLDimType4)); else _Dim4 = prev._Dim4;
+            if ((p & (1 << 28)) != 0) this._Dim5 = Streaming.ReadKeyStr(r, typeof(Torlatec.DataModel.GLDimType5)); else _Dim5 = prev._Dim5;
+            if ((p & (1ul << 41)) != 0) this._WorkSpace = Streaming.ReadKeyStr(r, typeof(Torlatec.DataModel.PrWorkSpace)); else _WorkSpace = prev._WorkSpace;
 
             // The custom-field bytes are kept raw. A materialized user-field row is dropped so it
             // gets rebuilt from the new bytes on next access.

@@ -525,7 +525,7 @@ namespace Torlatec.DataModel
         internal unsafe string GetInstance(Unistream r)
         {
             int start = r.position;
-            Int32 n = (int)r.Read7BitEncodedInt();
+            Int32 n = r.Read7BitEncodedInt();
             // A length of zero reads as null.
             if (n == 0)
                 return null;

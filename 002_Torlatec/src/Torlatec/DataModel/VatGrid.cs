@@ -574,8 +574,7 @@ namespace Torlatec.DataModel
             // Nudges the value up by a relative 1e-14 before rounding, so binary values just below
             // a half, such as 1.005, round like their decimal form.
             var overcorrect = Amount * 1.00000000000001;    // this is a correction of float to decimalpoint. 
-            var roundto2 = Math.Round(overcorrect, 2);
-            return roundto2;
+            return Math.Round(overcorrect, 2);
         }
 
         public static double Round(double Amount, bool RoundTo100)
@@ -584,8 +583,7 @@ namespace Torlatec.DataModel
             var overcorrect = Amount * 1.00000000000001;    // this is a correction of float to decimalpoint. 
             // RoundTo100 rounds to whole units; otherwise to two decimals. Math.Round uses
             // banker's rounding at an exact midpoint.
-            var roundto2 = Math.Round(overcorrect, RoundTo100 ? 0 : 2);
-            return roundto2;
+            return Math.Round(overcorrect, RoundTo100 ? 0 : 2);
         }
         #endregion
 
