@@ -269,7 +269,7 @@ namespace Torlatec.DataModel
             _ZipCode = Streaming.readString(r, clientParm._ZipCode, 12);
             _State = Streaming.readString(r, clientParm._State, 30);
             _Flags = r.readByte();
-            _Phone = Streaming.readString(r, clientParm._Phone, 12);
+            _Phone = Streaming.readString(r, clientParm._Phone, 20);
             _ContactPerson = Streaming.readString(r, clientParm._ContactPerson,30);
             _ContactEmail = Streaming.readString(r, clientParm._ContactEmail, 100);
             _LegalIdent = Streaming.readString(r, clientParm._LegalIdent, 12);
