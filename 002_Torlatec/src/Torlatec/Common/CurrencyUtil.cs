@@ -27,18 +27,18 @@ namespace Torlatec.Common
         /// </summary>
         public static bool HasDecimals(byte cy)
         {
-            if (cy < 19) // must be changed if the enum changes far out in the list
+            if (cy < (byte)Currencies.HUF) // must be changed if the enum changes far out in the list
                 return true;
             switch (cy)
             {
-                case 19:
-                case 21:
-                case 24:
-                case 78:
-                case 113:
-                case 115:
-                case 140:
-                case 150:
+                case (byte)Currencies.HUF:
+                case (byte)Currencies.ISK:
+                case (byte)Currencies.INR:
+                case (byte)Currencies.IDR:
+                case (byte)Currencies.MZM:
+                case (byte)Currencies.NGN:
+                case (byte)Currencies.THB:
+                case (byte)Currencies.UGS:
                     return false;
                 default:
                     return true;

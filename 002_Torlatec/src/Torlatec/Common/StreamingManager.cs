@@ -280,7 +280,7 @@ namespace Torlatec.Common
                     while (--m >= 0)
                         newbuf[m] = 0;
                 }
-                else if (bufsize > 125829120)
+                else if (bufsize > MaxBufferSize)
                     return null;
             }
             if (newbuf == null)
@@ -381,7 +381,7 @@ namespace Torlatec.Common
             long len = m.readNum();
             if (len == 0)
                 return null;
-            if (len > 0 && len < 125829120)
+            if (len > 0 && len < MaxBufferSize)
                 return m.readBytes((int)len);
             m.eof = true;
             return null;
@@ -408,7 +408,7 @@ namespace Torlatec.Common
             var len = m.readNum();
             if (len == 0)
                 return null;
-            if (len > 0 && len < 125829120)
+            if (len > 0 && len < MaxBufferSize)
                 return m.GetStream((int)len);
             m.eof = true;
             return null;
@@ -419,7 +419,7 @@ namespace Torlatec.Common
             var len = m.readNum();
             if (len == 0)
                 return null;
-            if (len > 0 && len < 125829120)
+            if (len > 0 && len < MaxBufferSize)
                 return m.GetStreamReader((int)len);
             m.eof = true;
             return null;
@@ -430,7 +430,7 @@ namespace Torlatec.Common
             var len = m.readNum();
             if (len == 0)
                 return null;
-            if (len > 0 && len < 125829120)
+            if (len > 0 && len < MaxBufferSize)
                 return m.GetMemoryStream((int)len);
             m.eof = true;
             return null;
