@@ -337,18 +337,18 @@ namespace Torlatec.Script
                         else if (tokenId == Operator.EQ)
                         {
                             //Global variable initialization
-                            bool x = false;
+                            bool neg = false;
                             string v = getToken();
                             // A "-" after "=" negates the number that follows.
                             if (tokenId == Operator.SUB)
                             {
-                                x = true;
+                                neg = true;
                                 v = getToken();
                             }
                             double b = NumberConvert.ToDouble(v);
                             if (double.IsNaN(b))
                                 return (expressionStart)setError(CompileError.SyntaxError);
-                            if (x)
+                            if (neg)
                                 b = -b;
                             // An Int global drops the fraction: "int a = 2.7" stores 2.
                             if (newl.type == ValueType.Int)
