@@ -380,8 +380,7 @@ namespace Torlatec.Script
                 // instead of returnType.
                 codeJump.type = NoReturnType ? e.expType : returnType;
                 
-                var res = new expressionStart(_thisRefs, e, codeJump, functions, functionsStartIndex, codeJump.type);
-                return res;
+                return new expressionStart(_thisRefs, e, codeJump, functions, functionsStartIndex, codeJump.type);
             }
             catch (Exception ex)
             {

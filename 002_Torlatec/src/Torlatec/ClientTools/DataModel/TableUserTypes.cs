@@ -299,8 +299,7 @@ namespace Torlatec.ClientTools.DataModel
                     }
                 }
 
-                var type = builder.CreateType();
-                return type;
+                return builder.CreateType();
             }
             catch { return null; }
         }

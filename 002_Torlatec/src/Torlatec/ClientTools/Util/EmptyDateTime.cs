@@ -44,8 +44,7 @@ namespace Torlatec.ClientTools.Util
             if (!SqlServerValidDateTime)
                 return string.Empty;
 
-            var ret = date.ToString(DateTimeFormatInfo.CurrentInfo.ShortDatePattern);
-            return ret;
+            return date.ToString(DateTimeFormatInfo.CurrentInfo.ShortDatePattern);
         }
 
         /// <summary>
