@@ -10,7 +10,7 @@ namespace Torlatec.Common
                 while (--len >= 0)
                 {
                     var n = len << 2;
-                    var val = (int)(buf[n + 3] | (buf[n + 2] << 8) | (buf[n] << 16) | (buf[n + 1] << 24));
+                    var val = buf[n + 3] | (buf[n + 2] << 8) | (buf[n] << 16) | (buf[n + 1] << 24);
                     val = val ^ x;
                     buf[n] = (byte)val;
                     buf[n + 1] = (byte)(val >> 8);
@@ -30,7 +30,7 @@ namespace Torlatec.Common
                 while (--len >= 0)
                 {
                     var n = len << 2;
-                    var val = (int)(buf[n] | (buf[n + 1] << 8) | (buf[n + 2] << 16) | (buf[n + 3] << 24));
+                    var val = buf[n] | (buf[n + 1] << 8) | (buf[n + 2] << 16) | (buf[n + 3] << 24);
                     val = val ^ x;
                     buf[n + 3] = (byte)val;
                     buf[n + 2] = (byte)(val >> 8);

@@ -69,7 +69,7 @@ namespace Torlatec.Common
             cs.InternalUse = true;
             cs.ToStream(from);
             cs.SwapFromWriteToRead();
-            cs.ToObject((TorlatecStreamableEntity)to);
+            cs.ToObject(to);
             cs.Release();        
         }
 
@@ -124,7 +124,7 @@ namespace Torlatec.Common
             cs.clientParm = ClientParm;
             var arr = cs.ToArray(objectType);
             cs.Release();
-            return (TorlatecStreamableEntity[])arr;
+            return arr;
         }
 
         public static TorlatecStreamableEntity[] ToArray(Type objectType, byte[] buf, int ClientAPIVersion, int CompanyId)
@@ -135,7 +135,7 @@ namespace Torlatec.Common
                 cs.ClientAPIVersion = ClientAPIVersion;
                 var arr = cs.ToArray(objectType);
                 cs.Release();
-                return (TorlatecStreamableEntity[] )arr;
+                return arr;
             }
             else
                 return (TorlatecStreamableEntity[])Array.CreateInstance(objectType, 0);
@@ -150,7 +150,7 @@ namespace Torlatec.Common
                 cs._CompanyId = CompanyId;
                 var arr = cs.ToArray(typelist, false);
                 cs.Release();
-                return (TorlatecBaseEntity[])arr;
+                return arr;
             }
             else
             {
@@ -287,7 +287,7 @@ namespace Torlatec.Common
                 newbuf = new byte[bufsize];
 
             seek(0, SeekOrigin.Begin);
-            read(newbuf, offset, (int)size);
+            read(newbuf, offset, size);
             return newbuf;
         }
 
@@ -439,7 +439,7 @@ namespace Torlatec.Common
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public static string readString(CustomReader r, int MaxLength)
         {
-            return (string)r.readString(MaxLength);
+            return r.readString(MaxLength);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -615,12 +615,12 @@ namespace Torlatec.Common
                     if (val != Int16.MinValue)
                         writeShortId((short)-val, m);
                     else
-                        writeShortId((short)Int16.MaxValue, m);
+                        writeShortId(Int16.MaxValue, m);
                 }
             }
             else
             {
-                var b2 = (int)((val >> 8) + 128);
+                var b2 = (val >> 8) + 128;
                 m.writeByte((b2 < 0xff) ? (byte)b2 : (byte)0xfe);
                 m.writeByte((byte)val);
             }

@@ -71,11 +71,11 @@ namespace Torlatec.Script
             switch (type)
             {
                 // A Double constant returns its stored truncated value, the same as casting r.
-                case ValueType.Double: return (long)intVal;
+                case ValueType.Double: return intVal;
                 case ValueType.Int: return intVal;
                 case ValueType.String: return NumberConvert.ToInt(s);
                 case ValueType.Date: return expressionLocals.Date2Long(d);
-                default: return (long)intVal;
+                default: return intVal;
             }
         }
 

@@ -83,8 +83,8 @@ namespace Torlatec.Script
                         return value;
                     case MathFunctions.Square:
                         // The product is taken in long arithmetic, so a value beyond about 3.04e9
-                        // overflows before the cast.
-                        return (long)(value * value);
+                        // overflows.
+                        return value * value;
                 }
             }
 

@@ -476,7 +476,7 @@ namespace Torlatec.ClientTools.DataModel
         public double Margin { get { return _Sales - _Cost; } }
 
         [DisplayAttribute(Name = "MarginRatio", ResourceType = typeof(DCInvoiceText)), NoSQL]
-        public double MarginRatio { get { var sales = _Sales; return sales != 0d ? Math.Round(((double)(sales - _Cost)) * 100d / ((double)sales), 2) : 0d; } }
+        public double MarginRatio { get { var sales = _Sales; return sales != 0d ? Math.Round((sales - _Cost) * 100d / sales, 2) : 0d; } }
 
         [ForeignKey(ForeignKeyTable = typeof(Torlatec.DataModel.Project)), Key]
         [DisplayAttribute(Name = "Project", ResourceType = typeof(PrStandardCategoryText))]

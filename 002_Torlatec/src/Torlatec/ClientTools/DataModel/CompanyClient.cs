@@ -63,7 +63,7 @@ namespace Torlatec.ClientTools.DataModel
         /// because it sits outside the null check.
         /// </summary>
         [Display(Name = nameof(PaymentCodeOption), ResourceType = typeof(CompanyClientText)), AppEnum(EnumName = "PaymentCodeOption")]
-        public string PaymentCodeOption { get { return AppEnums.PaymentCodeOption.ToString((int)_PaymentCodeOption); } set { if (value != null) _PaymentCodeOption = AppEnums.PaymentCodeOption.IndexOf(value); NotifyPropertyChanged("PaymentCodeOption"); } }
+        public string PaymentCodeOption { get { return AppEnums.PaymentCodeOption.ToString(_PaymentCodeOption); } set { if (value != null) _PaymentCodeOption = AppEnums.PaymentCodeOption.IndexOf(value); NotifyPropertyChanged("PaymentCodeOption"); } }
 
         [StringLength(40), Display(Name = nameof(Address1), ResourceType = typeof(CompanyClientText))]
         public string Address1 { get { return this._Address1; } set { this._Address1 = value; NotifyPropertyChanged("Address1"); } }

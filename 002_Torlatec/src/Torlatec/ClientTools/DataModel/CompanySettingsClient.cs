@@ -357,11 +357,10 @@ namespace Torlatec.ClientTools.DataModel
 
         #region Navigtional Properties
         /// <summary>
-        /// Looked up through Global.CompanyRef on every read, with CompanyId cast to int; nothing
-        /// is cached here.
+        /// Looked up through Global.CompanyRef on every read; nothing is cached here.
         /// </summary>
         [Reporting]
-        public CompanyClient CompanyRef { get { return Global.CompanyRef((int)this.CompanyId); } }
+        public CompanyClient CompanyRef { get { return Global.CompanyRef(this.CompanyId); } }
         #endregion
     }
 }

@@ -218,7 +218,7 @@ namespace Torlatec.ClientTools.DataModel
         /// Resolved through Global.CompanyRef on each read; not cached.
         /// </summary>
         [Reporting]
-        public CompanyClient CompanyRef { get { return Global.CompanyRef((int)this.CompanyId); } }
+        public CompanyClient CompanyRef { get { return Global.CompanyRef(this.CompanyId); } }
         #endregion
     }
 }

@@ -297,24 +297,24 @@ namespace Torlatec.ClientTools.DataModel
         /* Reference Fields */
         /// InventoryGroup : reference to InvGroup
         [Reporting]
-        public InvGroupClient InventoryGroup { get { return (InvGroupClient)ClientHelper.GetRefClient<InvGroupClient>(CompanyId, typeof(InvGroup), _Group); } }
+        public InvGroupClient InventoryGroup { get { return ClientHelper.GetRefClient<InvGroupClient>(CompanyId, typeof(InvGroup), _Group); } }
         /// Creditor : reference to Creditor
         [Reporting]
-        public CreditorClient Creditor { get { return (CreditorClient)ClientHelper.GetRefClient<CreditorClient>(CompanyId, typeof(Creditor), _PurchaseAccount); } }
+        public CreditorClient Creditor { get { return ClientHelper.GetRefClient<CreditorClient>(CompanyId, typeof(Creditor), _PurchaseAccount); } }
 
         /// PayrollCategoryRef : reference to EmpPayrollCategory
         [Reporting]
-        public EmpPayrollCategoryClient PayrollCategoryRef { get { return (EmpPayrollCategoryClient)ClientHelper.GetRefClient<EmpPayrollCategoryClient>(CompanyId, typeof(EmpPayrollCategory), _PayrollCategory); } }
+        public EmpPayrollCategoryClient PayrollCategoryRef { get { return ClientHelper.GetRefClient<EmpPayrollCategoryClient>(CompanyId, typeof(EmpPayrollCategory), _PayrollCategory); } }
         /// PrCategoryRef : reference to PrCategory
         [Reporting]
-        public PrCategoryClient PrCategoryRef { get { return (PrCategoryClient)ClientHelper.GetRefClient<PrCategoryClient>(CompanyId, typeof(PrCategory), _PrCategory); } }
+        public PrCategoryClient PrCategoryRef { get { return ClientHelper.GetRefClient<PrCategoryClient>(CompanyId, typeof(PrCategory), _PrCategory); } }
         /// WarehouseRef : reference to InvWarehouse
         [Reporting]
         public InvWarehouseClient WarehouseRef
         {
             get
             {
-                return (InvWarehouseClient)ClientHelper.GetRefClient<InvWarehouseClient>(CompanyId, typeof(InvWarehouse), _Warehouse);
+                return ClientHelper.GetRefClient<InvWarehouseClient>(CompanyId, typeof(InvWarehouse), _Warehouse);
             }
         }
         [Reporting]
@@ -329,22 +329,22 @@ namespace Torlatec.ClientTools.DataModel
         }
         /// AlternativeItemRef : reference to InvItem
         [Reporting]
-        public InvItemClient AlternativeItemRef { get { return (InvItemClient)ClientHelper.GetRefClient<InvItemClient>(CompanyId, typeof(InvItem), _AlternativeItem); } }
+        public InvItemClient AlternativeItemRef { get { return ClientHelper.GetRefClient<InvItemClient>(CompanyId, typeof(InvItem), _AlternativeItem); } }
         /// StandardVariantRef : reference to InvStandardVariant
         [Reporting]
-        public InvStandardVariantClient StandardVariantRef { get { return (InvStandardVariantClient)ClientHelper.GetRefClient<InvStandardVariantClient>(CompanyId, typeof(InvStandardVariant), _StandardVariant); } }
+        public InvStandardVariantClient StandardVariantRef { get { return ClientHelper.GetRefClient<InvStandardVariantClient>(CompanyId, typeof(InvStandardVariant), _StandardVariant); } }
         /// DutyGroupRef : reference to InvDutyGroup
         [Reporting]
-        public InvDutyGroupClient DutyGroupRef { get { return (InvDutyGroupClient)ClientHelper.GetRefClient<InvDutyGroupClient>(CompanyId, typeof(InvDutyGroup), _DutyGroup); } }
+        public InvDutyGroupClient DutyGroupRef { get { return ClientHelper.GetRefClient<InvDutyGroupClient>(CompanyId, typeof(InvDutyGroup), _DutyGroup); } }
         /// BrandGroupRef : reference to InvBrandGroup
         [Reporting]
-        public InvBrandGroupClient BrandGroupRef { get { return (InvBrandGroupClient)ClientHelper.GetRefClient<InvBrandGroupClient>(CompanyId, typeof(InvBrandGroup), _BrandGroup); } }
+        public InvBrandGroupClient BrandGroupRef { get { return ClientHelper.GetRefClient<InvBrandGroupClient>(CompanyId, typeof(InvBrandGroup), _BrandGroup); } }
         /// CategoryGroupRef : reference to InvCategoryGroup
         [Reporting]
-        public InvCategoryGroupClient CategoryGroupRef { get { return (InvCategoryGroupClient)ClientHelper.GetRefClient<InvCategoryGroupClient>(CompanyId, typeof(InvCategoryGroup), _CategoryGroup); } }
+        public InvCategoryGroupClient CategoryGroupRef { get { return ClientHelper.GetRefClient<InvCategoryGroupClient>(CompanyId, typeof(InvCategoryGroup), _CategoryGroup); } }
         /// DiscountGroupRef : reference to InvDiscountGroup
         [Reporting]
-        public InvDiscountGroupClient DiscountGroupRef { get { return (InvDiscountGroupClient)ClientHelper.GetRefClient<InvDiscountGroupClient>(CompanyId, typeof(InvDiscountGroup), _DiscountGroup); } }
+        public InvDiscountGroupClient DiscountGroupRef { get { return ClientHelper.GetRefClient<InvDiscountGroupClient>(CompanyId, typeof(InvDiscountGroup), _DiscountGroup); } }
 
         public event System.ComponentModel.PropertyChangedEventHandler PropertyChanged;
         /// <summary>

@@ -68,7 +68,7 @@ namespace Torlatec.ClientTools.DataModel
             {
                 // Looked up by company and category key on every read. The object keeps no copy of
                 // the name.
-                return (string)ClientHelper.GetName(CompanyId, typeof(Torlatec.DataModel.PrCategory), _PrCategory);
+                return ClientHelper.GetName(CompanyId, typeof(Torlatec.DataModel.PrCategory), _PrCategory);
             }
         }
         [System.ComponentModel.DataAnnotations.DisplayAttribute(Name = "Comment", ResourceType = typeof(Torlatec.ClientTools.DataModel.PrStandardCategoryText))]

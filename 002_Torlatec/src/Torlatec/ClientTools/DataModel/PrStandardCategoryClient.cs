@@ -49,7 +49,7 @@ namespace Torlatec.ClientTools.DataModel
         {
             get
             {
-                return (string)ClientHelper.GetName(CompanyId, typeof(Torlatec.DataModel.PrCategory), _PrCategory);
+                return ClientHelper.GetName(CompanyId, typeof(Torlatec.DataModel.PrCategory), _PrCategory);
             }
         }
         [AppEnum(EnumName = "CategoryType")]

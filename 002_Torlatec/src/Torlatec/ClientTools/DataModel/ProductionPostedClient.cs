@@ -120,11 +120,8 @@ public class ProductionPostedClient : ProductionPosted, INotifyPropertyChanged
     public IEnumerable<ProductionPostedTransClient> Lines { get; set; }
     public IEnumerable<InvBOMClient> BOMs { get; set; }
 
-    /// <summary>
-    /// This is a direct cast, so a Trans of another type throws, while null passes through as null.
-    /// </summary>
     [Reporting]
-    public InvTransClient Transaction => (InvTransClient)Trans;
+    public InvTransClient Transaction => Trans;
 
     [Reporting]
     public InvItemClient ItemRef => ClientHelper.GetRefClient<InvItemClient>(CompanyId, typeof(InvItem), _Item);

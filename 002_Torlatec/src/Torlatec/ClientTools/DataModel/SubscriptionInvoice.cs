@@ -77,7 +77,7 @@ namespace Torlatec.ClientTools.DataModel
         public int Reseller { get { return _Pid; } }
 
         [Display(Name = "ResellerName", ResourceType = typeof(SubscriptionClientText))]
-        public string ResellerName { get { return (string)ClientHelper.GetName(this.CompanyId, typeof(Reseller), _Pid); } }
+        public string ResellerName { get { return ClientHelper.GetName(this.CompanyId, typeof(Reseller), _Pid); } }
 
         [Display(Name = "Date", ResourceType = typeof(SubscriptionInvoiceClientText))]
         [Key]
@@ -138,7 +138,7 @@ namespace Torlatec.ClientTools.DataModel
         {
             // Taken from the key of the subscription row with this id, not from a field of the
             // invoice.
-            get { return (string)ClientHelper.GetKey(this.CompanyId, typeof(Subscription), _Sid); }
+            get { return ClientHelper.GetKey(this.CompanyId, typeof(Subscription), _Sid); }
         }
 
         [Display(Name = "Users", ResourceType = typeof(SubscriptionInvoiceClientText))]
@@ -196,7 +196,7 @@ namespace Torlatec.ClientTools.DataModel
         public int Reseller { get { return _Pid; } }
 
         [Display(Name = "ResellerName", ResourceType = typeof(SubscriptionClientText))]
-        public string ResellerName { get { return (string)ClientHelper.GetName(this.CompanyId, typeof(Reseller), _Pid); } }
+        public string ResellerName { get { return ClientHelper.GetName(this.CompanyId, typeof(Reseller), _Pid); } }
 
         [Display(Name = "Date", ResourceType = typeof(SubscriptionInvoiceClientText))]
         [Key]

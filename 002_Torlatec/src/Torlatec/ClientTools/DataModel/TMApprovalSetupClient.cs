@@ -44,7 +44,7 @@ namespace Torlatec.ClientTools.DataModel
             {
                 // Resolved per read from the current key, which is why the Employee setter also
                 // raises EmployeeName.
-                return (string)ClientHelper.GetName(CompanyId, typeof(Torlatec.DataModel.Employee), _Employee);
+                return ClientHelper.GetName(CompanyId, typeof(Torlatec.DataModel.Employee), _Employee);
             }
         }
         [Torlatec.Common.ForeignKey(ForeignKeyTable = typeof(Torlatec.DataModel.Employee))]
@@ -73,7 +73,7 @@ namespace Torlatec.ClientTools.DataModel
         {
             get
             {
-                return (string)ClientHelper.GetName(CompanyId, typeof(Torlatec.DataModel.Employee), _Approver);
+                return ClientHelper.GetName(CompanyId, typeof(Torlatec.DataModel.Employee), _Approver);
             }
         }
         [Torlatec.Common.ForeignKey(ForeignKeyTable = typeof(Torlatec.DataModel.EmployeeGroup))]
@@ -99,7 +99,7 @@ namespace Torlatec.ClientTools.DataModel
         {
             get
             {
-                return (string)ClientHelper.GetName(CompanyId, typeof(Torlatec.DataModel.EmployeeGroup), _EmployeeGroup);
+                return ClientHelper.GetName(CompanyId, typeof(Torlatec.DataModel.EmployeeGroup), _EmployeeGroup);
             }
         }
         /// <summary>

@@ -38,7 +38,7 @@ namespace Torlatec.ClientTools.DataModel
             {
                 // Any date is moved back to the Monday of the same week, and the time of day is
                 // kept.
-                var d = (DateTime)value;
+                var d = value;
                 if (d.DayOfWeek != DayOfWeek.Monday)
                 {
                     // The +7 keeps the remainder non-negative, because C# % keeps the sign of the

@@ -441,7 +441,7 @@ namespace Torlatec.ClientTools.DataModel
         public static Type GetTableWithUserFields(Company Comp, Type ClientTable, ITableFieldData FromClass, string DisplayNameForName)
         {
 
-            var userFields = Comp.GetUserField((int)FromClass.UserFieldTableId());
+            var userFields = Comp.GetUserField(FromClass.UserFieldTableId());
             if (userFields != null && userFields.Length != 0)
             {
                 return GeneraterUserType(Comp, ClientTable, ClientTable.ToString(), userFields, null, DisplayNameForName);

@@ -239,21 +239,21 @@ namespace Torlatec.ClientTools.DataModel
             // A stored byte of 0 means no country. Null is stored as 0 through GetValueOrDefault,
             // and any CountryCode whose value is 0 also reads back as null. BusinessCountry and
             // ShipmentCountry follow the same rule.
-            get { return (byte)_VatCountry == 0 ? (CountryCode?)null : (CountryCode)_VatCountry; }
+            get { return (byte)_VatCountry == 0 ? (CountryCode?)null : _VatCountry; }
             set { _VatCountry = value.GetValueOrDefault(); NotifyPropertyChanged("VatCountry"); }
         }
 
         [Display(ResourceType=typeof(GLVatText), Name="BusinessCountry")]
         public CountryCode? BusinessCountry
         {
-            get { return (byte)_BusinessCountry == 0 ? (CountryCode?)null : (CountryCode)_BusinessCountry; }
+            get { return (byte)_BusinessCountry == 0 ? (CountryCode?)null : _BusinessCountry; }
             set { _BusinessCountry = value.GetValueOrDefault(); NotifyPropertyChanged("BusinessCountry"); }
         }
 
         [Display(ResourceType=typeof(GLVatText), Name="ShipmentCountry")]
         public CountryCode? ShipmentCountry
         {
-            get { return (byte)_ShipmentCountry == 0 ? (CountryCode?)null : (CountryCode)_ShipmentCountry; }
+            get { return (byte)_ShipmentCountry == 0 ? (CountryCode?)null : _ShipmentCountry; }
             set { _ShipmentCountry = value.GetValueOrDefault(); NotifyPropertyChanged("ShipmentCountry"); }
         }
 
