@@ -10,8 +10,8 @@ namespace Stregkodescanner.Tests
 {
     /// <summary>
     /// The library's API classes against the server stand-in, as a caller uses them: GL posting and
-    /// reports, debtor order invoicing, project journal posting, system calls and CRM (PLAN jobs 13, 14,
-    /// 16, 17), and the client refusing a call when not logged in.
+    /// reports, debtor order invoicing, project journal posting, system calls and CRM, and the client
+    /// refusing a call when not logged in.
     /// </summary>
     [Collection("server")]
     public class ServerJobsTests
