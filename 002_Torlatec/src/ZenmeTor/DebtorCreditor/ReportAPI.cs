@@ -84,10 +84,10 @@ namespace ZenmeTor.DebtorCreditor
                 // slot where DebtorAccountStatement writes its o_hist byte.
                 reuse.writeByte0();
                 // Flag byte: bit 1 is OnlyOpen and bit 2 is OnlyDue, so both set sends 3.
-                var none = OnlyOpen ? 1 : 0;
+                var flags = OnlyOpen ? 1 : 0;
                 if (OnlyDue)
-                    none += 2;
-                reuse.write((byte)none);
+                    flags += 2;
+                reuse.write((byte)flags);
                 Streaming.writeString(Group, reuse);
                 // This zero byte fills the slot where DebtorAccountStatement writes
                 // runInBackground.
@@ -145,12 +145,12 @@ namespace ZenmeTor.DebtorCreditor
                 reuse.write((byte)1); //o_hist
                 // Flag byte: OnlyOpen adds 1, OnlyDue adds 2 and skipBlank adds 4; for example,
                 // open and skip-blank together send 5.
-                var none = OnlyOpen ? 1 : 0;
+                var flags = OnlyOpen ? 1 : 0;
                 if (OnlyDue)
-                    none += 2;
+                    flags += 2;
                 if (skipBlank)
-                    none += 4;
-                reuse.write((byte)none);
+                    flags += 4;
+                reuse.write((byte)flags);
                 Streaming.writeString(Group, reuse);
                 reuse.write(runInBackground);
                 if (PropWhere != null && PropWhere.Count() > 0)
@@ -192,12 +192,12 @@ namespace ZenmeTor.DebtorCreditor
             Streaming.writeSmallDate(To, reuse);
             // Mode 2 here, where DebtorAccountStatement sends 1 in the same slot.
             reuse.write((byte)2);
-            var none = OnlyOpen ? 1 : 0;
+            var flags = OnlyOpen ? 1 : 0;
             if (OnlyDue)
-                none += 2;
+                flags += 2;
             if (skipBlank)
-                none += 4;
-            reuse.write((byte)none);
+                flags += 4;
+            reuse.write((byte)flags);
             // These two zero bytes stand for the group and filter slots that
             // DebtorAccountStatement fills.
             reuse.writeByte0();

@@ -115,14 +115,14 @@ namespace ZenmeTor.GeneralLedger
 
             if (settle != null)
             {
-                // Despite its name, this flag is true when currencies differ, and then the
-                // posting's currency amount is used.
-                var CompanySameCur = !CompanyEntity.SameCurrency(Bank._Currency);
+                // True when the bank's currency differs from the company's, and then the posting's
+                // currency amount is used.
+                var otherCurrency = !CompanyEntity.SameCurrency(Bank._Currency);
                 GLTrans last = null;
                 foreach (var TransLine in settle)
                 {
                     CheckCompany(TransLine);
-                    var SettleAmount = CompanySameCur ? TransLine._AmountCurCent : TransLine._AmountCent;
+                    var SettleAmount = otherCurrency ? TransLine._AmountCurCent : TransLine._AmountCent;
                     CurrentBalance += SettleAmount;
 
                     // Checked before every posting so that large selections are rejected rather
@@ -131,56 +131,56 @@ namespace ZenmeTor.GeneralLedger
                         return long.MaxValue;
                     // Bit mask of fields that changed since the previous posting; only changed
                     // fields are written. The first posting sets all nine bits (511).
-                    int first;
+                    int changed;
                     if (last != null)
                     {
-                        first = 0;
+                        changed = 0;
                         if (last._Date != TransLine._Date)
-                            first |= 1;
+                            changed |= 1;
                         if (last._Voucher != TransLine._Voucher)
-                            first |= 2;
+                            changed |= 2;
                         if (last._JournalPostedId != TransLine._JournalPostedId)
-                            first |= 4;
+                            changed |= 4;
                         if ((last._DocumentRef != TransLine._DocumentRef))
-                            first |= 8;
+                            changed |= 8;
                         if (last._Invoice != TransLine._Invoice)
-                            first |= 16;
+                            changed |= 16;
                         if (last._TransType != TransLine._TransType)
-                            first |= 32;
+                            changed |= 32;
                         if (last._Account != TransLine._Account)
-                            first |= 64;
+                            changed |= 64;
                         if (last._DCAccount != TransLine._DCAccount)
-                            first |= 128;
+                            changed |= 128;
                         if (last.JournalId != TransLine.JournalId)
-                            first |= 256;
+                            changed |= 256;
                     }
                     else
-                        first = 511;                                     
-                    w.writeNum(first);
+                        changed = 511;                                     
+                    w.writeNum(changed);
                     last = TransLine;
-                    if ((first & 1) != 0)
+                    if ((changed & 1) != 0)
                         Streaming.writeSmallDate(TransLine._Date, w);
-                    if ((first & 2) != 0)
+                    if ((changed & 2) != 0)
                         w.writeNum(TransLine._Voucher);
-                    if ((first & 4) != 0)
+                    if ((changed & 4) != 0)
                         w.writeNum(TransLine._JournalPostedId);
-                    if ((first & 8) != 0)
+                    if ((changed & 8) != 0)
                         w.writeNum(TransLine._DocumentRef);
-                    if ((first & 16) != 0)
+                    if ((changed & 16) != 0)
                         w.writeNum(TransLine._Invoice);
                     // The amount and voucher line are always written, whatever the mask says.
                     w.writeNum(SettleAmount);
-                    if ((first & 32) != 0)
+                    if ((changed & 32) != 0)
                         w.write(TransLine._TransType);
-                    if ((first & 64) != 0)
+                    if ((changed & 64) != 0)
                         w.write(TransLine._Account);
                     w.writeNum(TransLine._VoucherLine);
-                    if ((first & 128) != 0)
+                    if ((changed & 128) != 0)
                     {
                         w.write((byte)TransLine._DCType);
                         w.write(TransLine._DCAccount);
                     }
-                    if ((first & 256) != 0)
+                    if ((changed & 256) != 0)
                     {
                         w.writeNum(TransLine.JournalId);
                         // A row id is sent only for a nonzero journal id; the reader must follow
@@ -248,56 +248,56 @@ namespace ZenmeTor.GeneralLedger
             CheckCompany(TransLine);
             if (!w.TestSecureSize())
                 return false;
-            int first;
+            int changed;
             if (Last != null)
             {
-                first = 0;
+                changed = 0;
                 if (Last._Date != TransLine._Date)
-                    first |= 1;
+                    changed |= 1;
                 if (Last._Voucher != TransLine._Voucher)
-                    first |= 2;
+                    changed |= 2;
                 if (Last._JournalPostedId != TransLine._JournalPostedId)
-                    first |= 4;
+                    changed |= 4;
                 if ((Last._DocumentRef != TransLine._DocumentRef))
-                    first |= 8;
+                    changed |= 8;
                 if (Last._Invoice != TransLine._Invoice)
-                    first |= 16;
+                    changed |= 16;
                 if (Last._TransType != TransLine._TransType)
-                    first |= 32;
+                    changed |= 32;
                 if (Last._Account != TransLine._Account)
-                    first |= 64;
+                    changed |= 64;
                 if (Last._DCAccount != TransLine._DCAccount)
-                    first |= 128;
+                    changed |= 128;
                 if (Last.JournalId != TransLine.JournalId)
-                    first |= 256;
+                    changed |= 256;
             }
             else
-                first = 511;
-            w.writeNum(first);
+                changed = 511;
+            w.writeNum(changed);
             // In this direction Account is written first, unlike the bank-line direction, so the
             // field order differs between the two encodings.
-            if ((first & 64) != 0)
+            if ((changed & 64) != 0)
                 w.write(TransLine._Account);
-            if ((first & 1) != 0)
+            if ((changed & 1) != 0)
                 Streaming.writeSmallDate(TransLine._Date, w);
-            if ((first & 2) != 0)
+            if ((changed & 2) != 0)
                 w.writeNum(TransLine._Voucher);
-            if ((first & 4) != 0)
+            if ((changed & 4) != 0)
                 w.writeNum(TransLine._JournalPostedId);
-            if ((first & 8) != 0)
+            if ((changed & 8) != 0)
                 w.writeNum(TransLine._DocumentRef);
-            if ((first & 16) != 0)
+            if ((changed & 16) != 0)
                 w.writeNum(TransLine._Invoice);
             w.writeNum(TransLine._AmountCent);
-            if ((first & 32) != 0)
+            if ((changed & 32) != 0)
                 w.write(TransLine._TransType);
             w.writeNum(TransLine._VoucherLine);
-            if ((first & 128) != 0)
+            if ((changed & 128) != 0)
             {
                 w.write((byte)TransLine._DCType);
                 w.write(TransLine._DCAccount);
             }
-            if ((first & 256) != 0)
+            if ((changed & 256) != 0)
             {
                 w.writeNum(TransLine.JournalId);
                 if (TransLine.JournalId != 0)

@@ -360,14 +360,14 @@ namespace ZenmeTor.GeneralLedger
         /// inserted, null is returned because the dictionary now owns that object, and the caller
         /// must not reuse it.
         /// </summary>
-        private static SumField UpdateSum(Dictionary<SumField, SumField> sumMethod, int SaveIndex, int[] Dimensions, long Debit, long Credit, SumField key)
+        private static SumField UpdateSum(Dictionary<SumField, SumField> sums, int SaveIndex, int[] Dimensions, long Debit, long Credit, SumField key)
         {
             if (key == null)
                 key = new SumField();
             key.SumId = SaveIndex;
             key.Dimensions = Dimensions;
             SumField exists;
-            if (sumMethod.TryGetValue(key, out exists))
+            if (sums.TryGetValue(key, out exists))
             {
                 exists._Debit += Debit;
                 exists._Credit += Credit;
@@ -375,7 +375,7 @@ namespace ZenmeTor.GeneralLedger
             }
             key._Debit = Debit;
             key._Credit = Credit;
-            sumMethod.Add(key, key);
+            sums.Add(key, key);
             return null;
         }
 
@@ -439,7 +439,7 @@ namespace ZenmeTor.GeneralLedger
              */
             BalanceHeader[] Balance = new BalanceHeader[accountCount];
 
-            Dictionary<SumField, SumField> saveFields = new Dictionary<SumField, SumField>();
+            Dictionary<SumField, SumField> savedSums = new Dictionary<SumField, SumField>();
             SumField curSumDim = null;
 
             for (m = 0; m < accountCount; m++)
@@ -452,12 +452,12 @@ namespace ZenmeTor.GeneralLedger
                 else
                 {
                     // SaveTotalInIndex is nonzero only for accounts whose total is kept for later
-                    // formulas. Their rows are added into saveFields under that index.
+                    // formulas. Their rows are added into savedSums under that index.
                     int index = acc.SaveTotalInIndex;
                     if (index != 0)
                     {
                         foreach (var rec in grp.SumOfDimensions)
-                            curSumDim = UpdateSum(saveFields, index, rec.Dimensions, rec._Debit, rec._Credit, curSumDim);
+                            curSumDim = UpdateSum(savedSums, index, rec.Dimensions, rec._Debit, rec._Credit, curSumDim);
                     }
                 }
 
@@ -503,15 +503,15 @@ namespace ZenmeTor.GeneralLedger
                     if ((byte)ingoing.AccountTypeEnum > 2 &&
                         Torlatec.DataModel.AccountSum.IsIncluded(def, ingoing._Account))
                     {
-                        var summerAccount = Balance[b];
-                        if (summerAccount.SumOfDimensions != null)
+                        var includedBalance = Balance[b];
+                        if (includedBalance.SumOfDimensions != null)
                         {
                             if (presentTot.SumOfAccounts == null)
                                 presentTot.SumOfAccounts = new Dictionary<SumField, SumField>();
-                            var sumMethod = presentTot.SumOfAccounts;
-                            foreach (var rec in summerAccount.SumOfDimensions)
+                            var sums = presentTot.SumOfAccounts;
+                            foreach (var rec in includedBalance.SumOfDimensions)
                             {
-                                curSumDim = UpdateSum(sumMethod, 0, rec.Dimensions, rec._Debit, rec._Credit, curSumDim);
+                                curSumDim = UpdateSum(sums, 0, rec.Dimensions, rec._Debit, rec._Credit, curSumDim);
                             }
                         }
                         // The net balance comes from the included account's _CurBalance, while the
@@ -526,15 +526,15 @@ namespace ZenmeTor.GeneralLedger
                 if (saveIndex != 0 && presentTot.SumOfAccounts != null)
                 {
                     foreach (var rec in presentTot.SumOfAccounts)
-                        curSumDim = UpdateSum(saveFields, saveIndex, rec.Key.Dimensions, rec.Value._Debit, rec.Value._Credit, curSumDim);
+                        curSumDim = UpdateSum(savedSums, saveIndex, rec.Key.Dimensions, rec.Value._Debit, rec.Value._Credit, curSumDim);
                 }
             }
 
-            var sumInXAccounts = new BalanceSumContext(saveFields, accounts, Balance);
-            var script = new Torlatec.Script.parser(sumInXAccounts);
+            var context = new BalanceSumContext(savedSums, accounts, Balance);
+            var script = new Torlatec.Script.parser(context);
 
             // Formula pass. Each formula account is evaluated once per distinct dimension
-            // combination found in saveFields. The parser reads values through sumInXAccounts,
+            // combination found in savedSums. The parser reads values through the context,
             // after its dimension has been set.
             for (m = 0; m < accountCount; m++)
             {
@@ -545,8 +545,8 @@ namespace ZenmeTor.GeneralLedger
                 var presetTotAccount = Balance[m];
                 presetTotAccount.SumOfAccounts = new Dictionary<SumField, SumField>();
 
-                var starter = script.parse(account.SumInfo, Torlatec.Script.ValueType.Double);
-                if (starter == null)
+                var expression = script.parse(account.SumInfo, Torlatec.Script.ValueType.Double);
+                if (expression == null)
                     continue;
                 bool retry;
                 // Records the dimension combinations already evaluated for this account, so an
@@ -555,7 +555,7 @@ namespace ZenmeTor.GeneralLedger
                 do
                 {
                     retry = false;
-                    foreach (var rec in saveFields)
+                    foreach (var rec in savedSums)
                     {
                         var val = rec.Value;
                         // ProcessedBy marks an entry as handled for account m. Because of the +1,
@@ -574,10 +574,10 @@ namespace ZenmeTor.GeneralLedger
                             dim = new int[5];
                         dimsDone.Add(dim);
 
-                        sumInXAccounts.SumFunction.SetDimension(dim);
-                        sumInXAccounts.AccountFunction.SetDimension(dim);
+                        context.SumFunction.SetDimension(dim);
+                        context.AccountFunction.SetDimension(dim);
 
-                        long net = NumberConvert.ToLong(starter.Value());
+                        long net = NumberConvert.ToLong(expression.Value());
                         // Percentage accounts are scaled by 100, so 0.25 becomes 25 when the
                         // result is converted to long.
                         if (account._Percentage)
@@ -599,8 +599,8 @@ namespace ZenmeTor.GeneralLedger
                         curSumDim = UpdateSum(presetTotAccount.SumOfAccounts, 0, dim, netDebit, netCredit, curSumDim);
                         if (account.SaveTotalInIndex != 0)
                         {
-                            curSumDim = UpdateSum(saveFields, account.SaveTotalInIndex, dim, netDebit, netCredit, curSumDim);
-                            // A null return means a new entry was just added to saveFields while
+                            curSumDim = UpdateSum(savedSums, account.SaveTotalInIndex, dim, netDebit, netCredit, curSumDim);
+                            // A null return means a new entry was just added to savedSums while
                             // it is being enumerated. Continuing the foreach would throw, so the
                             // loop breaks and restarts. ProcessedBy and dimsDone keep finished
                             // work from being repeated.
@@ -635,13 +635,13 @@ namespace ZenmeTor.GeneralLedger
                 // _DimUsed is a bitmask of the dimensions this account reports on, with bit d for
                 // dimension d+1. Rows that differ only in other dimensions are merged.
                 int accountDim = account._DimUsed;
-                var sorter = new List<FinancialBalance>(presetTotAccount.SumOfAccounts.Count);
+                var dimensionSums = new List<FinancialBalance>(presetTotAccount.SumOfAccounts.Count);
                 foreach (var rec in presetTotAccount.SumOfAccounts)
                 {
                     var dim = rec.Key.Dimensions;
 
                     FinancialBalance sumTot = null;
-                    foreach (var rec2 in sorter)
+                    foreach (var rec2 in dimensionSums)
                     {
                         if (BalanceHeader.DimensionsEqual(rec2.Dimensions, dim, accountDim))
                         {
@@ -676,7 +676,7 @@ namespace ZenmeTor.GeneralLedger
                                 }
                             }
                         }
-                        sorter.Add(sumTot);
+                        dimensionSums.Add(sumTot);
                     }
                     var val = rec.Value;
                     sumTot._Debit += val._Debit;
@@ -684,7 +684,7 @@ namespace ZenmeTor.GeneralLedger
                 }
                 // After this, SumOfDimensions is the only source of figures, and SumOfAccounts is
                 // cleared.
-                presetTotAccount.SumOfDimensions = sorter;
+                presetTotAccount.SumOfDimensions = dimensionSums;
                 presetTotAccount.SumOfAccounts = null;
             }
 

@@ -221,9 +221,9 @@ namespace ZenmeTor.Inventory
                 // success, so a failed delete leaves the object unchanged.
                 if (!e.IsFaulted && e.Result == ErrorCodes.Succes)
                 {
-                    var lu = session.User;
-                    JournalPosted._DeletedBy = lu._Name;
-                    JournalPosted._DeletedByUser = lu.Uid;
+                    var user = session.User;
+                    JournalPosted._DeletedBy = user._Name;
+                    JournalPosted._DeletedByUser = user.Uid;
                     JournalPosted._Comment = Comment;
                     // UTC is used for the local deletion time.
                     JournalPosted._Deleted = DateTime.UtcNow;

@@ -95,10 +95,10 @@ namespace ZenmeTor.System
         /// <summary>
         /// Here true activates and false deactivates, so the bool does not mean "deactivate".
         /// </summary>
-        Task<ErrorCodes> _deactivateCompany(bool recover)
+        Task<ErrorCodes> _deactivateCompany(bool activate)
         {
             var sm = InitCall(new Guid("0bac6cd2-7b1a-46c9-bca0-82455e8e447a"));
-            sm.write(recover);
+            sm.write(activate);
             return CallErrorCode(sm);
         }
 

@@ -48,12 +48,12 @@ namespace ZenmeTor.System
             // transaction and 4 means ignore key errors. For example, IgnoreKeyErrors with
             // RunInTransaction false sends 6. It must be the first byte after the call header on
             // every crud call.
-            int sec = _CheckAll ? 1 : 0;
+            int options = _CheckAll ? 1 : 0;
             if (_NoTransaction)
-                sec |= 2;
+                options |= 2;
             if (_ignoreKeyErrors)
-                sec |= 4;
-            cs.writeByte((byte)sec);
+                options |= 4;
+            cs.writeByte((byte)options);
             return cs;
         }
 

@@ -157,26 +157,26 @@ namespace FromXSDFile.OIOUBL.ExportImport
         {
             // The creditNote flag here is set per line and must match the document's CreditNote
             // flag, or the line tag will not fit the root.
-            XmlElement souper = baseDoc.AppendCacElement(doc, parent, creditNote ? CREDITNOTE_LINE : INVOICE_LINE);
-            baseDoc.AppendCbcElement(doc, souper, "ID", id);
+            XmlElement elemLine = baseDoc.AppendCacElement(doc, parent, creditNote ? CREDITNOTE_LINE : INVOICE_LINE);
+            baseDoc.AppendCbcElement(doc, elemLine, "ID", id);
             if (!string.IsNullOrWhiteSpace(note))
             {
-                baseDoc.AppendCbcElementSectioned(doc, souper, "Note", note);
+                baseDoc.AppendCbcElementSectioned(doc, elemLine, "Note", note);
             }
 
             // Quantity resets the shared digit setting to 2, so the line amount setting below must
             // come after it.
-            invoicedQuantity.Append(baseDoc, doc, souper);
+            invoicedQuantity.Append(baseDoc, doc, elemLine);
             // The amount uses this line's digit count; for example 3 writes 100 as 100.000, and
             // the setting goes back to 2 after.
             baseDoc.NumberDecimalDigits = numberOfDigits;
-            XmlElement elemLEA = baseDoc.AppendCbcElement(doc, souper, "LineExtensionAmount", amount);
+            XmlElement elemLEA = baseDoc.AppendCbcElement(doc, elemLine, "LineExtensionAmount", amount);
             elemLEA.SetAttribute("currencyID", currencyCode);
             baseDoc.NumberDecimalDigits = 2;
 
             if (!string.IsNullOrWhiteSpace(accountingCost))
             {
-                baseDoc.AppendCbcElement(doc, souper, ACCOUNTING_COST, accountingCost);
+                baseDoc.AppendCbcElement(doc, elemLine, ACCOUNTING_COST, accountingCost);
             }
 
             if (creditNote)
@@ -184,7 +184,7 @@ namespace FromXSDFile.OIOUBL.ExportImport
                 // A null or empty deliveryId skips the block.
                 if (!string.IsNullOrEmpty(deliveryId))
                 {
-                    var elemAC = baseDoc.AppendCacElement(doc, souper, DELIVERY);
+                    var elemAC = baseDoc.AppendCacElement(doc, elemLine, DELIVERY);
                     var elemDL = baseDoc.AppendCacElement(doc, elemAC, DELIVERYLOCATION);
 
                     var elemId = baseDoc.AppendCbcElement(doc, elemDL, "ID", deliveryId);
@@ -200,19 +200,19 @@ namespace FromXSDFile.OIOUBL.ExportImport
             }
             else if (actualDeliveryDate != System.DateTime.MinValue)
             {
-                var elemAC = baseDoc.AppendCacElement(doc, souper, DELIVERY);
+                var elemAC = baseDoc.AppendCacElement(doc, elemLine, DELIVERY);
                 var elemADD = baseDoc.AppendCbcElement(doc, elemAC, ACTUAL_DELIVERY_DATE, actualDeliveryDate);
             }
 
             if (allowanceCharge != null)
             {
-                allowanceCharge.Append(baseDoc, doc, souper);
+                allowanceCharge.Append(baseDoc, doc, elemLine);
             }
             // Tax total, item and price are required on every line; none of them is null-checked,
             // despite the item parameter note.
-            taxTotal.Append(baseDoc, doc, souper);
-            item.Append(baseDoc, doc, souper);
-            price.Append(baseDoc, doc, souper);
+            taxTotal.Append(baseDoc, doc, elemLine);
+            item.Append(baseDoc, doc, elemLine);
+            price.Append(baseDoc, doc, elemLine);
         }
     }
 }
