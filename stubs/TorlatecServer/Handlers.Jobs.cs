@@ -1312,7 +1312,7 @@ namespace TorlatecServer
                 {
                     var lst = Recs<CompanyUserAccess>(c, "CompanyUserAccess").Where(a => a._IsRequest == requests).ToList();
                     if (!requests && !lst.Any(a => a._Uid == c.Store.User.Uid))
-                        lst.Insert(0, new CompanyUserAccess { _Uid = c.Store.User.Uid, _Name = c.Store.User._Name, _Rights = (long)Torlatec.Common.User.AccessLevel.FullAccess });
+                        lst.Insert(0, new CompanyUserAccess { _Uid = c.Store.User.Uid, _Name = c.Store.User._Name, _Rights = Torlatec.Common.User.AccessLevel.FullAccess });
                     return c.List(lst);
                 });
             Add("45a2acac-548f-4e99-8334-517187a1cba8", "System.UtilityAPI.LookupCVR", c =>

@@ -133,8 +133,7 @@ namespace ZenmeTor.DebtorCreditor
                         Offer._RelatedOrder = upperInt;
                     // Only the low 16 bits are kept as the error code, so any value the server
                     // puts in bits 16 to 31 is dropped.
-                    var res = (ErrorCodes)(int)(Result & 0xffff);
-                    tcs.TrySetResult(res);
+                    tcs.TrySetResult((ErrorCodes)(int)(Result & 0xffff));
                 }
             });
 
@@ -333,7 +332,7 @@ namespace ZenmeTor.DebtorCreditor
         public Task<ErrorCodes> GetMarkedInvTrans(DCOrderLine OrderLine, InvTrans OutputTrans)
         {
             CheckCompany(OrderLine);
-            var cw = InitCall(new Guid(1103671463, 3952, 18004, 142, 130, 192, 70, 254, 92, 194, 138));
+            var cw = InitCall(GetMarkedInvTransGuid);
             Streaming.writeString(OrderLine._Item, cw);
             // A zero byte takes the place of the date and the is-invtrans flag. The lookup is then
             // keyed by the line's cost reference, not by a transaction date and line number.
@@ -519,8 +518,7 @@ namespace ZenmeTor.DebtorCreditor
                 ErrorCodes err;
                 if (result.IsFaulted)
                 {
-                    var error = ErrorCodes.Exception;
-                    err = _LastError = error;
+                    err = _LastError = ErrorCodes.Exception;
                 }
                 else
                 {
@@ -609,8 +607,7 @@ namespace ZenmeTor.DebtorCreditor
                 ErrorCodes err;
                 if (result.IsFaulted)
                 {
-                    var error = ErrorCodes.Exception;
-                    err = _LastError = error;
+                    err = _LastError = ErrorCodes.Exception;
                 }
                 else
                 {

@@ -370,7 +370,7 @@ namespace ZenmeTor.GeneralLedger
                     tcs.TrySetResult(null);
                 }
                 else
-                    tcs.TrySetResult((BankStatementLine[])(object)UnpackCompression(ObjectType, r.Result, null, false));
+                    tcs.TrySetResult((BankStatementLine[])UnpackCompression(ObjectType, r.Result, null, false));
             });
             return tcs.Task;
         }

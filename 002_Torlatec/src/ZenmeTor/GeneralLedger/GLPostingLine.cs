@@ -125,7 +125,7 @@ namespace ZenmeTor.GeneralLedger
         {
             // Presence mask; each bit below guards one optional field written further down, and
             // loadFields tests the same bits in the same order.
-            var p = (int)0;
+            var p = 0;
             if (this.Invoice != null) p |= 1;
             if (this.Text != null) p |= 2;
             if (Streaming.HasValue(DueDate)) p |= 4;

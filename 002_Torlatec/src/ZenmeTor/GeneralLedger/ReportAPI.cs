@@ -224,9 +224,7 @@ namespace ZenmeTor.GeneralLedger
                 }
                 else
                 {
-                    var bytes = r.Result;
-                    var res = UnpackRes(bytes);
-                    tcs.TrySetResult(res);
+                    tcs.TrySetResult(UnpackRes(r.Result));
                 }
             });
             return tcs.Task;
@@ -345,9 +343,7 @@ namespace ZenmeTor.GeneralLedger
                 }
                 else
                 {
-                    var bytes = r.Result;
-                    var res = UnpackRes(bytes);
-                    tcs.TrySetResult(res);
+                    tcs.TrySetResult(UnpackRes(r.Result));
                 }
             });
             return tcs.Task;
@@ -489,7 +485,6 @@ namespace ZenmeTor.GeneralLedger
                 {
                     if (presentTot.SumOfAccounts == null)
                         presentTot.SumOfAccounts = new Dictionary<SumField, SumField>();
-                    var sumMethod = presentTot.SumOfAccounts;
                     foreach (var rec in presentTot.SumOfDimensions)
                     {
                         net = net + rec._Debit - rec._Credit;
@@ -797,8 +792,7 @@ namespace ZenmeTor.GeneralLedger
                 }
                 else
                 {
-                    var bytes = r.Result;
-                    var list = (GLTrans[])UnpackCompression(ObjectType, bytes, null, false);
+                    var list = (GLTrans[])UnpackCompression(ObjectType, r.Result, null, false);
                     if (list != null && list.Length > 1)
                     {
                         global::System.Array.Sort(list, new Torlatec.ClientTools.DataModel.GLTransDateSort());
@@ -868,8 +862,7 @@ namespace ZenmeTor.GeneralLedger
                 }
                 else
                 {
-                    var res = UnpackRes(r.Result);
-                    tcs.TrySetResult(res);
+                    tcs.TrySetResult(UnpackRes(r.Result));
                 }
             });
             return tcs.Task;

@@ -556,8 +556,7 @@ namespace ZenmeTor.Inventory
                 }
                 else
                 {
-                    var lst = (TorlatecMasterDetail[])UnpackCompression(new TorlatecMasterDetail(), e.Result, parm);
-                    tcs.TrySetResult(lst);
+                    tcs.TrySetResult((TorlatecMasterDetail[])UnpackCompression(new TorlatecMasterDetail(), e.Result, parm));
                 }
             });
             return tcs.Task;

@@ -43,8 +43,7 @@ namespace ZenmeTor.Project
                 {
                     try
                     {
-                        var arr = (ProjectTotals[])UnpackCompression(record, e.Result);
-                        tcs.TrySetResult(arr);
+                        tcs.TrySetResult((ProjectTotals[])UnpackCompression(record, e.Result));
                     }
                     catch (Exception ex)
                     {

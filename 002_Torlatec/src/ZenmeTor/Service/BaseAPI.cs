@@ -246,8 +246,7 @@ namespace ZenmeTor.Service
                 // bytes are skipped. A reply shorter than four bytes would throw here.
                 if (buf[0] != 0 || buf[1] != 0 || buf[2] != 0 || buf[3] != 0)
                 {
-                    var _cst = Decompress.run(buf, CompanyId);
-                    return _cst;
+                    return Decompress.run(buf, CompanyId);
                 }
                 else
                 {

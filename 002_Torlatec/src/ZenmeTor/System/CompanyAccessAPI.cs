@@ -105,8 +105,7 @@ namespace ZenmeTor.System
                     // subclass of it.
                     try
                     {
-                        var itm = (CompanyUserAccess[])StreamingManager.ToArray(ObjectType.GetType(), unpack(r.Result), 88, CompanyId);
-                        tcs.TrySetResult(itm);
+                        tcs.TrySetResult((CompanyUserAccess[])StreamingManager.ToArray(ObjectType.GetType(), unpack(r.Result), 88, CompanyId));
                     }
                     catch (Exception)
                     {

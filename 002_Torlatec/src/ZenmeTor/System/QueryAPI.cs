@@ -140,7 +140,6 @@ namespace ZenmeTor.System
             StreamType(cs, TableType);
             cs.writeNum(MaxRecords);
             cs.write(Filter);
-            var tcs = new TaskCompletionSource<KeyNamePair[]>();
             return Call(cs);
         }
 
@@ -446,8 +445,7 @@ namespace ZenmeTor.System
                     var parm = new MasterDetailParm();
                     parm.MasterType = MasterType.GetType();
                     parm.ChildType = ChildType.GetType();
-                    var arr = (TorlatecMasterDetail[])UnpackCompression(new TorlatecMasterDetail(), e.Result, parm, false);
-                    tcs.TrySetResult(arr);
+                    tcs.TrySetResult((TorlatecMasterDetail[])UnpackCompression(new TorlatecMasterDetail(), e.Result, parm, false));
                 }
             }, TaskContinuationOptions.None);
 
@@ -476,8 +474,7 @@ namespace ZenmeTor.System
                 }
                 else
                 {
-                    var reader = UnpackCompressionReader<T>(SelectType.GetType(), e.Result, null);
-                    tcs.TrySetResult(reader);
+                    tcs.TrySetResult(UnpackCompressionReader<T>(SelectType.GetType(), e.Result, null));
                 }
             }, TaskContinuationOptions.None);
 

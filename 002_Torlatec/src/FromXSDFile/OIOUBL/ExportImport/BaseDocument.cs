@@ -448,7 +448,7 @@ namespace FromXSDFile.OIOUBL.ExportImport
             // Null or whitespace becomes an empty CDATA section, and the text is never
             // entity-escaped.
             var cdata = doc.CreateCDataSection(EnsureString(value));
-            el.AppendChild((XmlNode)cdata);
+            el.AppendChild(cdata);
             return el;
         }
 

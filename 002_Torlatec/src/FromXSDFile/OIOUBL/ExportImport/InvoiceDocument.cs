@@ -687,8 +687,8 @@ namespace FromXSDFile.OIOUBL.ExportImport
         {
             var elemRef = AppendCacElement(doc, root, ADDITIONAL_DOC_REF);
             AppendCbcElement(doc, elemRef, ID, document.ID);
-            var elemDocRef = AppendCbcElement(doc, elemRef, DOCUMENT_TYPE_CODE, "380");
-            elemDocRef.SetAttribute(LIST_AGENCY_ID, "6");
+            var elemDocRef = AppendCbcElement(doc, elemRef, DOCUMENT_TYPE_CODE, DOCUMENT_TYPE_CODE_VAL_380);
+            elemDocRef.SetAttribute(LIST_AGENCY_ID, SCHEME_AGENCY_ID_VAL_6);
             elemDocRef.SetAttribute(LIST_ID, DOCUMENT_TYPE_CODE_LIST);
 
             // create URL element with configuration data, 

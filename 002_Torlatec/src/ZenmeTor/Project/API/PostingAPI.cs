@@ -131,8 +131,7 @@ namespace ZenmeTor.Project.API
                     return;
                 }
                 // RecordType only serves as a template that gives the array's element type.
-                var result = (ProjectTransSum[])UnpackCompression(RecordType, e.Result, null, false);
-                tcs.TrySetResult(result);
+                tcs.TrySetResult((ProjectTransSum[])UnpackCompression(RecordType, e.Result, null, false));
             }, TaskContinuationOptions.None);
             return tcs.Task;
         }
