@@ -54,9 +54,9 @@ namespace TorlatecServer
             Add("d4175e1c-44fb-42c1-84c6-b71e8e986568", "CrudAPI.MultiCrud", MultiCrud);
             // Inventory
             Add("6633832b-3f2c-46ed-b944-780c9e301c7d", "Inventory.PostingAPI.PostJournal", PostInvJournal);
-            AddMore();
-            AddRest();
-            AddJobs();
+            AddGeneralLedger();
+            AddNumberSeries();
+            AddDebtorCreditor();
         }
 
         #region session

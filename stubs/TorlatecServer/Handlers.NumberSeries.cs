@@ -9,7 +9,7 @@ namespace TorlatecServer
         /// <summary>Number series: the last number handed out per (company, series).</summary>
         static readonly System.Collections.Generic.Dictionary<(int, string), long> numbers = new System.Collections.Generic.Dictionary<(int, string), long>();
 
-        static void AddRest()
+        static void AddNumberSeries()
         {
             Num("0f481660-cbe6-481d-898d-6a32cd4a0170", "NumberSerieAPI.GetNewNumber/ViewNextNumber", c =>
             {

@@ -9,10 +9,11 @@ using ZenmeTor.GeneralLedger;
 namespace TorlatecServer
 {
     /// <summary>
-    /// Every other method the library sends, with small generic handlers: Ok (ErrorCodes after an optional
-    /// change to the store), Num (a number computed from request and store), Rows (the stored records of a
-    /// table the request names, as a plain or UnpackCompression list), and the postings (journal lines turned
-    /// into transactions under a new posted-journal id).
+    /// The general ledger calls (postings, documents, bank statements, period totals), with the session, query
+    /// and inventory calls that the main table leaves, and the small generic handlers: Ok (ErrorCodes after an
+    /// optional change to the store), Num (a number computed from request and store), Rows (the stored records
+    /// of a table the request names, as a plain or UnpackCompression list), and the postings (journal lines
+    /// turned into transactions under a new posted-journal id).
     /// </summary>
     public static partial class Handlers
     {
@@ -89,7 +90,7 @@ namespace TorlatecServer
             return r != null ? ErrorCodes.Succes : ErrorCodes.CouldNotFind;
         }
 
-        static void AddMore()
+        static void AddGeneralLedger()
         {
             #region Session
             Add("75bca852-e972-4936-9068-76514628a92c", "Session.GetErrors", c => c.List(c.Session.LastError == ErrorCodes.Succes ? new StandardError[0]

@@ -591,7 +591,7 @@ namespace TorlatecServer
             return a;
         }
 
-        static void AddJobs()
+        static void AddDebtorCreditor()
         {
             #region DebtorCreditor InvoiceAPI
             Add("790d8350-6ae3-489f-8a0b-8f3927d66721", "DebtorCreditor.InvoiceAPI.PostInvoice/PostInvoicePDF/PostProjectOrder", PostOrderInvoice);
