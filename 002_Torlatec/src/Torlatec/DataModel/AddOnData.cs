@@ -103,12 +103,12 @@ namespace Torlatec.DataModel
             int cid = MasterEntity.ClassId();
             switch (cid)
             {
-                case 1:
+                case Company.CLASS_ID:
                     // For class 1 an already chosen table is kept; otherwise the row id is the
                     // company id itself.
                     if (_TableId == 0)
                     {
-                        _TableId = 1;
+                        _TableId = Company.CLASS_ID;
                         _TableRowId = _CompanyId;
                     }
                     break;
@@ -116,7 +116,7 @@ namespace Torlatec.DataModel
                     _TableId = cid;
                     switch (_TableId)
                     {
-                        case 61:
+                        case TableData.CLASS_ID:
                             var td = MasterEntity as TableData;
                             if (td != null)
                             {
@@ -125,7 +125,7 @@ namespace Torlatec.DataModel
                             }
                             break;
 
-                        case 400:
+                        case TableTrans.CLASS_ID:
                             var tt = MasterEntity as TableTrans;
                             if (tt != null)
                             {
@@ -134,13 +134,13 @@ namespace Torlatec.DataModel
                             }
                             break;
 
-                        case 64:
+                        case TableHeader.CLASS_ID:
                             var th = MasterEntity as TableHeader;
                             if (th != null)
                                 _TableId = th.ClassIdForTableData();
                             break;
 
-                        case 187:
+                        case CrmCampaignMember.CLASS_ID:
                             var cm = MasterEntity as CrmCampaignMember;
                             if (cm == null)
                                 break;
@@ -151,21 +151,21 @@ namespace Torlatec.DataModel
                             switch (mtype)
                             {
                                 case (byte)DCTypes.Debtor:
-                                    _TableId = 50;
+                                    _TableId = Debtor.CLASSID;
                                     break;
                                 case (byte)DCTypes.Creditor:
-                                    _TableId = 51;
+                                    _TableId = Creditor.CLASSID;
                                     break;
                                 case (byte)DCTypes.CrmContact:
-                                    _TableId = 184;
+                                    _TableId = CrmProspect.CLASSID;
                                     break;
                                 case (byte)DCTypes.CrmLead:
-                                    _TableId = 60;
+                                    _TableId = Contact.CLASS_ID;
                                     break;
                             }
                             break;
 
-                        case 23: // item photo, use for master
+                        case InvItem.CLASSID: // item photo, use for master
                             var item = MasterEntity as InvItem;
                             if (item != null)
                             {
@@ -174,7 +174,7 @@ namespace Torlatec.DataModel
                             }
                             break;
 
-                        case 156:
+                        case InvVariantDetail.CLASSID:
                             var variant = MasterEntity as InvVariantDetail;
                             if (variant != null)
                             {
@@ -186,7 +186,7 @@ namespace Torlatec.DataModel
                         default:
                             // Attachments on masters of class 71, 72 or 73 are flagged to be saved
                             // on the invoice.
-                            if (_TableId == 71 || _TableId == 73 || _TableId == 72)
+                            if (_TableId == DebtorOrder.CLASSID || _TableId == DebtorOffer.CLASSID || _TableId == CreditorOrder.CLASSID)
                                 _SaveOnInvoice = true;
 
                             var ik = MasterEntity as IdKey;
