@@ -30,6 +30,9 @@ namespace Stregkodescanner.Tests
             return fx.Server.Store.Records<InvItemStorage>(1).Where(s => s._Item == item && s._Warehouse == warehouse && s._Location == location).Sum(s => s._Qty);
         }
 
+        // The archive journal of a post is named by the minute, so that of an earlier post is cleared first.
+        void ClearArchiveJournals() => fx.Server.Store.Table(1, "InvJournal").RemoveAll(j => ((InvJournal)j)._Journal.StartsWith("Optælling "));
+
         [Fact]
         public async Task ProjectJournalIsStoredOnExit()
         {
@@ -78,6 +81,7 @@ namespace Stregkodescanner.Tests
             var counted = (await JournalLines("HOV")).Where(l => l.Item == "101" && l.Warehouse == "HOV" && l.Location == "A1").Sum(l => l.Qty);
             var countedB2 = (await JournalLines("HOV")).Where(l => l.Item == "101" && l.Warehouse == "HOV" && l.Location == "B2").Sum(l => l.Qty);
             var before = Stock("101", "HOV", "A1");
+            ClearArchiveJournals();
 
             var screen = ServerFixture.Run(device, "menu journalPostModeOption", "pick journalSelectionList 1", "wait");
             Assert.Contains("Succeeded", screen);
@@ -88,6 +92,22 @@ namespace Stregkodescanner.Tests
             Assert.Equal((counted, countedB2), (Stock("101", "HOV", "A1"), Stock("101", "HOV", "B2")));
             Assert.Empty(await JournalLines("HOV"));
             Assert.Empty(await JournalLines("Optællingsbogføring"));
+        }
+
+        [Fact]
+        public async Task PostingWithoutWarehouseSettingsCountsTheStockOfEveryWarehouse()
+        {
+            var device = fx.LoggedInDevice(Count);
+            ServerFixture.Run(device, "tap btnStart", "pick journalSelectionList 1", "scan 102", "type txtAmount 6", "tap btnEndScanning", "tap btnExit", "press YES", "press OK");
+            var counted = (await JournalLines("HOV")).Where(l => l.Item == "102").Sum(l => l.Qty);
+            var before = fx.Server.Store.Records<InvItemStorage>(1).Where(s => s._Item == "102").Sum(s => s._Qty);
+            ClearArchiveJournals();
+
+            var screen = ServerFixture.Run(device, "menu journalPostModeOption", "pick journalSelectionList 1", "wait");
+            Assert.Contains("Succeeded", screen);
+
+            Assert.Contains(fx.Server.Store.Records<InvTrans>(1), t => t._Item == "102" && t._Qty == counted - before);
+            Assert.Equal(counted, fx.Server.Store.Records<InvItemStorage>(1).Where(s => s._Item == "102").Sum(s => s._Qty));
         }
 
         [Fact]

@@ -108,13 +108,9 @@ namespace Stregkodescanner
 			return prefs.GetBoolean(name, defaultValue.Value);
 		}
 
-		/// <summary>
-		/// Uses the "DCStregkode" preference file, not the default one the Save and Get methods
-		/// use.
-		/// </summary>
 		public static void DeleteSetting(string name)
 		{
-			var prefs = Android.App.Application.Context.GetSharedPreferences("DCStregkode", Android.Content.FileCreationMode.Private);
+			var prefs = AndroidX.Preference.PreferenceManager.GetDefaultSharedPreferences(Android.App.Application.Context);
 			var editor = prefs.Edit();
 			editor.Remove(name);
 			editor.Apply();

@@ -251,6 +251,10 @@ namespace Stregkodescanner
 
             if (createLinesError != Torlatec.Common.ErrorCodes.Succes)
             {
+                // The scanned lines were deleted above, so they are put back in the counting journal.
+                foreach (var line in lines)
+                    line.SetMaster(countingJournal);
+                await Common.CApi.Insert(lines);
                 await DCDialog.ShowDialog("Fejl under linjeflytning", $"Kunne ikke oprette linjer i {optaellingsJournal.Journal}: {createLinesError}", false, false, DCDialog.MessageResult.OK);
                 postingProgressDialog.Dismiss();
                 return;
@@ -360,7 +364,7 @@ namespace Stregkodescanner
 
         /// <summary>
         /// Turns one item's accumulated count into an adjustment, written onto the second argument.
-        /// Qty is counted minus available stock: counted 12 against 10 available gives +2, and
+        /// Qty is counted minus on-hand stock: counted 12 against 10 on hand gives +2, and
         /// counted 3 against 5 gives −2. With no storage row, the full counted amount becomes the
         /// adjustment. The employee list and the ref total are reset for the next group.
         /// </summary>
@@ -369,7 +373,7 @@ namespace Stregkodescanner
             var itemStorageForItem = GetStorageForItem(itemStorages, scannedLine);
 
             adjustmentLine.Text = String.Join(',', employeesWhoHaveScanned);
-            adjustmentLine.Qty = accoumaltedQty - (itemStorageForItem?.Available ?? 0);
+            adjustmentLine.Qty = accoumaltedQty - (itemStorageForItem?.Qty ?? 0);
             adjustmentLine._MovementType = InvMovementType.Counting;
 
             accoumaltedQty = 0;
@@ -404,7 +408,7 @@ namespace Stregkodescanner
 
         /// <summary>
         /// Finds the stock row to compare against, which depends on the warehouse and location
-        /// settings. When several rows match item and warehouse, their Qty and QtyReserved are
+        /// settings. When several rows match, their Qty and QtyReserved are
         /// summed onto a clone of the first row instead of changing the queried rows.
         /// </summary>
         private InvItemStorageClient GetStorageForItem(InvItemStorageClient[] itemStorages, InvJournalLineClient journalLine)
@@ -432,8 +436,8 @@ namespace Stregkodescanner
                 itemStorage = itemStorages.SingleOrDefault(i => i.Item == journalLine.Item && i.Warehouse == journalLine.Warehouse && i.Location == journalLine.Location);
             else
             {
-                // With neither setting on, the lookup still filters on the line's Warehouse.
-                var itemStoragesOnLocation = itemStorages.Where(i => i.Item == journalLine.Item && i.Warehouse == journalLine.Warehouse).ToArray();
+                // With neither setting on, the item's stock in every warehouse is counted.
+                var itemStoragesOnLocation = itemStorages.Where(i => i.Item == journalLine.Item).ToArray();
 
                 if (itemStoragesOnLocation.Count() == 0)
                     return null;

@@ -8,11 +8,6 @@ using Android.Views;
 
 namespace Android.Content
 {
-    public enum FileCreationMode
-    {
-        Private = 0,
-    }
-
     public abstract class Context : Java.Lang.Object
     {
         public const string LayoutInflaterService = "layout_inflater";
@@ -20,8 +15,6 @@ namespace Android.Content
         public Resources Resources => Resources.Instance;
 
         public AssetManager Assets => AssetManager.Instance;
-
-        public ISharedPreferences GetSharedPreferences(string name, FileCreationMode mode) => SharedPreferences.Get(name);
 
         public Java.Lang.Object GetSystemService(string name) => name == LayoutInflaterService ? LayoutInflater.From(this) : null;
     }
