@@ -57,5 +57,28 @@ namespace Stregkodescanner.Tests
 
             Assert.Equal(180, trans._AmountNet);
         }
+
+        [Fact]
+        public void LengthUnitsConvertByPowersOfTen()
+        {
+            Assert.Equal(10, InvUnitGroup.ConvertStaticUnits(ItemUnit.km, ItemUnit.Hecto));
+            Assert.Equal(100000, InvUnitGroup.ConvertStaticUnits(ItemUnit.Mega, ItemUnit.Deca));
+        }
+
+        [Fact]
+        public void YenHasNoDecimals()
+        {
+            Assert.False(CurrencyUtil.HasDecimals(Currencies.JPY));
+            Assert.True(CurrencyUtil.HasDecimals(Currencies.DKK));
+        }
+
+        [Fact]
+        public void BatchLinkTakesTheRowIdOfItsBatch()
+        {
+            var open = new InvSerieBatchOpen();
+            open.SetMaster(new InvSerieBatch { RowId = 5, _Item = "100" });
+
+            Assert.Equal((5, "100"), (open._InvSerieBatchRowId, open._Item));
+        }
     }
 }

@@ -1,6 +1,7 @@
 using System.Linq;
 using System.Xml;
 using FromXSDFile.OIOUBL.ExportImport;
+using Torlatec.Common;
 using Xunit;
 
 namespace Stregkodescanner.Tests
@@ -82,6 +83,30 @@ namespace Stregkodescanner.Tests
             var line = xml.SelectSingleNode("/*/cac:CreditNoteLine", Ns(xml));
             Assert.Equal("100.00", line.SelectSingleNode("cbc:LineExtensionAmount", Ns(xml)).InnerText);
             Assert.Null(line.SelectSingleNode("cac:Delivery", Ns(xml)));
+        }
+
+        [Fact]
+        public void LineWithoutItemIsWritten()
+        {
+            var doc = NewInvoice(withCustomer: true);
+            var tax = new TaxTotal(100.0, "DKK") { SubTotals = { new TaxSubTotal(400.0, 100.0, "DKK", TaxCategory.Moms) } };
+            doc.Lines[1] = new InvoiceLine("2", new InvoicedQuantity("EA", 4, false), 400.0, "DKK", null, tax,
+                null, new Price(100.0, "DKK", 2, null), "", DateTime.MinValue, null);
+            var xml = doc.CreateXmlDocument();
+
+            var lines = xml.SelectNodes("/*/cac:InvoiceLine", Ns(xml));
+            Assert.Equal(2, lines.Count);
+            Assert.Null(lines[1].SelectSingleNode("cac:Item", Ns(xml)));
+            Assert.Equal("100.00", lines[1].SelectSingleNode("cac:Price/cbc:PriceAmount", Ns(xml)).InnerText);
+        }
+
+        [Fact]
+        public void AttachmentOfAnUnmappedTypeIsEmbedded()
+        {
+            Torlatec.ClientTools.Localization.SetLocalizationStrings(null);
+            var attachment = new EmbeddedDocument("7", "Tegning", FileextensionsTypes.UNK, new byte[] { 1, 2, 3 }, 0, 3, null);
+
+            Assert.Equal("application/octet-stream", attachment.MimeCode);
         }
 
         [Fact]

@@ -15,6 +15,7 @@ namespace Stregkodescanner.Tests
             Assert.Equal(14, script.parse("2 + 3 * 4", ValueType.Int).expr.IntValue());
             Assert.Equal("abcd", script.parse("\"ab\" + \"cd\"", ValueType.String).expr.sValue());
             Assert.Equal(-6, script.parse("double a = -2; a*3", ValueType.Double).expr.Value());
+            Assert.Equal(new DateTime(1900, 1, 2), script.parse("Debug.Log(86400)", ValueType.Date).expr.dValue());
         }
 
         [Fact]

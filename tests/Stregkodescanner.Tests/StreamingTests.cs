@@ -62,5 +62,15 @@ namespace Stregkodescanner.Tests
             Assert.Equal("Levering", copy._Note);
             Assert.Equal("Palle 3", copy.GetUserFieldIdx(0));
         }
+
+        [Fact]
+        public void PriceListLineKeepsBothItemGroupAndDiscountGroup()
+        {
+            var line = new InvPriceListLine { _PriceList = "Std", _ItemGroup = "Værktøj", _DiscountGroup = "Rabat A" };
+
+            var copy = (InvPriceListLine)StreamingManager.Clone(line);
+
+            Assert.Equal(("Værktøj", "Rabat A"), (copy._ItemGroup, copy._DiscountGroup));
+        }
     }
 }

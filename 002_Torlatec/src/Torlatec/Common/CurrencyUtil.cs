@@ -28,7 +28,7 @@ namespace Torlatec.Common
         public static bool HasDecimals(byte cy)
         {
             if (cy < (byte)Currencies.HUF) // must be changed if the enum changes far out in the list
-                return true;
+                return cy != (byte)Currencies.JPY;
             switch (cy)
             {
                 case (byte)Currencies.HUF:

@@ -1318,7 +1318,8 @@ namespace Torlatec.DataModel
             
             TCQ.ContinueWith((T) =>
             {
-                var lst = T.Result;
+                // A failed query is taken as no result, so the cache stays as it is.
+                var lst = T.IsFaulted ? null : T.Result;
                 if (lst != null)
                 {
                     var resultType = ObjectType.ClassId() == 61 ? typeof(TableDataWithKey) : ObjectType.BaseEntityType();
@@ -1456,7 +1457,8 @@ namespace Torlatec.DataModel
             api.UpdateCacheOnQuery = updateCacheOnQueryResult;
             TCQ.ContinueWith((T) =>
             {
-                var lst = T.Result;
+                // A failed query is taken as no result, so the cache stays as it is.
+                var lst = T.IsFaulted ? null : T.Result;
                 if (lst != null)
                     tcache.cache = new SQLCache((IdKey[])lst, typeof(TableDataWithKey), true);
                 var tcs2 = Interlocked.Exchange(ref tcache.tcs, null);
@@ -1850,8 +1852,23 @@ namespace Torlatec.DataModel
             {
                 var updateCacheOnQueryResult = qapi.UpdateCacheOnQuery;
                 qapi.UpdateCacheOnQuery = false;
-                var lst = qapi.Query((Torlatec.Common.TorlatecBaseEntity)rec).GetAwaiter().GetResult();
-                qapi.UpdateCacheOnQuery = updateCacheOnQueryResult;
+                Torlatec.Common.TorlatecBaseEntity[] lst;
+                try
+                {
+                    lst = qapi.Query((Torlatec.Common.TorlatecBaseEntity)rec).GetAwaiter().GetResult();
+                }
+                catch (Exception ex)
+                {
+                    // Callers waiting on the pending entry get the same failure, and the entry is
+                    // cleared so a later call loads again.
+                    Interlocked.Exchange(ref table.tcs, null)?.TrySetException(ex);
+                    TCS.TrySetException(ex);
+                    throw;
+                }
+                finally
+                {
+                    qapi.UpdateCacheOnQuery = updateCacheOnQueryResult;
+                }
 
                 if (lst != null)
                 {

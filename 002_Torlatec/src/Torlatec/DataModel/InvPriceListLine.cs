@@ -243,10 +243,8 @@ namespace Torlatec.DataModel
                 if (_Variant5 != null) flags |= F_Variant5;
             }
 
-            // A discount group wins over an item group. Only one of the two is sent, and the other
-            // one comes back as null.
             if (_DiscountGroup != null) flags |= F_DiscountGroup;
-            else if (_ItemGroup != null) flags |= F_ItemGroup;
+            if (_ItemGroup != null) flags |= F_ItemGroup;
 
             // Versions below 6 have no contribution rate on the wire, so it is dropped for those
             // clients.

@@ -39,7 +39,7 @@ namespace Torlatec.DataModel
             if (master2 != null)
             {
                 _Item = master2._Item;
-                _InvSerieBatchRowId = 0;
+                _InvSerieBatchRowId = master2.RowId;
                 return;
             }
         }

@@ -114,15 +114,15 @@ namespace Torlatec.DataModel
                     if (ToUnit == (byte)ItemUnit.km)
                         return 1000;
                     if (ToUnit == (byte)ItemUnit.Hecto)
-                        return 100000;
+                        return 10000;
                     if (ToUnit == (byte)ItemUnit.Deca)
-                        return 1000000;
+                        return 100000;
                     break;
                 case (byte)ItemUnit.km:
                     if (ToUnit == (byte)ItemUnit.Hecto)
-                        return 100;
+                        return 10;
                     if (ToUnit == (byte)ItemUnit.Deca)
-                        return 1000;
+                        return 100;
                     break;
                 case (byte)ItemUnit.Hecto: // Hektometer
                     if (ToUnit == (byte)ItemUnit.Deca)

@@ -25,8 +25,7 @@ namespace Torlatec.Script
 
         public DateTime dValue()
         {
-            // Converting a double to DateTime this way throws InvalidCastException.
-            return Convert.ToDateTime(Value());
+            return expressionLocals.Long2Date(Value());
         }
 
         public long IntValue()

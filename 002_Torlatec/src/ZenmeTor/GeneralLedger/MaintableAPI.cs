@@ -38,8 +38,8 @@ namespace ZenmeTor.GeneralLedger
             if (JoinInto != null)
             {
                 CheckCompany(JoinInto);
-                // Dimensions of different types cannot be joined. This path returns a null Task,
-                // not an error task, so awaiting it will throw.
+                // Dimensions of different types cannot be joined. CompanyErr throws, so the null
+                // Task is never returned.
                 if (ToBeDeleted.__DimType() != JoinInto.__DimType())
                 {
                     CompanyErr(JoinInto.CompanyId);

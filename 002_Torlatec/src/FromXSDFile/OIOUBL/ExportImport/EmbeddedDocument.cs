@@ -55,7 +55,7 @@ namespace FromXSDFile.OIOUBL.ExportImport
                 documentType = Localization.lookup("Attachment");
                 encodedDocument = Convert.ToBase64String(Data, Offset, Length);
                 var found = mimeCodeDictionary.TryGetValue(DocumentType, out string res);
-                mimeCode = found ? res : mimeCodeDictionary[FileextensionsTypes.UNK];
+                mimeCode = found ? res : "application/octet-stream";
             }
             else
             {

@@ -208,10 +208,10 @@ namespace FromXSDFile.OIOUBL.ExportImport
             {
                 allowanceCharge.Append(baseDoc, doc, elemLine);
             }
-            // Tax total, item and price are required on every line; none of them is null-checked,
-            // despite the item parameter note.
+            // Tax total and price are required on every line. A null item is left out.
             taxTotal.Append(baseDoc, doc, elemLine);
-            item.Append(baseDoc, doc, elemLine);
+            if (item != null)
+                item.Append(baseDoc, doc, elemLine);
             price.Append(baseDoc, doc, elemLine);
         }
     }

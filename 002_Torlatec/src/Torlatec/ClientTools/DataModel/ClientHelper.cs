@@ -231,17 +231,17 @@ namespace Torlatec.ClientTools.DataModel
             if (EmptyRows == null)
                 return null;
             IdKey Row;
-            if (EmptyRows.TryGetValue(TableType, out Row))
-                return Row as T;
-
-            var table = cmp.CreateUserType<T>();
-            // CompanyId is set so references such as CompanyRef resolve from the empty row.
-            ((TorlatecBaseEntity)table).CompanyId = CompanyId;
             lock (EmptyRows)
             {
+                if (EmptyRows.TryGetValue(TableType, out Row))
+                    return Row as T;
+
+                var table = cmp.CreateUserType<T>();
+                // CompanyId is set so references such as CompanyRef resolve from the empty row.
+                ((TorlatecBaseEntity)table).CompanyId = CompanyId;
                 EmptyRows.Add(TableType, table);
+                return table;
             }
-            return table;
         }
         internal static T GetRecordClient<T>(int CompanyId, Type TableType, int Key) where T : class, IdKey, TorlatecBaseEntity, new()
         {
