@@ -6,6 +6,9 @@ using Xunit;
 
 namespace Stregkodescanner.Tests
 {
+    // An attachment's text comes from the library's process-wide localization, which the server tests
+    // set up too, so these run in their collection and never beside them.
+    [Collection("server")]
     public class OioublTests
     {
         static Party NewParty(string cvr, string name) =>
