@@ -100,14 +100,15 @@ namespace Stregkodescanner.Tests
             var device = fx.LoggedInDevice(Count);
             ServerFixture.Run(device, "tap btnStart", "pick journalSelectionList 1", "scan 102", "type txtAmount 6", "tap btnEndScanning", "tap btnExit", "press YES", "press OK");
             var counted = (await JournalLines("HOV")).Where(l => l.Item == "102").Sum(l => l.Qty);
-            var before = fx.Server.Store.Records<InvItemStorage>(1).Where(s => s._Item == "102").Sum(s => s._Qty);
+            double Total() => fx.Server.Store.Records<InvItemStorage>(1).Where(s => s._Item == "102").Sum(s => s._Qty);
+            var before = Total();
             ClearArchiveJournals();
 
             var screen = ServerFixture.Run(device, "menu journalPostModeOption", "pick journalSelectionList 1", "wait");
             Assert.Contains("Succeeded", screen);
 
             Assert.Contains(fx.Server.Store.Records<InvTrans>(1), t => t._Item == "102" && t._Qty == counted - before);
-            Assert.Equal(counted, fx.Server.Store.Records<InvItemStorage>(1).Where(s => s._Item == "102").Sum(s => s._Qty));
+            Assert.Equal(counted, Total());
         }
 
         [Fact]
