@@ -138,6 +138,25 @@ namespace Stregkodescanner.Tests
         }
 
         [Fact]
+        public void PostingWhileTheServerIsUnreachableShowsTheFailure()
+        {
+            var device = fx.LoggedInDevice(Count);
+            ServerFixture.Run(device, "tap btnStart", "menu journalPostModeOption");
+            fx.Server.Stop();
+            try
+            {
+                var screen = ServerFixture.Run(device, "pick journalSelectionList 1", "wait");
+                Assert.Contains("title: Bogføring af optælling", screen);
+                screen = ServerFixture.Run(device, "press OK");
+                Assert.DoesNotContain("-- progress --", screen);
+            }
+            finally
+            {
+                fx.Server.Start(fx.Server.Port);
+            }
+        }
+
+        [Fact]
         public async Task PostingIsRefusedWhileTheAdjustmentJournalHoldsLines()
         {
             var api = await fx.Api();

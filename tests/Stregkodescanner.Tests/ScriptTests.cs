@@ -45,6 +45,10 @@ namespace Stregkodescanner.Tests
             Assert.Equal(CompileError.RightParenthesisExpected, script.px.ErrorType);
             script.px.ErrorPos(out var line, out var col);
             Assert.Equal(2, line);
+
+            // A function that fails to parse leaves no locals behind for the next script.
+            Assert.Null(script.parse("function int f(double b) { return b +; }", ValueType.Int));
+            Assert.Equal(3, script.parse("int b; b = 3.5; b", ValueType.Double).expr.Value());
         }
     }
 }

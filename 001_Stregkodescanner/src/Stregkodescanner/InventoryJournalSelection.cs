@@ -54,10 +54,9 @@ namespace Stregkodescanner
                     PropValuePair.GenereteWhereElements(nameof(InvJournalClient.TransType), "DCScan", CompareOperator.Equal)
                 };
 
-                // .Result blocks the UI thread until the query returns.
-                journals = Common.CApi.Query<InvJournalClient>(filter).Result;
+                journals = await Common.CApi.Query<InvJournalClient>(filter);
 
-                var warehouses = Common.CApi.Query<InvWarehouseClient>().Result;
+                var warehouses = await Common.CApi.Query<InvWarehouseClient>();
 
                 var journalsAdapter = new InventoryJournalAdapter(this);
 
@@ -146,9 +145,17 @@ namespace Stregkodescanner
                 postingProgressDialog.SetCancelable(false);
                 postingProgressDialog.Show();
 
-                // Not awaited, so the click handler returns right away. PostAsync dismisses the
-                // progress dialog on each of its exit paths.
-                PostAsync(selectedItem);
+                // PostAsync dismisses the progress dialog on each of its exit paths; a failure
+                // inside it is shown here, and the dialog dismissed, instead of being lost.
+                try
+                {
+                    await PostAsync(selectedItem);
+                }
+                catch (Exception ex)
+                {
+                    await DCDialog.ShowDialog(Resources.GetText(Resource.String.OvfpostingErrorTitle), ex.Message, false, false, DCDialog.MessageResult.OK);
+                    postingProgressDialog.Dismiss();
+                }
             }
             else
             {

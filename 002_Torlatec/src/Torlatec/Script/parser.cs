@@ -79,7 +79,7 @@ namespace Torlatec.Script
             if (tokenId != Operator.PARLEFT)
                 return setError(CompileError.LeftParenthesisExpected);
             // Each function gets its own Jump and its own locals. The outer ones are put back only
-            // after the body parses successfully.
+            // after the body parses successfully; parse clears them before the next script.
             var saveCodeJmp = codeJump;
             codeJump = new Jump();
 
@@ -283,6 +283,7 @@ namespace Torlatec.Script
             compileError = CompileError.NoError;
             codeJump = new Jump();
             codeJump.type = returnType;
+            functionLocals = null;
             try
             {
                 getToken();
